@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using ASObject=System.Collections.Generic.Dictionary<string, object>;
+
+/// <summary>
+/// Rules popup that closes itself by destroying its own object.
+/// </summary>
+public class FightingDescription : UIScriptBehaviour
+{
+	protected override void Start()
+	{
+		UIButton close = UnityHelper.GetButton(transform, "Close");
+		EventDelegate.Add(close.onClick, OnClickClose);
+		
+		base.Start();
+	}
+	
+	private void OnClickClose()
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// One achievement row from configuration. Its id stays zero until assigned.
+/// </summary>
+public class XmlAchievement
+{
+    public int id = 0;
+    public string discriminate;
+    public int level_limit;
+    public string title;
+    public string achievement_info;
+    public string achievement_limit;
+    public string reward;
+    public string logic_info;
+    public string module_name;
+    public int module_type;
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Every field except awake_cell_id is kept as an unparsed string.
+/// </summary>
+public class XmlAwakeCell
+{
+    public int awake_cell_id;
+    public string action_id;
+    public string use_effect_id;
+    public string trajectory_effect_id;
+    public string hit_effect_id;
+    public string injur_id;
+    public string damage_type;
+    public string damage_time;
+    public string scene_change;
+    public string buf_effect;
+}
