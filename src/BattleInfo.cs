@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// BattleTeamType.Dragon is 1 and Dungeon 2, but BattleType.Dragon is 13 and Dungeon 1, so casting

@@ -526,7 +526,7 @@ public class DungeonController : MonoBehaviour
 				FubenDungeonListVO tempData = new FubenDungeonListVO();
 				for(int i=0;i<mModel.mGeneralDungeonList.Count;i++)
 				{
-					tempData = mModel.mGeneralDungeonList[i];
+					tempData = (FubenDungeonListVO)mModel.mGeneralDungeonList[i];
 					if(tempData.dungeon_id == xmlData.open_mission_id - 1)
 					{
 						if(mModel.isNormalDungeonPass(tempData.npc_info))

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ASObject=System.Collections.Generic.Dictionary<string, object>;
 
 /// <summary>
 /// Screen shown once the daily battle is running: both sides' head, power, fragments and bonus, the

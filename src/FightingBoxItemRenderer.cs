@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ASObject=System.Collections.Generic.Dictionary<string, object>;
 
 /// <summary>
 /// One row of the win reward list: a caption and up to two rewards from the award string.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ASObject=System.Collections.Generic.Dictionary<string, object>;
 
 /// <summary>
 /// Entry screen of the daily battle: it asks for day info on open and swaps to the second

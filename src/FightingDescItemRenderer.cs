@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ASObject=System.Collections.Generic.Dictionary<string, object>;
 
 /// <summary>
 /// One event mail row; the mail title fills the date label.

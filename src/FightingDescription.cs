@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using ASObject=System.Collections.Generic.Dictionary<string, object>;
 
 /// <summary>
 /// Rules popup that closes itself by destroying its own object.

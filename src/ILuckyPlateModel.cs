@@ -1,5 +1,4 @@
 using Games.TableProto;
-using PureMVC.Patterns;
 
 /// <summary>
 /// 幸运转盘的 接口

@@ -1,4 +1,3 @@
-using Games.LogicObj;
 /// <summary>
 /// Default arguments are bound at the call site, so calls made through this interface use these
 /// defaults rather than an implementation's. U3DTracking codes run 0 to 5.

@@ -1,6 +1,4 @@
-using PureMVC.Patterns;
 using Games.TableProto;
-using Games.LogicObj;
 /// <summary>
 /// Unlike the wheel and shop models, this exposes no Data property.
 /// </summary>

@@ -1,4 +1,3 @@
-using PureMVC.Patterns;
 using Games.TableProto;
 
 /// <summary>

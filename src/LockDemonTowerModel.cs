@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using WP;
+using bbproto;
 
 public class LockDemonTowerModel : Model
 {

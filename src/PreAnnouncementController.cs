@@ -1,5 +1,4 @@
 using UnityEngine;
-using ASObject = System.Collections.Generic.Dictionary<string, object>;
 
 public class PreAnnouncementController : Controller
 {

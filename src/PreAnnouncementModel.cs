@@ -1,4 +1,3 @@
-using ASObject = System.Collections.Generic.Dictionary<string, object>;
 using ASArray = System.Collections.Generic.List<object>;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ASObject = System.Collections.Generic.Dictionary<string, object>;
 using ASArray = System.Collections.Generic.List<object>;
 
 public class RechargeRelaxController : Controller

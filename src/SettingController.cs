@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ASObject = System.Collections.Generic.Dictionary<string, object>;
 using ASArray = System.Collections.Generic.List<object>;
 using Object = UnityEngine.Object;
 

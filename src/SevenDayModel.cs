@@ -1,6 +1,4 @@
 using UnityEngine;
-using PureMVC.Patterns;
-using PureMVC.Interfaces;
 
 /// <summary>
 /// Sends and receives seven-day messages on socket module 32: command 7 fetches info and command 8

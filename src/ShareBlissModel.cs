@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PureMVC.Patterns;
-using PureMVC.Interfaces;
 
 /// <summary>
 /// Share-reward data on socket module 24: command 25 lists the rewards and command 26 claims one.

@@ -1,5 +1,4 @@
 using DALDELOR.File.XmlTable;
-using WP.Math;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using WP.UI;
 using UnityEngine;
 
 /// <summary>

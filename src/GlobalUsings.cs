@@ -1,0 +1,1 @@
+global using ASObject = System.Collections.Generic.Dictionary<string, object>;

@@ -1,0 +1,305 @@
+// Replacement for NGUI (global namespace): the widgets (UIRect, UIWidget, sprites, labels, textures, panels, roots).
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+}
+
+public class UIWidget : UIRect
+{
+    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+
+    private Color mColor = Color.white;
+    private int mDepth;
+    private int mWidth = 100;
+    private int mHeight = 100;
+    private Pivot mPivot = Pivot.Center;
+
+    public Color color
+    {
+        get { return mColor; }
+        set { mColor = value; }
+    }
+
+    public override float alpha
+    {
+        get { return mColor.a; }
+        set { mColor.a = value; }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set { mWidth = System.Math.Max(value, 2); }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set { mHeight = System.Math.Max(value, 2); }
+    }
+
+    public Pivot pivot
+    {
+        get { return mPivot; }
+        set { mPivot = value; }
+    }
+
+    // Snaps the widget to whole pixels and removes any scaling, as NGUI does.
+    public virtual void MakePixelPerfect()
+    {
+        Vector3 pos = transform.localPosition;
+        transform.localPosition = new Vector3(Round(pos.x), Round(pos.y), Round(pos.z));
+        Vector3 scale = transform.localScale;
+        transform.localScale = new Vector3(scale.x < 0f ? -1f : 1f, scale.y < 0f ? -1f : 1f, 1f);
+    }
+
+    private static float Round(float f)
+    {
+        return (float)System.Math.Round(f);
+    }
+}
+
+public class UIBasicSprite : UIWidget
+{
+    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+
+    private Type mType = Type.Simple;
+
+    public Type type
+    {
+        get { return mType; }
+        set { mType = value; }
+    }
+}
+
+public class UISprite : UIBasicSprite
+{
+    private UIAtlas mAtlas;
+    private string mSpriteName;
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
+
+    public string spriteName
+    {
+        get { return mSpriteName; }
+        set { mSpriteName = value; }
+    }
+}
+
+public class UITexture : UIBasicSprite
+{
+    private Texture mTexture;
+
+    public Texture mainTexture
+    {
+        get { return mTexture; }
+        set { mTexture = value; }
+    }
+}
+
+public class UILabel : UIWidget
+{
+    private string mText = "";
+    private int mFontSize = 16;
+    private Color mGradientTop = Color.white;
+    private Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
+
+    public string text
+    {
+        get { return mText; }
+        set { mText = value ?? ""; }
+    }
+
+    public int fontSize
+    {
+        get { return mFontSize; }
+        set { mFontSize = value; }
+    }
+
+    public Color gradientTop
+    {
+        get { return mGradientTop; }
+        set { mGradientTop = value; }
+    }
+
+    public Color gradientBottom
+    {
+        get { return mGradientBottom; }
+        set { mGradientBottom = value; }
+    }
+}
+
+// Holds the names of the sprites the atlas contains.
+public class UIAtlas : MonoBehaviour
+{
+    public List<string> spriteNames = new List<string>();
+}
+
+public class UIPanel : UIRect
+{
+    private float mAlpha = 1f;
+    private int mDepth;
+    private Vector2 mClipOffset;
+    private Vector4 mClipRegion = new Vector4(0f, 0f, 300f, 200f);
+
+    public override float alpha
+    {
+        get { return mAlpha; }
+        set { mAlpha = System.Math.Clamp(value, 0f, 1f); }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public Vector2 clipOffset
+    {
+        get { return mClipOffset; }
+        set { mClipOffset = value; }
+    }
+
+    // x, y: centre of the clip area; z, w: its width and height.
+    public Vector4 baseClipRegion
+    {
+        get { return mClipRegion; }
+        set { mClipRegion = value; }
+    }
+
+    public float width
+    {
+        get { return mClipRegion.z; }
+    }
+
+    public float height
+    {
+        get { return mClipRegion.w; }
+    }
+}
+
+public class UIRoot : MonoBehaviour
+{
+    public static List<UIRoot> list = new List<UIRoot>();
+
+    protected void OnEnable()
+    {
+        list.Add(this);
+    }
+
+    protected void OnDisable()
+    {
+        list.Remove(this);
+    }
+}
+
+public class UIWidgetContainer : MonoBehaviour
+{
+}
+
+// Plays the atlas sprites whose names start with namePrefix, in name order.
+public class UISpriteAnimation : MonoBehaviour
+{
+    public int framesPerSecond = 30;
+    public bool loop = true;
+
+    private string mPrefix = "";
+    private List<string> mFrames = new List<string>();
+    private bool mActive = true;
+    private float mDelta;
+    private int mIndex;
+
+    public string namePrefix
+    {
+        get { return mPrefix; }
+        set
+        {
+            if (mPrefix == value)
+            {
+                return;
+            }
+            mPrefix = value;
+            RebuildSpriteList();
+        }
+    }
+
+    public bool isPlaying
+    {
+        get { return mActive; }
+    }
+
+    public void Play()
+    {
+        mActive = true;
+    }
+
+    public void Pause()
+    {
+        mActive = false;
+    }
+
+    protected void Start()
+    {
+        RebuildSpriteList();
+    }
+
+    protected void Update()
+    {
+        UISprite sprite = NGUITools.Find<UISprite>(gameObject);
+        if (!mActive || sprite == null || mFrames.Count < 2 || framesPerSecond <= 0)
+        {
+            return;
+        }
+        float rate = 1f / framesPerSecond;
+        mDelta += Time.deltaTime;
+        while (mActive && mDelta >= rate)
+        {
+            mDelta -= rate;
+            if (++mIndex >= mFrames.Count)
+            {
+                mIndex = 0;
+                mActive = loop;
+            }
+            if (mActive)
+            {
+                sprite.spriteName = mFrames[mIndex];
+            }
+        }
+    }
+
+    private void RebuildSpriteList()
+    {
+        mFrames.Clear();
+        mIndex = 0;
+        UISprite sprite = NGUITools.Find<UISprite>(gameObject);
+        if (sprite == null || sprite.atlas == null)
+        {
+            return;
+        }
+        foreach (string name in sprite.atlas.spriteNames)
+        {
+            if (string.IsNullOrEmpty(mPrefix) || name.StartsWith(mPrefix))
+            {
+                mFrames.Add(name);
+            }
+        }
+        mFrames.Sort(string.CompareOrdinal);
+        if (mFrames.Count > 0)
+        {
+            sprite.spriteName = mFrames[0];
+        }
+    }
+}
