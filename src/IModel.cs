@@ -1,0 +1,6 @@
+public interface IModel
+{
+    void AddObserver(string type, NotificationObserver observer);
+
+    void RemoveObserver(string type, NotificationObserver observer);
+}

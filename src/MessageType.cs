@@ -1,0 +1,7 @@
+/// <summary>
+/// Socket module numbers.
+/// </summary>
+public enum MessageType
+{
+    FUBEN_MODEL = 4,
+}
