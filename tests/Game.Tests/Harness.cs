@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A run of the game from its start: a fresh scene with GameManager, the server stand-in on the
+/// ports the shipped Config.xml names, replies made for the test, and PlayerPrefs in a new folder.
+/// </summary>
+public class Harness : IDisposable
+{
+    public static readonly string Root = FindRoot();
+    public readonly GameServerInstance Server;
+    public readonly string DataPath;
+
+    public Harness(string replies, string dataFolder = null, string dataPath = null)
+    {
+        EngineLoop.Reset();
+        ResetStatics();
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
+        string file = Path.Combine(DataPath, "replies.json");
+        File.WriteAllText(file, replies);
+        Server = GameServerHost.Start(file, dataFolder ?? Path.Combine(Root, "stubs/GameServer/data"), 47310, 47311);
+        new GameObject("GameManager").AddComponent<GameManager>();
+        RunUntil(() => !string.IsNullOrEmpty(Label("Login/Bottom/ChannelButton/Label")));
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        SocketManager.GetInstance().Close();
+        Server.Stop();
+    }
+
+    // Models and the socket client live as long as the program: a test starts them anew.
+    private static void ResetStatics()
+    {
+        if (typeof(SocketManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null)
+        {
+            SocketManager.GetInstance().Close();
+        }
+        typeof(SocketManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ((System.Collections.IDictionary)typeof(ModelManager).GetField("mModels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+    }
+
+    public void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += 0.05f)
+        {
+            EngineLoop.Frame(0.05f);
+            Thread.Sleep(2);
+        }
+    }
+
+    public bool RunUntil(Func<bool> done, float seconds = 10f)
+    {
+        for (float t = 0f; t < seconds; t += 0.05f)
+        {
+            if (done())
+            {
+                return true;
+            }
+            EngineLoop.Frame(0.05f);
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    /// <summary>
+    /// The active object at PATH below the UI root, by child names only (null if missing).
+    /// </summary>
+    public static GameObject Find(string path)
+    {
+        GameObject root = GameObject.Find("GameManager");
+        Transform node = root == null ? null : root.transform.Find("UIRoot");
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = null;
+            for (int i = 0; node != null && i < node.childCount; i++)
+            {
+                if (node.GetChild(i).name == name && node.GetChild(i).gameObject.activeInHierarchy)
+                {
+                    next = node.GetChild(i);
+                }
+            }
+            node = next;
+        }
+        return node == null ? null : node.gameObject;
+    }
+
+    public void Click(string path)
+    {
+        GameObject go = Find(path);
+        Assert.True(go != null, "no such object: " + path);
+        UICamera.Click(go);
+        Run(0.25f);
+    }
+
+    public void Type(string path, string text)
+    {
+        Find(path).GetComponent<UIInput>().value = text;
+    }
+
+    public static string Label(string path)
+    {
+        GameObject go = Find(path);
+        return go == null ? null : go.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>
+    /// True when an active label anywhere on screen shows TEXT.
+    /// </summary>
+    public static bool Shows(string text)
+    {
+        foreach (GameObject root in EngineLoop.Roots)
+        {
+            foreach (UILabel label in root.GetComponentsInChildren<UILabel>(false))
+            {
+                if (label.text == text)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    public bool Received(string line)
+    {
+        return RunUntil(() => Server.Requests.Exists(r => r.StartsWith(line)));
+    }
+
+    private static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.slnx")))
+        {
+            dir = Path.GetDirectoryName(dir);
+        }
+        return dir;
+    }
+}

@@ -1,0 +1,84 @@
+using Xunit;
+
+public class LoginTests
+{
+    private const string Notices = "\"/api/loginmsg/getFrontMessage.php\": \"0*0**0*1.0.0******1*0**1\", \"/api/loginmsg/getLoginMessage.php\": \"0*0**0*1.0.0******1*0**1\"";
+    private const string LoginOk = "\"1,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
+    private const string Window = "Login/AccountWindow(Clone)/NormalGame/Login/";
+
+    private static string Replies(params string[] entries)
+    {
+        return "{" + Notices + ", " + string.Join(", ", entries) + "}";
+    }
+
+    private static void SignIn(Harness game, string user, string password)
+    {
+        game.Click("Login/Bottom/FastEnterButton");
+        game.Type(Window + "Form/Username/Input", user);
+        game.Type(Window + "Form/Password/Input", password);
+        game.Click(Window + "Login");
+    }
+
+    [Fact]
+    public void StartShowsVersionAndListedServer()
+    {
+        using (Harness game = new Harness(Replies(LoginOk)))
+        {
+            Assert.Equal("1.0.0", Harness.Label("Login/Bottom/Version"));
+            Assert.Equal("S1 Dawn", Harness.Label("Login/Bottom/ChannelButton/Label"));
+            Assert.Equal("flag_1", Harness.Find("Login/Bottom/ChannelButton/Sprite").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
+    public void PickingAServerChangesTheLabel()
+    {
+        using (Harness game = new Harness(Replies(LoginOk)))
+        {
+            game.Click("Login/Bottom/ChannelButton");
+            game.Click("Login/ChannelWindow(Clone)/ScrollView/Layout/ChannelItemRenderer2");
+            Assert.Equal("S3 Ember", Harness.Label("Login/Bottom/ChannelButton/Label"));
+        }
+    }
+
+    [Fact]
+    public void AccountWindowRefusesEmptyFieldsThenSignsIn()
+    {
+        using (Harness game = new Harness(Replies(LoginOk)))
+        {
+            SignIn(game, "alice", "");
+            Assert.True(Harness.Shows("Account or password cannot be empty.!!"));
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 1,1"));
+
+            game.Type(Window + "Form/Password/Input", "secret");
+            game.Click(Window + "Login");
+            Assert.True(game.Received("<- 1,1 {\"username\":\"alice\",\"password\":\"secret\"}"));
+            Assert.True(game.RunUntil(() => UnityEngine.GameObject.Find("GameManager").transform.Find("UIRoot/Login/Bottom/AccountButton/Label").GetComponent<UILabel>().text == "alice"));
+        }
+    }
+
+    [Fact]
+    public void FailedLoginShowsTheServerMessage()
+    {
+        using (Harness game = new Harness(Replies("\"1,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Wrong password\"}}")))
+        {
+            SignIn(game, "alice", "bad");
+            Assert.True(game.RunUntil(() => Harness.Shows("Wrong password")));
+        }
+    }
+
+    [Theory]
+    [InlineData(0, "Load")]
+    [InlineData(1, "Create")]
+    public void EnterShowsLoadOrCreateForANewAccount(int isNew, string module)
+    {
+        string enter = "\"1,3\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"is_new\": " + isNew + ", \"xmlpath\": \"http://127.0.0.1:47311/Xml\", \"xmlversion\": 1}";
+        using (Harness game = new Harness(Replies(LoginOk, enter)))
+        {
+            SignIn(game, "alice", "secret");
+            game.Click("Login/Bottom/EnterButton");
+            Assert.True(game.Received("<- 1,3"));
+            Assert.True(game.RunUntil(() => Harness.Find(module) != null));
+        }
+    }
+}
