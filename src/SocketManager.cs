@@ -257,17 +257,7 @@ public class SocketManager
 
     private static bool ReadFull(NetworkStream stream, byte[] buffer)
     {
-        int done = 0;
-        while (done < buffer.Length)
-        {
-            int n = stream.Read(buffer, done, buffer.Length - done);
-            if (n <= 0)
-            {
-                return false;
-            }
-            done += n;
-        }
-        return true;
+        return stream.ReadAtLeast(buffer, buffer.Length, false) == buffer.Length;
     }
 
     private static object Convert(JsonData json)

@@ -243,17 +243,7 @@ public class GameServerInstance
 
     private static bool ReadFull(Stream stream, byte[] buffer)
     {
-        int done = 0;
-        while (done < buffer.Length)
-        {
-            int n = stream.Read(buffer, done, buffer.Length - done);
-            if (n <= 0)
-            {
-                return false;
-            }
-            done += n;
-        }
-        return true;
+        return stream.ReadAtLeast(buffer, buffer.Length, false) == buffer.Length;
     }
 
     private void ServeHttp(TcpClient client)
