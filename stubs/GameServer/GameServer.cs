@@ -224,21 +224,30 @@ public class GameServerInstance
             JsonData data = frame.ContainsKey("data") ? frame["data"] : null;
             string key = module + "," + cmd;
             Print("<- " + key + " " + ToJson(data));
-            if (!mReplies.IsObject || !mReplies.ContainsKey(key))
+            if (mReplies.IsObject && mReplies.ContainsKey(key))
             {
-                continue;
+                Send(stream, module, cmd, FindReply(key));
             }
-            JsonData reply = FindReply(key);
-            string json = "{\"module\":" + module + ",\"cmd\":" + cmd + ",\"data\":" + ToJson(reply) + "}";
-            byte[] bytes = Encoding.UTF8.GetBytes(json);
-            byte[] frameBytes = new byte[4 + bytes.Length];
-            frameBytes[0] = (byte)(bytes.Length >> 24);
-            frameBytes[1] = (byte)(bytes.Length >> 16);
-            frameBytes[2] = (byte)(bytes.Length >> 8);
-            frameBytes[3] = (byte)bytes.Length;
-            Array.Copy(bytes, 0, frameBytes, 4, bytes.Length);
-            stream.Write(frameBytes, 0, frameBytes.Length);
+            // Pushes: the entry "m,c push" is a list of frames {"module":..,"cmd":..,"data":..}, all sent unasked after the answer to m,c.
+            JsonData pushes = mReplies.IsObject && mReplies.ContainsKey(key + " push") ? mReplies[key + " push"] : null;
+            for (int i = 0; pushes != null && i < pushes.Count; i++)
+            {
+                Send(stream, (int)pushes[i]["module"], (int)pushes[i]["cmd"], pushes[i].ContainsKey("data") ? pushes[i]["data"] : null);
+            }
         }
+    }
+
+    private static void Send(Stream stream, int module, int cmd, JsonData reply)
+    {
+        string json = "{\"module\":" + module + ",\"cmd\":" + cmd + ",\"data\":" + ToJson(reply) + "}";
+        byte[] bytes = Encoding.UTF8.GetBytes(json);
+        byte[] frameBytes = new byte[4 + bytes.Length];
+        frameBytes[0] = (byte)(bytes.Length >> 24);
+        frameBytes[1] = (byte)(bytes.Length >> 16);
+        frameBytes[2] = (byte)(bytes.Length >> 8);
+        frameBytes[3] = (byte)bytes.Length;
+        Array.Copy(bytes, 0, frameBytes, 4, bytes.Length);
+        stream.Write(frameBytes, 0, frameBytes.Length);
     }
 
     private static bool ReadFull(Stream stream, byte[] buffer)

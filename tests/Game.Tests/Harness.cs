@@ -49,6 +49,43 @@ public class Harness : IDisposable
         ((System.Collections.IDictionary)typeof(ModelManager).GetField("mModels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
+    /// <summary>
+    /// Replies for a run that reaches the City: the notices, a good sign-in and enter, the player's
+    /// data PLAYER (the 2,1 reply) and ENTRIES ("\"m,c\": {...}", each one key of the replies file).
+    /// </summary>
+    public static string CityReplies(string player, params string[] entries)
+    {
+        string start = "\"/api/loginmsg/getFrontMessage.php\": \"0*0**0*1.0.0******1*0**1\", \"/api/loginmsg/getLoginMessage.php\": \"0*0**0*1.0.0******1*0**1\", "
+            + "\"1,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}, "
+            + "\"1,3\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"is_new\": 0, \"xmlpath\": \"http://127.0.0.1:47311/Xml\", \"xmlversion\": 1}, "
+            + "\"2,1\": " + player;
+        return "{" + start + (entries.Length == 0 ? "" : ", " + string.Join(", ", entries)) + "}";
+    }
+
+    /// <summary>
+    /// Signs in through the account window, enters and runs until the City is shown.
+    /// </summary>
+    public void EnterCity()
+    {
+        string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
+        Click("Login/Bottom/FastEnterButton");
+        Type(window + "Form/Username/Input", "alice");
+        Type(window + "Form/Password/Input", "secret");
+        Click(window + "Login");
+        Assert.True(Received("<- 1,1"));
+        Click("Login/Bottom/EnterButton");
+        Assert.True(RunUntil(() => ModuleManager.City != null), "the City was not reached");
+    }
+
+    /// <summary>
+    /// Shows MODULE as the hub screens do (ModuleManager.Show) and runs a few frames.
+    /// </summary>
+    public void Show(string module)
+    {
+        ModuleManager.Show(module);
+        Run(0.5f);
+    }
+
     public void Run(float seconds)
     {
         for (float t = 0f; t < seconds; t += 0.05f)
