@@ -1,5 +1,27 @@
 using System.Collections.Generic;
 
+// Dungeon protocol (module 4, MessageType.FUBEN_MODEL; commands FubenMsgType), each reply with actionResult:
+//   4,1  normal list     request none                         reply {listvo [{dungeon_id, is_open, cur_star, all_stars, change [box state],
+//                                                                    npc_info [{npc_id, is_beat, degree, fight, show}]}], ctime, clean_time}
+//   4,2  normal fight    (the fight of a node)                reply {data {luckyinfo [{bid, id, num}]}}
+//   4,3  sweep           request {dungeon_id, npc_id, type_army} reply {rewardinfo [{rewardinfo, spoils, luckyinfo: [{bid, id, num}]}]}
+//   4,4  elite list      request none                         reply {proc [used, max], listvo [{elite_id, is_open}]}
+//   4,5  elite fight     (the fight of an elite dungeon)      reply none read
+//   4,6  star ranking    request none                         reply {selfinfo, listvo [{order, cuser_id, name, level, hero_id, battle_num, star, max_fuben_id}]}
+//   4,7  challenge node  request {dungeon_id, npc_id, type_army} reply {herolist}: then BattleModel.StartBattle
+//   4,8  challenge elite request {elite_id}                   reply {herolist}: then BattleModel.StartBattle
+//   4,9  star box        request {dungeon_id, cstar}          reply {rewardvo [{bid, id, num}]}
+//   4,10 event list      request none                         reply {listvo [{dungeon_id, proc}]}
+//   4,11 challenge event request {dungeon_id}                 reply {herolist}: then BattleModel.StartBattle
+//   4,12 pre-buy         request {ftype: 1 elite, 2/3/4 events 250001/250002/250003} reply {gold, has_buy, vip_lv, max_buy}
+//   4,13 buy attempt     request {ftype}                      reply {actionResult}
+//   4,14 clear sweep CD  request none                         reply {actionResult}
+//   4,15 sweep CD        request none                         reply {ctime, clean_time}
+//   4,16 star exchange   request none                         reply {has, pnum, star_id}
+//   4,17 exchange hero   request {star, is_gold}              reply {has, pnum, star_id}
+//   4,18 node attempts   request none                         reply {num, gold, proc_count}
+//   4,19 buy node tries  request {dungeon_id, npc_id}         reply {actionResult}
+
 /// <summary>
 /// 副本数据模块
 /// </summary>

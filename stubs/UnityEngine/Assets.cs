@@ -121,10 +121,38 @@ namespace UnityEngine
             Type type = FindBehaviour(name);
             if (type != null)
             {
-                template.AddComponent(type);
+                Wire(template.AddComponent(type), type.Assembly, 3);
             }
             mCache[key] = template;
             return template;
+        }
+
+        // A prefab's references: each empty public field of the game's behaviour that names a part
+        // (a GameObject, Transform or component) points at a child of the field's name carrying it.
+        private static void Wire(Component behaviour, Assembly game, int depth)
+        {
+            foreach (FieldInfo f in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                Type t = f.FieldType;
+                bool part = t == typeof(GameObject) || t == typeof(Transform) || GameObject.CanAdd(t);
+                if (f.DeclaringType.Assembly != game || !part || f.GetValue(behaviour) != null)
+                {
+                    continue;
+                }
+                GameObject child = new GameObject(f.Name, false);
+                child.transform.SetParent(behaviour.transform, false);
+                if (t == typeof(GameObject) || t == typeof(Transform))
+                {
+                    f.SetValue(behaviour, t == typeof(GameObject) ? (object)child : child.transform);
+                    continue;
+                }
+                Component c = child.AddComponent(t);
+                f.SetValue(behaviour, c);
+                if (t.Assembly == game && depth > 0)
+                {
+                    Wire(c, game, depth - 1);
+                }
+            }
         }
 
         private static Type FindBehaviour(string name)
@@ -144,7 +172,7 @@ namespace UnityEngine
                 types.AddRange(all.Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract));
             }
             string window = name.EndsWith("Window") ? name.Substring(0, name.Length - 6) + "Controller" : null;
-            string[] candidates = { name, "UI" + name, name + "Controller", window, "Modules." + name + "." + name + "Controller" };
+            string[] candidates = { name, "UI" + name, name + "Controller", window, "Modules." + name + "." + name + "Controller", name + "Module" };
             foreach (string candidate in candidates)
             {
                 Type hit = candidate == null ? null : types.FirstOrDefault(t => t.FullName == candidate || (t.Name == candidate && !candidate.Contains('.')));
