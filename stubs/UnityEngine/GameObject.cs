@@ -67,6 +67,44 @@ namespace UnityEngine
             }
         }
 
+        // A prefab sets its script's public references; on a placeholder each unset one is a child
+        // named after the field (with that component), and an unset array is empty.
+        private void FillPrefabFields(MonoBehaviour mb)
+        {
+            foreach (System.Reflection.FieldInfo f in mb.GetType().GetFields())
+            {
+                string assembly = f.DeclaringType.Assembly.GetName().Name;
+                if (f.IsStatic || f.GetValue(mb) != null || assembly == "UnityEngine" || assembly == "NGUI")
+                {
+                    continue;
+                }
+                if (f.FieldType.IsArray && (f.FieldType.GetElementType() == typeof(GameObject) || CanAdd(f.FieldType.GetElementType())))
+                {
+                    f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
+                else if (f.FieldType == typeof(GameObject) || (CanAdd(f.FieldType) && !HasAbove(f.FieldType)))
+                {
+                    GameObject child = new GameObject(f.Name, false);
+                    child.mPlaceholder = true;
+                    child.transform.SetParent(transform, false);
+                    f.SetValue(mb, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
+                }
+            }
+        }
+
+        // Stops a script whose fields lead back to its own type from filling without end.
+        private bool HasAbove(Type type)
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                if (t.gameObject.mComponents.Exists(c => type.IsInstanceOfType(c)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal static bool CanAdd(Type type)
         {
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
@@ -79,6 +117,10 @@ namespace UnityEngine
             mComponents.Add(c);
             if (c is MonoBehaviour mb)
             {
+                if (mPlaceholder || mTemplate)
+                {
+                    FillPrefabFields(mb);
+                }
                 EngineLoop.Behaviours.Add(mb);
                 EngineLoop.RefreshBehaviour(mb);
             }
