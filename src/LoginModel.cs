@@ -6,6 +6,7 @@ using System.Xml;
 //   1,2 register request {username, password}  reply {actionResult}
 //   1,3 enter    request {username, password, channel}
 //                reply {actionResult, is_new (1: create a character), xmlpath, xmlversion, scriptversion (optional)}
+//   1,4 create   request {name}                 reply {actionResult}; on success the game is entered as after 1,3
 // actionResult is {result (1 = ok), msg}; a failed reply's msg is what the player is shown.
 public class LoginModel : Model
 {
@@ -13,6 +14,7 @@ public class LoginModel : Model
     private const int CMD_LOGIN = 1;
     private const int CMD_REGISTER = 2;
     private const int CMD_ENTER = 3;
+    private const int CMD_CREATE = 4;
 
     public ListCollection ChannelCollection;
     public ChannelValue ChannelValue = new ChannelValue();
@@ -30,6 +32,7 @@ public class LoginModel : Model
         socket.RegisterCallback(MODULE, CMD_LOGIN, LoginCallback, false);
         socket.RegisterCallback(MODULE, CMD_REGISTER, RegisterCallback, false);
         socket.RegisterCallback(MODULE, CMD_ENTER, EnterCallback, false);
+        socket.RegisterCallback(MODULE, CMD_CREATE, CreateCallback, false);
     }
 
     public void ParseConfigXml(string text)
@@ -144,6 +147,13 @@ public class LoginModel : Model
         SocketManager.GetInstance().PushMessage(MODULE, CMD_ENTER, request);
     }
 
+    public void DoCreate(string name)
+    {
+        ASObject request = new ASObject();
+        request["name"] = name;
+        SocketManager.GetInstance().PushMessage(MODULE, CMD_CREATE, request);
+    }
+
     // Events of the platform SDK (see PlatformManager): "login" "user,pwd", "loginFailed" msg,
     // "register" "user,pwd", "registerFailed" msg, "logout".
     public void OnPlatformEvent(string type, object data)
@@ -252,5 +262,16 @@ public class LoginModel : Model
         {
             NotifyAnObserver("EnterSucceed", response);
         }
+    }
+
+    private void CreateCallback(ASObject response, ASObject request)
+    {
+        ActionResult result = ObjectHelper.Get<ActionResult>(response["actionResult"]);
+        if (result.result != 1)
+        {
+            NotifyAnObserver("CreateFailed", result.msg);
+            return;
+        }
+        NotifyAnObserver("EnterSucceed", response);
     }
 }

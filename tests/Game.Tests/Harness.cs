@@ -63,9 +63,9 @@ public class Harness : IDisposable
     }
 
     /// <summary>
-    /// Signs in through the account window, enters and runs until the City is shown.
+    /// Signs in as alice through the account window, then presses Enter.
     /// </summary>
-    public void EnterCity()
+    public void SignInAndEnter()
     {
         string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
         Click("Login/Bottom/FastEnterButton");
@@ -74,6 +74,14 @@ public class Harness : IDisposable
         Click(window + "Login");
         Assert.True(Received("<- 1,1"));
         Click("Login/Bottom/EnterButton");
+    }
+
+    /// <summary>
+    /// Signs in, enters and runs until the City is shown.
+    /// </summary>
+    public void EnterCity()
+    {
+        SignInAndEnter();
         Assert.True(RunUntil(() => ModuleManager.City != null), "the City was not reached");
     }
 

@@ -1,0 +1,48 @@
+using Xunit;
+
+public class CreateTests
+{
+    // The shipped start with an enter reply that sends a new account to Create, and CREATE as the 1,4 reply.
+    private static string Replies(string create)
+    {
+        return Harness.CityReplies("{\"user\": {\"id\": 1001, \"nickname\": \"Mylo\", \"level\": 1}}", "\"1,4\": " + create)
+            .Replace("\"is_new\": 0", "\"is_new\": 1");
+    }
+
+    private static void EnterNewAccount(Harness game)
+    {
+        game.SignInAndEnter();
+        Assert.True(game.RunUntil(() => Harness.Find("Create/Name/Input") != null));
+    }
+
+    [Fact]
+    public void NewAccountGetsAGeneratedNameAndEntersTheCityWithTheTypedOne()
+    {
+        using (Harness game = new Harness(Replies("{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}")))
+        {
+            EnterNewAccount(game);
+            Assert.False(string.IsNullOrEmpty(Harness.Find("Create/Name/Input").GetComponent<UIInput>().value));
+            game.Click("Create/Gender/Female");
+            game.Click("Create/Name/RandomButton");
+            Assert.False(string.IsNullOrEmpty(Harness.Find("Create/Name/Input").GetComponent<UIInput>().value));
+
+            game.Type("Create/Name/Input", "Mylo");
+            game.Click("Create/ConfirmButton");
+            Assert.True(game.Received("<- 1,4 {\"name\":\"Mylo\"}"));
+            Assert.True(game.RunUntil(() => ModuleManager.City != null));
+        }
+    }
+
+    [Fact]
+    public void FailedCreateShowsTheMessageAndStaysOnCreate()
+    {
+        using (Harness game = new Harness(Replies("{\"actionResult\": {\"result\": 0, \"msg\": \"Name taken\"}}")))
+        {
+            EnterNewAccount(game);
+            game.Click("Create/ConfirmButton");
+            Assert.True(game.RunUntil(() => Harness.Shows("Name taken")));
+            Assert.NotNull(Harness.Find("Create"));
+            Assert.Null(Harness.Find("Load"));
+        }
+    }
+}
