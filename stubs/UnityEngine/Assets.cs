@@ -121,38 +121,10 @@ namespace UnityEngine
             Type type = FindBehaviour(name);
             if (type != null)
             {
-                Wire(template.AddComponent(type), type.Assembly, 3);
+                template.AddComponent(type);
             }
             mCache[key] = template;
             return template;
-        }
-
-        // A prefab's references: each empty public field of the game's behaviour that names a part
-        // (a GameObject, Transform or component) points at a child of the field's name carrying it.
-        private static void Wire(Component behaviour, Assembly game, int depth)
-        {
-            foreach (FieldInfo f in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                Type t = f.FieldType;
-                bool part = t == typeof(GameObject) || t == typeof(Transform) || GameObject.CanAdd(t);
-                if (f.DeclaringType.Assembly != game || !part || f.GetValue(behaviour) != null)
-                {
-                    continue;
-                }
-                GameObject child = new GameObject(f.Name, false);
-                child.transform.SetParent(behaviour.transform, false);
-                if (t == typeof(GameObject) || t == typeof(Transform))
-                {
-                    f.SetValue(behaviour, t == typeof(GameObject) ? (object)child : child.transform);
-                    continue;
-                }
-                Component c = child.AddComponent(t);
-                f.SetValue(behaviour, c);
-                if (t.Assembly == game && depth > 0)
-                {
-                    Wire(c, game, depth - 1);
-                }
-            }
         }
 
         private static Type FindBehaviour(string name)
