@@ -7,4 +7,5 @@ public class EquipValue
     public int item_id;
     public int level;
     public int hpos;
+    public AttributeAddValue property_add;
 }

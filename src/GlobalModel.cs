@@ -188,6 +188,36 @@ public class GlobalModel : Model
         return mGenuines.FindAll(v => v.hpos == hpos);
     }
 
+    public List<TreasureValue> GetTreasuresByMinorType(int minorType)
+    {
+        return Treasures.FindAll(v =>
+        {
+            XmlItemTreasure xml = XmlModel.Get<XmlItemTreasure>(v.item_id);
+            return xml != null && xml.minor_type == minorType;
+        });
+    }
+
+    public List<EquipValue> GetEquipsByMinorType(int minorType)
+    {
+        return Equips.FindAll(v =>
+        {
+            XmlItemArm xml = XmlModel.Get<XmlItemArm>(v.item_id);
+            return xml != null && xml.minor_type == minorType;
+        });
+    }
+
+    /// <summary>
+    /// The genuines not set on this hero, leaving out experience genuines (no base attribute).
+    /// </summary>
+    public List<GenuineValue> GetBackupGenuinesExceptExp(int hpos)
+    {
+        return mGenuines.FindAll(v =>
+        {
+            XmlZhenqi xml = XmlModel.Get<XmlZhenqi>(v.item_id);
+            return v.hpos != hpos && xml != null && !string.IsNullOrEmpty(xml.base_attrl);
+        });
+    }
+
     public DaoHengHeroValue GetDaohengHeroByID(int heroId)
     {
         return DaohengHeroes.Find(v => v.hero_id == heroId);

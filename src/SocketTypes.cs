@@ -13,5 +13,6 @@ public class CMD
     {
         CMD_FAMILY = 9,
         CMD_MAIL = 10,
+        CMD_FRIEND = 11,
     }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// A stack of treasure fragments; item_id is the XmlItemTreasureFragment row.
+/// </summary>
+public class TreasureFragmentValue
+{
+    public int etid;
+    public int item_id;
+    public int num;
+}
