@@ -121,10 +121,27 @@ namespace UnityEngine
             Type type = FindBehaviour(name);
             if (type != null)
             {
-                template.AddComponent(type);
+                Wire(template, template.AddComponent(type), type.Assembly, 0);
             }
             mCache[key] = template;
             return template;
+        }
+
+        // The prefab's wiring: a public field of the game's behaviour that holds a component points
+        // at a child named after the field, carrying that component (wired the same way in turn).
+        private static void Wire(GameObject go, Component comp, Assembly game, int depth)
+        {
+            foreach (FieldInfo f in comp.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.DeclaringType.Assembly == game && GameObject.CanAdd(f.FieldType) && f.GetValue(comp) == null && depth < 4)
+                {
+                    GameObject child = new GameObject(f.Name, false);
+                    child.transform.AttachRaw(go.transform);
+                    Component c = child.AddComponent(f.FieldType);
+                    f.SetValue(comp, c);
+                    Wire(child, c, game, depth + 1);
+                }
+            }
         }
 
         private static Type FindBehaviour(string name)
