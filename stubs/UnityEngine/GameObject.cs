@@ -82,7 +82,7 @@ namespace UnityEngine
                 {
                     f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                 }
-                else if (f.FieldType == typeof(GameObject) || (CanAdd(f.FieldType) && !HasAbove(f.FieldType)))
+                else if (f.FieldType == typeof(GameObject) || (CanAdd(f.FieldType) && !(f.FieldType.Assembly == f.DeclaringType.Assembly && HasAbove(f.FieldType))))
                 {
                     GameObject child = new GameObject(f.Name, false);
                     child.mPlaceholder = true;
