@@ -9,6 +9,7 @@ public class BattleFightValue
 {
     public ActionResult actionResult;
     public int win;
+    public ResourceValue[] luckyinfo;
     public List<BattleArmyValue> heroes;
     public List<BattleArmyValue>[] enemies;
 }

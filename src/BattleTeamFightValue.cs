@@ -10,4 +10,5 @@ public class BattleTeamFightValue
     public int getexp;
     public int silver;
     public int hero_soul;
+    public ResourceValue[] rewardinfo;
 }
