@@ -1,0 +1,10 @@
+namespace AppDLL
+{
+    /// <summary>
+    /// The faction warehouse.
+    /// </summary>
+    public class ArmyWarehouse : UIScriptBehaviour
+    {
+        public TypeEventHandler eventHandler;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Chat channels.
+/// </summary>
+public enum ChatType
+{
+    CHAT_TYPE_FACTION = 2,
+}

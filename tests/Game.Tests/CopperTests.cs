@@ -1,0 +1,143 @@
+using Xunit;
+
+public class CopperTests
+{
+    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
+    private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
+
+    // An orchard page of REGION: a free tree (pos 1) and OCCUPANT's tree (pos 2, extended OVERTIME
+    // times, 40 ingots for the next extension), the player's slot (that tree when the player holds it,
+    // else empty), one battle log entry, one theft.
+    private static string Page(int region, int occupant = 2002, int overtime = 0)
+    {
+        string slot = occupant == 1001 ? "\"region_id\": " + region + ", \"end_time\": 3600" : "\"region_id\": 0, \"end_time\": 0";
+        return "{" + Ok + ", \"region_id\": " + region + ", \"page_id\": 1, \"list\": ["
+            + "{\"region_id\": " + region + ", \"page_id\": 1, \"page_pos\": 1, \"type\": 1, \"end_time\": 0, \"cuser_id\": 0, \"gold\": 20}, "
+            + "{\"region_id\": " + region + ", \"page_id\": 1, \"page_pos\": 2, \"type\": 2, \"end_time\": 3600, \"cuser_id\": " + occupant + ", \"nickname\": \"Zhang Fei\", \"level\": 20, \"overtime\": " + overtime + ", \"gold\": 40}], "
+            + "\"user\": [{" + slot + ", \"page_id\": 1, \"page_pos\": 2, \"type\": 2, \"overtime\": " + overtime + ", \"gold\": 40}], "
+            + "\"mail\": [{\"moreType\": 0, \"battle_key\": \"b7\", \"mtitle\": \"Orchard battle\", \"text\": \"Zhang Fei looted your tree.\", \"time_str\": \"10:20\"}], "
+            + "\"msg\": [{\"message\": \"Zhang Fei stole 300 Silver.\", \"time_str\": \"09:15\"}]}";
+    }
+
+    private static Harness Open(params string[] entries)
+    {
+        Harness game = new Harness(Harness.CityReplies(Player, entries));
+        game.EnterCity();
+        game.Show("Copper");
+        Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
+        Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
+        return game;
+    }
+
+    // The popup's buttons are copies of one prefab: they are told apart by their place.
+    private static void ClickButton(Harness game, int index)
+    {
+        UnityEngine.Transform grid = Harness.Find("Copper/infoPanel/Popup/GridBtn").transform;
+        UICamera.Click(grid.GetChild(index).gameObject);
+        game.Run(0.25f);
+    }
+
+    [Fact]
+    public void TheOrchardShowsItsTreesAndOccupyingAFreeTreeSendsTheRequest()
+    {
+        using (Harness game = Open("\"47,1\": " + Page(1), "\"47,2\": " + Page(1, 1001, 0)))
+        {
+            Assert.Equal("Free", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer0/Label"));
+            Assert.Equal("Zhang Fei", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer1/Label"));
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
+            Assert.True(Harness.Shows("Common Peach Tree"));
+            Assert.True(Harness.Shows("Occupy"));
+            ClickButton(game, 0);
+            Assert.True(game.Received("<- 47,2 {\"region_id\":1,\"page_id\":1,\"page_pos\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label").StartsWith("Occupied")));
+        }
+    }
+
+    [Theory]
+    [InlineData(0, "Are you sure you want to spend[ffff00]40Ingot[-]to extend[00ff00]8hours[-]occupation time?？", "<- 47,3 ")]
+    [InlineData(1, "Are you sure you want to give up this peach tree?？", "<- 47,4 ")]
+    public void OnMyTreeExtendingAndGivingUpAskFirstThenSend(int button, string question, string request)
+    {
+        string mine = Page(1, 1001, 0);
+        using (Harness game = Open("\"47,1\": " + mine, "\"47,3\": " + mine, "\"47,4\": " + Page(1)))
+        {
+            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
+            Assert.True(Harness.Shows("Extend"));
+            ClickButton(game, button);
+            Assert.True(Harness.Shows(question));
+            game.Click("Alert(Clone)/Buttons/No");
+            game.Run(0.5f);
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith(request));
+            ClickButton(game, button);
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.Received(request + "{\"region_id\":1,\"page_id\":1,\"page_pos\":2}"));
+        }
+    }
+
+    [Fact]
+    public void ATreeExtendedTwiceOffersOnlyGivingUp()
+    {
+        string mine = Page(1, 1001, 2);
+        using (Harness game = Open("\"47,1\": " + mine))
+        {
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer1");
+            Assert.Equal(1, Harness.Find("Copper/infoPanel/Popup/GridBtn").transform.childCount);
+            Assert.True(Harness.Shows("Give up"));
+            game.Click("Copper/infoPanel/Popup/BtnPanel/CloseBtn");
+            Assert.Null(Harness.Find("Copper/infoPanel"));
+        }
+    }
+
+    [Fact]
+    public void AFailedOccupationShowsTheServersMessage()
+    {
+        using (Harness game = Open("\"47,1\": " + Page(1), "\"47,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Vit\"}}"))
+        {
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
+            ClickButton(game, 0);
+            Assert.True(game.RunUntil(() => Harness.Shows("Not enough Vit")));
+            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
+        }
+    }
+
+    [Fact]
+    public void TheStealingPopupListsWhoStole()
+    {
+        using (Harness game = Open("\"47,1\": " + Page(1)))
+        {
+            game.Click("Copper/MsgBtn");
+            Assert.True(Harness.Shows("Stealing Info"));
+            Assert.True(Harness.Shows("Zhang Fei stole 300 Silver."));
+            Assert.True(Harness.Shows("09:15"));
+            game.Click("Copper/msgPanel/Popup/BtnPanel/CloseBtn");
+            Assert.Null(Harness.Find("Copper/msgPanel"));
+        }
+    }
+
+    [Fact]
+    public void MyTreesWithNoneTellsThePlayer()
+    {
+        using (Harness game = Open("\"47,1\": " + Page(1)))
+        {
+            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
+            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
+            Assert.True(Harness.Shows("Maser, you have not yet occupied any peach tree."));
+            Assert.Null(Harness.Find("Copper/infoPanel"));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, "Occupying the Peach Orchard will cost[6ecefd] 2 Vit")]
+    [InlineData(3, "Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot")]
+    public void TheCostTextFollowsTheRegion(int region, string cost)
+    {
+        using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(region) + "]"))
+        {
+            game.Click("Copper/Region" + region);
+            Assert.True(game.Received("<- 47,1 {\"region_id\":" + region + ",\"page_id\":1}"));
+            game.Run(0.5f);
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
+            Assert.Equal(cost, Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
+        }
+    }
+}
