@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The peach orchard screen: the trees of a region's page ("Trees"), the player's trees ("MyTrees"),
-/// the battle log ("Mails"), the region buttons "Region1".."Region3", "MsgBtn" for the thefts and
+/// the battle log ("Mails", a tapped entry replays its battle), the region buttons "Region1".."Region3", "MsgBtn" for the thefts and
 /// "Return"; a tapped tree opens its info popup, whose requests go to CopperModel.
 /// </summary>
 public class CopperController : MonoBehaviour
@@ -64,6 +64,10 @@ public class CopperController : MonoBehaviour
         {
             infoPanel.gameObject.SetActive(true);
             infoPanel.Data = data;
+        }
+        else if (type == "ClickBattleKey")
+        {
+            ModelManager.GetModel<ReportModel>().DoReport(((CopperMailVO)data).battle_key);
         }
     }
 

@@ -140,4 +140,17 @@ public class CopperTests
             Assert.Equal(cost, Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
         }
     }
+
+    [Fact]
+    public void TheBattleLogShowsItsEntriesAndReplaysOne()
+    {
+        using (Harness game = Open("\"47,1\": " + Page(1)))
+        {
+            string row = "Copper/Mails/ListContent/CopperMailItemRenderer0/Mail/";
+            Assert.Equal("Zhang Fei looted your tree.", Harness.Label(row + "InfoLabel"));
+            Assert.Equal("Orchard battle", Harness.Label(row + "DesLabel"));
+            game.Click(row + "LookBtn");
+            Assert.True(game.Received("<- 20,1 {\"battle_key\":\"b7\"}"));
+        }
+    }
 }
