@@ -30,7 +30,8 @@ public class FightingController : UIScriptBehaviour
 		SubUserInfoController.Show(gameObject.transform, 22, -62);
 		
 		backgroundOne = UnityHelper.GetObject(transform, "BackgroundOne");
-		backgroundTwo = UnityHelper.GetObject(transform, "BackgroundTwo");
+		// The after-signup page is the FightingAfterController view.
+		backgroundTwo = UnityHelper.Get<FightingAfterController>(transform, "BackgroundTwo").gameObject;
 		
 		fightButton = UnityHelper.GetButton(transform, "BackgroundOne/FightButton");
 		
@@ -41,6 +42,7 @@ public class FightingController : UIScriptBehaviour
 		{
 			backgroundTwo.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 		}
+		OnChangeFightBefore();
 	}
 	
 	private void initEvent()

@@ -68,7 +68,7 @@ public class FightingModel : Model
 			
 			// mailinfo must be an array; a missing key throws and a null entry makes the foreach
 			// throw.
-			object[] mailInfoList = response["mailinfo"] as object[];
+			object[] mailInfoList = ObjectHelper.Get<object[]>(response["mailinfo"]);
 			foreach (ASObject mailInfo in mailInfoList)
 			{
 				FightingMailInfoVO fightingMail = ObjectHelper.Get<FightingMailInfoVO>(mailInfo);

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The day's state: the player's side (akinfo) and the opponent's (dfinfo), ttime the seconds till
+/// the next battle (below 0 once the day has ended, 0 while fighting), tact the round length
+/// (1 to 3), the day's battles and wins.
+/// </summary>
+public class FightingDayInfoVO
+{
+    public FightingSideVO akinfo;
+    public FightingSideVO dfinfo;
+    public int ttime;
+    public int tact;
+    public int win;
+    public List<FightingBattleVO> battle;
+}

@@ -1,0 +1,215 @@
+using UnityEngine;
+using Xunit;
+
+public class HellBattleTests
+{
+    private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
+    private const string Fail = "{\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Psyche Wood\"}}";
+
+    // The player, holding WOOD Psyche Wood (item 12093).
+    private static string Player(int wood = 0)
+    {
+        return "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, \"direct\": [{\"etid\": 1, \"item_id\": 12093, \"num\": " + wood + "}]}";
+    }
+
+    // Two goods (XmlHellShop/XmlMystery rows 1 and 2) and, for the hell store, FCOUNT free refreshes.
+    private static string Goods(int fcount = 1)
+    {
+        return "{" + Ok + ", \"shopList\": [{\"sid\": 1, \"bid\": 6, \"id\": 3001, \"num\": 2, \"has\": 0}, {\"sid\": 2, \"bid\": 1, \"id\": 2001, \"num\": 1, \"has\": 0}], \"ctime\": 60, \"fcount\": " + fcount + "}";
+    }
+
+    // The stage: two attribute totals, three buffs (the last not for sale), two star tiers.
+    private static string Stage(int top)
+    {
+        return "{" + Ok + ", \"floor\": 1, \"total_star\": 9, \"consume_star\": 7, \"property\": [{\"type\": 11, \"value\": 10}], "
+            + "\"tmp_property\": [{\"type\": 11, \"value\": 3, \"star\": 3, \"cc\": 1}, {\"type\": 12, \"value\": 6, \"star\": 6, \"cc\": 2}, {\"type\": 16, \"value\": 9, \"star\": 15, \"cc\": 0}], "
+            + "\"hell_id\": 2, \"silver\": 5000, \"reward\": {\"section_star\": 9, \"reward\": [{\"star\": 3, \"reward\": [{\"ctype\": \"item_consume\", \"bid\": 6, \"id\": 3001, \"num\": 2}]}, "
+            + "{\"star\": 9, \"reward\": [{\"ctype\": \"item\", \"bid\": 1, \"id\": 2001, \"num\": 1}]}]}, \"is_top\": " + top + "}";
+    }
+
+    private static Harness Open(string module, string request, string player, params string[] entries)
+    {
+        Harness game = new Harness(Harness.CityReplies(player, entries));
+        game.EnterCity();
+        game.Show(module);
+        Assert.True(game.Received(request));
+        game.Run(0.5f);
+        return game;
+    }
+
+    private static Transform Child(string path, int index)
+    {
+        return Harness.Find(path).transform.GetChild(index);
+    }
+
+    private static string Text(Transform parent, string path)
+    {
+        return parent.Find(path).GetComponent<UILabel>().text;
+    }
+
+    // A store cell's price and its icon: "20 daoju_yanghun".
+    private static string Price(int index)
+    {
+        Transform cell = Child(ModuleManager.Current.name + "/Goods/Grid", index);
+        return Text(cell, "ItemPrice/Price") + " " + cell.Find("ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName;
+    }
+
+    private static void Click(Harness game, Transform parent, string path)
+    {
+        UICamera.Click(parent.Find(path).gameObject);
+        game.Run(0.5f);
+    }
+
+    [Fact]
+    public void TheHellStoreShowsItsGoodsWithTheirPricesAndIcons()
+    {
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods()))
+        {
+            Assert.Equal("Hell Merchant", Harness.Label("HellStore/Title"));
+            Assert.Equal("20 daoju_yanghun", Price(0));
+            Assert.Equal("50 daoju_05", Price(1));
+            Assert.True(game.RunUntil(() => Harness.Label("HellStore/RefreshCountDown") == "Time till next free refresh：[00FF00]00:01:00[-]"));
+        }
+    }
+
+    [Theory]
+    [InlineData(2, 0, "Free refresh:[00FF00]2[-] times")]
+    [InlineData(0, 35, "[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]")]
+    [InlineData(0, 0, "[FF7F24]Psyche Wood can refresh[-][00FF00]0[-][FF7F24] times[-]")]
+    public void TheRefreshTextCountsFreeRefreshesElseTheWood(int fcount, int wood, string text)
+    {
+        string player = wood > 0 ? Player(wood) : "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
+        using (Harness game = Open("HellStore", "<- 33,10", player, "\"33,10\": " + Goods(fcount)))
+        {
+            Assert.Equal(text, Harness.Label("HellStore/RefreshTime"));
+        }
+    }
+
+    [Fact]
+    public void BuyingInTheHellStoreSendsTheGoodAndTellsTheExchange()
+    {
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}"))
+        {
+            Click(game, Child("HellStore/Goods/Grid", 1), "Buy");
+            Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
+            Assert.Equal(2, game.Server.Requests.FindAll(r => r.StartsWith("<- 33,10")).Count);
+        }
+    }
+
+    [Fact]
+    public void AFailedHellStoreBuyShowsTheServersMessage()
+    {
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": " + Fail))
+        {
+            Click(game, Child("HellStore/Goods/Grid", 0), "Buy");
+            Assert.True(game.RunUntil(() => Harness.Shows("Not enough Psyche Wood")));
+            Assert.False(Harness.Shows("Exchanged successfully."));
+        }
+    }
+
+    [Fact]
+    public void RefreshingTheHellStoreSendsTheRequestAndReopens()
+    {
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,12\": {" + Ok + "}"))
+        {
+            game.Click("HellStore/ButtonRefresh");
+            Assert.True(game.Received("<- 33,12 {\"from\":0}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Refreshed successfully")));
+            Assert.Equal(2, game.Server.Requests.FindAll(r => r.StartsWith("<- 33,10")).Count);
+        }
+    }
+
+    [Fact]
+    public void BackFromTheHellStoreShowsTheStage()
+    {
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,1\": " + Stage(0)))
+        {
+            game.Click("HellStore/Back");
+            Assert.True(game.Received("<- 33,1 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("HellBattle/WinBuff/Canvas/LabelCopy") == "[0cedde]No.2Stage"));
+            Assert.Equal("[f8e406]9", Harness.Label("HellBattle/WinBuff/Canvas/LabelSum/Sprite/Label"));
+            Assert.Equal("[f8e406]7", Harness.Label("HellBattle/WinBuff/Canvas/LabelLeft/Sprite/Label"));
+            Assert.Equal("[f8e406]HP[01fd30]+10%", Text(Child("HellBattle/WinBuff/Canvas/Grid", 0), "Label"));
+            Assert.Null(Harness.Find("HellBattle/Start"));
+        }
+    }
+
+    [Fact]
+    public void ABuffIsBoughtWithItsStarsUnlessItIsNotForSale()
+    {
+        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,3\": " + Stage(0)))
+        {
+            Assert.True(Child("HellBattle/WinBuff/Grid", 1).Find("Btn").GetComponent<UIButton>().isEnabled);
+            Assert.False(Child("HellBattle/WinBuff/Grid", 2).Find("Btn").GetComponent<UIButton>().isEnabled);
+            Click(game, Child("HellBattle/WinBuff/Grid", 1), "Btn");
+            Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
+        }
+    }
+
+    [Fact]
+    public void TheRewardViewListsTheStarTiers()
+    {
+        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0)))
+        {
+            game.Click("HellBattle/BtnReward");
+            Assert.Equal("Stage 2: gain stars to earn silver and items.", Harness.Label("HellBattle/Reward/Canvas/LabelDesc"));
+            Assert.Equal("[ffff00]9", Harness.Label("HellBattle/Reward/Canvas/LabelDesc/Star/Label"));
+            Assert.Equal("3", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer0/Star/Label"));
+            Assert.Equal("9", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/Star/Label"));
+            Assert.Equal("Iron Sword", Text(Child("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid", 0), "GoodName"));
+            Assert.Equal("5000", Text(Child("HellBattle/Reward/Canvas/ScrollView", 0), "num"));
+            game.Click("HellBattle/Reward/Canvas/BtnReturn");
+            Assert.Null(Harness.Find("HellBattle/Reward"));
+        }
+    }
+
+    [Theory]
+    [InlineData(3, "Your Rankings：3")]
+    [InlineData(0, "Your Rankings：Not ranked")]
+    public void TheRankViewShowsThePlayersPlace(int order, string text)
+    {
+        string rank = "{" + Ok + ", \"hell_list\": [{}, {}], \"self_order\": " + order + "}";
+        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,2\": " + rank))
+        {
+            game.Click("HellBattle/BtnRank");
+            Assert.True(game.Received("<- 33,2 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("HellBattle/Rank/Popup/LabelName") == text));
+            Assert.NotNull(Harness.Find("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1"));
+        }
+    }
+
+    [Fact]
+    public void TheStartNoticeSendsTheYesterdayChoiceAndCloses()
+    {
+        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(1), "\"33,4\": " + Stage(0)))
+        {
+            game.Click("HellBattle/Start/Canvas/Btn");
+            Assert.True(game.Received("<- 33,4 {\"type_id\":5}"));
+            Assert.Null(Harness.Find("HellBattle/Start"));
+        }
+    }
+
+    [Fact]
+    public void TheSecretStoreShowsItsGoodsWithTheirPricesAndIcons()
+    {
+        using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods()))
+        {
+            Assert.Equal("30 gold", Price(0));
+            Assert.Equal("200 ghost", Price(1));
+        }
+    }
+
+    [Fact]
+    public void BuyingAndRefreshingInTheSecretStoreSendTheirRequests()
+    {
+        using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods(), "\"22,6\": {" + Ok + "}", "\"22,7\": {" + Ok + "}"))
+        {
+            Click(game, Child("SecretStore/Goods/Grid", 0), "Buy");
+            Assert.True(game.Received("<- 22,6 {\"sid\":1,\"id\":3001}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
+            game.Click("SecretStore/ButtonRefresh");
+            Assert.True(game.Received("<- 22,7 {\"from\":0}"));
+        }
+    }
+}
