@@ -58,6 +58,9 @@ public class DungeonController : MonoBehaviour
 		mModel.AddObserver("GetFubenPreBuy",OnGetFubenPreBuy);
 		mModel.AddObserver("GeneralDungeonUpdate",OnGeneralDungeonUpdate);
 		
+		// The layout's tabs are one group that opens on the story dungeons.
+		tabGeneral.group = tabElite.group = tabActivity.group = 1;
+		tabGeneral.value = true;
 		EventDelegate.Add(tabGeneral.onChange, OnTabGeneral);
 		EventDelegate.Add(tabElite.onChange, OnTabElite);
 		EventDelegate.Add(tabActivity.onChange, OnTabActivity);

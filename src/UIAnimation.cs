@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -94,10 +95,14 @@ public class UIAnimation : MonoBehaviour
         mPlaying = true;
     }
 
+    /// <summary>
+    /// Plays again from the first frame.
+    /// </summary>
     public void ResetToBeginning()
     {
         mFrame = 0;
         mTime = 0f;
+        mPlaying = true;
         ShowFrame();
     }
 
@@ -134,6 +139,14 @@ public class UIAnimation : MonoBehaviour
             }
             else
             {
+                // Without frames (missing art) the frames that events wait for pass at once.
+                if (mFrames.Count == 0)
+                {
+                    foreach (int frame in mEvents.Keys.OrderBy(f => f).ToList())
+                    {
+                        mEvents[frame]();
+                    }
+                }
                 Finish();
             }
         }

@@ -99,9 +99,10 @@ public class UISprite : UIBasicSprite
     }
 }
 
+// A texture the layout would give is missing art here: a blank one.
 public class UITexture : UIBasicSprite
 {
-    private Texture mTexture;
+    private Texture mTexture = new Texture();
 
     public Texture mainTexture
     {
