@@ -1,0 +1,18 @@
+namespace AppDLL
+{
+    /// <summary>
+    /// The faction activities (building 200005): "DragonBossBattle" raises "Click_activity_button"
+    /// with the module it opens.
+    /// </summary>
+    public class ArmyActivityWin : UIScriptBehaviour
+    {
+        public TypeEventHandler eventHandler;
+        public EventHandler CloseHandler;
+
+        protected override void Start()
+        {
+            EventDelegate.Add(UnityHelper.GetButton(transform, "DragonBossBattle").onClick, () => eventHandler("Click_activity_button", new MoreActivityBtnValue { moduleName = "DragonBossBattle" }));
+            base.Start();
+        }
+    }
+}
