@@ -90,7 +90,7 @@ public static class Program
 
     private static GameObject Walk(Transform node, string[] names, int index)
     {
-        if (!node.gameObject.activeInHierarchy || node.name != names[index])
+        if (!node.gameObject.activeInHierarchy || node.name != names[index].Split('#')[0])
         {
             return null;
         }
@@ -98,8 +98,16 @@ public static class Program
         {
             return node.gameObject;
         }
+        // "Name#N" is the N-th active child of that name (rows of a list share one name).
+        string[] next = names[index + 1].Split('#');
+        int skip = next.Length > 1 ? int.Parse(next[1]) - 1 : 0;
         for (int i = 0; i < node.childCount; i++)
         {
+            if (skip > 0 && node.GetChild(i).name == next[0] && node.GetChild(i).gameObject.activeInHierarchy)
+            {
+                skip--;
+                continue;
+            }
             GameObject found = Walk(node.GetChild(i), names, index + 1);
             if (found != null)
             {
