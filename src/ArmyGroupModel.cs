@@ -29,7 +29,7 @@ using AppDLL;
 //   9,23 join team         request {team_id}        reply as 9,21
 //   9,24 leave team        request {}               reply as 9,21
 //   9,26 dismiss team      request {}               reply as 9,21
-//   9,27 team fight        request {}               reply {}
+//   9,27 team fight        request {}               reply {BattleTeamFightValue}
 /// <summary>
 /// The player's faction: the faction list, the own faction and its buildings, and the teams of the
 /// faction dungeon.
@@ -75,6 +75,7 @@ public class ArmyGroupModel : Model
         {
             Register(cmd, TeamCallback);
         }
+        Register(27, TeamFightCallback);
     }
 
     // A reply reaches its callback only when its actionResult is good; else its message is shown.
@@ -318,5 +319,21 @@ public class ArmyGroupModel : Model
     public void OnTeamFight()
     {
         Send(27);
+    }
+
+    // The fight's result window (ArmyCopyFightWin); once its rewards are taken, the dungeon and the
+    // stage's teams are asked again.
+    private void TeamFightCallback(ASObject response, ASObject request)
+    {
+        UnityEngine.GameObject go = UnityEngine.Object.Instantiate(AssetManager.LoadAtModule("ArmyCopyFightWin", "ArmyGroup")) as UnityEngine.GameObject;
+        PopupManager.AddPopup(go, true, true);
+        ArmyCopyFightWin win = go.GetComponent<ArmyCopyFightWin>();
+        win.eventHandler = (type, data) =>
+        {
+            PopupManager.RemovePopup(go);
+            OnOpenFuBen();
+            OnGetFuBenTeamInfo(openTeamFubenID);
+        };
+        win.Data = ObjectHelper.Get<BattleTeamFightValue>(response);
     }
 }
