@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A region being explored (45,2 and 45,3): adv_cout special encounters waiting, battle_num the
+/// player's power, ctime seconds of exploring left, nexttime seconds to the next event, and the
+/// events so far.
+/// </summary>
+public class ExploreAreaValue
+{
+    public enum Status
+    {
+        Idle,
+        Exploring,
+        Finished,
+    }
+
+    public int area_id;
+    public int adv_cout;
+    public int battle_num;
+    public int ctime;
+    public int dstatus;
+    public int nexttime;
+    public List<ExploreEventValue> eventlist = new List<ExploreEventValue>();
+}
