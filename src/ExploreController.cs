@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -37,12 +36,6 @@ public class ExploreController : Controller
         mReport = Panel<UIExploreReport>("Report");
         mShop = Panel<UIExploreShop>("Shop");
         mExchange = Panel<UIExploreExchange>("Exchange");
-        // Each reward block reads the kind its name gives (Common, Boss, PvPWin, PvPLost).
-        foreach (string name in new string[] { "Common", "Boss", "PvPWin", "PvPLost" })
-        {
-            UIExploreRewardRender render = UnityHelper.Get<UIExploreRewardRender>(mTotal, "ScrollView/" + name);
-            render.type = (UIExploreRewardRender.Type)Enum.Parse(typeof(UIExploreRewardRender.Type), name, true);
-        }
 
         EventDelegate.Add(UnityHelper.GetButton(transform, "ShopButton").onClick, OnClickShop);
 
@@ -163,14 +156,17 @@ public class ExploreController : Controller
         mLayout.DataProvider = new ListCollection(mModel.Nodes);
     }
 
-    // The area follows each reply, and its clock runs while it is shown.
+    // The area follows each reply, and its clock runs while it is shown with time left.
     private void OnUpdateArea(object data)
     {
         mNode.gameObject.SetActive(false);
         mTimeSelector.gameObject.SetActive(false);
         Open(mArea, mModel.Area);
         UpdateManager.GetInstance().RemoveTimerHandler(OnTimer);
-        UpdateManager.GetInstance().AddTimerHandler(OnTimer, 1, -1);
+        if (mModel.Area.ctime > 0)
+        {
+            UpdateManager.GetInstance().AddTimerHandler(OnTimer, 1, -1);
+        }
     }
 
     // Each second counts down; when the next event is due, the area is asked again.

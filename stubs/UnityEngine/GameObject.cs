@@ -68,12 +68,17 @@ namespace UnityEngine
         }
 
         // A prefab sets its script's public references; on a placeholder each unset one is a child
-        // named after the field (with that component), and an unset array is empty.
+        // named after the field (with that component), and an unset array is empty. A kind (an enum
+        // field) is the member the object is named after, if any ("Boss": Type.Boss).
         private void FillPrefabFields(MonoBehaviour mb)
         {
             foreach (System.Reflection.FieldInfo f in mb.GetType().GetFields())
             {
                 string assembly = f.DeclaringType.Assembly.GetName().Name;
+                if (f.FieldType.IsEnum && !f.IsStatic && Enum.TryParse(f.FieldType, name, true, out object kind))
+                {
+                    f.SetValue(mb, kind);
+                }
                 if (f.IsStatic || f.GetValue(mb) != null || assembly == "UnityEngine" || assembly == "NGUI")
                 {
                     continue;
