@@ -144,7 +144,7 @@ namespace UnityEngine
                 types.AddRange(all.Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract));
             }
             string window = name.EndsWith("Window") ? name.Substring(0, name.Length - 6) + "Controller" : null;
-            string[] candidates = { name, "UI" + name, name + "Controller", window, "Modules." + name + "." + name + "Controller" };
+            string[] candidates = { name, "UI" + name, name + "Controller", window, "Modules." + name + "." + name + "Controller", name + "Module" };
             foreach (string candidate in candidates)
             {
                 Type hit = candidate == null ? null : types.FirstOrDefault(t => t.FullName == candidate || (t.Name == candidate && !candidate.Contains('.')));
