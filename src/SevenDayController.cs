@@ -40,6 +40,8 @@ public class SevenDayController : Controller
 
         mTabHalf = UnityHelper.Get<UIToggle>(transform, "Tab/TabHalf");
         EventDelegate.Add(mTabHalf.onChange, OnChangeHalf);
+        // The award tab starts selected; its change event sends the first info request.
+        mTabAward.value = true;
 
         GameObject dayCanvasObj = UnityHelper.GetObject(transform, "DayCanvas");
         mDayCanvas = ScriptManager.AddScript(dayCanvasObj, "SevenDayDayCanvas");
