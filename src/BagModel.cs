@@ -1,3 +1,11 @@
+// Bag protocol (module 3; EquipModel shares 3,5 and 3,8 for its own bids):
+//   3,5  sell        request {bid (6 items, 3 treasures), istr "etid:num|..."}  reply {actionResult}
+//   3,8  expand      request {bid}                          reply {actionResult}
+//   3,13 use item    request {etid, num, inkey}             reply {actionResult, list [ResourceValue]}
+//   3,14 rename      request {nickname} (uses a rename card)  reply {actionResult}
+//   3,15 strengthen  request {etid, istr "etid,etid,..."}    reply {actionResult, datavo (TreasureValue)}
+//   3,16 refine      request {etid}                         reply {actionResult, datavo (TreasureValue)}
+// The items used, sold or consumed and the renamed player come in a (2,2) push.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -24,6 +32,7 @@ public class BagModel : Model
         mSocketManager.RegisterCallback(3, 5, SellItemCallback, true);
         mSocketManager.RegisterCallback(3, 8, ExpandBagCallback, true);
         mSocketManager.RegisterCallback(3, 13, UseDirectCallback, true);
+        mSocketManager.RegisterCallback(3, 14, ChangeNameCallback, true);
         mSocketManager.RegisterCallback(3, 15, StrengthenTreasureCallback, true);
         mSocketManager.RegisterCallback(3, 16, RefineTreasureCallback, true);
     }
@@ -118,6 +127,14 @@ public class BagModel : Model
             {
                 RewardPopup.Show(list, (EventHandler)null, string.Empty);
             }
+        }
+    }
+
+    private void ChangeNameCallback(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response, true))
+        {
+            NotifyAnObserver("ChangeNameSucceed", null);
         }
     }
 
@@ -355,6 +372,13 @@ public class BagModel : Model
         mSocketManager.PushMessage(3, 13, request);
     }
 
+    public void DoChangeName(string nickname)
+    {
+        ASObject request = new ASObject();
+        request["nickname"] = nickname;
+        mSocketManager.PushMessage(3, 14, request);
+    }
+
     public void DoStrengthen(int tid, string istr)
     {
         ASObject request = new ASObject();
@@ -399,7 +423,7 @@ public class BagModel : Model
             List<DirectValue> list = mGlobalModel.Direct;
             // This sorts GlobalModel's own list in place, so the order GlobalModel holds also
             // changes.
-            list.Sort(DirectValueComparer.Instance);
+            list.Sort(DirectComparer.Instance);
 			
             mDirectSellCollection = new ListCollection();
             for (int i = 0; i < list.Count; i++)
@@ -433,7 +457,7 @@ public class BagModel : Model
         if (mTreasureSellCollection == null)
         {
             List<TreasureValue> list = mGlobalModel.Treasures;
-            list.Sort(TreasureValueComparer.Instance);
+            list.Sort(TreasureComparer.Instance);
 			
             mTreasureSellCollection = new ListCollection();
             for (int i = 0; i < list.Count; i++)

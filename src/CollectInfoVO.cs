@@ -5,7 +5,7 @@ public class CollectInfoVO
 {
     public int id;
     public string type;
-    public string level;
+    public int level;
     public string buff;
     public string need_num;
     public string sliver;

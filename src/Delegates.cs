@@ -13,3 +13,5 @@ public delegate void VoidEventHandler();
 public delegate void CloseEventHandler(uint detail);
 
 public delegate void NotificationObserver(object data);
+
+public delegate void SenderDataEventHandler(object sender, object data);

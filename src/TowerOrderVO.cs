@@ -1,0 +1,9 @@
+namespace bbproto
+{
+    /// <summary>
+    /// One row of a ranking, as the server sends it.
+    /// </summary>
+    public class TowerOrderVO
+    {
+    }
+}
