@@ -48,6 +48,8 @@ public class TreasureStrengthenPopup : UIScriptBehaviour
         mList.ItemRenderer = AssetManager.LoadAtModule("BagTreasureSellRenderer", "Bag");
         EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, OnConfirm);
         EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, OnClose);
+        // Treasures consumed elsewhere leave the list.
+        ModelManager.GetModel<GlobalModel>().AddObserver("UpdateTreasure", OnUpdateTreasure);
         base.Start();
     }
 
@@ -89,8 +91,14 @@ public class TreasureStrengthenPopup : UIScriptBehaviour
         mCallback(mData, targets);
     }
 
+    private void OnUpdateTreasure(object data)
+    {
+        InvalidNow();
+    }
+
     private void OnClose()
     {
+        ModelManager.GetModel<GlobalModel>().RemoveObserver("UpdateTreasure", OnUpdateTreasure);
         mInstance = null;
         PopupManager.RemovePopup(gameObject);
     }
