@@ -288,4 +288,17 @@ public class BagTests
             Assert.Equal("Activated", Harness.Label(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn/Label"));
         }
     }
+
+    [Fact]
+    public void ACollectedTreasureShowsWhereItDrops()
+    {
+        using (Harness game = Open())
+        {
+            game.Click("Bag/Menu/TabTreasureCollect");
+            game.Click("Bag/TreasureCollectfPanel/HeroPanel/Grid/HeroBuffItemRenderer2");
+            Assert.Equal("Tiger Tally", Harness.Label("TreasurePopup(Clone)/Name"));
+            game.Click("TreasurePopup(Clone)/Buttons/DropSearch");
+            Assert.Equal("Elite dungeon: Hulao Pass", Harness.Label("ChartDropSearch(Clone)/Info"));
+        }
+    }
 }
