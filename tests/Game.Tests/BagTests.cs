@@ -3,9 +3,9 @@ using Xunit;
 /// <summary>
 /// The bag (items, treasures, the treasure collection) from the start, on the shipped tables.
 /// Items in list order (best quality first): 0 Collector's Jade (not sellable), 1 Chosen Chest
-/// (choose one), 2 Rename Card, 3 Silver Pouch x5, 4 Supply Crate, 5 Iron Chest (needs a key).
+/// (choose one), 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate, 5 Iron Chest (needs a key).
 /// Treasures in list order: 0 Jade Ring (etid 11, worn by Liu Bei), 1 Tiger Tally (14, not
-/// sellable), 2 Bronze Mirror +1 (12), 3 Bronze Mirror (13).
+/// sellable), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
 /// </summary>
 public class BagTests
 {
@@ -53,7 +53,7 @@ public class BagTests
         using (Harness game = Open())
         {
             Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
-            Assert.Equal("Silver Pouch", Harness.Label(List + "BagDirectRenderer3/Name"));
+            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
             Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
             Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
             game.Click(List + "BagDirectRenderer3/Item/Icon");
@@ -84,7 +84,7 @@ public class BagTests
     [InlineData("{\"ctype\": \"order\", \"num\": 5}", "You obtained 5  Vit")]
     [InlineData("{\"ctype\": \"endurace\", \"num\": 3}", "You obtained 3  Sta")]
     [InlineData("{\"ctype\": \"item_consume\", \"id\": 10006, \"num\": 2}", "Iron Key")]
-    [InlineData("{\"ctype\": \"silver\", \"num\": 1}, {\"ctype\": \"treasure\", \"id\": 20002, \"num\": 1}", "Bronze Mirror")]
+    [InlineData("{\"ctype\": \"silver\", \"num\": 1}, {\"ctype\": \"treasure\", \"id\": 20002, \"num\": 1}", "Copper Mirror")]
     public void UsingAnItemSendsItAndShowsTheReward(string rewards, string shown)
     {
         string reply = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list\": [" + rewards + "]}";
@@ -121,11 +121,11 @@ public class BagTests
             game.Click(List + "BagDirectRenderer1/ButtonUse");
             game.Click(window + "Confirm");
             Assert.True(Harness.Shows("Please choose a reward."));
-            // The last of the two rows: the Bronze Mirror, index 1 of the preview.
+            // The last of the two rows: the Copper Mirror, index 1 of the preview.
             game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
-            Sees(game, "Bronze Mirror");
+            Sees(game, "Copper Mirror");
             Assert.Null(Harness.Find("Bag/BagSelectRewardWindow(Clone)"));
         }
     }
@@ -178,7 +178,7 @@ public class BagTests
         {
             ShowTreasures(game);
             game.Click("Bag/Menu/ButtonSell");
-            Assert.Equal("Bronze Mirror", Harness.Label("SellItemPopup(Clone)/List/BagTreasureSellRenderer1/Name"));
+            Assert.Equal("Copper Mirror", Harness.Label("SellItemPopup(Clone)/List/BagTreasureSellRenderer1/Name"));
             Assert.Null(Harness.Find("SellItemPopup(Clone)/List/BagTreasureSellRenderer2"));
             game.Click("SellItemPopup(Clone)/List/BagTreasureSellRenderer0/CheckBox");
             game.Click("SellItemPopup(Clone)/Confirm");
@@ -280,11 +280,10 @@ public class BagTests
             game.Click("Bag/Menu/TabTreasureCollect");
             Assert.True(Harness.Shows("Completion 1/3"));
             game.Click(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn");
-            Assert.Equal("[00ff00]Bronze Mirror", Harness.Label(panel + "Alert/Canvas/LabelName"));
+            Assert.Equal("[00ff00]Copper Mirror", Harness.Label(panel + "Alert/Canvas/LabelName"));
             game.Click(panel + "Alert/Canvas/BtnYes");
             Assert.True(game.Received("<- 36,3 {\"treasureid\":20002}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/3")));
-            Assert.True(Harness.Shows("[00ff00]+20"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/3") && Harness.Shows("[00ff00]+20")));
             Assert.Equal("Activated", Harness.Label(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn/Label"));
         }
     }
