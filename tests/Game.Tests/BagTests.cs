@@ -300,4 +300,22 @@ public class BagTests
             Assert.Equal("Elite dungeon: Hulao Pass", Harness.Label("ChartDropSearch(Clone)/Info"));
         }
     }
+
+    [Fact]
+    public void ActivatingAHeroOfTheHeroCollectionAddsItsBonus()
+    {
+        string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
+            + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
+        using (Harness game = new Harness(Harness.CityReplies(player, "\"36,1\": " + Ok)))
+        {
+            game.EnterCity();
+            game.Show("HeroBuff");
+            Assert.True(Harness.Shows("Completion 0/2"));
+            Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
+            game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");
+            game.Click("HeroBuff/Alert/Canvas/BtnYes");
+            Assert.True(game.Received("<- 36,1 {\"hero_id\":1001}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Completion 1/2") && Harness.Shows("[00ff00]+30")));
+        }
+    }
 }
