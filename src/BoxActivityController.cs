@@ -186,10 +186,10 @@ public class BoxActivityController : Controller
 		if(mBoxBuy == 1 ){
 			mBoxActivityCanvas.Call("OnClickOneKey");
 		}
-		if(mBoxBuy == 10){
+		else if(mBoxBuy == 10){
 			mBoxActivityCanvas.Call("OnClickTenKey");
 		}
-		if(mBoxBuy == 0 ){
+		else if(mBoxBuy == 0 ){
 			mBoxBuy = -1;
 			mBoxActivityCanvas.Call("OnUseBox",mUseNum);
 		}
