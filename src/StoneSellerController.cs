@@ -45,9 +45,8 @@ public class StoneSellerController : UIScriptBehaviour
         EventDelegate.Add(back.onClick, OnClickBack);
 
         base.Start();
-        // This re-enables the component so that OnEnable runs after mLayout and mModel exist.
-        // Before that, the null check in OnEnable skips loading.
-        this.enabled = true;
+        // OnEnable ran before mLayout and mModel existed and skipped loading, so it loads now.
+        this.OnEnable();
     }
 
     protected override void CommitData()
