@@ -20,8 +20,8 @@ public class GhostTests
     private static string Exchange(int status)
     {
         return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"gold\": 30, \"change\": ["
-            + "{\"exid\": 1, \"status\": " + status + ", \"reward\": {\"ctype\": \"resource\", \"id\": 1, \"num\": 500}}, "
-            + "{\"exid\": 2, \"status\": 0, \"reward\": {\"ctype\": \"resource\", \"id\": 1, \"num\": 900}}]}";
+            + "{\"exid\": 1, \"status\": " + status + ", \"reward\": {\"ctype\": \"resource\", \"id\": 99901, \"num\": 500}}, "
+            + "{\"exid\": 2, \"status\": 0, \"reward\": {\"ctype\": \"resource\", \"id\": 99901, \"num\": 900}}]}";
     }
 
     private static Harness Open(string list, int status = 0)
@@ -129,7 +129,7 @@ public class GhostTests
             Assert.True(game.RunUntil(() => Harness.Find("Ghost/rewardPanel/grid").transform.childCount == 2));
             Assert.Equal("Current Demon Spirit: 47", Harness.Label("Ghost/rewardPanel/nowGas"));
             Assert.Equal("Cost:   30", Harness.Label("Ghost/rewardPanel/RefreshCost"));
-            Assert.Equal("500", Harness.Label("Ghost/rewardPanel/grid/GhostExchangeItemRenderer(Clone)/Goods/num"));
+            Assert.Equal("500", UnityHelper.GetLabel(Harness.Find("Ghost/rewardPanel/grid").transform.GetChild(0), "Goods/num").text);
         }
     }
 

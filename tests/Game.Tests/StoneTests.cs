@@ -14,7 +14,7 @@ public class StoneTests
     private const string Stones = "["
         + "{\"etid\": 11, \"item_id\": 501, \"num\": 1, \"level\": 1, \"is_can\": 1, \"suit\": 0, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}]}, "
         + "{\"etid\": 12, \"item_id\": 502, \"num\": 2, \"level\": 0, \"is_can\": 1, \"suit\": 0, \"wash_add\": []}, "
-        + "{\"etid\": 13, \"item_id\": 501, \"num\": 1, \"level\": 3, \"is_can\": 0, \"suit\": 1, \"wash_add\": [{\"type\": 2, \"value\": 80, \"cu\": 1}, {\"type\": 6, \"value\": 55, \"cu\": 10}]}, "
+        + "{\"etid\": 13, \"item_id\": 501, \"num\": 1, \"level\": 3, \"is_can\": 0, \"suit\": 1, \"wash_add\": [{\"type\": 2, \"value\": 80, \"cu\": 1}, {\"type\": 32, \"value\": 55, \"cu\": 10}]}, "
         + "{\"etid\": 14, \"item_id\": 511, \"num\": 1, \"level\": 0, \"is_can\": 1, \"suit\": 0, \"wash_add\": []}, "
         + "{\"etid\": 15, \"item_id\": 502, \"num\": 1, \"level\": 0, \"is_can\": 0, \"suit\": 0, \"wash_add\": []}]";
 
@@ -26,9 +26,9 @@ public class StoneTests
     private static Harness Open(string stones = Stones)
     {
         Harness game = new Harness(Harness.CityReplies(Player, "\"40,1\": " + Reply(stones),
-            "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 6, \"value\": 35, \"cu\": 10}]}]"),
+            "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 32, \"value\": 35, \"cu\": 10}]}]"),
             "\"40,3\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}, {\"etid\": 15, \"num\": 0}, {\"etid\": 16, \"item_id\": 511, \"num\": 1, \"is_can\": 1, \"wash_add\": []}]",
-                ", \"reward\": [{\"ctype\": \"resource\", \"id\": 1, \"num\": 800}]"),
+                ", \"reward\": [{\"ctype\": \"resource\", \"id\": 99901, \"num\": 800}]"),
             "\"40,4\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}]"),
             "\"40,5\": " + Reply("[]"), "\"40,6\": " + Reply("[]")));
         game.EnterCity();
@@ -65,7 +65,7 @@ public class StoneTests
     // a slot by one inserted there.
     [Theory]
     [InlineData(1, "Runestone of Might", "+1", "Attack+50 [00ff00](Max100)[-]", "StonePutOnRender0", "<- 40,5 {\"etid\":12,\"pos\":0}")]
-    [InlineData(3, "Runestone of Might", "+3", "Attack+80 [00ff00](Max100)[-]\nAttack+5.5% [00ff00](Max10)[-]", "StoneInsertRender0", "<- 40,6 {\"etid\":11,\"pos\":1}")]
+    [InlineData(3, "Runestone of Might", "+3", "Attack+80 [00ff00](Max100)[-]\nDamage+5.5% [00ff00](Max10)[-]", "StoneInsertRender0", "<- 40,6 {\"etid\":11,\"pos\":1}")]
     public void TheDetailPopupShowsTheStoneAndGoesToAppraiseOrReplaceIt(int part, string name, string level, string attributes, string row, string request)
     {
         using (Harness game = Open())
@@ -173,7 +173,7 @@ public class StoneTests
             }
             game.Click(Identify + "Top/Identify");
             Assert.True(game.Received("<- 40,2 {\"etid\":11,\"perfect\":" + (perfect ? 1 : 0) + "}"));
-            Assert.True(game.RunUntil(() => Harness.Label(Identify + "Top/Attribute/Label") == "Attack+50 [00ff00](Max100)[-]\nAttack+3.5% [00ff00](Max10)[-]"));
+            Assert.True(game.RunUntil(() => Harness.Label(Identify + "Top/Attribute/Label") == "Attack+50 [00ff00](Max100)[-]\nDamage+3.5% [00ff00](Max10)[-]"));
         }
     }
 
