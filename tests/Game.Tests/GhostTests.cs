@@ -20,8 +20,8 @@ public class GhostTests
     private static string Exchange(int status)
     {
         return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"gold\": 30, \"change\": ["
-            + "{\"exid\": 1, \"status\": " + status + ", \"reward\": {\"ctype\": \"resource\", \"id\": 99901, \"num\": 500}}, "
-            + "{\"exid\": 2, \"status\": 0, \"reward\": {\"ctype\": \"resource\", \"id\": 99901, \"num\": 900}}]}";
+            + "{\"exid\": 1, \"status\": " + status + ", \"reward\": {\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 500}}, "
+            + "{\"exid\": 2, \"status\": 0, \"reward\": {\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 900}}]}";
     }
 
     private static Harness Open(string list, int status = 0)

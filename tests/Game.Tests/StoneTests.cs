@@ -28,7 +28,7 @@ public class StoneTests
         Harness game = new Harness(Harness.CityReplies(Player, "\"40,1\": " + Reply(stones),
             "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 32, \"value\": 35, \"cu\": 10}]}]"),
             "\"40,3\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}, {\"etid\": 15, \"num\": 0}, {\"etid\": 16, \"item_id\": 511, \"num\": 1, \"is_can\": 1, \"wash_add\": []}]",
-                ", \"reward\": [{\"ctype\": \"resource\", \"id\": 99901, \"num\": 800}]"),
+                ", \"reward\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 800}]"),
             "\"40,4\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}]"),
             "\"40,5\": " + Reply("[]"), "\"40,6\": " + Reply("[]")));
         game.EnterCity();
