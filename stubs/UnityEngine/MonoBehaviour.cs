@@ -86,18 +86,23 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             Behaviours.RemoveAll(b => b.mDestroyed);
-            MonoBehaviour[] all = Behaviours.ToArray();
-            foreach (MonoBehaviour mb in all)
+            // A behaviour that a Start adds starts in the same frame, before the Updates.
+            for (bool again = true; again;)
             {
-                if (!mb.mStarted && Live(mb))
+                again = false;
+                foreach (MonoBehaviour mb in Behaviours.ToArray())
                 {
-                    mb.mStarted = true;
-                    if (Call(mb, "Start", null) is IEnumerator routine)
+                    if (!mb.mStarted && Live(mb))
                     {
-                        StartCoroutine(mb, routine);
+                        mb.mStarted = again = true;
+                        if (Call(mb, "Start", null) is IEnumerator routine)
+                        {
+                            StartCoroutine(mb, routine);
+                        }
                     }
                 }
             }
+            MonoBehaviour[] all = Behaviours.ToArray();
             foreach (MonoBehaviour mb in all)
             {
                 if (mb.mStarted && Live(mb))
