@@ -1,0 +1,49 @@
+/// <summary>
+/// Daily task row of the tasks screen: the task's title and progress, and one button: "Go" (event
+/// "Jump_module" with the XmlEveryday row), "Receive" ("Receive_awards" with the task) or
+/// "Received".
+/// </summary>
+public class UIDailyTasksItemRenderer : UIItemRenderer
+{
+    private UILabel mTitleLabel;
+    private UILabel mNumLabel;
+    private UIButton mBtn;
+    private UILabel mBtnLabel;
+
+    protected override void Start()
+    {
+        mTitleLabel = UnityHelper.GetLabel(transform, "TitleLabel");
+        mNumLabel = UnityHelper.GetLabel(transform, "NumLabel");
+        mBtn = UnityHelper.GetButton(transform, "Btn");
+        mBtnLabel = UnityHelper.GetLabel(mBtn, "Label");
+        EventDelegate.Add(mBtn.onClick, OnClick);
+        base.Start();
+    }
+
+    protected override void CommitData()
+    {
+        List_taskValue task = mData as List_taskValue;
+        if (task == null)
+        {
+            return;
+        }
+        XmlEveryday xml = XmlModel.Get<XmlEveryday>(task.id);
+        mTitleLabel.text = xml.title;
+        mNumLabel.text = task.num + "/" + xml.need_num;
+        mBtnLabel.text = task.finish == 0 ? "Go" : task.finish == 1 ? "Receive" : "Received";
+        mBtn.isEnabled = task.finish != 2;
+    }
+
+    private void OnClick()
+    {
+        List_taskValue task = mData as List_taskValue;
+        if (task.finish == 1)
+        {
+            eventHandler.Invoke("Receive_awards", task);
+        }
+        else if (task.finish == 0)
+        {
+            eventHandler.Invoke("Jump_module", XmlModel.Get<XmlEveryday>(task.id));
+        }
+    }
+}
