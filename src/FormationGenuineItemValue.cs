@@ -1,12 +1,8 @@
 /// <summary>
-/// A genuine slot (1-8) of the selected hero: the genuine set in it, or empty, or locked until
+/// A genuine slot (hpos 1-8) of the selected hero: the genuine set in it, or empty, or locked until
 /// lockLevel.
 /// </summary>
-public class FormationGenuineItemValue
+public class FormationGenuineItemValue : FormationItemValue
 {
     public GenuineValue genuine;
-    public int hpos;
-    public bool isEmpty;
-    public bool isLock;
-    public int lockLevel;
 }

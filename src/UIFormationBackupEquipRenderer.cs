@@ -39,6 +39,7 @@ public class UIFormationBackupEquipRenderer : UIItemRenderer {
     {
         mType = UnityHelper.GetSprite(transform, "Type/Icon");
         mEffect = UnityHelper.GetObject(transform, "EquipBorder/Effect");
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Setup").onClick, OnClickSetup);
     }
 
     protected override void CommitData() {

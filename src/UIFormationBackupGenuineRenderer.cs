@@ -33,6 +33,7 @@ public class UIFormationBackupGenuineRenderer : UIItemRenderer
     {
         base.Start();
         UIEventListener.Get(equipIcon.gameObject).onClick = OnShowGenuine;
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Setup").onClick, OnClickSetup);
     }
 
     private void OnShowGenuine(GameObject go)

@@ -162,7 +162,7 @@ namespace Modules.Equip {
 			// Keeps the count panel 150 units above the bottom edge.
 			mPlaidNumPanel.transform.localPosition = new Vector3(0, -height + 150, 0);	
 						
-			mEquipListContent = base.gameObject.GetComponentInChildren<UIListContent>();
+			mEquipListContent = mPanel.GetComponentInChildren<UIListContent>();
 			mEquipListContent.eventHandler = OnTriggerEvent;
 
 			mNumLabel = mPlaidNumPanel.GetComponentInChildren<UILabel>();
@@ -188,7 +188,6 @@ namespace Modules.Equip {
 
                 mModel.DoCopyEquipValue();
 				mPlaidNumPanel.gameObject.SetActive(true);
-				mExpansionBtn.gameObject.SetActive(true);
 				EquipBuff.gameObject.SetActive (false);
 			}
 		}
@@ -202,7 +201,6 @@ namespace Modules.Equip {
                 mEquipListContent.ItemRenderer = AssetManager.LoadAtModule("EquipFragmentItemRenderer", "Equip");
 				mModel.DoCopyEquipFragmentValue();
 				mPlaidNumPanel.gameObject.SetActive(true);
-				mExpansionBtn.gameObject.SetActive(true);
 				EquipBuff.gameObject.SetActive (false);
 
 				mFragmentFlag.SetActive(false);

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Strengthens a piece of equipment (Data, an EquipValue): "Strengthen" raises it once (3,2),
+/// "AutoStrengthen" as far as the player's silver goes (3,20). Each reply's "itemvo" is the piece
+/// after it: it is kept in GlobalModel, shown in "Level" and handed to the callback. "Close" closes.
+/// </summary>
+public class EquipStrengthenPopup : UIScriptBehaviour
+{
+    private EquipModel mModel;
+    private EventHandler mCallback;
+
+    public static void Show(object equip, Transform parent, EventHandler callback)
+    {
+        GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("EquipStrengthenPopup")) as GameObject;
+        EquipStrengthenPopup popup = go.GetComponent<EquipStrengthenPopup>();
+        PopupManager.AddPopup(go, true, true, parent);
+        popup.mCallback = callback;
+        popup.Data = equip;
+    }
+
+    protected override void Start()
+    {
+        mModel = ModelManager.GetModel<EquipModel>();
+        mModel.AddObserver("Up_item_level", OnStrengthened);
+        mModel.AddObserver("Auto_up_item_level", OnStrengthened);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Strengthen").onClick, () => mModel.DoUpItemLevel((mData as EquipValue).etid));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "AutoStrengthen").onClick, () => mModel.DoAutoUpItemLevel((mData as EquipValue).etid));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, () => PopupManager.RemovePopup(gameObject));
+        base.Start();
+    }
+
+    private void OnDestroy()
+    {
+        mModel.RemoveObserver("Up_item_level", OnStrengthened);
+        mModel.RemoveObserver("Auto_up_item_level", OnStrengthened);
+    }
+
+    protected override void CommitData()
+    {
+        EquipValue equip = mData as EquipValue;
+        UnityHelper.GetLabel(transform, "Name").text = XmlModel.Get<XmlItemArm>(equip.item_id).name;
+        UnityHelper.GetLabel(transform, "Level").text = "Lv." + equip.level;
+    }
+
+    private void OnStrengthened(object data)
+    {
+        EquipValue equip = ModelManager.GetModel<GlobalModel>().UpdateEquip(ObjectHelper.Get<EquipValue>((data as ASObject)["itemvo"]));
+        Data = equip;
+        if (mCallback != null)
+        {
+            mCallback(equip);
+        }
+    }
+}
