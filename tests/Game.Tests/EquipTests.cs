@@ -15,7 +15,8 @@ public class EquipTests
             + "\"hero\": [{\"htid\": 10, \"hero_id\": 1, \"hero_name\": \"Liu Bei\", \"hero_level\": 12, \"hpos\": 1}], "
             + "\"equip\": [{\"etid\": 102, \"item_id\": 2002, \"level\": 3, \"hpos\": 0}, {\"etid\": 105, \"item_id\": 2001, \"level\": 1, \"hpos\": 0}, "
             + "{\"etid\": 104, \"item_id\": 2004, \"level\": 2, \"hpos\": 0}, {\"etid\": 101, \"item_id\": 2001, \"level\": 5, \"hpos\": 1}, {\"etid\": 103, \"item_id\": 2003, \"level\": 1, \"hpos\": 0}], "
-            + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 4001, \"num\": 12}]}";
+            + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 4001, \"num\": 12}], "
+            + "\"equip_collect\": [{\"id\": 2001, \"type\": \"item\", \"level\": \"1\", \"buff\": \"Attack+20\", \"activate\": 2}, {\"id\": 2002, \"type\": \"item\", \"level\": \"0\", \"buff\": \"HP+100\", \"activate\": 1}]}";
     }
 
     // Opens the Equip screen on TAB for PLAYER, with the reply ENTRIES.
@@ -177,6 +178,33 @@ public class EquipTests
             }
             game.Click("Equip/Menu/ExpansionBtn");
             Assert.True(Harness.Shows(asked));
+        }
+    }
+
+    [Theory]
+    [InlineData(29, "Equipment collection opens at level 30.")]
+    [InlineData(30, "Completion 1/2")]
+    public void TheCollectionTabOpensFromItsLevel(int level, string shown)
+    {
+        using (Harness game = Open("TabEquip", Player(level)))
+        {
+            game.Click("Equip/Menu/TabFashion");
+            Assert.True(Harness.Shows(shown));
+            Assert.Equal(level < 30, Harness.Find("Equip/ScrollView") != null);
+        }
+    }
+
+    [Fact]
+    public void ActivatingACollectedPieceAddsItsBonus()
+    {
+        string panel = "Equip/EquipCollectfPanel/";
+        using (Harness game = Open("TabFashion", Player(30), "\"36,2\": {" + Ok + "}"))
+        {
+            Assert.True(Harness.Shows("[00ff00]+20"));
+            game.Click(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn");
+            game.Click(panel + "Alert/Canvas/BtnYes");
+            Assert.True(game.Received("<- 36,2 {\"itemid\":2002}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/2") && Harness.Shows("[00ff00]+100")));
         }
     }
 
