@@ -10,7 +10,7 @@ namespace AppDLL
 
         protected override void Start()
         {
-            foreach (string name in new string[] { "Manage", "Member", "Chat", "Dynamic" })
+            foreach (string name in new string[] { "Manage", "Member", "Chat", "Dynamic", "Open_family_list" })
             {
                 EventDelegate.Add(UnityHelper.GetButton(transform, name).onClick, () => eventHandler(name));
             }

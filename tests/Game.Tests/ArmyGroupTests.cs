@@ -1,0 +1,553 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+public class ArmyGroupTests
+{
+    private const string Main = "ArmyGroup/armyGroupMainWin/";
+    private const string List = "ArmyGroup/armyGroupListWin/";
+    private const string Members = "ArmyGroup/armyMemberWin/ScrollView/ListContent/FamilyMemberItemRenderer";
+    private const string Copy = "ArmyGroup/armyCopyWin/";
+    private const string Room = "ArmyGroup/armyCopyWin/ArmyCopyRankWin/";
+
+    private static string Reply(string fields = null)
+    {
+        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}" + (fields == null ? "" : ", " + fields) + "}";
+    }
+
+    private static string Teams(string big, string small)
+    {
+        return Reply("\"CopyBigTeamList\": [" + big + "], \"CopySmallTeamList\": [" + small + "]");
+    }
+
+    private const string OpenTeam = "{\"team_id\": \"t1\", \"nickname\": \"Liu Bei\", \"cur_num\": 1, \"max_num\": 3}";
+    private const string MyTeam = "{\"userid\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"pri\": 1}";
+    private const string JoinedTeam = "{\"userid\": 2001, \"nickname\": \"Liu Bei\", \"level\": 30, \"pri\": 1}, {\"userid\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"pri\": 0}";
+
+    // The faction's replies; an entry given to Open replaces the one of its key.
+    private static readonly Dictionary<string, string> Faction = new Dictionary<string, string>
+    {
+        { "9,1", Reply("\"ctime\": 0, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}], \"spend_list\": [{\"id\": 99902, \"num\": 100}]") },
+        { "9,2", Reply("\"listVO\": [{\"id\": 2, \"name\": \"Wei Court\", \"level\": 5, \"num\": 25, \"max_num\": 40, \"leader\": \"Cao Cao\"}]") },
+        { "9,5", Reply("\"familyInfo\": {\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"desc\": \"Brothers in arms.\", \"inner_desc\": \"Dungeon at 18:00\", \"allscore\": 1200}, "
+            + "\"build\": [{\"id\": 200001, \"lv\": \"3\", \"cur\": 1200, \"max\": 2000}, {\"id\": 200003, \"lv\": \"2\", \"cur\": 800, \"max\": 1500}], "
+            + "\"members\": [{\"user_id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, {\"user_id\": 2001, \"nickname\": \"Liu Bei\", \"level\": 30, \"family_place\": 1}, "
+            + "{\"user_id\": 2002, \"nickname\": \"Guan Yu\", \"level\": 28, \"family_place\": 2}, {\"user_id\": 2003, \"nickname\": \"Zhang Fei\", \"level\": 27}]") },
+        { "9,6", Reply("\"list\": [{\"user_id\": 3001, \"nickname\": \"Ma Chao\", \"level\": 15}]") },
+        { "9,13", Reply("\"list\": [{\"content\": \"Liu Bei founded the faction.\", \"time_str\": \"2026-12-01\"}]") },
+        { "9,16", Reply("\"curproc\": 2, \"max_fight\": 3, \"suproc\": 1, \"max_sup\": 2, \"list\": [{\"fuid\": 1, \"num\": 1, \"status\": 1}]") },
+        { "9,21", Teams(OpenTeam, "") },
+        { "9,22", Teams("", MyTeam) },
+        { "9,23", Teams("", JoinedTeam) },
+        { "9,24", Teams(OpenTeam, "") },
+        { "9,26", Teams(OpenTeam, "") },
+        { "9,27", Reply("\"win\": 1, \"getexp\": 100, \"silver\": 500, \"hero_soul\": 20, \"rewardinfo\": [{\"ctype\": \"item_consume\", \"bid\": 6, \"id\": 12093, \"num\": 1}], \"teamInfo\": {\"battleRoundInfo\": ["
+            + "{\"userinfo\": [{\"userid\": \"1001\", \"nickName\": \"Tester\"}, {\"userid\": \"0\", \"nickName\": \"Zhang Jiao\"}], \"winSide\": 1}, "
+            + "{\"userinfo\": [{\"userid\": \"2001\", \"nickName\": \"Liu Bei\"}, {\"userid\": \"0\", \"nickName\": \"Zhang Bao\"}], \"winSide\": 2}]}") },
+    };
+
+    // Enters as a player of faction FAMILY (0: none) with rank PLACE and shows the faction screen.
+    private static Harness Open(int family, int place, params string[] entries)
+    {
+        List<string> all = new List<string>(entries);
+        foreach (KeyValuePair<string, string> pair in Faction)
+        {
+            if (!entries.Any(e => e.StartsWith("\"" + pair.Key + "\"")))
+            {
+                all.Add("\"" + pair.Key + "\": " + pair.Value);
+            }
+        }
+        for (int cmd = 3; cmd <= 20; cmd++)
+        {
+            if (!Faction.ContainsKey("9," + cmd) && !entries.Any(e => e.StartsWith("\"9," + cmd + "\"")))
+            {
+                all.Add("\"9," + cmd + "\": " + Reply("\"list\": []"));
+            }
+        }
+        string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"family_id\": " + family + ", \"family_place\": " + place + "}}";
+        Harness game = new Harness(Harness.CityReplies(player, all.ToArray()));
+        game.EnterCity();
+        game.Show("ArmyGroup");
+        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null));
+        return game;
+    }
+
+    private static string Push(int family)
+    {
+        return "[{\"module\": 2, \"cmd\": 2, \"data\": {\"user\": {\"family_id\": " + family + ", \"family_place\": 0}}}]";
+    }
+
+    // The buttons of an open popup, in order.
+    private static string Buttons(string popup)
+    {
+        UnityEngine.Transform grid = Harness.Find(popup + "/Grid").transform;
+        return string.Join(",", Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
+    }
+
+    private static void OpenStage(Harness game)
+    {
+        game.Click(Main + "Build/200003");
+        Assert.True(game.RunUntil(() => Harness.Find(Copy + "ScrollView/ListContent/ArmyCopyItemRenderer0") != null));
+        game.Click(Copy + "ScrollView/ListContent/ArmyCopyItemRenderer0");
+        Assert.True(game.Received("<- 9,21 {\"fuid\":1}"));
+        game.Run(0.25f);
+    }
+
+    [Fact]
+    public void APlayerInNoFactionSeesTheFactionsAndTheCooldown()
+    {
+        using (Harness game = Open(0, 0, "\"9,1\": " + Reply("\"ctime\": 100, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}]")))
+        {
+            Assert.True(game.Received("<- 9,1 {\"page\":1}"));
+            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
+            Assert.Equal("12/30", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Num"));
+            Assert.Equal("Cooldown:\n00:01:40", Harness.Label(List + "TimeLabel"));
+            Assert.NotNull(Harness.Find(List + "createFamilyBtn"));
+        }
+    }
+
+    [Fact]
+    public void MoreFactionsAsksForTheNextPageAndAddsItsRows()
+    {
+        using (Harness game = Open(0, 0, "\"9,1\": [" + Faction["9,1"] + ", " + Faction["9,2"] + "]"))
+        {
+            game.Click(List + "ArmyGroupItemRenderer1/More");
+            Assert.True(game.Received("<- 9,1 {\"page\":2}"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer1/Info/Name") == "Wei Court"));
+            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
+            Assert.NotNull(Harness.Find(List + "ArmyGroupItemRenderer2/More"));
+        }
+    }
+
+    [Fact]
+    public void ApplyingSendsTheRequestAndTheRowOffersToCancel()
+    {
+        using (Harness game = Open(0, 0))
+        {
+            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            Assert.True(game.Received("<- 9,3 {\"family_id\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Cancel"));
+            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            Assert.True(game.Received("<- 9,4 {\"family_id\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Apply"));
+        }
+    }
+
+    [Fact]
+    public void AnAcceptedApplicationOpensTheFaction()
+    {
+        using (Harness game = Open(0, 0, "\"9,3 push\": " + Push(1)))
+        {
+            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            Assert.True(game.Received("<- 9,5 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Main + "Name") == "Peach Garden"));
+            Assert.Null(Harness.Find(List));
+        }
+    }
+
+    [Fact]
+    public void SearchingAsksForANameThenListsTheResult()
+    {
+        using (Harness game = Open(0, 0))
+        {
+            game.Click(List + "searchBtn");
+            Assert.True(Harness.Shows("Please enter the name you want to search."));
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,2"));
+            game.Type(List + "input", "Wei");
+            game.Click(List + "searchBtn");
+            Assert.True(game.Received("<- 9,2 {\"name\":\"Wei\"}"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name") == "Wei Court"));
+        }
+    }
+
+    [Fact]
+    public void CreatingOpensTheCreateWindowWithItsCost()
+    {
+        using (Harness game = Open(0, 0))
+        {
+            game.Click(List + "createFamilyBtn");
+            Assert.NotNull(Harness.Find(List + "creatFamilyWin"));
+            Assert.NotNull(Harness.Find(List + "creatFamilyWin").GetComponent<AppDLL.CreateArmyGroupWin>().Data);
+        }
+    }
+
+    [Fact]
+    public void TheFactionListFromTheFactionHasNoCreateButtonAndReturnsToTheFaction()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            game.Click(Main + "Open_family_list");
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupListItemRenderer0") != null));
+            Assert.Null(Harness.Find(List + "createFamilyBtn"));
+            int opened = game.Server.Requests.Count(r => r.StartsWith("<- 9,5"));
+            game.Click(List + "returnBtn");
+            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,5")) > opened));
+            Assert.True(game.RunUntil(() => Harness.Find(Main + "Name") != null));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, "XuanYan,ShenHe,Cangku,JieSan")]
+    [InlineData(2, "XuanYan,ShenHe,Cangku")]
+    [InlineData(0, "Cangku")]
+    public void TheManagementMenuFollowsTheRank(int place, string buttons)
+    {
+        using (Harness game = Open(1, place))
+        {
+            game.Click(Main + "Manage");
+            Assert.Equal(buttons, Buttons("ManagementPopup(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void TheDeclarationAndTheNoticeAreEditedAndSent()
+    {
+        using (Harness game = Open(1, 1))
+        {
+            Assert.Equal("Brothers in arms.", Harness.Label(Main + "Desc"));
+            game.Click(Main + "Manage");
+            game.Click("ManagementPopup(Clone)/Grid/XuanYan");
+            Assert.Equal("Brothers in arms.", Harness.Find("ModifyManifestoPopup(Clone)/Input").GetComponent<UIInput>().value);
+            game.Type("ModifyManifestoPopup(Clone)/Input", "One oath");
+            game.Click("ModifyManifestoPopup(Clone)/OkBtn");
+            Assert.True(game.Received("<- 9,11 {\"desc\":\"One oath\"}"));
+            game.Click(Main + "Notice");
+            game.Type("ModifyManifestoPopup(Clone)/Input", "Gather at noon");
+            game.Click("ModifyManifestoPopup(Clone)/OkBtn");
+            Assert.True(game.Received("<- 9,12 {\"inner_desc\":\"Gather at noon\"}"));
+        }
+    }
+
+    [Fact]
+    public void ALeaderSeesTheApplicationsAndTheirCount()
+    {
+        using (Harness game = Open(1, 1))
+        {
+            Assert.True(game.Received("<- 9,6 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("ArmyGroup/armyNavigations/Flag") == "1"));
+            game.Click(Main + "Manage");
+            game.Click("ManagementPopup(Clone)/Grid/ShenHe");
+            Assert.True(game.RunUntil(() => Harness.Label(Members + "0/Name") == "Ma Chao"));
+            Assert.Equal("1", Harness.Label("ArmyGroup/armyMemberWin/Tabs/Apply/Flag"));
+        }
+    }
+
+    [Fact]
+    public void TheMembersAreListedWithTheirRanks()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,6"));
+            game.Click(Main + "Member");
+            Assert.True(game.RunUntil(() => Harness.Label(Members + "1/Name") == "Liu Bei"));
+            Assert.Equal("Leader", Harness.Label(Members + "1/Place"));
+            Assert.Equal("Vice Leader", Harness.Label(Members + "2/Place"));
+            Assert.Equal("Member", Harness.Label(Members + "3/Place"));
+        }
+    }
+
+    [Theory]
+    [InlineData(0, "TuiChu", "Are you sure you want to quit faction")]
+    [InlineData(1, "JieSan", "Do you want to disband the faction?")]
+    public void LeavingAsksThenSendsAndTheListComesBack(int place, string button, string question)
+    {
+        using (Harness game = Open(1, place, "\"9,7 push\": " + Push(0)))
+        {
+            game.Click(Main + "Member");
+            game.Click(Members + "0");
+            Assert.Equal(button, Buttons("MilitaryAffairsPopup(Clone)"));
+            game.Click("MilitaryAffairsPopup(Clone)/Grid/" + button);
+            Assert.True(Harness.Shows(question));
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.Received("<- 9,7 {}"));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+            game.Run(0.25f);
+            Assert.False(Harness.Shows("You are remove from the faction."));
+        }
+    }
+
+    [Fact]
+    public void APlayerRemovedByOthersIsToldAndSeesTheList()
+    {
+        using (Harness game = Open(1, 0, "\"9,13 push\": " + Push(0)))
+        {
+            game.Click(Main + "Dynamic");
+            Assert.True(game.RunUntil(() => Harness.Shows("You are remove from the faction.")));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, 2, "JiaHaoYou,CheXiao,ZhuangRang,TiChu,SiLiao")]
+    [InlineData(1, 3, "JiaHaoYou,RenMing,ZhuangRang,TiChu,SiLiao")]
+    [InlineData(2, 3, "JiaHaoYou,SiLiao")]
+    public void TheActionsOnAMemberFollowBothRanks(int place, int row, string buttons)
+    {
+        using (Harness game = Open(1, place))
+        {
+            game.Click(Main + "Member");
+            game.Click(Members + row);
+            Assert.Equal(buttons, Buttons("MilitaryAffairsPopup(Clone)"));
+        }
+    }
+
+    [Theory]
+    [InlineData("JiaHaoYou", null, "<- 11,1 {\"suser_id\":2003,\"content\":\"I hit it off with you.")]
+    [InlineData("RenMing", null, "<- 9,10 {\"type\":1,\"user_id\":2003}")]
+    [InlineData("ZhuangRang", "Are you sure you want to transfer the leadership to this player?？", "<- 9,9 {\"user_id\":2003}")]
+    [InlineData("TiChu", "Are you sure you want to remove this player from the faction?？", "<- 9,8 {\"user_id\":2003}")]
+    public void ALeadersActionOnAMemberSendsItsRequest(string button, string question, string request)
+    {
+        using (Harness game = Open(1, 1, "\"11,1\": " + Reply()))
+        {
+            game.Click(Main + "Member");
+            game.Click(Members + "3");
+            game.Click("MilitaryAffairsPopup(Clone)/Grid/" + button);
+            if (question != null)
+            {
+                Assert.True(Harness.Shows(question));
+                game.Click("Alert(Clone)/Buttons/Yes");
+            }
+            Assert.True(game.Received(request));
+        }
+    }
+
+    [Fact]
+    public void PrivateAndFactionChatOpenOnTheirChannels()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            game.Click(Main + "Chat");
+            Assert.Equal(2, ModelManager.GetModel<ChatModel>().DefaultChannel);
+            game.Click(Main + "Member");
+            game.Click(Members + "1");
+            game.Click("MilitaryAffairsPopup(Clone)/Grid/SiLiao");
+            Assert.Equal(3, ModelManager.GetModel<ChatModel>().DefaultChannel);
+            Assert.Equal("Liu Bei", ModelManager.GetModel<ChatModel>().TargetName);
+        }
+    }
+
+    [Fact]
+    public void TheHistoryListsTheEventsAndReturnGoesBackToTheFaction()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            game.Click(Main + "Dynamic");
+            Assert.True(game.Received("<- 9,13 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("ArmyGroup/armyDynamicWin/ScrollView/ListContent/FamilyDynamicItemRenderer0/Label") == "Liu Bei founded the faction."));
+            Assert.Null(Harness.Find(Main));
+            game.Click("ArmyGroup/armyNavigations/Return");
+            Assert.True(game.RunUntil(() => Harness.Find(Main + "Name") != null));
+        }
+    }
+
+    [Fact]
+    public void TheHallTempleShopActivitiesAndWarehouseOpenTheirWindows()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            game.Click(Main + "Build/200001");
+            Assert.True(game.Received("<- 9,14 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("ArmyGroup/armyHallWin/LvLabel") == "LV.3"));
+
+            game.Click("ArmyGroup/armyNavigations/Return");
+            game.Click(Main + "Build/200002");
+            game.Click("ArmyGroup/armyYasukuniWin/Worship2");
+            Assert.True(game.Received("<- 9,15 {\"type\":2}"));
+            Assert.True(game.RunUntil(() => !Harness.Find("ArmyGroup/armyYasukuniWin/Worship1").GetComponent<UIButton>().isEnabled));
+
+            game.Click("ArmyGroup/armyNavigations/Return");
+            game.Click(Main + "Build/200004");
+            game.Click("ArmyGroup/armyShopWin/Tabs/Fine");
+            Assert.True(game.Received("<- 9,17 {}"));
+            game.Click("ArmyGroup/armyShopWin/Tabs/Common");
+            Assert.True(game.Received("<- 9,18 {}"));
+
+            game.Click("ArmyGroup/armyNavigations/Return");
+            game.Click(Main + "Build/200005");
+            Assert.True(game.Received("<- 9,19 {}"));
+            Assert.True(game.RunUntil(() => Harness.Find("ArmyGroup/armyActivityWin/DragonBossBattle") != null));
+
+            game.Click("ArmyGroup/armyNavigations/Return");
+            game.Click(Main + "Manage");
+            game.Click("ManagementPopup(Clone)/Grid/Cangku");
+            Assert.True(game.Received("<- 9,20 {}"));
+            Assert.True(game.RunUntil(() => Harness.Find("ArmyGroup/armyWarehouse") != null));
+        }
+    }
+
+    [Fact]
+    public void TheDungeonShowsItsLevelAndAttemptsAndAStageOpensItsTeamRoom()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            Assert.True(game.Received("<- 9,16 {}"));
+            Assert.Equal("LV.2", Harness.Label(Copy + "LvLabel"));
+            Assert.Equal("Remaining attempts:[00ff00] 2/3[-] times\nAssist Times: [ffff00]1/2 times[-]", Harness.Label(Copy + "PromptCanvas/FrequencyLabel"));
+            Assert.Equal("[ffff00]Total Build Point:[-] 1200\n[ffff00]Upgrade needs: [-]700", Harness.Label(Copy + "RightInfoLabel"));
+            Assert.Equal("Yellow Turban Camp", Harness.Label(Copy + "ScrollView/ListContent/ArmyCopyItemRenderer0/Name"));
+            Assert.Equal("Yellow Turban Camp", Harness.Label(Room + "Name/Label"));
+            Assert.Equal("[42FF00]Enemy Troops:: 3[-]", Harness.Label(Room + "EnemyNum"));
+            Assert.Equal("5000", Harness.Label(Room + "Silver/SilverNum"));
+            Assert.Equal("Liu Bei", Harness.Label(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/Name"));
+        }
+    }
+
+    [Fact]
+    public void TheDungeonAsksAgainEveryFiveSeconds()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            game.Click(Main + "Build/200003");
+            Assert.True(game.Received("<- 9,16 {}"));
+            game.Run(5.5f);
+            Assert.Equal(2, game.Server.Requests.Count(r => r.StartsWith("<- 9,16")));
+        }
+    }
+
+    [Fact]
+    public void AStagesDropsAndExplanationAreShown()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "RewardBtn");
+            Assert.True(Harness.Shows("Possible drops"));
+            Assert.Equal("5000", Harness.Label("RewardShowPopup(Clone)/Coins"));
+            Assert.NotNull(Harness.Find("RewardShowPopup(Clone)/ScrollView/ListContent/GoodsItemRenderer1"));
+            game.Click(Room + "ExplainBtn");
+            Assert.Equal("Defeat the Yellow Turban leaders with your faction.", Harness.Label(Copy + "ArmyCopyExplainWin/Desc"));
+        }
+    }
+
+    [Fact]
+    public void CreatingATeamMakesThePlayerItsLeaderWhoDismissesIt()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "Btns/CreateRankBtn");
+            Assert.True(game.Received("<- 9,22 {\"fuid\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Room + "ScrollView/ListContent/ArmyCopySmallTeamItemRenderer0/Name") == "Tester"));
+            Assert.Equal("Dismiss Team", Harness.Label(Room + "Btns/LeaveBtn/Label"));
+            game.Click(Room + "Btns/LeaveBtn");
+            Assert.True(game.Received("<- 9,26 {}"));
+        }
+    }
+
+    [Fact]
+    public void JoiningATeamLetsThePlayerLeaveItAndClosingTheRoomLeavesToo()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/JoinBtn");
+            Assert.True(game.Received("<- 9,23 {\"team_id\":\"t1\"}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Room + "Btns/LeaveBtn/Label") == "Leave the Team"));
+            Assert.Null(Harness.Find(Room + "ScrollView/ListContent/ArmyCopySmallTeamItemRenderer1/FightBtn"));
+            game.Click(Room + "Btns/LeaveBtn");
+            Assert.True(game.Received("<- 9,24 {}"));
+            game.Click(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/JoinBtn");
+            Assert.True(game.RunUntil(() => Harness.Label(Room + "Btns/LeaveBtn/Label") == "Leave the Team"));
+            game.Click(Room + "CloseBtn");
+            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,24")) == 2));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, false)]
+    [InlineData(0, true)]
+    public void OnlyAnAssistOnlyJoinIsAskedFirst(int attempts, bool asked)
+    {
+        string fuben = Reply("\"curproc\": " + attempts + ", \"max_fight\": 3, \"suproc\": 1, \"max_sup\": 2, \"list\": [{\"fuid\": 1, \"num\": 1, \"status\": 1}]");
+        using (Harness game = Open(1, 0, "\"9,16\": " + fuben))
+        {
+            OpenStage(game);
+            game.Click(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/JoinBtn");
+            Assert.Equal(asked, Harness.Shows("Assisting players will not be rewarded with items.,Do you want to continue "));
+            if (asked)
+            {
+                game.Run(0.5f);
+                Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,23"));
+                game.Click("Alert(Clone)/Buttons/Yes");
+            }
+            Assert.True(game.Received("<- 9,23 {\"team_id\":\"t1\"}"));
+        }
+    }
+
+    [Fact]
+    public void TheRoomIsAskedAgainOnRefresh()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "Btns/RefreshBtn");
+            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,21 {\"fuid\":1}")) == 2));
+            Assert.True(game.Server.Requests.Count(r => r.StartsWith("<- 9,16")) >= 2);
+        }
+    }
+
+    [Fact]
+    public void TheRoomsChatOpensTheFactionChannel()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "Btns/ChatBtn");
+            Assert.Equal(2, ModelManager.GetModel<ChatModel>().DefaultChannel);
+        }
+    }
+
+    [Fact]
+    public void TheLeadersFightShowsTheRoundsThenTheRewardsThenAsksAgain()
+    {
+        using (Harness game = Open(1, 0))
+        {
+            OpenStage(game);
+            game.Click(Room + "Btns/CreateRankBtn");
+            Assert.True(game.RunUntil(() => Harness.Find(Room + "ScrollView/ListContent/ArmyCopySmallTeamItemRenderer0/FightBtn") != null));
+            game.Click(Room + "ScrollView/ListContent/ArmyCopySmallTeamItemRenderer0/FightBtn");
+            Assert.True(game.Received("<- 9,27 {}"));
+            string rounds = "ArmyCopyFightWin(Clone)/ScrollView/ListContent/ArmyCopyStandingsItemRenderer";
+            Assert.True(game.RunUntil(() => Harness.Label(rounds + "1/Right") == "Zhang Bao"));
+            Assert.Equal("Zhang Jiao", Harness.Label(rounds + "0/Right"));
+            Assert.Equal("Win", Harness.Label(rounds + "0/Result"));
+            Assert.Equal("Lose", Harness.Label(rounds + "1/Result"));
+            int asked = game.Server.Requests.Count(r => r.StartsWith("<- 9,21"));
+            game.Click("ArmyCopyFightWin(Clone)/Confirm");
+            Assert.Equal("500", Harness.Label("BattleFamilyFinish(Clone)/Silver"));
+            Assert.Equal("100", Harness.Label("BattleFamilyFinish(Clone)/Exp"));
+            game.Click("BattleFamilyFinish(Clone)/Confirm");
+            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,21")) > asked));
+            Assert.Null(Harness.Find("BattleFamilyFinish(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void AFullTeamStartsItsFightWhenTheLeaderTicksAuto()
+    {
+        string full = Teams("", MyTeam + ", {\"userid\": 2001, \"nickname\": \"Liu Bei\", \"level\": 30}, {\"userid\": 2002, \"nickname\": \"Guan Yu\", \"level\": 28}");
+        using (Harness game = Open(1, 0, "\"9,22\": " + full))
+        {
+            OpenStage(game);
+            game.Click(Room + "Btns/CreateRankBtn");
+            Assert.True(game.RunUntil(() => Harness.Find(Room + "Btns/AutoCheck") != null));
+            game.Run(0.5f);
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,27"));
+            game.Click(Room + "Btns/AutoCheck");
+            Assert.True(game.Received("<- 9,27 {}"));
+        }
+    }
+
+    [Fact]
+    public void AFailedRequestShowsTheServersMessage()
+    {
+        using (Harness game = Open(0, 0, "\"9,3\": {\"actionResult\": {\"result\": 0, \"msg\": \"The faction is full\"}}"))
+        {
+            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            Assert.True(game.RunUntil(() => Harness.Shows("The faction is full")));
+            Assert.Equal("Apply", Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label"));
+        }
+    }
+}
