@@ -1,5 +1,6 @@
 /// <summary>
-/// Mail kinds (MailInfoValue.status) and states (MailInfoValue.ctype).
+/// Mail kinds (MailInfoValue.status; MORE is the "load more" row MailModel adds) and states
+/// (MailInfoValue.ctype).
 /// </summary>
 public class MailValue
 {
@@ -10,7 +11,7 @@ public class MailValue
     public const int GO_TO_ARENA = 1016;
     public const int GO_TO_INDIBA = 1017;
     public const int HAVE_FRIEND = 1018;
-    public const int MORE = 1019;
+    public const int MORE = 110;
     public const int NOREPLY = 1020;
     public const int ONLINEFIGHT = 1021;
     public const int REFUSED = 1022;
