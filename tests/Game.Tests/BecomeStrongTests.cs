@@ -1,0 +1,176 @@
+using Xunit;
+
+public class BecomeStrongTests
+{
+    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
+    private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
+    private const string Row = "BecomeStrong/Canvas/ScrollView/ListContent/";
+
+    // Task 1 claimable, tasks 2 (the lucky box) and 3 (Treasure) under way; chest 30 can be opened.
+    private const string Tasks = "\"12,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list_task\": [{\"id\": 1, \"num\": 3, \"finish\": 1}, "
+        + "{\"id\": 2, \"num\": 0, \"finish\": 0}, {\"id\": 3, \"num\": 0, \"finish\": 0}], \"score\": 45, \"list_score\": [{\"id\": 30, \"finish\": 1}, {\"id\": 60, \"finish\": 0}]}";
+
+    // Achievement 1 (elite dungeons 2001|2002) at tier NUM, achievement 2 (Formation) under way.
+    private static string Achievements(int num, int finish)
+    {
+        return "\"12,4\": " + Achievement(num, finish);
+    }
+
+    private static string Achievement(int num, int finish)
+    {
+        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list_task\": [{\"id\": 1, \"num\": " + num + ", \"finish\": " + finish + "}, "
+            + "{\"id\": 2, \"num\": 5, \"finish\": 0}]}";
+    }
+
+    private static string Chest(int index)
+    {
+        return Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid").transform.GetChild(index).Find("NumLabel").GetComponent<UILabel>().text;
+    }
+
+    private static Harness Open(params string[] entries)
+    {
+        Harness game = new Harness(Harness.CityReplies(Player, entries));
+        game.EnterCity();
+        game.Show("BecomeStrong");
+        game.Click("BecomeStrong/Canvas/Top/TabEveryday");
+        return game;
+    }
+
+    [Fact]
+    public void TheDailyTabListsTheTasksTheActivenessAndTheChests()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        {
+            Assert.True(game.Received("<- 12,1 {}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("[ffff00]Current Activeness :45[-]")));
+            Assert.Equal(0.45f, Harness.Find("BecomeStrong/Canvas/ActivityGroup/ProgressBar").GetComponent<UIProgressBar>().value, 3);
+            Assert.Equal("Clear 3 dungeons", Harness.Label(Row + "DailyTasksItemRenderer0/TitleLabel"));
+            Assert.Equal("Receive", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
+            Assert.Equal("Go", Harness.Label(Row + "DailyTasksItemRenderer2/Btn/Label"));
+            Assert.Equal("60", Chest(1));
+        }
+    }
+
+    [Fact]
+    public void ClaimingATaskShowsItsRewardThenMarksItAndAsksAgain()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": " + Ok))
+        {
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            game.Click(Row + "DailyTasksItemRenderer0/Btn");
+            Assert.True(game.Received("<- 12,2 {\"id\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Shows("Silver Pouch")));
+            Assert.Equal("5", Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num"));
+            game.Click("RewardPopup(Clone)/Confirm");
+            Assert.Equal("Received", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
+            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 12,1")).Count == 2));
+        }
+    }
+
+    [Fact]
+    public void OpeningAChestShowsItsReward()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
+        {
+            Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid/ActiveChestItemRenderer(Clone)") != null));
+            Assert.Equal("30", Chest(0));
+            UICamera.Click(Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid").transform.GetChild(0).Find("Box").gameObject);
+            Assert.True(game.Received("<- 12,3 {\"id\":30}"));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
+        }
+    }
+
+    [Fact]
+    public void TheAchievementTabListsTheAchievements()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        {
+            game.Click("BecomeStrong/Canvas/Top/TabAchievement");
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer1/TitleLabel") == "Collector"));
+            Assert.Equal("Clear the elite dungeon (2001)", Harness.Label(Row + "AchievementItemRenderer0/InfoLabel"));
+            Assert.Equal("Receive", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
+        }
+    }
+
+    // The reward is the tier of achievement_limit that the task's num names: 2001 the first, 2002 the
+    // last. The row is marked claimed and the achievements are asked again (the third 12,4).
+    [Theory]
+    [InlineData(2001, "3")]
+    [InlineData(2002, "6")]
+    public void ClaimingAnAchievementShowsTheRewardOfItsTier(int tier, string reward)
+    {
+        string claimable = Achievement(tier, 1);
+        using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(tier, 2) + "]", "\"12,5\": " + Ok))
+        {
+            game.Click("BecomeStrong/Canvas/Top/TabAchievement");
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0") != null));
+            game.Click(Row + "AchievementItemRenderer0/Btn");
+            Assert.True(game.Received("<- 12,5 {\"id\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == reward));
+            game.Click("RewardPopup(Clone)/Confirm");
+            Assert.Equal("Received", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
+            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 12,4")).Count == 3));
+        }
+    }
+
+    [Fact]
+    public void AFailedClaimShowsTheServersMessage()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Already claimed\"}}"))
+        {
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            game.Click(Row + "DailyTasksItemRenderer0/Btn");
+            Assert.True(game.RunUntil(() => Harness.Shows("Already claimed")));
+            Assert.Null(Harness.Find("RewardPopup(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void GoingToATreasureTaskOpensTheBagOnItsTreasureTab()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        {
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer2") != null));
+            game.Click(Row + "DailyTasksItemRenderer2/Btn");
+            Assert.True(game.RunUntil(() => Harness.Find("Bag") != null));
+            Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
+        }
+    }
+
+    // The presets each jump leaves for the screen it opens: the lucky box task opens the events on
+    // BoxActivity, a dungeon achievement opens the elite dungeon of its tier.
+    [Theory]
+    [InlineData(null, "DailyTasksItemRenderer1", "MoreActivity")]
+    [InlineData("TabAchievement", "AchievementItemRenderer0", "Dungeon")]
+    public void AJumpPresetsTheScreenItOpens(string tab, string row, string module)
+    {
+        using (Harness game = Open(Tasks, Achievements(2002, 0)))
+        {
+            if (tab != null)
+            {
+                game.Click("BecomeStrong/Canvas/Top/" + tab);
+            }
+            Assert.True(game.RunUntil(() => Harness.Find(Row + row) != null));
+            game.Click(Row + row + "/Btn");
+            Assert.True(game.RunUntil(() => ModuleManager.Current != null && ModuleManager.Current.name == module));
+            if (module == "MoreActivity")
+            {
+                Assert.Equal("BoxActivity", ModelManager.GetModel<MoreActivityModel>().defaultModule);
+            }
+            else
+            {
+                Assert.Equal(2002, ModelManager.GetModel<DungeonModel>().EliteOpenID);
+            }
+        }
+    }
+
+    [Fact]
+    public void ReturnShowsMain()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        {
+            game.Click("BecomeStrong/Canvas/Top/Return");
+            Assert.Equal("Main", ModuleManager.Current.name);
+        }
+    }
+}
