@@ -11,7 +11,8 @@ using System.Collections.Generic;
 //   20,1 report replay        request {battle_key}
 //   20,3 guide battle         request {type} (BattleType.GuideOne or GuideTwo)
 // A failed reply's msg is shown and "BattleError" sent. Otherwise Result is set and "BattleStart"
-// sent, then "BattleFinish"; a guide battle sends "Initialized" instead and the guide plays it on.
+// sent, then "BattleFinish"; a guide battle shows the battle screen and sends "Initialized" instead,
+// and the guide plays it on.
 public class BattleModel : Model
 {
     private const int MODULE = 20;
@@ -171,6 +172,8 @@ public class BattleModel : Model
         NotifyAnObserver("BattleStart", value);
         if (mGuide)
         {
+            // The guide plays it on the battle screen.
+            ModuleManager.Show("Battle");
             NotifyAnObserver("Initialized", value);
             return;
         }

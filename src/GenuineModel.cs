@@ -1,0 +1,6 @@
+/// <summary>
+/// The Genuine screen's model; the new-player guide waits on its notifications.
+/// </summary>
+public class GenuineModel : Model
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A fate ball of the fate screen ("Fate/FatePanel/FateMain/FateBall").
+/// </summary>
+public class UIFateBallItemRenderer : UIItemRenderer
+{
+}
