@@ -1,0 +1,122 @@
+using Xunit;
+
+public class BattleTeamTests
+{
+    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
+    private const string Report = "BattleTeam/BattleTeamReport(Clone)/ScrollView/Layout/BattleTeamReportRender";
+    private const string Finish = "BattleTeam/finish/";
+
+    private static string User(string id, string name)
+    {
+        return "{\"userid\": \"" + id + "\", \"nickName\": \"" + name + "\", \"heroid\": 1001}";
+    }
+
+    // A team battle of two duels on one lane: Tester (1001) and Guan Ping against Cao Ren and Xu
+    // Huang; the first duel won by the attackers, the second by the defenders. The player attacks
+    // unless DEFENDS; the fight's WIN; rewards: 2 Silver Pouches and a dragon ball when DRAGON.
+    private static string Fight(int win, bool defends = false, bool dragon = true)
+    {
+        string tester = User("1001", "Tester"), ping = User("1003", "Guan Ping");
+        string cao = User("2001", "Cao Ren"), xu = User("2002", "Xu Huang");
+        string ak = defends ? cao + ", " + xu : tester + ", " + ping;
+        string df = defends ? tester + ", " + ping : cao + ", " + xu;
+        string lane = "{\"action\": 0, \"battleInfo\": {\"akArmy\": [{\"hero_id\": 1001, \"hp\": 900}], \"dfArmy\": [{\"hero_id\": 1002, \"hp\": 800}], \"result\": []}}";
+        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"win\": " + win + ", \"getexp\": 10, \"silver\": 300, \"hero_soul\": 0, "
+            + "\"rewardinfo\": [{\"ctype\": \"item_consume\", \"bid\": 6, \"id\": 3001, \"num\": 2}"
+            + (dragon ? ", {\"ctype\": \"resource\", \"bid\": 9, \"id\": 99913, \"num\": 1}" : "") + "], "
+            + "\"teamInfo\": {\"akinfo\": [" + ak + "], \"dfinfo\": [" + df + "], \"channelOne\": [" + lane + ", " + lane + "], "
+            + "\"battleRoundInfo\": [{\"userinfo\": [" + (defends ? cao + ", " + tester : tester + ", " + cao) + "], \"winSide\": 1, \"battleKey\": \"duel-1\"}, "
+            + "{\"userinfo\": [" + (defends ? xu + ", " + ping : ping + ", " + xu) + "], \"winSide\": 2, \"battleKey\": \"duel-2\"}]}}";
+    }
+
+    // Enters the City and asks for the team battle's replay as BattleTeamModel does; a good reply
+    // opens the screen.
+    private static Harness Open(string reply, params string[] entries)
+    {
+        string[] all = new string[entries.Length + 1];
+        all[0] = "\"20,2\": " + reply;
+        entries.CopyTo(all, 1);
+        Harness game = new Harness(Harness.CityReplies(Player, all));
+        game.EnterCity();
+        ModelManager.GetModel<BattleTeamModel>().StartReportBattle("team-1");
+        Assert.True(game.Received("<- 20,2 {\"battle_key\":\"team-1\"}"));
+        if (!reply.Contains("\"result\": 0"))
+        {
+            Assert.True(Shown(game, "BattleTeam"));
+        }
+        return game;
+    }
+
+    // Runs until PATH is on screen and its parts have started.
+    private static bool Shown(Harness game, string path)
+    {
+        bool shown = game.RunUntil(() => Harness.Find(path) != null);
+        game.Run(0.1f);
+        return shown;
+    }
+
+    [Fact]
+    public void ATeamBattlePlaysItsDuelsInOrderThenShowsTheRewardsAndTheDragonBall()
+    {
+        using (Harness game = Open(Fight(1)))
+        {
+            Assert.True(Shown(game, Report + "0"));
+            Assert.Null(Harness.Find(Report + "1"));
+            Assert.Null(Harness.Find("BattleTeam/finish"));
+            Assert.Equal("Tester", Harness.Label(Report + "0/Attacker/Name"));
+            Assert.Equal("win", Harness.Find(Report + "0/Result").GetComponent<UISprite>().spriteName);
+
+            Assert.True(Shown(game, "BattleTeam/finish"));
+            Assert.Equal("Guan Ping", Harness.Label(Report + "1/Attacker/Name"));
+            Assert.Equal("lose", Harness.Find(Report + "1/Result").GetComponent<UISprite>().spriteName);
+            Assert.True(Harness.Shows("Silver Pouch"));
+            Assert.False(Harness.Shows("One-star Dragon Ball"));
+
+            game.Click(Finish + "Confirm");
+            Assert.Null(Harness.Find("BattleTeam"));
+            Assert.True(Harness.Shows("One-star Dragon Ball\nX1"));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, false, "After the battle you received the following trophies.：")]
+    [InlineData(2, false, "Failed the loot... You have some accidental trophies.。")]
+    [InlineData(2, true, "After the battle you received the following trophies.：")]
+    [InlineData(1, true, "Failed the loot... You have some accidental trophies.。")]
+    public void TheFinishPanelTellsVictoryOrDefeatForThePlayersSide(int win, bool defends, string text)
+    {
+        using (Harness game = Open(Fight(win, defends, false)))
+        {
+            Assert.True(Shown(game, "BattleTeam/finish"));
+            Assert.Equal(text, Harness.Label(Finish + "Label"));
+            game.Click(Finish + "Confirm");
+            Assert.Null(Harness.Find("BattleTeam"));
+            Assert.False(Harness.Shows("One-star Dragon Ball\nX1"));
+        }
+    }
+
+    [Fact]
+    public void TheDuelListOfTheFinishPanelReplaysADuel()
+    {
+        string duel = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"win\": 1, \"heroes\": [], \"enemies\": []}";
+        using (Harness game = Open(Fight(1), "\"20,1\": " + duel))
+        {
+            Assert.True(Shown(game, "BattleTeam/finish"));
+            game.Click("BattleTeam/BattleTeamReport(Clone)/Close");
+            Assert.Null(Harness.Find(Report + "0"));
+            game.Click(Finish + "Report");
+            game.Click(Report + "1/Check");
+            Assert.True(game.Received("<- 20,1 {\"battle_key\":\"duel-2\"}"));
+        }
+    }
+
+    [Fact]
+    public void AFailedTeamBattleShowsTheMessageAndOpensNothing()
+    {
+        using (Harness game = Open("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"The team has disbanded.\"}}"))
+        {
+            Assert.True(game.RunUntil(() => Harness.Shows("The team has disbanded.")));
+            Assert.Null(Harness.Find("BattleTeam"));
+        }
+    }
+}
