@@ -5,9 +5,8 @@ using System.Reflection;
 /// wearer's hero_id (0 when none), the count sold (num), the extra sell price and the tick of the
 /// sell list (priceValue).
 /// </summary>
-public class CopyEquipValue
+public class CopyEquipValue : EquipItemValue
 {
-    public int etid;
     public int item_id;
     public int level;
     public int hpos;
