@@ -66,9 +66,17 @@ public class ArmyGroupTests
         }
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"family_id\": " + family + ", \"family_place\": " + place + "}}";
         Harness game = new Harness(Harness.CityReplies(player, all.ToArray()));
-        game.EnterCity();
-        game.Show("ArmyGroup");
-        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null));
+        try
+        {
+            game.EnterCity();
+            game.Show("ArmyGroup");
+            Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
+        }
+        catch
+        {
+            game.Dispose();
+            throw;
+        }
         return game;
     }
 
@@ -367,6 +375,8 @@ public class ArmyGroupTests
             game.Click(Main + "Build/200005");
             Assert.True(game.Received("<- 9,19 {}"));
             Assert.True(game.RunUntil(() => Harness.Find("ArmyGroup/armyActivityWin/DragonBossBattle") != null));
+            game.Click("ArmyGroup/armyActivityWin/DragonBossBattle");
+            Assert.Null(Harness.Find("ArmyGroup/armyActivityWin"));
 
             game.Click("ArmyGroup/armyNavigations/Return");
             game.Click(Main + "Manage");
@@ -391,6 +401,19 @@ public class ArmyGroupTests
             Assert.Equal("[42FF00]Enemy Troops:: 3[-]", Harness.Label(Room + "EnemyNum"));
             Assert.Equal("5000", Harness.Label(Room + "Silver/SilverNum"));
             Assert.Equal("Liu Bei", Harness.Label(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/Name"));
+        }
+    }
+
+    [Fact]
+    public void AFactionShownForABuildingOpensThatBuilding()
+    {
+        ArmyGroupModel.ShowType = 3;
+        using (Harness game = Open(1, 0))
+        {
+            Assert.True(game.Received("<- 9,16 {}"));
+            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,21"));
+            Assert.True(game.RunUntil(() => Harness.Label(Copy + "LvLabel") == "LV.2"));
+            Assert.Equal(0, ArmyGroupModel.ShowType);
         }
     }
 

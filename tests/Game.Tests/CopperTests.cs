@@ -22,10 +22,18 @@ public class CopperTests
     private static Harness Open(params string[] entries)
     {
         Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("Copper");
-        Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
-        Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
+        try
+        {
+            game.EnterCity();
+            game.Show("Copper");
+            Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
+            Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
+        }
+        catch
+        {
+            game.Dispose();
+            throw;
+        }
         return game;
     }
 
