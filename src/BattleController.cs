@@ -12,7 +12,8 @@ public class BattleController : Controller
 {
     private BattleModel mModel;
 
-    protected override void Start()
+    // Awake: the guide plays the battle on as soon as the screen is shown, before Start.
+    private void Awake()
     {
         mModel = ModelManager.GetModel<BattleModel>();
     }
@@ -24,7 +25,7 @@ public class BattleController : Controller
 
     public void CreateCard(BattleArmyValue value, BattleDirection dir, int type)
     {
-        GameObject card = NGUITools.AddChild(Side(dir).gameObject);
+        GameObject card = NGUITools.AddChild(Side(dir).gameObject, Load("Card"));
         card.name = "Card" + value.pos;
         card.AddComponent<UIHeroHalfBodyRender>().Data = XmlModel.Get<XmlHero>(value.hero_id);
     }
