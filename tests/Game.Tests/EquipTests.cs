@@ -25,7 +25,10 @@ public class EquipTests
         Harness game = new Harness(Harness.CityReplies(player, entries));
         game.EnterCity();
         game.Show("Equip");
-        game.Click("Equip/Menu/" + tab);
+        if (tab != null)
+        {
+            game.Click("Equip/Menu/" + tab);
+        }
         return game;
     }
 
@@ -53,9 +56,9 @@ public class EquipTests
     }
 
     [Fact]
-    public void TheEquipmentTabListsTheBagWithItsCapacityAndWearers()
+    public void TheEquipmentTabOpensFirstAndListsTheBagWithItsCapacityAndWearers()
     {
-        using (Harness game = Open("TabEquip", Player()))
+        using (Harness game = Open(null, Player()))
         {
             Assert.Equal("Carry:[00CC00]5/60", Harness.Label("Equip/PlaidNumPanel"));
             Assert.Equal("Iron Sword", Harness.Label(Row(0) + "Name"));

@@ -133,6 +133,9 @@ namespace Modules.Equip {
 			mTabEquip = UnityHelper.Get<UIToggle>(transMenu, "TabEquip");		
 			mTabEquipChip = UnityHelper.Get<UIToggle>(transMenu, "TabEquipChip");
 			mTabFashion = UnityHelper.Get<UIToggle>(transMenu, "TabFashion");
+			// The tabs are one group, the equipment tab on at the start.
+			mTabEquip.group = mTabEquipChip.group = mTabFashion.group = 1;
+			mTabEquip.value = true;
 			mPanel = UnityHelper.Get<UIPanel>(transform, "ScrollView");
 			mPlaidNumPanel = UnityHelper.Get<UIPanel>(transform, "PlaidNumPanel");
 
