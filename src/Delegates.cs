@@ -13,3 +13,9 @@ public delegate void VoidEventHandler();
 public delegate void CloseEventHandler(uint detail);
 
 public delegate void NotificationObserver(object data);
+
+/// <summary>
+/// A choice handed back to its asker: type names it, sender is the chooser's own value (a kind,
+/// a page...), data the choice.
+/// </summary>
+public delegate void TypeSenderDataHandler(string type, object sender, object data);

@@ -43,9 +43,9 @@ public class DragonRecastController : Controller
 		mBottom.localPosition = new Vector3 (0, (-Config.RealHeight + 160), 0);
 
 		mDragonModel = ModelManager.GetModel<DragonModel> ();
-		// Only the preview result is observed here; the confirmed result reaches
-		// OnIsStartRecastResult through a public call.
+		// The preview result fills the slot's return; the confirmed result clears the slot.
 		mDragonModel.AddObserver("StartRecastResult", OnStartRecastResult);
+		mDragonModel.AddObserver("IsStartRecastResult", OnRecastDone);
 		// 使用说明
 		mBtnExplain					= UnityHelper.Get<UIButton>(transform, "Border/BtnExplain");
 		mExplain					= UnityHelper.Get<DragonRecastExplainController>(transform, "Explain");
@@ -125,6 +125,7 @@ public class DragonRecastController : Controller
 		if (mDragonModel != null)
 		{
 			mDragonModel.RemoveObserver("StartRecastResult", OnStartRecastResult);
+			mDragonModel.RemoveObserver("IsStartRecastResult", OnRecastDone);
 			mDragonModel = null;
 		}
 	}
@@ -150,6 +151,11 @@ public class DragonRecastController : Controller
 	public void OnIsStartRecastResult()
 	{
 		Clean();
+	}
+
+	private void OnRecastDone(object data)
+	{
+		OnIsStartRecastResult();
 	}
 
 	private void OnClickRender(GameObject go)

@@ -1,5 +1,12 @@
 using UnityEngine;
 
+// Time-limited hero (module SocketModuleType.LimitHero = 35, commands LimitHeroApi):
+//   35,1 list request {}  reply {actionResult, listVO {my_rank, my_core, next_num, gold_cost, free_time,
+//                               heroList [hero id], rankListVO [{rank, nickname, score}]}}
+//   35,2 buy  request {type} (2: one summon)
+//             reply {actionResult, listVO {heroid, my_rank, my_core, next_num, gold_cost, free_time},
+//                    rankListVO [rows added to the ranking]}
+
 public class LimitHeroModel : Model
 {
     #region Member

@@ -16,3 +16,10 @@ public class CMD
         CMD_FRIEND = 11,
     }
 }
+
+// Time-limited hero requests on module SocketModuleType.LimitHero.
+public enum LimitHeroApi
+{
+    LimitHeroListApi = 1,
+    BuyApi = 2,
+}

@@ -94,8 +94,12 @@ public class UIAnimation : MonoBehaviour
         mPlaying = true;
     }
 
+    /// <summary>
+    /// Back to the first frame, playing again.
+    /// </summary>
     public void ResetToBeginning()
     {
+        mPlaying = true;
         mFrame = 0;
         mTime = 0f;
         ShowFrame();

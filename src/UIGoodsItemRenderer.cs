@@ -21,7 +21,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
 
     protected override void Start()
     {
-        UIEventListener.Get(gameObject).onClick = OnClick;
+        UIEventListener.Get(gameObject).onClick = OnClickGoods;
         base.Start();
     }
 
@@ -38,7 +38,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
         num.text = count > 1 ? count.ToString() : string.Empty;
     }
 
-    private void OnClick(GameObject go)
+    private void OnClickGoods(GameObject go)
     {
         if (eventHandler != null)
         {

@@ -1,0 +1,91 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Picks the goods to recast: the player's free heroes, equipment, treasures or dresses (those no
+/// hero wears), one kind at a time ("Tabs/Hero", "Tabs/Equip", "Tabs/Treasure", "Tabs/Fashions"),
+/// in "List". A tap hands the kind and the chosen goods back to the asker and closes the picker.
+/// </summary>
+public class DragonSelectController : Controller
+{
+    private int mMajorType;
+    private TypeSenderDataHandler mCallback;
+    private string mType;
+    private UIListContent mList;
+
+    public static void Show(int majorType, TypeSenderDataHandler callback, string type, ArrayList selected)
+    {
+        GameObject go = Object.Instantiate(AssetManager.LoadAtModule("DragonSelect", "Dragon")) as GameObject;
+        DragonSelectController picker = go.GetComponent<DragonSelectController>();
+        picker.mMajorType = majorType;
+        picker.mCallback = callback;
+        picker.mType = type;
+        PopupManager.AddPopup(go, true, true);
+    }
+
+    protected override void Start()
+    {
+        mList = UnityHelper.Get<UIListContent>(transform, "List");
+        mList.ItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
+        mList.eventHandler = OnClickItem;
+        AddTab("Tabs/Hero", MajorType.HERO);
+        AddTab("Tabs/Equip", MajorType.EQUIP);
+        AddTab("Tabs/Treasure", MajorType.TREASURE);
+        AddTab("Tabs/Fashions", MajorType.FASHIONS);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "BtnClose").onClick, Close);
+        ShowGoods();
+    }
+
+    private void AddTab(string path, MajorType majorType)
+    {
+        EventDelegate.Add(UnityHelper.GetButton(transform, path).onClick, delegate
+        {
+            mMajorType = (int)majorType;
+            ShowGoods();
+        });
+    }
+
+    private void ShowGoods()
+    {
+        GlobalModel model = ModelManager.GetModel<GlobalModel>();
+        IList goods = null;
+        switch ((MajorType)mMajorType)
+        {
+            case MajorType.HERO:
+                goods = model.GetBackupHeroes();
+                break;
+            case MajorType.EQUIP:
+                goods = model.Equips.FindAll(v => v.hpos == 0);
+                break;
+            case MajorType.TREASURE:
+                goods = model.Treasures.FindAll(v => v.hpos == 0);
+                break;
+            case MajorType.FASHIONS:
+                goods = model.EquipDresses.FindAll(v => v.hpos == 0);
+                break;
+        }
+        mList.DataProvider = goods != null ? new ListCollection(goods) : null;
+    }
+
+    private void OnClickItem(string type, object data)
+    {
+        if (type != UIGoodsItemRenderer.ITEM_CLICK)
+        {
+            return;
+        }
+        if (data is EquipValue)
+        {
+            CopyEquipValue equip = new CopyEquipValue();
+            equip.copy(data);
+            data = equip;
+        }
+        mCallback(mType, mMajorType, new ArrayList { data });
+        Close();
+    }
+
+    private void Close()
+    {
+        PopupManager.RemovePopup(gameObject);
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The share-reward model as its screen sees it.
+/// </summary>
+public interface IShareBlissModel : IModel
+{
+    void DoInitialize();
+
+    void DoGetReward(int sid);
+
+    ListCollection ShareBlissItemListCollection { get; }
+}
