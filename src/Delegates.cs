@@ -19,3 +19,4 @@ public delegate void NotificationObserver(object data);
 /// a page...), data the choice.
 /// </summary>
 public delegate void TypeSenderDataHandler(string type, object sender, object data);
+public delegate void SenderDataEventHandler(object sender, object data);

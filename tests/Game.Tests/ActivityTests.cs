@@ -288,7 +288,7 @@ public class ActivityTests
             Assert.Null(Harness.Find("DragonRecast/Materials/Item/GoodsItemRenderer(Clone)"));
             Assert.False(Enabled("DragonRecast/Materials/BtnRecast"));
             game.Click("DragonRecast/Border/BtnShop");
-            Assert.NotNull(Harness.Find("SecretStore"));
+            Assert.True(game.Received("<- 22,5 {}"));
         }
     }
 
