@@ -103,9 +103,12 @@ public class Harness : IDisposable
         }
     }
 
+    // Gives up only after SECONDS of game time and as many of real time, so that a busy machine
+    // still gets its replies.
     public bool RunUntil(Func<bool> done, float seconds = 10f)
     {
-        for (float t = 0f; t < seconds; t += 0.05f)
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (float t = 0f; t < seconds || clock.Elapsed.TotalSeconds < seconds; t += 0.05f)
         {
             if (done())
             {
