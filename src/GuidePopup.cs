@@ -23,7 +23,6 @@ public class GuidePopup : UIScriptBehaviour
 
     private void OnClose()
     {
-        mData = null;
         gameObject.SetActive(false);
         if (onClose != null)
         {
