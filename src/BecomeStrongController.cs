@@ -81,6 +81,7 @@ public class BecomeStrongController : Controller {
         mTalkBubble.alpha = 0;
         mTalkLabel = UnityHelper.GetLabel(mTalkBubble, "Label");
         mTalkLabel.text = "[ff9494]I won’t be happy，even if you visit me every day![-]";
+        UIEventListener.Get(UnityHelper.GetSprite(mCanvas, "Woman").gameObject).onClick = OnClickWoman;
 
         mTabEveryday = UnityHelper.Get<UIToggle>(transform, "Canvas/Top/TabEveryday");
         mTabAchievement = UnityHelper.Get<UIToggle>(transform, "Canvas/Top/TabAchievement");

@@ -164,6 +164,35 @@ public class BecomeStrongTests
         }
     }
 
+    // The girl says a line of XmlGirlTalk and falls silent after her five seconds.
+    [Fact]
+    public void TappingTheGirlShowsALineThenHidesIt()
+    {
+        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        {
+            game.Click("BecomeStrong/Canvas/Woman");
+            Assert.Equal("[ff9494]Finish your tasks and come back to me!", Harness.Label("BecomeStrong/Canvas/TalkBubble/Label"));
+            Assert.Equal(1f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
+            game.Run(7f);
+            Assert.Equal(0f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
+        }
+    }
+
+    // The daily tab carries a badge while a task's award can be claimed.
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(2, false)]
+    public void TheDailyTabHasABadgeWhileATaskCanBeClaimed(int finish, bool badge)
+    {
+        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": " + finish);
+        using (Harness game = Open(tasks, Achievements(2001, 1)))
+        {
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            game.Run(0.2f);
+            Assert.Equal(badge, Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null);
+        }
+    }
+
     [Fact]
     public void ReturnShowsMain()
     {
