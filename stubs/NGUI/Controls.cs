@@ -257,7 +257,7 @@ public class UICamera : MonoBehaviour
             return;
         }
         lastWorldPosition = go.transform.position;
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
 }
 

@@ -237,7 +237,7 @@ public static class NGUIMath
                 any = true;
             }
         }
-        return new Bounds((min + max) * 0.5f, max - min);
+        return new Bounds { size = max - min };
     }
 }
 

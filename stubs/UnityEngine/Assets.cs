@@ -15,15 +15,6 @@ namespace UnityEngine
     {
         private readonly byte[] mBytes;
 
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            mBytes = Encoding.UTF8.GetBytes(text);
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -54,7 +45,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> mCache = new Dictionary<string, Object>();
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
@@ -169,8 +159,6 @@ namespace UnityEngine
             mBase = baseLocation;
             mFiles = files;
         }
-
-        public Object Load(string name) { return Load(name, typeof(Object)); }
 
         public Object Load(string name, Type type)
         {

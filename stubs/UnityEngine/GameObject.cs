@@ -23,14 +23,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -195,48 +187,11 @@ namespace UnityEngine
             return mPlaceholder && CanAdd(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = mTransform; t != null; t = t.mParent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    T[] found = t.gameObject.GetComponents<T>();
-                    if (found.Length > 0)
-                    {
-                        return found[0];
-                    }
-                }
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (activeInHierarchy && !EngineLoop.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Transform t in GetComponentsInChildren<Transform>())
-            {
-                received |= EngineLoop.Send(t.gameObject, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
 
@@ -318,12 +273,6 @@ namespace UnityEngine
                 }
                 return t;
             }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale

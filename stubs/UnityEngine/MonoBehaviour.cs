@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour life cycle, coroutines, Invoke, SendMessage, the frame loop.
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour life cycle, coroutines, SendMessage, the frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,33 +49,14 @@ namespace UnityEngine
         internal bool mEnabledCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, routine); }
-        public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
-        public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
     }
 
     // Runs the engine: one call per frame, made by the host or a test. Nothing runs by itself.
     public static class EngineLoop
     {
-        private sealed class InvokeEntry
-        {
-            public MonoBehaviour owner;
-            public string name;
-            public double due;
-            public float rate;
-            public int frame;
-        }
-
         public static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> mCoroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> mInvokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, double>> mDestroys = new List<KeyValuePair<Object, double>>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> mMethods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -110,7 +91,6 @@ namespace UnityEngine
                     Call(mb, "Update", null);
                 }
             }
-            RunInvokes();
             RunCoroutines();
             foreach (MonoBehaviour mb in Behaviours.ToArray())
             {
@@ -130,7 +110,6 @@ namespace UnityEngine
             }
             Roots.Clear();
             mCoroutines.Clear();
-            mInvokes.Clear();
             mDestroys.Clear();
             Behaviours.RemoveAll(b => b.mDestroyed);
             Time.Reset();
@@ -241,7 +220,7 @@ namespace UnityEngine
             }
             if (!active)
             {
-                StopCoroutines(mb, null);
+                StopCoroutines(mb);
             }
         }
 
@@ -339,8 +318,7 @@ namespace UnityEngine
                 Call(mb, "OnDestroy", null);
             }
             mb.mDestroyed = true;
-            StopCoroutines(mb, null);
-            CancelInvoke(mb, null);
+            StopCoroutines(mb);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -437,61 +415,13 @@ namespace UnityEngine
             mCoroutines.RemoveAll(c => c.mDone);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, object routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in mCoroutines)
             {
-                if (ReferenceEquals(co.mOwner, owner) && (routine == null || routine == co || routine == co.mRoutine))
+                if (ReferenceEquals(co.mOwner, owner))
                 {
                     co.mDone = true;
-                }
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
-        {
-            mInvokes.Add(new InvokeEntry { owner = owner, name = name, due = Time.mTime + time, rate = rate, frame = Time.frameCount });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string name)
-        {
-            mInvokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return mInvokes.Exists(e => ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (InvokeEntry e in mInvokes.ToArray())
-            {
-                if (e.owner.mDestroyed)
-                {
-                    mInvokes.Remove(e);
-                    continue;
-                }
-                if (Time.frameCount <= e.frame || Time.mTime + 1e-6 < e.due || !mInvokes.Contains(e))
-                {
-                    continue;
-                }
-                if (e.rate > 0f)
-                {
-                    e.due += e.rate;
-                }
-                else
-                {
-                    mInvokes.Remove(e);
-                }
-                MethodInfo m = FindMethod(e.owner.GetType(), e.name, 0);
-                if (m == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
-                }
-                else
-                {
-                    Invoke(e.owner, m, null);
                 }
             }
         }
