@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class UIButtonColor : UIWidgetContainer
 {
-    public GameObject tweenTarget;
     public Color disabledColor = Color.gray;
 
     private bool mColorSaved;
@@ -13,7 +12,7 @@ public class UIButtonColor : UIWidgetContainer
     // Shows the target widget in its normal colour, or in disabledColor.
     protected void ApplyColor(bool isOn)
     {
-        UIWidget widget = NGUITools.Find<UIWidget>(tweenTarget != null ? tweenTarget : gameObject);
+        UIWidget widget = NGUITools.Find<UIWidget>(gameObject);
         if (widget == null)
         {
             return;
@@ -65,7 +64,7 @@ public class UIButton : UIButtonColor
 
     private void ApplySprite(bool isOn)
     {
-        UISprite sprite = NGUITools.Find<UISprite>(tweenTarget != null ? tweenTarget : gameObject);
+        UISprite sprite = NGUITools.Find<UISprite>(gameObject);
         if (sprite == null || string.IsNullOrEmpty(disabledSprite))
         {
             return;
@@ -90,7 +89,6 @@ public class UIToggle : UIWidgetContainer
 
     public int group;
     public bool startsActive;
-    public UIWidget activeSprite;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private bool mIsActive = true;
@@ -131,10 +129,6 @@ public class UIToggle : UIWidgetContainer
             return;
         }
         mStarted = true;
-        if (activeSprite != null)
-        {
-            activeSprite.alpha = startsActive ? 1f : 0f;
-        }
         if (onChange.Count > 0)
         {
             mIsActive = !startsActive;
@@ -179,10 +173,6 @@ public class UIToggle : UIWidgetContainer
             }
         }
         mIsActive = state;
-        if (activeSprite != null)
-        {
-            activeSprite.alpha = state ? 1f : 0f;
-        }
         UIToggle before = current;
         current = this;
         EventDelegate.Execute(onChange);

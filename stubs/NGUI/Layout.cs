@@ -4,12 +4,8 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
-
     public delegate void OnReposition();
 
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
@@ -37,7 +33,7 @@ public class UIGrid : UIWidgetContainer
         }
     }
 
-    // Lays the active children out in cells, maxPerLine to a line (0: one line), from the pivot.
+    // Lays the active children out in one line of cells, from the pivot.
     public void Reposition()
     {
         mReposition = false;
@@ -49,36 +45,13 @@ public class UIGrid : UIWidgetContainer
                 children.Add(child);
             }
         }
-        int x = 0;
-        int y = 0;
-        int maxX = 0;
-        int maxY = 0;
-        Vector3[] positions = new Vector3[children.Count];
-        for (int i = 0; i < children.Count; i++)
-        {
-            float z = children[i].localPosition.z;
-            positions[i] = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, 0f - cellHeight * y, z)
-                : new Vector3(cellWidth * y, 0f - cellHeight * x, z);
-            maxX = System.Math.Max(maxX, x);
-            maxY = System.Math.Max(maxY, y);
-            x++;
-            if (maxPerLine > 0 && x >= maxPerLine)
-            {
-                x = 0;
-                y++;
-            }
-        }
         float px;
         float py;
         NGUIMath.GetPivotOffset(pivot, out px, out py);
-        int columns = arrangement == Arrangement.Horizontal ? maxX : maxY;
-        int rows = arrangement == Arrangement.Horizontal ? maxY : maxX;
-        float shiftX = px * columns * cellWidth;
-        float shiftY = (py - 1f) * rows * cellHeight;
+        float shiftX = px * System.Math.Max(children.Count - 1, 0) * cellWidth;
         for (int i = 0; i < children.Count; i++)
         {
-            children[i].localPosition = new Vector3(positions[i].x - shiftX, positions[i].y - shiftY, positions[i].z);
+            children[i].localPosition = new Vector3(cellWidth * i - shiftX, 0f, children[i].localPosition.z);
         }
         if (onReposition != null)
         {

@@ -1,10 +1,9 @@
 // Replacement for NGUI (global namespace): EventDelegate, NGUITools, NGUIMath and ByteReader.
 using System.Collections.Generic;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 
-// A call kept in a list: a Callback, or a method (no parameters) of a target MonoBehaviour by name.
+// A call kept in a list: a Callback.
 public class EventDelegate
 {
     public delegate void Callback();
@@ -12,42 +11,10 @@ public class EventDelegate
     public bool oneShot;
 
     private Callback mCallback;
-    private MonoBehaviour mTarget;
-    private string mMethodName;
 
     public EventDelegate(Callback call)
     {
         mCallback = call;
-    }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        mTarget = target;
-        mMethodName = methodName;
-    }
-
-    public bool Execute()
-    {
-        if (mCallback != null)
-        {
-            mCallback();
-            return true;
-        }
-        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
-        {
-            return false;
-        }
-        BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (System.Type type = mTarget.GetType(); type != null; type = type.BaseType)
-        {
-            MethodInfo method = type.GetMethod(mMethodName, flags, null, System.Type.EmptyTypes, null);
-            if (method != null)
-            {
-                method.Invoke(mTarget, null);
-                return true;
-            }
-        }
-        return false;
     }
 
     // Runs each delegate that is in the list when the call starts and still in it when its turn
@@ -70,11 +37,14 @@ public class EventDelegate
             }
             try
             {
-                del.Execute();
+                if (del.mCallback != null)
+                {
+                    del.mCallback();
+                }
             }
             catch (System.Exception e)
             {
-                Debug.LogError(e.InnerException != null ? e.InnerException.ToString() : e.ToString());
+                Debug.LogError(e.ToString());
             }
         }
     }
@@ -98,20 +68,6 @@ public class EventDelegate
         added.oneShot = oneShot;
         list.Add(added);
         return added;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate del)
-    {
-        if (!list.Contains(del))
-        {
-            list.Add(del);
-        }
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        Add(list, callback);
     }
 
     public static bool Remove(List<EventDelegate> list, Callback callback)
@@ -145,11 +101,6 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         return Attach(parent, UnityEngine.Object.Instantiate(prefab));
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        go.SetActive(state);
     }
 
     // Takes a GameObject out of its parent at once, then destroys it.
@@ -223,11 +174,9 @@ public static class NGUIMath
             {
                 continue;
             }
-            float px;
-            float py;
-            GetPivotOffset(widget.pivot, out px, out py);
-            float left = -px * widget.width;
-            float bottom = -py * widget.height;
+            // A widget here is centred on its object.
+            float left = -0.5f * widget.width;
+            float bottom = -0.5f * widget.height;
             for (int corner = 0; corner < 4; corner++)
             {
                 Vector3 local = new Vector3(left + (corner % 2) * widget.width, bottom + (corner / 2) * widget.height, 0f);
@@ -244,11 +193,6 @@ public static class NGUIMath
 public class ByteReader
 {
     private byte[] mBuffer;
-
-    public ByteReader(byte[] bytes)
-    {
-        mBuffer = bytes;
-    }
 
     public ByteReader(TextAsset asset)
     {

@@ -9,8 +9,6 @@ public abstract class UITweener : MonoBehaviour
 
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public float delay;
@@ -52,10 +50,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = System.Math.Clamp(mFactor, 0f, 1f);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = before;
         }
         else
         {
@@ -90,20 +85,10 @@ public abstract class UITweener : MonoBehaviour
         EventDelegate.Add(onFinished, del);
     }
 
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1f : -1f;
-        enabled = true;
-    }
-
     public void PlayForward()
     {
-        Play(true);
-    }
-
-    public void PlayReverse()
-    {
-        Play(false);
+        mDirection = 1f;
+        enabled = true;
     }
 
     public void ResetToBeginning()

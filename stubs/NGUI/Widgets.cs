@@ -12,10 +12,8 @@ public class UIWidget : UIRect
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
     private Color mColor = Color.white;
-    private int mDepth;
     private int mWidth = 100;
     private int mHeight = 100;
-    private Pivot mPivot = Pivot.Center;
 
     public Color color
     {
@@ -29,11 +27,7 @@ public class UIWidget : UIRect
         set { mColor.a = value; }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
+    public int depth { get; set; }
 
     public int width
     {
@@ -45,12 +39,6 @@ public class UIWidget : UIRect
     {
         get { return mHeight; }
         set { mHeight = System.Math.Max(value, 2); }
-    }
-
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
     }
 
     // Snaps the widget to whole pixels and removes any scaling, as NGUI does.
@@ -72,51 +60,25 @@ public class UIBasicSprite : UIWidget
 {
     public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
 
-    private Type mType = Type.Simple;
-
-    public Type type
-    {
-        get { return mType; }
-        set { mType = value; }
-    }
+    public Type type { get; set; } = Type.Simple;
 }
 
 public class UISprite : UIBasicSprite
 {
-    private UIAtlas mAtlas;
-    private string mSpriteName;
+    public UIAtlas atlas { get; set; }
 
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { mAtlas = value; }
-    }
-
-    public string spriteName
-    {
-        get { return mSpriteName; }
-        set { mSpriteName = value; }
-    }
+    public string spriteName { get; set; }
 }
 
 // A texture the layout would give is missing art here: a blank one.
 public class UITexture : UIBasicSprite
 {
-    private Texture mTexture = new Texture();
-
-    public Texture mainTexture
-    {
-        get { return mTexture; }
-        set { mTexture = value; }
-    }
+    public Texture mainTexture { get; set; } = new Texture();
 }
 
 public class UILabel : UIWidget
 {
     private string mText = "";
-    private int mFontSize = 16;
-    private Color mGradientTop = Color.white;
-    private Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
 
     public string text
     {
@@ -124,23 +86,11 @@ public class UILabel : UIWidget
         set { mText = value ?? ""; }
     }
 
-    public int fontSize
-    {
-        get { return mFontSize; }
-        set { mFontSize = value; }
-    }
+    public int fontSize { get; set; } = 16;
 
-    public Color gradientTop
-    {
-        get { return mGradientTop; }
-        set { mGradientTop = value; }
-    }
+    public Color gradientTop { get; set; } = Color.white;
 
-    public Color gradientBottom
-    {
-        get { return mGradientBottom; }
-        set { mGradientBottom = value; }
-    }
+    public Color gradientBottom { get; set; } = new Color(0.7f, 0.7f, 0.7f);
 }
 
 // Holds the names of the sprites the atlas contains.
@@ -152,9 +102,6 @@ public class UIAtlas : MonoBehaviour
 public class UIPanel : UIRect
 {
     private float mAlpha = 1f;
-    private int mDepth;
-    private Vector2 mClipOffset;
-    private Vector4 mClipRegion = new Vector4(0f, 0f, 300f, 200f);
 
     public override float alpha
     {
@@ -162,33 +109,16 @@ public class UIPanel : UIRect
         set { mAlpha = System.Math.Clamp(value, 0f, 1f); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
+    public int depth { get; set; }
 
-    public Vector2 clipOffset
-    {
-        get { return mClipOffset; }
-        set { mClipOffset = value; }
-    }
+    public Vector2 clipOffset { get; set; }
 
     // x, y: centre of the clip area; z, w: its width and height.
-    public Vector4 baseClipRegion
-    {
-        get { return mClipRegion; }
-        set { mClipRegion = value; }
-    }
-
-    public float width
-    {
-        get { return mClipRegion.z; }
-    }
+    public Vector4 baseClipRegion { get; set; } = new Vector4(0f, 0f, 300f, 200f);
 
     public float height
     {
-        get { return mClipRegion.w; }
+        get { return baseClipRegion.w; }
     }
 }
 
@@ -235,11 +165,6 @@ public class UISpriteAnimation : MonoBehaviour
             mPrefix = value;
             RebuildSpriteList();
         }
-    }
-
-    public bool isPlaying
-    {
-        get { return mActive; }
     }
 
     public void Play()
