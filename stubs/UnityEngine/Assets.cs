@@ -83,11 +83,7 @@ namespace UnityEngine
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject template = Template(path, name);
-                if (!typeof(Component).IsAssignableFrom(type))
-                {
-                    return template;
-                }
-                return template.GetComponent(type) ?? (GameObject.CanAdd(type) ? template.AddComponent(type) : null);
+                return typeof(Component).IsAssignableFrom(type) ? template.GetComponent(type) : template;
             }
             string key = type.FullName + ":" + path;
             if (!mCache.TryGetValue(key, out Object asset) || asset == null)
@@ -108,6 +104,7 @@ namespace UnityEngine
             }
             GameObject template = new GameObject(name, false);
             template.mTemplate = true;
+            template.mPlaceholder = true;
             Type type = FindBehaviour(name);
             if (type != null)
             {

@@ -102,7 +102,7 @@ namespace UnityEngine
             return false;
         }
 
-        internal static bool CanAdd(Type type)
+        private static bool CanAdd(Type type)
         {
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
         }
@@ -114,7 +114,7 @@ namespace UnityEngine
             mComponents.Add(c);
             if (c is MonoBehaviour mb)
             {
-                if (mPlaceholder || mTemplate)
+                if (mPlaceholder)
                 {
                     FillPrefabFields(mb);
                 }
@@ -129,7 +129,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        // On a placeholder (a copy of a prefab template) a missing component is added.
+        // On a placeholder (a prefab template or a copy of one) a missing component is added.
         public Component GetComponent(Type type)
         {
             foreach (Component c in mComponents)
