@@ -131,10 +131,10 @@ namespace UnityEngine
                 types.AddRange(all.Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract));
             }
             string window = name.EndsWith("Window") ? name.Substring(0, name.Length - 6) + "Controller" : null;
-            string[] candidates = { name, "UI" + name, name + "Controller", window, "Modules." + name + "." + name + "Controller", name + "Module" };
+            string[] candidates = { name, "UI" + name, name + "Controller", window, name + "Module" };
             foreach (string candidate in candidates)
             {
-                Type hit = candidate == null ? null : types.FirstOrDefault(t => t.FullName == candidate || (t.Name == candidate && !candidate.Contains('.')));
+                Type hit = candidate == null ? null : types.FirstOrDefault(t => t.Name == candidate);
                 if (hit != null)
                 {
                     return hit;
