@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class ActivityTests
@@ -13,10 +12,7 @@ public class ActivityTests
     // Enters the City with ENTRIES as the replies and shows MODULE.
     private static Harness Open(string module, params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show(module);
-        return game;
+        return Harness.Open(module, Player, entries);
     }
 
     private static bool Enabled(string path)
@@ -96,7 +92,7 @@ public class ActivityTests
             string change = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/Change";
             Assert.True(game.RunUntil(() => Harness.Find(change) != null && Enabled(change)));
             game.Click(change);
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 24,30")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 24,30") == 2));
             Assert.True(game.RunUntil(() => !Enabled(change)));
         }
     }
@@ -143,7 +139,7 @@ public class ActivityTests
             game.Click(row + "1/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.Equal("Top-up", Harness.Label("RechargePopup(Clone)/Title"));
             game.Click("RechargePopup(Clone)/BtnClose");
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 24,27")).Count == 3));
+            Assert.True(game.RunUntil(() => game.Count("<- 24,27") == 3));
             game.Click(row + "0/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.True(game.Received("<- 24,28 {\"day\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
@@ -180,7 +176,7 @@ public class ActivityTests
             game.Click(button);
             Assert.True(game.Received("<- 24,35 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 24,34")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 24,34") == 2));
             game.Run(0.5f);
             game.Click("LuxuryDraw/BtnReward");
             Assert.Equal("Received.", Harness.Label(button));
@@ -220,7 +216,7 @@ public class ActivityTests
             Assert.True(game.RunUntil(() => Enabled("OnlineReward/Canvas/BtnReward")));
             game.Click("OnlineReward/Canvas/BtnReward");
             Assert.True(game.Received("<- 23,2 {\"id\":1}"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 23,1")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 23,1") == 2));
             Assert.True(game.RunUntil(() => !Enabled("OnlineReward/Canvas/BtnReward")));
         }
     }
@@ -278,9 +274,9 @@ public class ActivityTests
             Assert.Null(Harness.Find("DragonSelect(Clone)"));
             Assert.Equal("Iron Sword", Harness.Label("DragonRecast/Materials/Item/GoodsItemRenderer(Clone)/GoodName"));
             game.Click("DragonRecast/Border/BtnPreview");
-            Transform returned = Harness.Find("DragonRecast/RewardPopup/Popup/RewardInfo/RewardPanel").transform;
-            Assert.Equal("Silver Pouch", returned.GetChild(1).Find("GoodName").GetComponent<UILabel>().text);
-            Assert.Equal("Iron Sword", returned.GetChild(2).Find("GoodName").GetComponent<UILabel>().text);
+            string returned = "DragonRecast/RewardPopup/Popup/RewardInfo/RewardPanel/#";
+            Assert.Equal("Silver Pouch", Harness.Label(returned + "1/GoodName"));
+            Assert.Equal("Iron Sword", Harness.Label(returned + "2/GoodName"));
             game.Click("DragonRecast/RewardPopup/Popup/Confirm");
             game.Click("DragonRecast/Materials/BtnRecast");
             Assert.True(game.Received("<- 26,4 {\"type\":2,\"recastid\":21,\"is_start\":1}"));
@@ -310,7 +306,7 @@ public class ActivityTests
             Assert.Equal("[ff6600]Ranking:[-] [00ff00]100+", Harness.Label("LimitHero/Show/Infomation/Check/Rank"));
             Assert.Equal("280", Harness.Label("LimitHero/Show/Infomation/Buy/Cost"));
             game.Click("LimitHero/Show/Infomation/Buy");
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 35,2 {\"type\":2}")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 35,2 {\"type\":2}") == 2));
             Assert.True(game.RunUntil(() => Harness.Label("LimitHero/Show/Infomation/Times") == "[00ffff]Buy[00ff00]2[-] more times，Next Summon God will grant [ff6600]5-Star Heroes[-]![-]"));
             game.Click("LimitHero/Show/Infomation/Close");
             Assert.Null(Harness.Find("LimitHero/Show"));

@@ -65,18 +65,8 @@ public class ArmyGroupTests
             }
         }
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"family_id\": " + family + ", \"family_place\": " + place + "}}";
-        Harness game = new Harness(Harness.CityReplies(player, all.ToArray()));
-        try
-        {
-            game.EnterCity();
-            game.Show("ArmyGroup");
-            Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
-        }
-        catch
-        {
-            game.Dispose();
-            throw;
-        }
+        Harness game = Harness.Open("ArmyGroup", player, all.ToArray());
+        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
         return game;
     }
 
@@ -187,9 +177,9 @@ public class ArmyGroupTests
             game.Click(Main + "Open_family_list");
             Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupListItemRenderer0") != null));
             Assert.Null(Harness.Find(List + "createFamilyBtn"));
-            int opened = game.Server.Requests.Count(r => r.StartsWith("<- 9,5"));
+            int opened = game.Count("<- 9,5");
             game.Click(List + "returnBtn");
-            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,5")) > opened));
+            Assert.True(game.RunUntil(() => game.Count("<- 9,5") > opened));
             Assert.True(game.RunUntil(() => Harness.Find(Main + "Name") != null));
         }
     }
@@ -425,7 +415,7 @@ public class ArmyGroupTests
             game.Click(Main + "Build/200003");
             Assert.True(game.Received("<- 9,16 {}"));
             game.Run(5.5f);
-            Assert.Equal(2, game.Server.Requests.Count(r => r.StartsWith("<- 9,16")));
+            Assert.Equal(2, game.Count("<- 9,16"));
         }
     }
 
@@ -474,7 +464,7 @@ public class ArmyGroupTests
             game.Click(Room + "ScrollView/ListContent/ArmyCopyBigTeamItemRenderer0/JoinBtn");
             Assert.True(game.RunUntil(() => Harness.Label(Room + "Btns/LeaveBtn/Label") == "Leave the Team"));
             game.Click(Room + "CloseBtn");
-            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,24")) == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 9,24") == 2));
         }
     }
 
@@ -506,8 +496,8 @@ public class ArmyGroupTests
         {
             OpenStage(game);
             game.Click(Room + "Btns/RefreshBtn");
-            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,21 {\"fuid\":1}")) == 2));
-            Assert.True(game.Server.Requests.Count(r => r.StartsWith("<- 9,16")) >= 2);
+            Assert.True(game.RunUntil(() => game.Count("<- 9,21 {\"fuid\":1}") == 2));
+            Assert.True(game.Count("<- 9,16") >= 2);
         }
     }
 
@@ -537,12 +527,12 @@ public class ArmyGroupTests
             Assert.Equal("Zhang Jiao", Harness.Label(rounds + "0/Right"));
             Assert.Equal("Win", Harness.Label(rounds + "0/Result"));
             Assert.Equal("Lose", Harness.Label(rounds + "1/Result"));
-            int asked = game.Server.Requests.Count(r => r.StartsWith("<- 9,21"));
+            int asked = game.Count("<- 9,21");
             game.Click("ArmyCopyFightWin(Clone)/Confirm");
             Assert.Equal("500", Harness.Label("BattleFamilyFinish(Clone)/Silver"));
             Assert.Equal("100", Harness.Label("BattleFamilyFinish(Clone)/Exp"));
             game.Click("BattleFamilyFinish(Clone)/Confirm");
-            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 9,21")) > asked));
+            Assert.True(game.RunUntil(() => game.Count("<- 9,21") > asked));
             Assert.Null(Harness.Find("BattleFamilyFinish(Clone)"));
         }
     }

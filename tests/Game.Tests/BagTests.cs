@@ -23,10 +23,7 @@ public class BagTests
             + "\"hero\": [{\"htid\": 10, \"hero_id\": 1, \"hero_name\": \"Liu Bei\", \"hpos\": 1}], "
             + "\"treasure_collect\": [{\"id\": 20001, \"type\": \"treasure\", \"buff\": \"HP+100\", \"activate\": 2}, "
             + "{\"id\": 20002, \"type\": \"treasure\", \"buff\": \"Attack+20\", \"activate\": 1}, {\"id\": 20003, \"type\": \"treasure\", \"activate\": 0}]}";
-        Harness game = new Harness(Harness.CityReplies(player, entries));
-        game.EnterCity();
-        game.Show("Bag");
-        return game;
+        return Harness.Open("Bag", player, entries);
     }
 
     private static Harness Open(params string[] entries)
@@ -306,10 +303,8 @@ public class BagTests
     {
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
             + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
-        using (Harness game = new Harness(Harness.CityReplies(player, "\"36,1\": " + Ok)))
+        using (Harness game = Harness.Open("HeroBuff", player, "\"36,1\": " + Ok))
         {
-            game.EnterCity();
-            game.Show("HeroBuff");
             Assert.True(Harness.Shows("Completion 0/2"));
             Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
             game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");

@@ -36,8 +36,7 @@ public class BattleTeamTests
         string[] all = new string[entries.Length + 1];
         all[0] = "\"20,2\": " + reply;
         entries.CopyTo(all, 1);
-        Harness game = new Harness(Harness.CityReplies(Player, all));
-        game.EnterCity();
+        Harness game = Harness.Open(null, Player, all);
         ModelManager.GetModel<BattleTeamModel>().StartReportBattle("team-1");
         Assert.True(game.Received("<- 20,2 {\"battle_key\":\"team-1\"}"));
         if (!reply.Contains("\"result\": 0"))

@@ -5,6 +5,7 @@ public class BecomeStrongTests
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
     private const string Row = "BecomeStrong/Canvas/ScrollView/ListContent/";
+    private const string Chests = "BecomeStrong/Canvas/ActivityGroup/Grid/#";
 
     // Task 1 claimable, tasks 2 (the lucky box) and 3 (Treasure) under way; chest 30 can be opened.
     private const string Tasks = "\"12,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list_task\": [{\"id\": 1, \"num\": 3, \"finish\": 1}, "
@@ -22,16 +23,9 @@ public class BecomeStrongTests
             + "{\"id\": 2, \"num\": 5, \"finish\": 0}]}";
     }
 
-    private static string Chest(int index)
-    {
-        return Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid").transform.GetChild(index).Find("NumLabel").GetComponent<UILabel>().text;
-    }
-
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("BecomeStrong");
+        Harness game = Harness.Open("BecomeStrong", Player, entries);
         game.Click("BecomeStrong/Canvas/Top/TabEveryday");
         return game;
     }
@@ -47,7 +41,7 @@ public class BecomeStrongTests
             Assert.Equal("Clear 3 dungeons", Harness.Label(Row + "DailyTasksItemRenderer0/TitleLabel"));
             Assert.Equal("Receive", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
             Assert.Equal("Go", Harness.Label(Row + "DailyTasksItemRenderer2/Btn/Label"));
-            Assert.Equal("60", Chest(1));
+            Assert.Equal("60", Harness.Label(Chests + "1/NumLabel"));
         }
     }
 
@@ -63,7 +57,7 @@ public class BecomeStrongTests
             Assert.Equal("5", Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num"));
             game.Click("RewardPopup(Clone)/Confirm");
             Assert.Equal("Received", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 12,1")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 12,1") == 2));
         }
     }
 
@@ -73,8 +67,8 @@ public class BecomeStrongTests
         using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
         {
             Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid/ActiveChestItemRenderer(Clone)") != null));
-            Assert.Equal("30", Chest(0));
-            UICamera.Click(Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid").transform.GetChild(0).Find("Box").gameObject);
+            Assert.Equal("30", Harness.Label(Chests + "0/NumLabel"));
+            game.Click(Chests + "0/Box");
             Assert.True(game.Received("<- 12,3 {\"id\":30}"));
             Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
         }
@@ -109,7 +103,7 @@ public class BecomeStrongTests
             Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == reward));
             game.Click("RewardPopup(Clone)/Confirm");
             Assert.Equal("Received", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 12,4")).Count == 3));
+            Assert.True(game.RunUntil(() => game.Count("<- 12,4") == 3));
         }
     }
 

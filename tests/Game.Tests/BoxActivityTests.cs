@@ -99,7 +99,7 @@ public class BoxActivityTests
             Assert.True(game.RunUntil(() => Harness.Shows("You've obtained：")));
 
             game.Click("BoxActivity/RewardPopup/Popup/Confirm");
-            Assert.True(game.RunUntil(() => game.Server.Requests.Count(r => r.StartsWith("<- 22,8")) == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 22,8") == 2));
         }
     }
 

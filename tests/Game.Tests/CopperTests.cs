@@ -4,6 +4,8 @@ public class CopperTests
 {
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
+    // The popup's buttons are copies of one prefab: they are told apart by their place.
+    private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
 
     // An orchard page of REGION: a free tree (pos 1) and OCCUPANT's tree (pos 2, extended OVERTIME
     // times, 40 ingots for the next extension), the player's slot (that tree when the player holds it,
@@ -21,28 +23,10 @@ public class CopperTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        try
-        {
-            game.EnterCity();
-            game.Show("Copper");
-            Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
-        }
-        catch
-        {
-            game.Dispose();
-            throw;
-        }
+        Harness game = Harness.Open("Copper", Player, entries);
+        Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
+        Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
         return game;
-    }
-
-    // The popup's buttons are copies of one prefab: they are told apart by their place.
-    private static void ClickButton(Harness game, int index)
-    {
-        UnityEngine.Transform grid = Harness.Find("Copper/infoPanel/Popup/GridBtn").transform;
-        UICamera.Click(grid.GetChild(index).gameObject);
-        game.Run(0.25f);
     }
 
     [Fact]
@@ -55,7 +39,7 @@ public class CopperTests
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
             Assert.True(Harness.Shows("Common Peach Tree"));
             Assert.True(Harness.Shows("Occupy"));
-            ClickButton(game, 0);
+            game.Click(Button + 0);
             Assert.True(game.Received("<- 47,2 {\"region_id\":1,\"page_id\":1,\"page_pos\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label").StartsWith("Occupied")));
         }
@@ -71,12 +55,12 @@ public class CopperTests
         {
             game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
             Assert.True(Harness.Shows("Extend"));
-            ClickButton(game, button);
+            game.Click(Button + button);
             Assert.True(Harness.Shows(question));
             game.Click("Alert(Clone)/Buttons/No");
             game.Run(0.5f);
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith(request));
-            ClickButton(game, button);
+            game.Click(Button + button);
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received(request + "{\"region_id\":1,\"page_id\":1,\"page_pos\":2}"));
         }
@@ -102,7 +86,7 @@ public class CopperTests
         using (Harness game = Open("\"47,1\": " + Page(1), "\"47,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Vit\"}}"))
         {
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            ClickButton(game, 0);
+            game.Click(Button + 0);
             Assert.True(game.RunUntil(() => Harness.Shows("Not enough Vit")));
             Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
         }

@@ -11,9 +11,7 @@ public class DragonBossBattleTests
         string[] all = new string[entries.Length + 1];
         all[0] = Info;
         entries.CopyTo(all, 1);
-        Harness game = new Harness(Harness.CityReplies(Player, all));
-        game.EnterCity();
-        game.Show("DragonBossBattle");
+        Harness game = Harness.Open("DragonBossBattle", Player, all);
         Assert.True(game.Received("<- 9,39 {}"));
         Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "80000/100000"));
         return game;
@@ -57,7 +55,7 @@ public class DragonBossBattleTests
         {
             game.Click("DragonBossBattle/AttackBtn");
             Assert.True(game.Received("<- 9,42 {}"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 9,39")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 9,39") == 2));
             Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/finish/Damage/Value") == "25000"));
             Assert.Equal("50", Harness.Label("DragonBossBattle/finish/Reward/Prestige"));
             Assert.Equal("250", Harness.Label("DragonBossBattle/finish/Reward/Silver"));

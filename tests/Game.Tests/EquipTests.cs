@@ -22,9 +22,7 @@ public class EquipTests
     // Opens the Equip screen on TAB for PLAYER, with the reply ENTRIES.
     private static Harness Open(string tab, string player, params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(player, entries));
-        game.EnterCity();
-        game.Show("Equip");
+        Harness game = Harness.Open("Equip", player, entries);
         if (tab != null)
         {
             game.Click("Equip/Menu/" + tab);

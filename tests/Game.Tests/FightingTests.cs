@@ -23,9 +23,7 @@ public class FightingTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("Fighting");
+        Harness game = Harness.Open("Fighting", Player, entries);
         Assert.True(game.Received("<- 34,1 {\"active\":0}"));
         game.Run(0.5f);
         return game;

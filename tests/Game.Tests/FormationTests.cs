@@ -20,10 +20,7 @@ public class FormationTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("Formation");
-        return game;
+        return Harness.Open("Formation", Player, entries);
     }
 
     private static string Hero(string name, int hpos)

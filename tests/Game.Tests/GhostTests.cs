@@ -26,10 +26,8 @@ public class GhostTests
 
     private static Harness Open(string list, int status = 0)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, "\"7,1\": " + list, "\"7,2\": " + List(3, 10, 101, 109), "\"7,3\": " + List(3, 10, 109),
-            "\"7,4\": " + Exchange(status), "\"7,5\": {\"result\": 1, \"msg\": \"\"}", "\"7,6\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}"));
-        game.EnterCity();
-        game.Show("Ghost");
+        Harness game = Harness.Open("Ghost", Player, "\"7,1\": " + list, "\"7,2\": " + List(3, 10, 101, 109), "\"7,3\": " + List(3, 10, 109),
+            "\"7,4\": " + Exchange(status), "\"7,5\": {\"result\": 1, \"msg\": \"\"}", "\"7,6\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}");
         Assert.True(game.Received("<- 7,1"));
         Assert.True(game.RunUntil(() => Harness.Label("Ghost/ghostChoose/todayTimes").StartsWith("Today")));
         return game;
@@ -39,17 +37,6 @@ public class GhostTests
     {
         Transform t = Harness.Find(grid).transform;
         return Enumerable.Range(0, t.childCount).Select(i => UnityHelper.GetSprite(t.GetChild(i), "Icon").spriteName).ToArray();
-    }
-
-    private static void ClickDemon(Harness game, int pos)
-    {
-        UICamera.Click(Harness.Find("Ghost/ghostChoose/grid").transform.GetChild(pos - 1).gameObject);
-        game.Run(0.25f);
-    }
-
-    private static int Count(Harness game, string request)
-    {
-        return game.Server.Requests.Count(r => r.StartsWith(request));
     }
 
     [Fact]
@@ -75,11 +62,11 @@ public class GhostTests
     {
         using (Harness game = Open(List(2, 10, target)))
         {
-            ClickDemon(game, pos);
+            game.Click("Ghost/ghostChoose/grid/#" + (pos - 1));
             Assert.Equal(asks, Harness.Shows("The target demon is in the list.，Are you sure you don’t want to catch them?？"));
             if (asks)
             {
-                Assert.Equal(0, Count(game, "<- 7,2"));
+                Assert.Equal(0, game.Count("<- 7,2"));
                 game.Click("Alert(Clone)/Buttons/Yes");
             }
             Assert.True(game.Received("<- 7,2 {\"pos\":" + pos + "}"));
@@ -104,7 +91,7 @@ public class GhostTests
             if (cur == 10)
             {
                 game.Run(0.5f);
-                Assert.Equal(0, Count(game, "<- 7,3"));
+                Assert.Equal(0, game.Count("<- 7,3"));
                 return;
             }
             if (shown != null)
@@ -123,13 +110,13 @@ public class GhostTests
         {
             Assert.True(game.Received("<- 7,4"));
             game.Run(0.5f);
-            int asked = Count(game, "<- 7,4");
+            int asked = game.Count("<- 7,4");
             game.Click("Ghost/reward");
-            Assert.True(game.RunUntil(() => Count(game, "<- 7,4") == asked + 1));
+            Assert.True(game.RunUntil(() => game.Count("<- 7,4") == asked + 1));
             Assert.True(game.RunUntil(() => Harness.Find("Ghost/rewardPanel/grid").transform.childCount == 2));
             Assert.Equal("Current Demon Spirit: 47", Harness.Label("Ghost/rewardPanel/nowGas"));
             Assert.Equal("Cost:   30", Harness.Label("Ghost/rewardPanel/RefreshCost"));
-            Assert.Equal("500", UnityHelper.GetLabel(Harness.Find("Ghost/rewardPanel/grid").transform.GetChild(0), "Goods/num").text);
+            Assert.Equal("500", Harness.Label("Ghost/rewardPanel/grid/#0/Goods/num"));
         }
     }
 
@@ -146,7 +133,7 @@ public class GhostTests
             if (status == 0)
             {
                 Assert.True(Harness.Shows("No available rewards.！"));
-                Assert.Equal(0, Count(game, "<- 7,5"));
+                Assert.Equal(0, game.Count("<- 7,5"));
                 return;
             }
             Assert.True(game.Received("<- 7,5 {}"));
@@ -173,11 +160,11 @@ public class GhostTests
                 return;
             }
             Assert.True(Harness.Shows("Refreshing rewards will replace the current rewards.，Do you want to continue ？"));
-            int asked = Count(game, "<- 7,4");
+            int asked = game.Count("<- 7,4");
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received("<- 7,6"));
             Assert.True(game.RunUntil(() => Harness.Shows("Refreshed successfully")));
-            Assert.True(game.RunUntil(() => Count(game, "<- 7,4") == asked + 1));
+            Assert.True(game.RunUntil(() => game.Count("<- 7,4") == asked + 1));
         }
     }
 

@@ -17,9 +17,16 @@ public class Harness : IDisposable
     public static readonly string Root = FindRoot();
     public readonly GameServerInstance Server;
     public readonly string DataPath;
+    // The run a failed test left undisposed: the next one stops it, so that its ports are free.
+    private static Harness sRunning;
 
     public Harness(string replies, string dataFolder = null, string dataPath = null)
     {
+        if (sRunning != null)
+        {
+            sRunning.Dispose();
+        }
+        sRunning = this;
         EngineLoop.Reset();
         ResetStatics();
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
@@ -33,6 +40,7 @@ public class Harness : IDisposable
 
     public void Dispose()
     {
+        sRunning = null;
         EngineLoop.Reset();
         SocketManager.GetInstance().Close();
         Server.Stop();
@@ -63,15 +71,38 @@ public class Harness : IDisposable
     }
 
     /// <summary>
+    /// A run from the start on CityReplies(PLAYER, ENTRIES) that enters the City and shows MODULE
+    /// (unless it is null).
+    /// </summary>
+    public static Harness Open(string module, string player, params string[] entries)
+    {
+        Harness game = new Harness(CityReplies(player, entries));
+        game.EnterCity();
+        if (module != null)
+        {
+            game.Show(module);
+        }
+        return game;
+    }
+
+    /// <summary>
+    /// Fills in the account window with USER and PASSWORD and presses its Login.
+    /// </summary>
+    public void SignIn(string user = "alice", string password = "secret")
+    {
+        string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
+        Click("Login/Bottom/FastEnterButton");
+        Type(window + "Form/Username/Input", user);
+        Type(window + "Form/Password/Input", password);
+        Click(window + "Login");
+    }
+
+    /// <summary>
     /// Signs in as alice through the account window, then presses Enter.
     /// </summary>
     public void SignInAndEnter()
     {
-        string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
-        Click("Login/Bottom/FastEnterButton");
-        Type(window + "Form/Username/Input", "alice");
-        Type(window + "Form/Password/Input", "secret");
-        Click(window + "Login");
+        SignIn();
         Assert.True(Received("<- 1,1"));
         Click("Login/Bottom/EnterButton");
     }
@@ -121,7 +152,7 @@ public class Harness : IDisposable
     }
 
     /// <summary>
-    /// The active object at PATH below the UI root, by child names only (null if missing).
+    /// The active object at PATH below the UI root, by child names, or #N for the Nth child (null if missing).
     /// </summary>
     public static GameObject Find(string path)
     {
@@ -132,7 +163,7 @@ public class Harness : IDisposable
             Transform next = null;
             for (int i = 0; node != null && i < node.childCount; i++)
             {
-                if (node.GetChild(i).name == name && node.GetChild(i).gameObject.activeInHierarchy)
+                if ((node.GetChild(i).name == name || name == "#" + i) && node.GetChild(i).gameObject.activeInHierarchy)
                 {
                     next = node.GetChild(i);
                 }
@@ -182,6 +213,14 @@ public class Harness : IDisposable
     public bool Received(string line)
     {
         return RunUntil(() => Server.Requests.Exists(r => r.StartsWith(line)));
+    }
+
+    /// <summary>
+    /// How many requests starting with LINE the server has received.
+    /// </summary>
+    public int Count(string line)
+    {
+        return Server.Requests.FindAll(r => r.StartsWith(line)).Count;
     }
 
     private static string FindRoot()

@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class HellBattleTests
@@ -29,35 +28,17 @@ public class HellBattleTests
 
     private static Harness Open(string module, string request, string player, params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(player, entries));
-        game.EnterCity();
-        game.Show(module);
+        Harness game = Harness.Open(module, player, entries);
         Assert.True(game.Received(request));
         game.Run(0.5f);
         return game;
     }
 
-    private static Transform Child(string path, int index)
-    {
-        return Harness.Find(path).transform.GetChild(index);
-    }
-
-    private static string Text(Transform parent, string path)
-    {
-        return parent.Find(path).GetComponent<UILabel>().text;
-    }
-
     // A store cell's price and its icon: "20 daoju_yanghun".
     private static string Price(int index)
     {
-        Transform cell = Child(ModuleManager.Current.name + "/Goods/Grid", index);
-        return Text(cell, "ItemPrice/Price") + " " + cell.Find("ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName;
-    }
-
-    private static void Click(Harness game, Transform parent, string path)
-    {
-        UICamera.Click(parent.Find(path).gameObject);
-        game.Run(0.5f);
+        string cell = ModuleManager.Current.name + "/Goods/Grid/#" + index + "/ItemPrice/";
+        return Harness.Label(cell + "Price") + " " + Harness.Find(cell + "TypeIcon").GetComponent<UISprite>().spriteName;
     }
 
     [Fact]
@@ -90,10 +71,10 @@ public class HellBattleTests
     {
         using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}"))
         {
-            Click(game, Child("HellStore/Goods/Grid", 1), "Buy");
+            game.Click("HellStore/Goods/Grid/#1/Buy");
             Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
-            Assert.Equal(2, game.Server.Requests.FindAll(r => r.StartsWith("<- 33,10")).Count);
+            Assert.Equal(2, game.Count("<- 33,10"));
         }
     }
 
@@ -102,7 +83,7 @@ public class HellBattleTests
     {
         using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": " + Fail))
         {
-            Click(game, Child("HellStore/Goods/Grid", 0), "Buy");
+            game.Click("HellStore/Goods/Grid/#0/Buy");
             Assert.True(game.RunUntil(() => Harness.Shows("Not enough Psyche Wood")));
             Assert.False(Harness.Shows("Exchanged successfully."));
         }
@@ -116,7 +97,7 @@ public class HellBattleTests
             game.Click("HellStore/ButtonRefresh");
             Assert.True(game.Received("<- 33,12 {\"from\":0}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Refreshed successfully")));
-            Assert.Equal(2, game.Server.Requests.FindAll(r => r.StartsWith("<- 33,10")).Count);
+            Assert.Equal(2, game.Count("<- 33,10"));
         }
     }
 
@@ -130,7 +111,7 @@ public class HellBattleTests
             Assert.True(game.RunUntil(() => Harness.Label("HellBattle/WinBuff/Canvas/LabelCopy") == "[0cedde]No.2Stage"));
             Assert.Equal("[f8e406]9", Harness.Label("HellBattle/WinBuff/Canvas/LabelSum/Sprite/Label"));
             Assert.Equal("[f8e406]7", Harness.Label("HellBattle/WinBuff/Canvas/LabelLeft/Sprite/Label"));
-            Assert.Equal("[f8e406]HP[01fd30]+10%", Text(Child("HellBattle/WinBuff/Canvas/Grid", 0), "Label"));
+            Assert.Equal("[f8e406]HP[01fd30]+10%", Harness.Label("HellBattle/WinBuff/Canvas/Grid/#0/Label"));
             Assert.Null(Harness.Find("HellBattle/Start"));
         }
     }
@@ -140,9 +121,9 @@ public class HellBattleTests
     {
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,3\": " + Stage(0)))
         {
-            Assert.True(Child("HellBattle/WinBuff/Grid", 1).Find("Btn").GetComponent<UIButton>().isEnabled);
-            Assert.False(Child("HellBattle/WinBuff/Grid", 2).Find("Btn").GetComponent<UIButton>().isEnabled);
-            Click(game, Child("HellBattle/WinBuff/Grid", 1), "Btn");
+            Assert.True(Harness.Find("HellBattle/WinBuff/Grid/#1/Btn").GetComponent<UIButton>().isEnabled);
+            Assert.False(Harness.Find("HellBattle/WinBuff/Grid/#2/Btn").GetComponent<UIButton>().isEnabled);
+            game.Click("HellBattle/WinBuff/Grid/#1/Btn");
             Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
         }
     }
@@ -157,8 +138,8 @@ public class HellBattleTests
             Assert.Equal("[ffff00]9", Harness.Label("HellBattle/Reward/Canvas/LabelDesc/Star/Label"));
             Assert.Equal("3", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer0/Star/Label"));
             Assert.Equal("9", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/Star/Label"));
-            Assert.Equal("Iron Sword", Text(Child("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid", 0), "GoodName"));
-            Assert.Equal("5000", Text(Child("HellBattle/Reward/Canvas/ScrollView", 0), "num"));
+            Assert.Equal("Iron Sword", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid/#0/GoodName"));
+            Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/#0/num"));
             game.Click("HellBattle/Reward/Canvas/BtnReturn");
             Assert.Null(Harness.Find("HellBattle/Reward"));
         }
@@ -205,7 +186,7 @@ public class HellBattleTests
     {
         using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods(), "\"22,6\": {" + Ok + "}", "\"22,7\": {" + Ok + "}"))
         {
-            Click(game, Child("SecretStore/Goods/Grid", 0), "Buy");
+            game.Click("SecretStore/Goods/Grid/#0/Buy");
             Assert.True(game.Received("<- 22,6 {\"sid\":1,\"id\":3001}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
             game.Click("SecretStore/ButtonRefresh");

@@ -17,9 +17,7 @@ public class LockDemonTowerTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("LockDemonTower");
+        Harness game = Harness.Open("LockDemonTower", Player, entries);
         Assert.True(game.Received("<- 8,1 {}"));
         Assert.True(game.RunUntil(() => Harness.Label(Tower + "curFloor").StartsWith("No.")));
         return game;

@@ -11,14 +11,6 @@ public class LoginTests
         return "{" + Notices + ", " + string.Join(", ", entries) + "}";
     }
 
-    private static void SignIn(Harness game, string user, string password)
-    {
-        game.Click("Login/Bottom/FastEnterButton");
-        game.Type(Window + "Form/Username/Input", user);
-        game.Type(Window + "Form/Password/Input", password);
-        game.Click(Window + "Login");
-    }
-
     [Fact]
     public void StartShowsVersionAndListedServer()
     {
@@ -46,7 +38,7 @@ public class LoginTests
     {
         using (Harness game = new Harness(Replies(LoginOk)))
         {
-            SignIn(game, "alice", "");
+            game.SignIn("alice", "");
             Assert.True(Harness.Shows("Account or password cannot be empty.!!"));
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 1,1"));
 
@@ -62,7 +54,7 @@ public class LoginTests
     {
         using (Harness game = new Harness(Replies("\"1,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Wrong password\"}}")))
         {
-            SignIn(game, "alice", "bad");
+            game.SignIn("alice", "bad");
             Assert.True(game.RunUntil(() => Harness.Shows("Wrong password")));
         }
     }
@@ -75,7 +67,7 @@ public class LoginTests
         string enter = "\"1,3\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"is_new\": " + isNew + ", \"xmlpath\": \"http://127.0.0.1:47311/Xml\", \"xmlversion\": 1}";
         using (Harness game = new Harness(Replies(LoginOk, enter)))
         {
-            SignIn(game, "alice", "secret");
+            game.SignIn();
             game.Click("Login/Bottom/EnterButton");
             Assert.True(game.Received("<- 1,3"));
             Assert.True(game.RunUntil(() => Harness.Find(module) != null));

@@ -28,9 +28,7 @@ public class MailTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, entries));
-        game.EnterCity();
-        game.Show("Mail");
+        Harness game = Harness.Open("Mail", Player, entries);
         Assert.True(game.Received("<- 10,1 {\"page\":1}"));
         return game;
     }

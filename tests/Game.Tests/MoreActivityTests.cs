@@ -10,10 +10,8 @@ public class MoreActivityTests
         string active = "\"24,12\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"active\": [{\"id\": 2, \"active\": 0, \"ctype\": 0}, "
             + "{\"id\": 1, \"active\": 1, \"ctype\": 0}, {\"id\": 31, \"active\": 2, \"ctype\": 7}]}";
         string chests = "\"22,8\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list\": [], \"dis\": \"\", \"time_str\": \"\"}";
-        using (Harness game = new Harness(Harness.CityReplies("{\"user\": {\"id\": 1001, \"level\": 12}}", active, chests)))
+        using (Harness game = Harness.Open("MoreActivity", "{\"user\": {\"id\": 1001, \"level\": 12}}", active, chests))
         {
-            game.EnterCity();
-            game.Show("MoreActivity");
             Assert.True(game.Received("<- 24,12 {}"));
             Assert.True(game.RunUntil(() => Harness.Find(List + "1") != null));
             Assert.Null(Harness.Find(List + "2"));

@@ -10,10 +10,7 @@ public class SevenDayTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies("{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries));
-        game.EnterCity();
-        game.Show("SevenDay");
-        return game;
+        return Harness.Open("SevenDay", "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries);
     }
 
     [Fact]

@@ -10,9 +10,7 @@ public class ShopRowTests
 
     private static Harness Open(string payMoney = "[]")
     {
-        Harness game = new Harness(Harness.CityReplies("{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"pay_money\": " + payMoney + "}}"));
-        game.EnterCity();
-        return game;
+        return Harness.Open(null, "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"pay_money\": " + payMoney + "}}");
     }
 
     private void List(Harness game, string prefab, params object[] rows)

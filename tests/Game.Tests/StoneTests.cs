@@ -25,14 +25,12 @@ public class StoneTests
 
     private static Harness Open(string stones = Stones)
     {
-        Harness game = new Harness(Harness.CityReplies(Player, "\"40,1\": " + Reply(stones),
+        Harness game = Harness.Open("Stone", Player, "\"40,1\": " + Reply(stones),
             "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 32, \"value\": 35, \"cu\": 10}]}]"),
             "\"40,3\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}, {\"etid\": 15, \"num\": 0}, {\"etid\": 16, \"item_id\": 511, \"num\": 1, \"is_can\": 1, \"wash_add\": []}]",
                 ", \"reward\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 800}]"),
             "\"40,4\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}]"),
-            "\"40,5\": " + Reply("[]"), "\"40,6\": " + Reply("[]")));
-        game.EnterCity();
-        game.Show("Stone");
+            "\"40,5\": " + Reply("[]"), "\"40,6\": " + Reply("[]"));
         Assert.True(game.Received("<- 40,1"));
         return game;
     }
@@ -41,11 +39,6 @@ public class StoneTests
     {
         game.Click("Stone/Menu/Identify");
         game.Run(0.25f);
-    }
-
-    private static int Count(Harness game, string request)
-    {
-        return game.Server.Requests.Count(r => r.StartsWith(request));
     }
 
     [Fact]
@@ -90,7 +83,7 @@ public class StoneTests
             if (part == 3)
             {
                 Assert.True(Harness.Shows("This runestone has reached the highest appraisal level.!"));
-                Assert.Equal(0, Count(game, "<- 40,2"));
+                Assert.Equal(0, game.Count("<- 40,2"));
             }
             else
             {
@@ -199,7 +192,7 @@ public class StoneTests
             if (free < 3)
             {
                 Assert.True(Harness.Shows("Please fill in3 Runestones for smelting."));
-                Assert.Equal(0, Count(game, "<- 40,3"));
+                Assert.Equal(0, game.Count("<- 40,3"));
                 return;
             }
             Assert.True(game.Received("<- 40,3 {\"etid1\":15,\"etid2\":12,\"etid3\":11}"));
