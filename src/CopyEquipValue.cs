@@ -1,5 +1,3 @@
-using System.Reflection;
-
 /// <summary>
 /// A piece of equipment as the equipment and sell lists show it: a copy of the EquipValue with the
 /// wearer's hero_id (0 when none), the count sold (num), the extra sell price and the tick of the
@@ -17,11 +15,16 @@ public class CopyEquipValue : EquipItemValue
     public AttributeAddValue property_add = new AttributeAddValue();
 
     /// <summary>
-    /// Takes the fields of the same name from value (an EquipValue).
+    /// Takes the fields of value (an EquipValue); a missing property_add keeps the one held.
     /// </summary>
     public void copy(object value)
     {
-        Copy(value, this);
+        EquipValue equip = value as EquipValue;
+        etid = equip.etid;
+        item_id = equip.item_id;
+        level = equip.level;
+        hpos = equip.hpos;
+        property_add = equip.property_add ?? property_add;
         HeroValue hero = hpos > 0 ? ModelManager.GetModel<GlobalModel>().GetHeroByHPos(hpos) : null;
         hero_id = hero != null ? hero.hero_id : 0;
     }
@@ -29,19 +32,11 @@ public class CopyEquipValue : EquipItemValue
     public EquipValue GetEquipValue()
     {
         EquipValue value = new EquipValue();
-        Copy(this, value);
+        value.etid = etid;
+        value.item_id = item_id;
+        value.level = level;
+        value.hpos = hpos;
+        value.property_add = property_add;
         return value;
-    }
-
-    private static void Copy(object from, object to)
-    {
-        foreach (FieldInfo field in from.GetType().GetFields())
-        {
-            FieldInfo target = to.GetType().GetField(field.Name);
-            if (target != null && target.FieldType == field.FieldType && field.GetValue(from) != null)
-            {
-                target.SetValue(to, field.GetValue(from));
-            }
-        }
     }
 }

@@ -83,7 +83,7 @@ public class TreasureBuffController : HeroBuffController
         }
         else if (type == "DropSearch")
         {
-            ChartDropSearchController.Show(XmlModel.Get<XmlDropSearch>(vo.id).id);
+            ChartDropSearchController.Show(vo.id);
         }
     }
 }

@@ -82,7 +82,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
     /// </summary>
     public static int Describe(object value, out string name, out string head, out int quality, out string info)
     {
-        object row = value is XmlHero ? value : null;
+        object row = null;
         Type table;
         if (value != null && mTables.TryGetValue(value.GetType(), out table))
         {
