@@ -21,7 +21,6 @@ public class DragonBossBattleTests
     [InlineData("SummonBtn", "9,40", "<- 9,40 {\"boss_id\":\"1\"}", "The Dragonlord has been summoned.")]
     [InlineData("InspireBtn", "9,41", "<- 9,41 {\"type\":1}", "Inspire succeeded.")]
     [InlineData("ClearBtn", "9,43", "<- 9,43 {}", "Attack cool-down cleared.")]
-    [InlineData("AutoBtn", "9,44", "<- 9,44 {}", "Auto-attack is on.")]
     public void EachButtonSendsItsRequestAndTellsTheResult(string button, string key, string request, string status)
     {
         string reply = key == "9,41" ? "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"suc_flag\": 1, \"coldtime\": 20}" : Ok;
@@ -39,6 +38,8 @@ public class DragonBossBattleTests
         using (Harness game = Open("\"9,44\": " + Ok, "\"9,44 push\": [{\"module\": 130, \"cmd\": 1, \"data\": {\"hp\": 70000}}]", "\"9,45\": " + Ok))
         {
             game.Click("DragonBossBattle/AutoBtn");
+            Assert.True(game.Received("<- 9,44 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/Status") == "Auto-attack is on."));
             Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "70000/100000"));
             Assert.Equal("Stop auto-attack", Harness.Label("DragonBossBattle/AutoBtn/Label"));
             game.Click("DragonBossBattle/AutoBtn");
