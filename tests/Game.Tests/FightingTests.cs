@@ -7,17 +7,17 @@ public class FightingTests
     private const string Page = "Fighting/BackgroundTwo/";
     private const string Error = "{\"actionResult\": {\"result\": 0, \"msg\": \"The battle is closed\"}}";
 
-    private static string Side(int user, int hero, string name, string attribute, int costnum)
+    private static string Side(int user, int hero, string name, string attribute)
     {
         return "{\"info\": {\"userid\": " + user + ", \"heroid\": " + hero + ", \"nickname\": \"" + name + "\", \"power\": 12000}, "
-            + "\"chip\": [{\"bid\": 6, \"id\": 3001, \"num\": 2}], \"attribute\": " + attribute + ", \"costnum\": " + costnum + "}";
+            + "\"chip\": [{\"bid\": 6, \"id\": 3001, \"num\": 2}], \"attribute\": " + attribute + ", \"costnum\": 0}";
     }
 
     // The day: ACTION above 0 once signed up, TTIME seconds to the next battle, BATTLES the day's list.
-    private static string Day(int action, int ttime = 3600, string battles = "[{\"key\": \"fight-1\", \"win\": 1, \"time\": 10}]", int costnum = 0)
+    private static string Day(int action, int ttime = 3600, string battles = "[{\"key\": \"fight-1\", \"win\": 1, \"time\": 10}]")
     {
-        return "{" + Ok + ", \"action\": " + action + ", \"info\": {\"akinfo\": " + Side(1001, 1001, "Tester", "{\"type\": 11, \"value\": 5}", costnum)
-            + ", \"dfinfo\": " + Side(2002, 1002, "Zhang Fei", "{\"type\": 0, \"value\": 0}", 0)
+        return "{" + Ok + ", \"action\": " + action + ", \"info\": {\"akinfo\": " + Side(1001, 1001, "Tester", "{\"type\": 11, \"value\": 5}")
+            + ", \"dfinfo\": " + Side(2002, 1002, "Zhang Fei", "{\"type\": 0, \"value\": 0}")
             + ", \"ttime\": " + ttime + ", \"tact\": 1, \"win\": 2, \"battle\": " + battles + "}}";
     }
 

@@ -6,11 +6,11 @@ public class GhostTests
 {
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"ext_icon\": [0, 0, 0, 0, 0, 0, 0, 0, 1]}}";
 
-    // The hunt with CUR of MAX attempts used, demons 101..105 (FIRST being the one at slot 1) and
+    // The hunt with CUR of 10 attempts used, demons 101..105 (FIRST being the one at slot 1) and
     // the targets TARGET, 106, 107, 108.
-    private static string List(int cur, int max, int target, int first = 101)
+    private static string List(int cur, int target, int first = 101)
     {
-        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"cur\": " + cur + ", \"max\": " + max + ", \"gold\": 20, \"num\": 47, \"ghost_gas\": \"500\", "
+        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"cur\": " + cur + ", \"max\": 10, \"gold\": 20, \"num\": 47, \"ghost_gas\": \"500\", "
             + "\"choose\": [{\"pos\": 1, \"targetid\": " + first + "}, {\"pos\": 2, \"targetid\": 102}, {\"pos\": 3, \"targetid\": 103}, {\"pos\": 4, \"targetid\": 104}, {\"pos\": 5, \"targetid\": 105}], "
             + "\"target\": {\"title\": \"Four Fiends\", \"list\": [{\"pos\": 1, \"target\": " + target + ", \"status\": 0}, {\"pos\": 2, \"target\": 106, \"status\": 0}, "
             + "{\"pos\": 3, \"target\": 107, \"status\": 0}, {\"pos\": 4, \"target\": 108, \"status\": 0}]}}";
@@ -26,7 +26,7 @@ public class GhostTests
 
     private static Harness Open(string list, int status = 0)
     {
-        Harness game = Harness.Open("Ghost", Player, "\"7,1\": " + list, "\"7,2\": " + List(3, 10, 101, 109), "\"7,3\": " + List(3, 10, 109),
+        Harness game = Harness.Open("Ghost", Player, "\"7,1\": " + list, "\"7,2\": " + List(3, 101, 109), "\"7,3\": " + List(3, 109),
             "\"7,4\": " + Exchange(status), "\"7,5\": {\"result\": 1, \"msg\": \"\"}", "\"7,6\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}");
         Assert.True(game.Received("<- 7,1"));
         Assert.True(game.RunUntil(() => Harness.Label("Ghost/ghostChoose/todayTimes").StartsWith("Today")));
@@ -42,7 +42,7 @@ public class GhostTests
     [Fact]
     public void OpeningShowsTheFiveDemonsTheFourTargetsAndTheAttemptsLeft()
     {
-        using (Harness game = Open(List(2, 10, 101)))
+        using (Harness game = Open(List(2, 101)))
         {
             Assert.Equal("Today’s hunt attempts：[00FF00]8/10[-]", Harness.Label("Ghost/ghostChoose/todayTimes"));
             Assert.Equal(new[] { "ghost_101", "ghost_102", "ghost_103", "ghost_104", "ghost_105" }, Icons("Ghost/ghostChoose/grid"));
@@ -60,7 +60,7 @@ public class GhostTests
     [InlineData(109, 2, false)]
     public void CatchingAsksFirstOnlyWhenPassingOverAListedTarget(int target, int pos, bool asks)
     {
-        using (Harness game = Open(List(2, 10, target)))
+        using (Harness game = Open(List(2, target)))
         {
             game.Click("Ghost/ghostChoose/grid/#" + (pos - 1));
             Assert.Equal(asks, Harness.Shows("The target demon is in the list.，Are you sure you don’t want to catch them?？"));
@@ -81,7 +81,7 @@ public class GhostTests
     [InlineData(2, 109, null)]
     public void RefreshingIsRefusedWithNoAttemptsLeftAndAskedWithATargetListed(int cur, int target, string shown)
     {
-        using (Harness game = Open(List(cur, 10, target)))
+        using (Harness game = Open(List(cur, target)))
         {
             game.Click("Ghost/refresh");
             if (shown != null)
@@ -106,7 +106,7 @@ public class GhostTests
     [Fact]
     public void TheRewardPanelAsksForTheRewardsAndListsThem()
     {
-        using (Harness game = Open(List(2, 10, 101)))
+        using (Harness game = Open(List(2, 101)))
         {
             Assert.True(game.Received("<- 7,4"));
             game.Run(0.5f);
@@ -125,7 +125,7 @@ public class GhostTests
     [InlineData(1)]
     public void ClaimingSendsOnlyWithAClaimableRewardAndShowsIt(int status)
     {
-        using (Harness game = Open(List(2, 10, 101), status))
+        using (Harness game = Open(List(2, 101), status))
         {
             game.Click("Ghost/reward");
             game.Run(0.5f);
@@ -149,7 +149,7 @@ public class GhostTests
     [InlineData(2, 0)]
     public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur, int status)
     {
-        using (Harness game = Open(List(cur, 10, 101), status))
+        using (Harness game = Open(List(cur, 101), status))
         {
             game.Click("Ghost/reward");
             game.Run(0.5f);
@@ -171,7 +171,7 @@ public class GhostTests
     [Fact]
     public void TheRulesOpenAndClose()
     {
-        using (Harness game = Open(List(2, 10, 101)))
+        using (Harness game = Open(List(2, 101)))
         {
             game.Click("Ghost/closeDesc");
             Assert.Null(Harness.Find("Ghost/desctiptionPanel"));

@@ -7,11 +7,11 @@ public class LockDemonTowerTests
     private const string Tower = "LockDemonTower/";
     private const string Yes = "Alert(Clone)/Buttons/Yes";
 
-    // The tower on floor CUR (best MAX) with RESETS resets and NUM challenges left, sweeping when
+    // The tower on floor CUR (best 3) with RESETS resets and NUM challenges left, sweeping when
     // STATUS is 1.
-    private static string Floor(int cur, int max = 3, int resets = 1, int num = 2, int status = 0)
+    private static string Floor(int cur, int resets = 1, int num = 2, int status = 0)
     {
-        return "\"8,1\": {" + Ok + ", \"cur\": " + cur + ", \"max\": " + max + ", \"reset_num\": " + resets + ", \"num\": " + num
+        return "\"8,1\": {" + Ok + ", \"cur\": " + cur + ", \"max\": 3, \"reset_num\": " + resets + ", \"num\": " + num
             + ", \"gold\": 20, \"status\": " + status + ", \"left_time\": " + (status == 1 ? 30 : 0) + "}";
     }
 
@@ -55,7 +55,7 @@ public class LockDemonTowerTests
     [Fact]
     public void ALostFightUsesAChallengeAndWithNoneLeftOneIsBought()
     {
-        using (Harness game = Open(Floor(1, 3, 1, 1), "\"8,3\": {" + Ok + ", \"win\": 0}", "\"8,6\": {" + Ok + "}"))
+        using (Harness game = Open(Floor(1, 1, 1), "\"8,3\": {" + Ok + ", \"win\": 0}", "\"8,6\": {" + Ok + "}"))
         {
             game.Click(Tower + "fightButton");
             Assert.True(game.RunUntil(() => Harness.Label(Tower + "challengeCount") == "challenge times：[ff0000]0"));
@@ -87,7 +87,7 @@ public class LockDemonTowerTests
     public void WithNoResetsLeftTheGoldWindowBuysOneAndResets()
     {
         string preBuy = "\"8,8\": {" + Ok + ", \"gold\": 50, \"has_buy\": 0, \"vip_lv\": 1, \"max_buy\": 1}";
-        using (Harness game = Open(Floor(3, 3, 0), preBuy, "\"8,9\": {" + Ok + "}", "\"8,2\": {\"result\": 1, \"msg\": \"\"}"))
+        using (Harness game = Open(Floor(3, 0), preBuy, "\"8,9\": {" + Ok + "}", "\"8,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
             Assert.True(game.Received("<- 8,8 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(Tower + "vipBuyLabel") == "50"));
@@ -122,7 +122,7 @@ public class LockDemonTowerTests
     [Fact]
     public void StoppingTheSweepSendsTheStopAndSaysWhereTheRewardsGo()
     {
-        using (Harness game = Open(Floor(2, 3, 1, 2, 1), "\"8,7\": {" + Ok + "}"))
+        using (Harness game = Open(Floor(2, 1, 2, 1), "\"8,7\": {" + Ok + "}"))
         {
             Assert.Equal("Cancel", Harness.Label(Tower + "mopUpLabel"));
             game.Click(Tower + "mopUpButton");
@@ -138,7 +138,7 @@ public class LockDemonTowerTests
     [InlineData(0, 3, "mopUpButton", "You are on the highest floor that can be swept.，You need to reset to floor 1 to sweep again.！")]
     public void TheTowerRefusesToFightOrResetWhileSweepingAndToSweepFromTheTop(int status, int cur, string button, string refusal)
     {
-        using (Harness game = Open(Floor(cur, 3, 1, 2, status)))
+        using (Harness game = Open(Floor(cur, 1, 2, status)))
         {
             game.Click(Tower + button);
             Assert.True(Harness.Shows(refusal));
