@@ -81,11 +81,7 @@ public class SecretStoreController : Controller
         GameObject asset = AssetManager.LoadAtModule("SecretStoreItemRenderer", "SecretStore");
         for (int i = 0; i < 8; i++)
         {
-            GameObject go = GameObject.Instantiate(asset) as GameObject;
-            go.transform.parent = mGoodsGrid.transform;
-            go.transform.localScale = Vector3.one;
-            go.transform.localPosition = Vector3.zero;
-            UISecretStoreItemRenderer item = go.GetComponent<UISecretStoreItemRenderer>();
+            UISecretStoreItemRenderer item = NGUITools.AddChild(mGoodsGrid.gameObject, asset).GetComponent<UISecretStoreItemRenderer>();
             item.eventHandler = OnClickBuy;
             mItems.Add(item);
         }
