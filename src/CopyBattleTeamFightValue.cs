@@ -7,12 +7,10 @@ public class CopyBattleTeamFightValue
     public int index;
     public BattleTeamUserValue[] userinfo;
     public int winSide;
-    public string battleKey;
 
     public void Copy(BattleTeamRoundValue round)
     {
         userinfo = round.userinfo;
         winSide = round.winSide;
-        battleKey = round.battleKey;
     }
 }

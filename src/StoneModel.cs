@@ -182,7 +182,7 @@ public class StoneModel : Model
             StoneValue stone = Stones.Find(s => s.etid == (int)data["etid"]);
             if (stone == null)
             {
-                stone = ObjectHelper.Get<StoneValue>(data);
+                stone = new StoneValue();
                 Stones.Add(stone);
             }
             ObjectHelper.SetValue(stone, data);
