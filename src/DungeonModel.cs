@@ -160,7 +160,7 @@ public class DungeonModel : Model
 		if (result.result == 1) 
 		{
             // 数据转换
-            object[] obj = ObjectHelper.Get<object[]>(response["listvo"]);
+            object[] obj = (object[])response["listvo"];
 
 			ListCollection generalDataCollection = new ListCollection();
 			foreach (ASObject vo in obj) 
@@ -239,7 +239,7 @@ public class DungeonModel : Model
     {
 		if (ActionResult.Check (response["actionResult"])) 
 		{
-			object[] obj = ObjectHelper.Get<object[]>(response["rewardinfo"]);
+			object[] obj = (object[])response["rewardinfo"];
 			int length = obj.Length;
 
 		    mMopUpReward = new FubenMopUpRewardData();
@@ -409,7 +409,7 @@ public class DungeonModel : Model
         if (result.result == 1)
         {
             // 精英副本次数
-            object[] object1 = ObjectHelper.Get<object[]>(response["proc"]);
+            object[] object1 = (object[])response["proc"];
             // proc is read as [used, daily max]; BuyFubenCallback and UpdateEliteFightSuccess
             // index [0] and [1] without checking the length.
             mEliteCount = new int[object1.Length];
@@ -419,7 +419,7 @@ public class DungeonModel : Model
             }
 
             // 数据转换
-            object[] obj = ObjectHelper.Get<object[]>(response["listvo"]);
+            object[] obj = (object[])response["listvo"];
 
             ListCollection eliteDataCollection = new ListCollection();
             foreach (ASObject vo in obj)
@@ -457,7 +457,7 @@ public class DungeonModel : Model
         {
             mSelfRankInfo = ObjectHelper.Get<FubenOrderListVO>(response["selfinfo"]);
             // 普通副本排名数据转换
-            object[] rankInfo = ObjectHelper.Get<object[]>(response["listvo"]);
+            object[] rankInfo = (object[])response["listvo"];
 
             ListCollection dungeonRankListData = new ListCollection();
             foreach (ASObject vo in rankInfo)
@@ -602,7 +602,7 @@ public class DungeonModel : Model
 		if (result.result == 1) 
 		{
 			// 数据转换
-			object[] obj = ObjectHelper.Get<object[]>(response["listvo"]);
+			object[] obj = (object[])response["listvo"];
             
 			ListCollection activityDataCollection = new ListCollection();
 			foreach (ASObject vo in obj) 

@@ -172,7 +172,7 @@ public class LockDemonTowerModel : Model
         {
             mSelfRankInfo = ObjectHelper.Get<TowerOrderVO>(response["selfinfo"]);
 
-            object[] orderlist = ObjectHelper.Get<object[]>(response["orderlist"]);
+            object[] orderlist = (object[]) response["orderlist"];
             ListCollection list = new ListCollection();
 
             foreach (ASObject asObj in orderlist)

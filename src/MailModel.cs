@@ -38,7 +38,7 @@ public class MailModel : Model
 
         if (actionResult.result == 1)
         {
-            object[] mailArray = ObjectHelper.Get<object[]>(response["mailInfoVO"]);
+            object[] mailArray = (object[])response["mailInfoVO"];
 
             // An empty page counts as the end of the list only once a list exists; the list is
             // kept and observers get "No_mail" instead.

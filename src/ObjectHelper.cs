@@ -4,7 +4,7 @@ using System.Reflection;
 using WP.Plugins;
 
 /// <summary>
-/// Builds typed values from decoded server data (ASObject, List of object, numbers, strings).
+/// Builds typed values from decoded server data (ASObject, arrays of object, numbers, strings).
 /// </summary>
 public static class ObjectHelper
 {

@@ -276,12 +276,12 @@ public class SocketManager
                 }
                 return obj;
             case JsonType.Array:
-                List<object> list = new List<object>();
+                object[] array = new object[json.Count];
                 for (int i = 0; i < json.Count; i++)
                 {
-                    list.Add(Convert(json[i]));
+                    array[i] = Convert(json[i]);
                 }
-                return list;
+                return array;
             case JsonType.Int:
                 return (int)json;
             case JsonType.Long:

@@ -177,7 +177,7 @@ public class StoneModel : Model
         {
             return false;
         }
-        foreach (ASObject data in (List<object>)response["stones"])
+        foreach (ASObject data in (object[])response["stones"])
         {
             StoneValue stone = Stones.Find(s => s.etid == (int)data["etid"]);
             if (stone == null)
