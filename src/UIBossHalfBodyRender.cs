@@ -1,16 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// A boss's half-length image ("Body"), from Data, its XmlHero row.
+/// A boss's half-length image, as UIHeroHalfBodyRender shows a hero's.
 /// </summary>
-public class UIBossHalfBodyRender : UIItemRenderer
+public class UIBossHalfBodyRender : UIHeroHalfBodyRender
 {
-    protected override void CommitData()
-    {
-        if (mData != null)
-        {
-            XmlHero hero = (XmlHero)mData;
-            UnityHelper.Get<UITexture>(transform, "Body").mainTexture = AssetManager.Load<Texture>(AssetURI.GetHeroPath(hero.halflen_img));
-        }
-    }
 }
