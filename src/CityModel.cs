@@ -1,19 +1,17 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The state of the City's entries, by entry name: the red flag on each (with its number, 0 for
-/// none) and whether it is shown. Observers hear "UpdateFlag" and "UpdateVisible" with the name.
+/// The state of the City's entries, by entry name: the red flag on each and whether it is shown.
+/// Observers hear "UpdateFlag" and "UpdateVisible" with the name.
 /// </summary>
 public class CityModel : Model
 {
     public Dictionary<string, bool> Flags = new Dictionary<string, bool>();
-    public Dictionary<string, int> FlagNums = new Dictionary<string, int>();
     public Dictionary<string, bool> Visibles = new Dictionary<string, bool>();
 
     public void UpdateFlag(string name, bool flag, int num)
     {
         Flags[name] = flag;
-        FlagNums[name] = num;
         NotifyAnObserver("UpdateFlag", name);
     }
 
