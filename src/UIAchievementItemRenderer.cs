@@ -3,38 +3,16 @@
 /// "Go" (a dungeon achievement: "Jump_Dungeon_module" with the task; else "Jump_module" with the
 /// XmlAchievement row), "Receive" ("Receive_achievement_awards" with the task) or "Received".
 /// </summary>
-public class UIAchievementItemRenderer : UIItemRenderer
+public class UIAchievementItemRenderer : UIDailyTasksItemRenderer
 {
-    private UILabel mTitleLabel;
-    private UILabel mInfoLabel;
-    private UIButton mBtn;
-    private UILabel mBtnLabel;
-
-    protected override void Start()
+    protected override void ShowTask(List_taskValue task)
     {
-        mTitleLabel = UnityHelper.GetLabel(transform, "TitleLabel");
-        mInfoLabel = UnityHelper.GetLabel(transform, "InfoLabel");
-        mBtn = UnityHelper.GetButton(transform, "Btn");
-        mBtnLabel = UnityHelper.GetLabel(mBtn, "Label");
-        EventDelegate.Add(mBtn.onClick, OnClick);
-        base.Start();
-    }
-
-    protected override void CommitData()
-    {
-        List_taskValue task = mData as List_taskValue;
-        if (task == null)
-        {
-            return;
-        }
         XmlAchievement xml = XmlModel.Get<XmlAchievement>(task.id);
         mTitleLabel.text = xml.title;
-        mInfoLabel.text = xml.achievement_info + " (" + task.num + ")";
-        mBtnLabel.text = task.finish == 0 ? "Go" : task.finish == 1 ? "Receive" : "Received";
-        mBtn.isEnabled = task.finish != 2;
+        UnityHelper.GetLabel(transform, "InfoLabel").text = xml.achievement_info + " (" + task.num + ")";
     }
 
-    private void OnClick()
+    protected override void OnClick()
     {
         List_taskValue task = mData as List_taskValue;
         XmlAchievement xml = XmlModel.Get<XmlAchievement>(task.id);

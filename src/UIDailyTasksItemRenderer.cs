@@ -5,15 +5,13 @@
 /// </summary>
 public class UIDailyTasksItemRenderer : UIItemRenderer
 {
-    private UILabel mTitleLabel;
-    private UILabel mNumLabel;
+    protected UILabel mTitleLabel;
     private UIButton mBtn;
     private UILabel mBtnLabel;
 
     protected override void Start()
     {
         mTitleLabel = UnityHelper.GetLabel(transform, "TitleLabel");
-        mNumLabel = UnityHelper.GetLabel(transform, "NumLabel");
         mBtn = UnityHelper.GetButton(transform, "Btn");
         mBtnLabel = UnityHelper.GetLabel(mBtn, "Label");
         EventDelegate.Add(mBtn.onClick, OnClick);
@@ -27,14 +25,19 @@ public class UIDailyTasksItemRenderer : UIItemRenderer
         {
             return;
         }
-        XmlEveryday xml = XmlModel.Get<XmlEveryday>(task.id);
-        mTitleLabel.text = xml.title;
-        mNumLabel.text = task.num + "/" + xml.need_num;
+        ShowTask(task);
         mBtnLabel.text = task.finish == 0 ? "Go" : task.finish == 1 ? "Receive" : "Received";
         mBtn.isEnabled = task.finish != 2;
     }
 
-    private void OnClick()
+    protected virtual void ShowTask(List_taskValue task)
+    {
+        XmlEveryday xml = XmlModel.Get<XmlEveryday>(task.id);
+        mTitleLabel.text = xml.title;
+        UnityHelper.GetLabel(transform, "NumLabel").text = task.num + "/" + xml.need_num;
+    }
+
+    protected virtual void OnClick()
     {
         List_taskValue task = mData as List_taskValue;
         if (task.finish == 1)
