@@ -44,7 +44,7 @@ public class BecomeStrongModel : Model
         SocketManager.GetInstance().PushMessage(MODULE, CMD_TASKS, new ASObject());
     }
 
-    public void DoGetTaskAward(object id)
+    public void DoGetTaskAward(int id)
     {
         PushId(CMD_TASK_AWARD, id);
     }
@@ -59,12 +59,12 @@ public class BecomeStrongModel : Model
         SocketManager.GetInstance().PushMessage(MODULE, CMD_ACHIEVEMENTS, new ASObject());
     }
 
-    public void DoGetAchievementAward(object id)
+    public void DoGetAchievementAward(int id)
     {
         PushId(CMD_ACHIEVEMENT_AWARD, id);
     }
 
-    private void PushId(int cmd, object id)
+    private void PushId(int cmd, int id)
     {
         ASObject args = new ASObject();
         args["id"] = id;
@@ -120,7 +120,7 @@ public class BecomeStrongModel : Model
 
     private static ListCollection TaskList(object data)
     {
-        return new ListCollection(ObjectHelper.Get<List<List_taskValue>>(data) ?? new List<List_taskValue>());
+        return new ListCollection(ObjectHelper.Get<List<List_taskValue>>(data));
     }
 
     private static bool HasCompleted(ListCollection list)

@@ -65,7 +65,7 @@ public class DragonSelectController : Controller
                 goods = model.EquipDresses.FindAll(v => v.hpos == 0);
                 break;
         }
-        mList.DataProvider = goods != null ? new ListCollection(goods) : null;
+        mList.DataProvider = new ListCollection(goods);
     }
 
     private void OnClickItem(string type, object data)

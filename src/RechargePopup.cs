@@ -14,7 +14,6 @@ public class RechargePopup : UIScriptBehaviour
         RechargePopup popup = go.GetComponent<RechargePopup>();
         popup.mCloseHandler = onClose;
         PopupManager.AddPopup(go, true, true);
-        popup.Data = type;
     }
 
     protected override void Start()
