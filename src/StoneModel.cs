@@ -177,12 +177,12 @@ public class StoneModel : Model
         {
             return false;
         }
-        foreach (ASObject data in (List<object>)response["stones"])
+        foreach (ASObject data in (object[])response["stones"])
         {
             StoneValue stone = Stones.Find(s => s.etid == (int)data["etid"]);
             if (stone == null)
             {
-                stone = ObjectHelper.Get<StoneValue>(data);
+                stone = new StoneValue();
                 Stones.Add(stone);
             }
             ObjectHelper.SetValue(stone, data);
