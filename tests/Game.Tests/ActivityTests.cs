@@ -230,7 +230,7 @@ public class ActivityTests
             Assert.True(game.RunUntil(() => Harness.Label("EatFruit/TalkCanvas/Label") == "[5E1F00]Do leave some\nfor me.！[-]"));
             game.Click("EatFruit/MoveCanvas/EatBtn");
             Assert.True(game.Received("<- 24,2 {}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Congratulations. You obtained50 Vit")));
+            game.Sees("Congratulations. You obtained50 Vit");
             Assert.Equal("[5E1F00]No!!~~~[-]", Harness.Label("EatFruit/TalkCanvas/Label"));
             Assert.Null(Harness.Find("EatFruit/MoveCanvas/EatBtn"));
         }

@@ -270,7 +270,7 @@ public class ArmyGroupTests
         using (Harness game = Open(1, 0, "\"9,13 push\": " + Push(0)))
         {
             game.Click(Main + "Dynamic");
-            Assert.True(game.RunUntil(() => Harness.Shows("You are remove from the faction.")));
+            game.Sees("You are remove from the faction.");
             Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
         }
     }
@@ -559,7 +559,7 @@ public class ArmyGroupTests
         using (Harness game = Open(0, 0, "\"9,3\": {\"actionResult\": {\"result\": 0, \"msg\": \"The faction is full\"}}"))
         {
             game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
-            Assert.True(game.RunUntil(() => Harness.Shows("The faction is full")));
+            game.Sees("The faction is full");
             Assert.Equal("Apply", Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label"));
         }
     }

@@ -39,11 +39,6 @@ public class BagTests
         game.Click("Bag/Menu/TabTreasure");
     }
 
-    private static void Sees(Harness game, string text)
-    {
-        Assert.True(game.RunUntil(() => Harness.Shows(text)), "not shown: " + text);
-    }
-
     [Fact]
     public void TheItemTabListsThePlayersItemsAndTheirCount()
     {
@@ -89,7 +84,7 @@ public class BagTests
         {
             game.Click(List + "BagDirectRenderer4/ButtonUse");
             Assert.True(game.Received("<- 3,13 {\"etid\":4,\"num\":1,\"inkey\":0}"));
-            Sees(game, shown);
+            game.Sees(shown);
         }
     }
 
@@ -122,7 +117,7 @@ public class BagTests
             game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
-            Sees(game, "Copper Mirror");
+            game.Sees("Copper Mirror");
             Assert.Null(Harness.Find("Bag/BagSelectRewardWindow(Clone)"));
         }
     }
@@ -162,7 +157,7 @@ public class BagTests
             game.Click("SellItemPopup(Clone)/List/BagDirectSellRenderer1/CheckBox");
             game.Click("SellItemPopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,5 {\"bid\":6,\"istr\":\"3:1|2:5|\"}"));
-            Sees(game, "Sold successfully");
+            game.Sees("Sold successfully");
             Assert.True(game.RunUntil(() => Harness.Find("SellItemPopup(Clone)/List/BagDirectSellRenderer3") == null));
             Assert.Null(Harness.Find(List + "BagDirectRenderer5"));
         }
@@ -250,7 +245,7 @@ public class BagTests
             game.Click(List + "BagTreasureRenderer2/ButtonRefine");
             game.Click("TreasureRefinePopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,16 {\"etid\":12}"));
-            Sees(game, shown);
+            game.Sees(shown);
             Assert.Equal(result == 1 ? shown : "", Harness.Label(List + "BagTreasureRenderer2/Attribute/Refine"));
         }
     }

@@ -114,7 +114,7 @@ public class BattleTeamTests
     {
         using (Harness game = Open("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"The team has disbanded.\"}}"))
         {
-            Assert.True(game.RunUntil(() => Harness.Shows("The team has disbanded.")));
+            game.Sees("The team has disbanded.");
             Assert.Null(Harness.Find("BattleTeam"));
         }
     }

@@ -36,7 +36,7 @@ public class BecomeStrongTests
         using (Harness game = Open(Tasks, Achievements(2001, 1)))
         {
             Assert.True(game.Received("<- 12,1 {}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("[ffff00]Current Activeness :45[-]")));
+            game.Sees("[ffff00]Current Activeness :45[-]");
             Assert.Equal(0.45f, Harness.Find("BecomeStrong/Canvas/ActivityGroup/ProgressBar").GetComponent<UIProgressBar>().value, 3);
             Assert.Equal("Clear 3 dungeons", Harness.Label(Row + "DailyTasksItemRenderer0/TitleLabel"));
             Assert.Equal("Receive", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
@@ -53,7 +53,7 @@ public class BecomeStrongTests
             Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
             game.Click(Row + "DailyTasksItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,2 {\"id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Silver Pouch")));
+            game.Sees("Silver Pouch");
             Assert.Equal("5", Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num"));
             game.Click("RewardPopup(Clone)/Confirm");
             Assert.Equal("Received", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
@@ -114,7 +114,7 @@ public class BecomeStrongTests
         {
             Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
             game.Click(Row + "DailyTasksItemRenderer0/Btn");
-            Assert.True(game.RunUntil(() => Harness.Shows("Already claimed")));
+            game.Sees("Already claimed");
             Assert.Null(Harness.Find("RewardPopup(Clone)"));
         }
     }

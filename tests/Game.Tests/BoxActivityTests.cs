@@ -69,7 +69,7 @@ public class BoxActivityTests
         using (Harness game = Open(Replies(direct, 3600)))
         {
             ClickChest(game, 3);
-            Assert.True(game.RunUntil(() => Harness.Shows(message)));
+            game.Sees(message);
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 3,13"));
         }
     }
@@ -96,7 +96,7 @@ public class BoxActivityTests
             Assert.True(game.Received("<- 22,4 {\"shopid\":7101,\"num\":1,\"type\":1}"));
             Assert.True(game.Received("<- 22,4 {\"shopid\":7102,\"num\":1,\"type\":1}"));
             Assert.True(game.Received("<- 3,13 {\"type\":1,\"etid\":21,\"num\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("You've obtained：")));
+            game.Sees("You've obtained：");
 
             game.Click("BoxActivity/RewardPopup/Popup/Confirm");
             Assert.True(game.RunUntil(() => game.Count("<- 22,8") == 2));
@@ -110,7 +110,7 @@ public class BoxActivityTests
         {
             ClickChest(game, 2);
             game.Click("BoxActivity/BoxActivityBuyCanvas/Win/TenBtn");
-            Assert.True(game.RunUntil(() => Harness.Shows("Not enough ingots")));
+            game.Sees("Not enough ingots");
             Assert.Single(game.Server.Requests, r => r.StartsWith("<- 22,4"));
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 3,13"));
         }

@@ -87,7 +87,7 @@ public class CopperTests
         {
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
             game.Click(Button + 0);
-            Assert.True(game.RunUntil(() => Harness.Shows("Not enough Vit")));
+            game.Sees("Not enough Vit");
             Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
         }
     }

@@ -40,7 +40,7 @@ public class CreateTests
         {
             EnterNewAccount(game);
             game.Click("Create/ConfirmButton");
-            Assert.True(game.RunUntil(() => Harness.Shows("Name taken")));
+            game.Sees("Name taken");
             Assert.NotNull(Harness.Find("Create"));
             Assert.Null(Harness.Find("Load"));
         }

@@ -92,7 +92,7 @@ public class EquipTests
             Assert.Equal("12/10", Harness.Label(List + "EquipFragmentItemRenderer0/Num"));
             game.Click(List + "EquipFragmentItemRenderer0/ButtonComposite");
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
-            Assert.True(game.RunUntil(() => Harness.Shows(shown)));
+            game.Sees(shown);
         }
     }
 

@@ -139,7 +139,7 @@ public class FightingTests
     {
         using (Harness game = Open("\"34,1\": " + Error))
         {
-            Assert.True(game.RunUntil(() => Harness.Shows("The battle is closed")));
+            game.Sees("The battle is closed");
             Assert.NotNull(Harness.Find("Fighting/BackgroundOne"));
         }
     }
@@ -150,7 +150,7 @@ public class FightingTests
         using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + Error))
         {
             game.Click(Page + "FightingReward/LootButton");
-            Assert.True(game.RunUntil(() => Harness.Shows("The battle is closed")));
+            game.Sees("The battle is closed");
         }
     }
 }

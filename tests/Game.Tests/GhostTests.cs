@@ -163,7 +163,7 @@ public class GhostTests
             int asked = game.Count("<- 7,4");
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received("<- 7,6"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Refreshed successfully")));
+            game.Sees("Refreshed successfully");
             Assert.True(game.RunUntil(() => game.Count("<- 7,4") == asked + 1));
         }
     }

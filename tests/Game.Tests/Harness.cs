@@ -210,6 +210,14 @@ public class Harness : IDisposable
         return false;
     }
 
+    /// <summary>
+    /// Runs until an active label shows TEXT, and fails if none does.
+    /// </summary>
+    public void Sees(string text)
+    {
+        Assert.True(RunUntil(() => Shows(text)), "not shown: " + text);
+    }
+
     public bool Received(string line)
     {
         return RunUntil(() => Server.Requests.Exists(r => r.StartsWith(line)));

@@ -73,7 +73,7 @@ public class HellBattleTests
         {
             game.Click("HellStore/Goods/Grid/#1/Buy");
             Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
+            game.Sees("Exchanged successfully.");
             Assert.Equal(2, game.Count("<- 33,10"));
         }
     }
@@ -84,7 +84,7 @@ public class HellBattleTests
         using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": " + Fail))
         {
             game.Click("HellStore/Goods/Grid/#0/Buy");
-            Assert.True(game.RunUntil(() => Harness.Shows("Not enough Psyche Wood")));
+            game.Sees("Not enough Psyche Wood");
             Assert.False(Harness.Shows("Exchanged successfully."));
         }
     }
@@ -96,7 +96,7 @@ public class HellBattleTests
         {
             game.Click("HellStore/ButtonRefresh");
             Assert.True(game.Received("<- 33,12 {\"from\":0}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Refreshed successfully")));
+            game.Sees("Refreshed successfully");
             Assert.Equal(2, game.Count("<- 33,10"));
         }
     }
@@ -188,7 +188,7 @@ public class HellBattleTests
         {
             game.Click("SecretStore/Goods/Grid/#0/Buy");
             Assert.True(game.Received("<- 22,6 {\"sid\":1,\"id\":3001}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Exchanged successfully.")));
+            game.Sees("Exchanged successfully.");
             game.Click("SecretStore/ButtonRefresh");
             Assert.True(game.Received("<- 22,7 {\"from\":0}"));
         }

@@ -127,7 +127,7 @@ public class LockDemonTowerTests
             Assert.Equal("Cancel", Harness.Label(Tower + "mopUpLabel"));
             game.Click(Tower + "mopUpButton");
             Assert.True(game.Received("<- 8,7 {\"cur\":2}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Rewards will be sent to the rewards center，Please go and receive.！")));
+            game.Sees("Rewards will be sent to the rewards center，Please go and receive.！");
             Assert.Equal("Sweep ", Harness.Label(Tower + "mopUpLabel"));
         }
     }
@@ -177,7 +177,7 @@ public class LockDemonTowerTests
             game.Click(Tower + "TowerSpecialReward(Clone)/Close");
             Assert.Null(Harness.Find(Tower + "TowerSpecialReward(Clone)"));
             game.Click(Tower + "rewardPreview");
-            Assert.True(game.RunUntil(() => Harness.Shows("Tower 3 Floor")));
+            game.Sees("Tower 3 Floor");
             Assert.True(Harness.Shows("Tower 2 Floor"));
             game.Click(Tower + "TowerAllSpecialReward(Clone)/close");
             Assert.Null(Harness.Find(Tower + "TowerAllSpecialReward(Clone)"));

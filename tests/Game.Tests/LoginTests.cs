@@ -55,7 +55,7 @@ public class LoginTests
         using (Harness game = new Harness(Replies("\"1,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Wrong password\"}}")))
         {
             game.SignIn("alice", "bad");
-            Assert.True(game.RunUntil(() => Harness.Shows("Wrong password")));
+            game.Sees("Wrong password");
         }
     }
 

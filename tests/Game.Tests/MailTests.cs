@@ -62,7 +62,7 @@ public class MailTests
             Assert.True(game.RunUntil(() => Harness.Find(Row + "10/MoreType") != null));
             game.Click(Row + "10/Background");
             Assert.True(game.Received("<- 10,1 {\"page\":2}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("No more mails")));
+            game.Sees("No more mails");
             Assert.NotNull(Harness.Find(Row + "10/MoreType"));
         }
     }
@@ -72,7 +72,7 @@ public class MailTests
     {
         using (Harness game = Open("\"10,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Mail is closed\"}}"))
         {
-            Assert.True(game.RunUntil(() => Harness.Shows("Mail is closed")));
+            game.Sees("Mail is closed");
         }
     }
 
@@ -99,7 +99,7 @@ public class MailTests
             Assert.True(game.RunUntil(() => Harness.Find(Row + "1") != null));
             game.Click(Row + "1/MailType/TopBtn");
             Assert.True(game.Received("<- 9,25 {\"tid\":2,\"agree\":" + MailValue.AGREE_FAMILY + "}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("You joined the faction")));
+            game.Sees("You joined the faction");
             Assert.Equal("Agreed", Harness.Label(Row + "1/MailType/CenterBtn/Label"));
         }
     }
@@ -118,7 +118,7 @@ public class MailTests
             game.Type("Mail/replyWin/Input", "Thanks anyway");
             game.Click("Mail/replyWin/SendBtn");
             Assert.True(game.Received("<- 10,3 {\"name\":\"Guan Yu\",\"title\":\"Friend Message\",\"content\":\"Thanks anyway\"}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Your message was sent.")));
+            game.Sees("Your message was sent.");
             Assert.Null(Harness.Find("Mail/replyWin"));
             Assert.Single(game.Server.Requests.FindAll(r => r.StartsWith("<- 10,3")));
         }

@@ -33,7 +33,7 @@ public class SevenDayTests
         {
             Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/DayCanvas/Day/BtnDay4");
-            Assert.True(game.RunUntil(() => Harness.Shows("The number of opening days not reached requirement")));
+            game.Sees("The number of opening days not reached requirement");
             game.Click("SevenDay/DayCanvas/Day/BtnDay2");
             Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":2}"));
             Assert.DoesNotContain(game.Server.Requests, r => r.Contains("\"day\":4"));
@@ -65,11 +65,11 @@ public class SevenDayTests
             Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/Tab/TabHalf");
             Assert.True(game.Received("<- 32,7 {\"type\":4,\"day\":3}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Limited to the first50players to buy（Remaining50 left）")));
+            game.Sees("Limited to the first50players to buy（Remaining50 left）");
 
             game.Click("SevenDay/SellCanvas/BtnBuy");
             Assert.True(game.Received("<- 32,8 {\"id\":1,\"type\":4,\"day\":3}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Limited to the first50players to buy（Remaining49 left）")));
+            game.Sees("Limited to the first50players to buy（Remaining49 left）");
             Assert.False(Harness.Find("SevenDay/SellCanvas/BtnBuy").GetComponent<UIButton>().isEnabled);
         }
     }
@@ -79,7 +79,7 @@ public class SevenDayTests
     {
         using (Harness game = Open("\"32,7\": {\"actionResult\": {\"result\": 0, \"msg\": \"closed\"}}"))
         {
-            Assert.True(game.RunUntil(() => Harness.Shows("Event Ended")));
+            game.Sees("Event Ended");
             Assert.Equal("Main", ModuleManager.Current.name);
             Assert.False(ModelManager.GetModel<CityModel>().Visibles["SevenDay"]);
         }

@@ -103,7 +103,7 @@ public class ShopRowTests
             Assert.Equal("Guan Yu", Harness.Label("ShopHeroItemRender/Name"));
             Assert.Equal("hero_frame_4", Harness.Find("ShopHeroItemRender/Border").GetComponent<UISprite>().spriteName);
             game.Click("ShopHeroItemRender");
-            Assert.True(game.RunUntil(() => Harness.Shows("A general of peerless loyalty.")));
+            game.Sees("A general of peerless loyalty.");
         }
     }
 

@@ -223,7 +223,7 @@ public class StoneTests
 
             game.Click(Seller + "Bottom/Sell");
             Assert.True(game.Received("<- 40,4 {\"stones\":\"11:1|12:2|\"}"));
-            Assert.True(game.RunUntil(() => Harness.Shows("Sold successfully")));
+            game.Sees("Sold successfully");
             Assert.Equal("0", Harness.Label(Seller + "Bottom/Price/Label"));
             Assert.Null(Harness.Find(Seller + "ScrollView/Layout/StoneSellRender2"));
 
