@@ -68,7 +68,7 @@ public class FightingModel : Model
 			
 			// mailinfo must be an array; a missing key throws and a null entry makes the foreach
 			// throw.
-			object[] mailInfoList = ObjectHelper.Get<object[]>(response["mailinfo"]);
+			object[] mailInfoList = response["mailinfo"] as object[];
 			foreach (ASObject mailInfo in mailInfoList)
 			{
 				FightingMailInfoVO fightingMail = ObjectHelper.Get<FightingMailInfoVO>(mailInfo);
