@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -16,22 +15,21 @@ public class Harness : IDisposable
 {
     public static readonly string Root = FindRoot();
     public readonly GameServerInstance Server;
-    public readonly string DataPath;
     // The run a failed test left undisposed: the next one stops it, so that its ports are free.
-    private static Harness sRunning;
+    private static Harness mRunning;
 
     public Harness(string replies, string dataFolder = null, string dataPath = null)
     {
-        if (sRunning != null)
+        if (mRunning != null)
         {
-            sRunning.Dispose();
+            mRunning.Dispose();
         }
-        sRunning = this;
+        mRunning = this;
         EngineLoop.Reset();
         ResetStatics();
-        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
-        string file = Path.Combine(DataPath, "replies.json");
+        dataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        string file = Path.Combine(dataPath, "replies.json");
         File.WriteAllText(file, replies);
         Server = GameServerHost.Start(file, dataFolder ?? Path.Combine(Root, "stubs/GameServer/data"), 47310, 47311);
         new GameObject("GameManager").AddComponent<GameManager>();
@@ -40,7 +38,7 @@ public class Harness : IDisposable
 
     public void Dispose()
     {
-        sRunning = null;
+        mRunning = null;
         EngineLoop.Reset();
         SocketManager.GetInstance().Close();
         Server.Stop();
