@@ -26,27 +26,11 @@ public class ListCollection : ArrayList
     {
     }
 
-    public override object this[int index]
-    {
-        get { return base[index]; }
-        set
-        {
-            base[index] = value;
-            Notify(ListChange.Update, index, 1);
-        }
-    }
-
     public override int Add(object value)
     {
         int index = base.Add(value);
         Notify(ListChange.Add, index, 1);
         return index;
-    }
-
-    public override void Insert(int index, object value)
-    {
-        base.Insert(index, value);
-        Notify(ListChange.Add, index, 1);
     }
 
     // AddRange comes here too.
@@ -61,12 +45,6 @@ public class ListCollection : ArrayList
     {
         base.RemoveAt(index);
         Notify(ListChange.Remove, index, 1);
-    }
-
-    public override void RemoveRange(int index, int count)
-    {
-        base.RemoveRange(index, count);
-        Notify(ListChange.Remove, index, count);
     }
 
     public override void Clear()

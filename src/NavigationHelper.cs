@@ -7,11 +7,6 @@ public static class NavigationHelper
 {
     private static HashSet<string> mFlags = new HashSet<string>();
 
-    public static void AddFlag(string flag)
-    {
-        mFlags.Add(flag);
-    }
-
     public static bool HasFlag(string flag)
     {
         return mFlags.Contains(flag);

@@ -9,9 +9,8 @@ public class UIItemRenderer : MonoBehaviour
     public TypeEventHandler eventHandler;
     public VoidEventHandler onValidate;
 
-    // The list that made this row, and the row's place in it.
+    // The list that made this row.
     public UIListBase owner;
-    public int index;
 
     protected object mData;
     protected bool mIsStart;

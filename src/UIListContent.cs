@@ -72,7 +72,6 @@ public abstract class UIListBase : MonoBehaviour
             }
             for (int i = index; i < mRows.Count; i++)
             {
-                mRows[i].index = i;
                 mRows[i].name = mPrefab.name + i;
             }
         }
@@ -112,7 +111,6 @@ public abstract class UIListBase : MonoBehaviour
         go.name = mPrefab.name + index;
         UIItemRenderer row = go.GetComponent<UIItemRenderer>();
         row.owner = this;
-        row.index = index;
         row.eventHandler = OnRowEvent;
         row.Data = mProvider[index];
         return row;
