@@ -14,8 +14,8 @@ public static class ObjectHelper
     }
 
     /// <summary>
-    /// Objects are filled by public field or settable property of the same name, lists and arrays
-    /// item by item, dictionaries value by value, and scalars are converted to the target type.
+    /// Objects are filled by public field of the same name, lists and arrays item by item, and
+    /// scalars are converted to the target type.
     /// </summary>
     public static object Get(object source, Type type)
     {
@@ -43,16 +43,6 @@ public static class ObjectHelper
             IList list = (IList)Activator.CreateInstance(type);
             SetValue(list, source);
             return list;
-        }
-        if (source is IDictionary && typeof(IDictionary).IsAssignableFrom(type))
-        {
-            IDictionary dict = (IDictionary)Activator.CreateInstance(type);
-            Type[] args = type.IsGenericType ? type.GetGenericArguments() : new Type[] { typeof(object), typeof(object) };
-            foreach (DictionaryEntry entry in (IDictionary)source)
-            {
-                dict[TypeHelper.ChangeType(entry.Key, args[0])] = Get(entry.Value, args[1]);
-            }
-            return dict;
         }
         if (source is ASObject)
         {
@@ -90,12 +80,6 @@ public static class ObjectHelper
             if (field != null)
             {
                 field.SetValue(target, Get(pair.Value, field.FieldType));
-                continue;
-            }
-            PropertyInfo property = type.GetProperty(pair.Key, BindingFlags.Public | BindingFlags.Instance);
-            if (property != null && property.CanWrite && property.GetIndexParameters().Length == 0)
-            {
-                property.SetValue(target, Get(pair.Value, property.PropertyType));
             }
         }
     }
