@@ -22,9 +22,7 @@ public class EquipTests
     // Opens the Equip screen on TAB for PLAYER, with the reply ENTRIES.
     private static Harness Open(string tab, string player, params string[] entries)
     {
-        Harness game = new Harness(Harness.CityReplies(player, entries));
-        game.EnterCity();
-        game.Show("Equip");
+        Harness game = Harness.Open("Equip", player, entries);
         if (tab != null)
         {
             game.Click("Equip/Menu/" + tab);
@@ -94,7 +92,7 @@ public class EquipTests
             Assert.Equal("12/10", Harness.Label(List + "EquipFragmentItemRenderer0/Num"));
             game.Click(List + "EquipFragmentItemRenderer0/ButtonComposite");
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
-            Assert.True(game.RunUntil(() => Harness.Shows(shown)));
+            game.Sees(shown);
         }
     }
 
