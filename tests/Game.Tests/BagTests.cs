@@ -23,10 +23,7 @@ public class BagTests
             + "\"hero\": [{\"htid\": 10, \"hero_id\": 1, \"hero_name\": \"Liu Bei\", \"hpos\": 1}], "
             + "\"treasure_collect\": [{\"id\": 20001, \"type\": \"treasure\", \"buff\": \"HP+100\", \"activate\": 2}, "
             + "{\"id\": 20002, \"type\": \"treasure\", \"buff\": \"Attack+20\", \"activate\": 1}, {\"id\": 20003, \"type\": \"treasure\", \"activate\": 0}]}";
-        Harness game = new Harness(Harness.CityReplies(player, entries));
-        game.EnterCity();
-        game.Show("Bag");
-        return game;
+        return Harness.Open("Bag", player, entries);
     }
 
     private static Harness Open(params string[] entries)
@@ -40,11 +37,6 @@ public class BagTests
     {
         game.Click("Bag/Menu/TabDirect");
         game.Click("Bag/Menu/TabTreasure");
-    }
-
-    private static void Sees(Harness game, string text)
-    {
-        Assert.True(game.RunUntil(() => Harness.Shows(text)), "not shown: " + text);
     }
 
     [Fact]
@@ -92,7 +84,7 @@ public class BagTests
         {
             game.Click(List + "BagDirectRenderer4/ButtonUse");
             Assert.True(game.Received("<- 3,13 {\"etid\":4,\"num\":1,\"inkey\":0}"));
-            Sees(game, shown);
+            game.Sees(shown);
         }
     }
 
@@ -125,7 +117,7 @@ public class BagTests
             game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
-            Sees(game, "Copper Mirror");
+            game.Sees("Copper Mirror");
             Assert.Null(Harness.Find("Bag/BagSelectRewardWindow(Clone)"));
         }
     }
@@ -165,7 +157,7 @@ public class BagTests
             game.Click("SellItemPopup(Clone)/List/BagDirectSellRenderer1/CheckBox");
             game.Click("SellItemPopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,5 {\"bid\":6,\"istr\":\"3:1|2:5|\"}"));
-            Sees(game, "Sold successfully");
+            game.Sees("Sold successfully");
             Assert.True(game.RunUntil(() => Harness.Find("SellItemPopup(Clone)/List/BagDirectSellRenderer3") == null));
             Assert.Null(Harness.Find(List + "BagDirectRenderer5"));
         }
@@ -253,7 +245,7 @@ public class BagTests
             game.Click(List + "BagTreasureRenderer2/ButtonRefine");
             game.Click("TreasureRefinePopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,16 {\"etid\":12}"));
-            Sees(game, shown);
+            game.Sees(shown);
             Assert.Equal(result == 1 ? shown : "", Harness.Label(List + "BagTreasureRenderer2/Attribute/Refine"));
         }
     }
@@ -306,10 +298,8 @@ public class BagTests
     {
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
             + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
-        using (Harness game = new Harness(Harness.CityReplies(player, "\"36,1\": " + Ok)))
+        using (Harness game = Harness.Open("HeroBuff", player, "\"36,1\": " + Ok))
         {
-            game.EnterCity();
-            game.Show("HeroBuff");
             Assert.True(Harness.Shows("Completion 0/2"));
             Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
             game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");

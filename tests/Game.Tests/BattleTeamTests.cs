@@ -36,8 +36,7 @@ public class BattleTeamTests
         string[] all = new string[entries.Length + 1];
         all[0] = "\"20,2\": " + reply;
         entries.CopyTo(all, 1);
-        Harness game = new Harness(Harness.CityReplies(Player, all));
-        game.EnterCity();
+        Harness game = Harness.Open(null, Player, all);
         ModelManager.GetModel<BattleTeamModel>().StartReportBattle("team-1");
         Assert.True(game.Received("<- 20,2 {\"battle_key\":\"team-1\"}"));
         if (!reply.Contains("\"result\": 0"))
@@ -115,7 +114,7 @@ public class BattleTeamTests
     {
         using (Harness game = Open("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"The team has disbanded.\"}}"))
         {
-            Assert.True(game.RunUntil(() => Harness.Shows("The team has disbanded.")));
+            game.Sees("The team has disbanded.");
             Assert.Null(Harness.Find("BattleTeam"));
         }
     }

@@ -11,9 +11,7 @@ public class DragonBossBattleTests
         string[] all = new string[entries.Length + 1];
         all[0] = Info;
         entries.CopyTo(all, 1);
-        Harness game = new Harness(Harness.CityReplies(Player, all));
-        game.EnterCity();
-        game.Show("DragonBossBattle");
+        Harness game = Harness.Open("DragonBossBattle", Player, all);
         Assert.True(game.Received("<- 9,39 {}"));
         Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "80000/100000"));
         return game;
@@ -23,7 +21,6 @@ public class DragonBossBattleTests
     [InlineData("SummonBtn", "9,40", "<- 9,40 {\"boss_id\":\"1\"}", "The Dragonlord has been summoned.")]
     [InlineData("InspireBtn", "9,41", "<- 9,41 {\"type\":1}", "Inspire succeeded.")]
     [InlineData("ClearBtn", "9,43", "<- 9,43 {}", "Attack cool-down cleared.")]
-    [InlineData("AutoBtn", "9,44", "<- 9,44 {}", "Auto-attack is on.")]
     public void EachButtonSendsItsRequestAndTellsTheResult(string button, string key, string request, string status)
     {
         string reply = key == "9,41" ? "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"suc_flag\": 1, \"coldtime\": 20}" : Ok;
@@ -41,6 +38,8 @@ public class DragonBossBattleTests
         using (Harness game = Open("\"9,44\": " + Ok, "\"9,44 push\": [{\"module\": 130, \"cmd\": 1, \"data\": {\"hp\": 70000}}]", "\"9,45\": " + Ok))
         {
             game.Click("DragonBossBattle/AutoBtn");
+            Assert.True(game.Received("<- 9,44 {}"));
+            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/Status") == "Auto-attack is on."));
             Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "70000/100000"));
             Assert.Equal("Stop auto-attack", Harness.Label("DragonBossBattle/AutoBtn/Label"));
             game.Click("DragonBossBattle/AutoBtn");
@@ -57,7 +56,7 @@ public class DragonBossBattleTests
         {
             game.Click("DragonBossBattle/AttackBtn");
             Assert.True(game.Received("<- 9,42 {}"));
-            Assert.True(game.RunUntil(() => game.Server.Requests.FindAll(r => r.StartsWith("<- 9,39")).Count == 2));
+            Assert.True(game.RunUntil(() => game.Count("<- 9,39") == 2));
             Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/finish/Damage/Value") == "25000"));
             Assert.Equal("50", Harness.Label("DragonBossBattle/finish/Reward/Prestige"));
             Assert.Equal("250", Harness.Label("DragonBossBattle/finish/Reward/Silver"));

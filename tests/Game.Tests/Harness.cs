@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -16,15 +15,21 @@ public class Harness : IDisposable
 {
     public static readonly string Root = FindRoot();
     public readonly GameServerInstance Server;
-    public readonly string DataPath;
+    // The run a failed test left undisposed: the next one stops it, so that its ports are free.
+    private static Harness mRunning;
 
     public Harness(string replies, string dataFolder = null, string dataPath = null)
     {
+        if (mRunning != null)
+        {
+            mRunning.Dispose();
+        }
+        mRunning = this;
         EngineLoop.Reset();
         ResetStatics();
-        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
-        string file = Path.Combine(DataPath, "replies.json");
+        dataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        string file = Path.Combine(dataPath, "replies.json");
         File.WriteAllText(file, replies);
         Server = GameServerHost.Start(file, dataFolder ?? Path.Combine(Root, "stubs/GameServer/data"), 47310, 47311);
         new GameObject("GameManager").AddComponent<GameManager>();
@@ -33,6 +38,7 @@ public class Harness : IDisposable
 
     public void Dispose()
     {
+        mRunning = null;
         EngineLoop.Reset();
         SocketManager.GetInstance().Close();
         Server.Stop();
@@ -63,15 +69,38 @@ public class Harness : IDisposable
     }
 
     /// <summary>
+    /// A run from the start on CityReplies(PLAYER, ENTRIES) that enters the City and shows MODULE
+    /// (unless it is null).
+    /// </summary>
+    public static Harness Open(string module, string player, params string[] entries)
+    {
+        Harness game = new Harness(CityReplies(player, entries));
+        game.EnterCity();
+        if (module != null)
+        {
+            game.Show(module);
+        }
+        return game;
+    }
+
+    /// <summary>
+    /// Fills in the account window with USER and PASSWORD and presses its Login.
+    /// </summary>
+    public void SignIn(string user = "alice", string password = "secret")
+    {
+        string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
+        Click("Login/Bottom/FastEnterButton");
+        Type(window + "Form/Username/Input", user);
+        Type(window + "Form/Password/Input", password);
+        Click(window + "Login");
+    }
+
+    /// <summary>
     /// Signs in as alice through the account window, then presses Enter.
     /// </summary>
     public void SignInAndEnter()
     {
-        string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
-        Click("Login/Bottom/FastEnterButton");
-        Type(window + "Form/Username/Input", "alice");
-        Type(window + "Form/Password/Input", "secret");
-        Click(window + "Login");
+        SignIn();
         Assert.True(Received("<- 1,1"));
         Click("Login/Bottom/EnterButton");
     }
@@ -121,7 +150,7 @@ public class Harness : IDisposable
     }
 
     /// <summary>
-    /// The active object at PATH below the UI root, by child names only (null if missing).
+    /// The active object at PATH below the UI root, by child names, or #N for the Nth child (null if missing).
     /// </summary>
     public static GameObject Find(string path)
     {
@@ -132,7 +161,7 @@ public class Harness : IDisposable
             Transform next = null;
             for (int i = 0; node != null && i < node.childCount; i++)
             {
-                if (node.GetChild(i).name == name && node.GetChild(i).gameObject.activeInHierarchy)
+                if ((node.GetChild(i).name == name || name == "#" + i) && node.GetChild(i).gameObject.activeInHierarchy)
                 {
                     next = node.GetChild(i);
                 }
@@ -179,9 +208,25 @@ public class Harness : IDisposable
         return false;
     }
 
+    /// <summary>
+    /// Runs until an active label shows TEXT, and fails if none does.
+    /// </summary>
+    public void Sees(string text)
+    {
+        Assert.True(RunUntil(() => Shows(text)), "not shown: " + text);
+    }
+
     public bool Received(string line)
     {
         return RunUntil(() => Server.Requests.Exists(r => r.StartsWith(line)));
+    }
+
+    /// <summary>
+    /// How many requests starting with LINE the server has received.
+    /// </summary>
+    public int Count(string line)
+    {
+        return Server.Requests.FindAll(r => r.StartsWith(line)).Count;
     }
 
     private static string FindRoot()
