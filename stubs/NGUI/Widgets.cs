@@ -145,7 +145,6 @@ public class UIWidgetContainer : MonoBehaviour
 public class UISpriteAnimation : MonoBehaviour
 {
     public int framesPerSecond = 30;
-    public bool loop = true;
 
     private string mPrefix = "";
     private List<string> mFrames = new List<string>();
@@ -191,18 +190,14 @@ public class UISpriteAnimation : MonoBehaviour
         }
         float rate = 1f / framesPerSecond;
         mDelta += Time.deltaTime;
-        while (mActive && mDelta >= rate)
+        while (mDelta >= rate)
         {
             mDelta -= rate;
             if (++mIndex >= mFrames.Count)
             {
                 mIndex = 0;
-                mActive = loop;
             }
-            if (mActive)
-            {
-                sprite.spriteName = mFrames[mIndex];
-            }
+            sprite.spriteName = mFrames[mIndex];
         }
     }
 

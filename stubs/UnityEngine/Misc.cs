@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Application, PlayerPrefs, Time, Debug, Screen, audio, animation, colliders, camera.
+// Stand-in for the Unity engine (UnityEngine): Application, PlayerPrefs, Time, Debug, Screen, audio, animation, colliders.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -198,10 +197,5 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-    }
-
-    public class Camera : Behaviour
-    {
-        public float depth { get; set; }
     }
 }

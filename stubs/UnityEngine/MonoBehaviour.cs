@@ -57,7 +57,7 @@ namespace UnityEngine
         public static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> mCoroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, double>> mDestroys = new List<KeyValuePair<Object, double>>();
+        private static readonly List<Object> mDestroys = new List<Object>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> mMethods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // Set by Application.Quit; the host stops when it sees it.
@@ -224,24 +224,20 @@ namespace UnityEngine
             }
         }
 
-        internal static void QueueDestroy(Object obj, float delay)
+        internal static void QueueDestroy(Object obj)
         {
-            mDestroys.Add(new KeyValuePair<Object, double>(obj, Time.mTime + delay));
+            mDestroys.Add(obj);
         }
 
         private static void RunDestroys()
         {
-            while (true)
+            while (mDestroys.Count > 0)
             {
-                List<KeyValuePair<Object, double>> due = mDestroys.FindAll(d => d.Value <= Time.mTime + 1e-6);
-                if (due.Count == 0)
+                Object[] due = mDestroys.ToArray();
+                mDestroys.Clear();
+                foreach (Object obj in due)
                 {
-                    return;
-                }
-                mDestroys.RemoveAll(d => d.Value <= Time.mTime + 1e-6);
-                foreach (KeyValuePair<Object, double> d in due)
-                {
-                    DestroyNow(d.Key);
+                    DestroyNow(obj);
                 }
             }
         }

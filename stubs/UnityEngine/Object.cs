@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -37,7 +36,7 @@ namespace UnityEngine
 
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-        public static Object Instantiate(Object original, Transform parent)
+        public static Object Instantiate(Object original)
         {
             if (!Alive(original))
             {
@@ -61,20 +60,13 @@ namespace UnityEngine
                 }
             }
             copy.name = source.name + "(Clone)";
-            if (parent != null)
-            {
-                copy.transform.SetParent(parent, false);
-            }
-            else
-            {
-                copy.mScene = true;
-                EngineLoop.Roots.Add(copy);
-                EngineLoop.Refresh(copy);
-            }
+            copy.mScene = true;
+            EngineLoop.Roots.Add(copy);
+            EngineLoop.Refresh(copy);
             return map[original];
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         private static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, bool fromTemplate)
         {
@@ -165,7 +157,7 @@ namespace UnityEngine
         {
             if (Alive(obj))
             {
-                EngineLoop.QueueDestroy(obj, 0f);
+                EngineLoop.QueueDestroy(obj);
             }
         }
 
