@@ -81,12 +81,18 @@ namespace UnityEngine
                 }
                 else if (f.FieldType == typeof(GameObject) || (CanAdd(f.FieldType) && !(f.FieldType.Assembly == f.DeclaringType.Assembly && HasAbove(f.FieldType))))
                 {
-                    GameObject child = new GameObject(f.Name, false);
-                    child.mPlaceholder = true;
-                    child.transform.SetParent(transform, false);
+                    GameObject child = AddPlaceholder(transform, f.Name);
                     f.SetValue(mb, f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType));
                 }
             }
+        }
+
+        internal static GameObject AddPlaceholder(Transform parent, string name)
+        {
+            GameObject child = new GameObject(name, false);
+            child.mPlaceholder = true;
+            child.transform.SetParent(parent, false);
+            return child;
         }
 
         // Stops a script whose fields lead back to its own type from filling without end.
@@ -377,10 +383,7 @@ namespace UnityEngine
                     {
                         return null;
                     }
-                    GameObject child = new GameObject(part, false);
-                    child.mPlaceholder = true;
-                    child.transform.SetParent(cur, false);
-                    next = child.transform;
+                    next = GameObject.AddPlaceholder(cur, part).transform;
                 }
                 cur = next;
             }
