@@ -1,26 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// The possible rewards of something: "Title", the goods (UIGoodsItemRenderer rows) and the coins
-/// ("Coins"); "CloseBtn" closes it. Showing it again while it is open refills the open one.
+/// The possible rewards of something: a reward popup with the coins ("Coins") under its goods.
+/// Showing it again while it is open refills the open one.
 /// </summary>
-public class RewardShowPopup : UIScriptBehaviour
+public class RewardShowPopup : RewardPopup
 {
-    private static GameObject mPopup;
+    private static RewardShowPopup mPopup;
+    private object mCoins;
 
     public static void Show(ListCollection list, string title, object coins)
     {
         if (mPopup == null)
         {
-            mPopup = Object.Instantiate(AssetManager.LoadAtModule("RewardShowPopup", "ArmyGroup")) as GameObject;
-            GameObject go = mPopup;
-            EventDelegate.Add(UnityHelper.GetButton(go, "CloseBtn").onClick, () => PopupManager.RemovePopup(go));
-            PopupManager.AddPopup(go, true, true);
+            GameObject go = Object.Instantiate(AssetManager.LoadAtModule("RewardShowPopup", "ArmyGroup")) as GameObject;
+            mPopup = go.GetComponent<RewardShowPopup>();
+            mPopup.Open();
         }
-        UnityHelper.GetLabel(mPopup, "Title").text = title;
-        UnityHelper.GetLabel(mPopup, "Coins").text = coins.ToString();
-        UIListContent content = UnityHelper.Get<UIListContent>(mPopup, "ScrollView/ListContent");
-        content.ItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
-        content.DataProvider = list;
+        mPopup.mCoins = coins;
+        mPopup.TitleString = title;
+        mPopup.Data = list;
+    }
+
+    protected override void CommitData()
+    {
+        base.CommitData();
+        UnityHelper.GetLabel(transform, "Coins").text = mCoins.ToString();
     }
 }

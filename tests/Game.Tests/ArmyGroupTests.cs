@@ -428,7 +428,7 @@ public class ArmyGroupTests
             game.Click(Room + "RewardBtn");
             Assert.True(Harness.Shows("Possible drops"));
             Assert.Equal("5000", Harness.Label("RewardShowPopup(Clone)/Coins"));
-            Assert.NotNull(Harness.Find("RewardShowPopup(Clone)/ScrollView/ListContent/GoodsItemRenderer1"));
+            Assert.NotNull(Harness.Find("RewardShowPopup(Clone)/List/GoodsItemRenderer1"));
             game.Click(Room + "ExplainBtn");
             Assert.Equal("Defeat the Yellow Turban leaders with your faction.", Harness.Label(Copy + "ArmyCopyExplainWin/Desc"));
         }
