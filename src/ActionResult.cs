@@ -71,6 +71,11 @@ public class ActionResult
         {
             result = data["actionResult"];
         }
-        return ObjectHelper.Get<ActionResult>(result) ?? new ActionResult();
+        ActionResult value = ObjectHelper.Get<ActionResult>(result);
+        if (value == null)
+        {
+            value = new ActionResult();
+        }
+        return value;
     }
 }

@@ -32,7 +32,7 @@ public class Alert : MonoBehaviour
         UIButton button = UnityHelper.GetButton(this, path);
         button.gameObject.SetActive(shown != 0);
         UnityHelper.GetLabel(button, "Label").text = label;
-        EventDelegate.Add(button.onClick, () => Close((uint)detail));
+        EventDelegate.Add(button.onClick, delegate { Close((uint)detail); });
     }
 
     private void Close(uint detail)
@@ -55,7 +55,7 @@ public static class LabelAlert
         GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("LabelAlert")) as GameObject;
         UnityHelper.GetLabel(go, "Label").text = msg;
         PopupManager.AddPopup(go, true, true, parent);
-        UIDelayCall.Begin(go, 2f, () => PopupManager.RemovePopup(go));
+        UIDelayCall.Begin(go, 2f, delegate { PopupManager.RemovePopup(go); });
     }
 }
 

@@ -110,7 +110,7 @@ public class AudioManager
         }
         if (delay > 0f)
         {
-            UpdateManager.GetInstance().DelayCall(() => PlaySound(name), delay);
+            UpdateManager.GetInstance().DelayCall(delegate { PlaySound(name); }, delay);
             return;
         }
         mSound.clip = AssetManager.Load<AudioClip>(AssetURI.GetAudioPath("Sound", name));

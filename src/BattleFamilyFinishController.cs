@@ -6,8 +6,13 @@ public class BattleFamilyFinishController : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, () => eventHandler("FinishConfirm"));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, OnConfirm);
         base.Start();
+    }
+
+    private void OnConfirm()
+    {
+        eventHandler("FinishConfirm");
     }
 
     protected override void CommitData()

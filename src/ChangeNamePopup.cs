@@ -19,8 +19,8 @@ public class ChangeNamePopup : UIScriptBehaviour
         mModel = ModelManager.GetModel<BagModel>();
         mModel.AddObserver("ChangeNameSucceed", OnClose);
         UIInput input = UnityHelper.Get<UIInput>(transform, "Input");
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, () => mModel.DoChangeName(input.value));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, () => OnClose(null));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, delegate { mModel.DoChangeName(input.value); });
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, delegate { OnClose(null); });
         base.Start();
     }
 

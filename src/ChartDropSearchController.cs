@@ -11,6 +11,6 @@ public class ChartDropSearchController : Controller
         GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("ChartDropSearch")) as GameObject;
         PopupManager.AddPopup(go, true, true);
         UnityHelper.GetLabel(go, "Info").text = XmlModel.Get<XmlDropSearch>(id).info;
-        EventDelegate.Add(UnityHelper.GetButton(go, "Close").onClick, () => PopupManager.RemovePopup(go));
+        EventDelegate.Add(UnityHelper.GetButton(go, "Close").onClick, delegate { PopupManager.RemovePopup(go); });
     }
 }

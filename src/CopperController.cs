@@ -25,10 +25,10 @@ public class CopperController : MonoBehaviour
         for (int i = 1; i <= 3; i++)
         {
             int region = i;
-            EventDelegate.Add(UnityHelper.GetButton(transform, "Region" + i).onClick, () => mModel.DoGetPeentoPageRequest(region, 1));
+            EventDelegate.Add(UnityHelper.GetButton(transform, "Region" + i).onClick, delegate { mModel.DoGetPeentoPageRequest(region, 1); });
         }
         EventDelegate.Add(UnityHelper.GetButton(transform, "MsgBtn").onClick, OnMsg);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, () => ModuleManager.Show("Main"));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, delegate { ModuleManager.Show("Main"); });
         mModel = ModelManager.GetModel<CopperModel>();
         mModel.AddObserver("UpdatePage", OnUpdatePage);
         mModel.DoGetPeentoPageRequest(mModel.RegionId, 1);

@@ -31,7 +31,10 @@ public class CopperModel : Model
 
     public void DoGetPeentoPageRequest(int regionId, int pageId)
     {
-        SocketManager.GetInstance().PushMessage(MODULE, 1, new ASObject { { "region_id", regionId }, { "page_id", pageId } });
+        ASObject request = new ASObject();
+        request["region_id"] = regionId;
+        request["page_id"] = pageId;
+        SocketManager.GetInstance().PushMessage(MODULE, 1, request);
     }
 
     public void DoOccupPeentoPosRequest(ASObject args)

@@ -24,7 +24,10 @@ public class CopyEquipValue : EquipItemValue
         item_id = equip.item_id;
         level = equip.level;
         hpos = equip.hpos;
-        property_add = equip.property_add ?? property_add;
+        if (equip.property_add != null)
+        {
+            property_add = equip.property_add;
+        }
         HeroValue hero = hpos > 0 ? ModelManager.GetModel<GlobalModel>().GetHeroByHPos(hpos) : null;
         hero_id = hero != null ? hero.hero_id : 0;
     }

@@ -16,7 +16,7 @@ public class DangerPopupController : Controller
         pnlDanger = UnityHelper.Get<UIPanel>(transform, "ScrollView");
         mLblDesc = UnityHelper.GetLabel(transform, "Desc");
         bg = UnityHelper.GetSprite(transform, "Background");
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, () => gameObject.SetActive(false));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, delegate { gameObject.SetActive(false); });
     }
 
     public void Show(string desc, List<string> rows)

@@ -56,13 +56,34 @@ public class DragonSelectController : Controller
                 goods = model.GetBackupHeroes();
                 break;
             case MajorType.EQUIP:
-                goods = model.Equips.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (EquipValue equip in model.Equips)
+                {
+                    if (equip.hpos == 0)
+                    {
+                        goods.Add(equip);
+                    }
+                }
                 break;
             case MajorType.TREASURE:
-                goods = model.Treasures.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (TreasureValue treasure in model.Treasures)
+                {
+                    if (treasure.hpos == 0)
+                    {
+                        goods.Add(treasure);
+                    }
+                }
                 break;
             case MajorType.FASHIONS:
-                goods = model.EquipDresses.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (EquipDressValue dress in model.EquipDresses)
+                {
+                    if (dress.hpos == 0)
+                    {
+                        goods.Add(dress);
+                    }
+                }
                 break;
         }
         mList.DataProvider = new ListCollection(goods);
@@ -80,7 +101,9 @@ public class DragonSelectController : Controller
             equip.copy(data);
             data = equip;
         }
-        mCallback(mType, mMajorType, new ArrayList { data });
+        ArrayList goods = new ArrayList();
+        goods.Add(data);
+        mCallback(mType, mMajorType, goods);
         Close();
     }
 

@@ -14,7 +14,7 @@ public class DressPopup : UIScriptBehaviour
 
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Back").onClick, () => PopupManager.RemovePopup(gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Back").onClick, delegate { PopupManager.RemovePopup(gameObject); });
         base.Start();
     }
 

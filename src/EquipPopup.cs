@@ -39,7 +39,7 @@ public class EquipPopup : UIScriptBehaviour
             string type = button == "Strengthen" ? "EquipStrengthen" : button == "Forge" ? "EquipForce" : button;
             UIButton ui = UnityHelper.GetButton(go, "Buttons/" + button);
             UnityHelper.GetLabel(ui, "Label").text = button;
-            EventDelegate.Add(ui.onClick, () =>
+            EventDelegate.Add(ui.onClick, delegate
             {
                 PopupManager.RemovePopup(go);
                 if (callback != null)

@@ -24,9 +24,9 @@ public class EquipStrengthenPopup : UIScriptBehaviour
         mModel = ModelManager.GetModel<EquipModel>();
         mModel.AddObserver("Up_item_level", OnStrengthened);
         mModel.AddObserver("Auto_up_item_level", OnStrengthened);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Strengthen").onClick, () => mModel.DoUpItemLevel((mData as EquipValue).etid));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "AutoStrengthen").onClick, () => mModel.DoAutoUpItemLevel((mData as EquipValue).etid));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, () => PopupManager.RemovePopup(gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Strengthen").onClick, delegate { mModel.DoUpItemLevel((mData as EquipValue).etid); });
+        EventDelegate.Add(UnityHelper.GetButton(transform, "AutoStrengthen").onClick, delegate { mModel.DoAutoUpItemLevel((mData as EquipValue).etid); });
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, delegate { PopupManager.RemovePopup(gameObject); });
         base.Start();
     }
 

@@ -18,8 +18,8 @@ public class EquipSuccinctWin : UIScriptBehaviour
         mModel = ModelManager.GetModel<EquipModel>();
         mModel.AddObserver("Wash", OnWash);
         mModel.AddObserver("Replace_wash", OnReplaceWash);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "WashBtn").onClick, () => mModel.DoWash((mData as EquipValue).etid, 1, 0));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "ReplaceBtn").onClick, () => mModel.DoReplaceWash((mData as EquipValue).etid));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "WashBtn").onClick, delegate { mModel.DoWash((mData as EquipValue).etid, 1, 0); });
+        EventDelegate.Add(UnityHelper.GetButton(transform, "ReplaceBtn").onClick, delegate { mModel.DoReplaceWash((mData as EquipValue).etid); });
         EventDelegate.Add(UnityHelper.GetButton(transform, "CloseBtn").onClick, OnClose);
         base.Start();
     }

@@ -161,7 +161,13 @@ public class ExploreModel : Model
     {
         if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
-            Advs.RemoveAll(adv => adv.id == (int)request["id"]);
+            for (int i = Advs.Count - 1; i >= 0; i--)
+            {
+                if (Advs[i].id == (int)request["id"])
+                {
+                    Advs.RemoveAt(i);
+                }
+            }
             if (Area != null)
             {
                 Area.adv_cout = (int)response["adv_cout"];

@@ -26,7 +26,7 @@ public class GenuineAlert : UIScriptBehaviour
         UIButton button = UnityHelper.GetButton(transform, name);
         button.gameObject.SetActive(shown);
         UnityHelper.GetLabel(button, "Label").text = label;
-        EventDelegate.Add(button.onClick, () => Close(name.ToLower()));
+        EventDelegate.Add(button.onClick, delegate { Close(name.ToLower()); });
     }
 
     protected override void CommitData()

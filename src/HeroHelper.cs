@@ -82,11 +82,13 @@ public static class HeroHelper
             {
                 continue;
             }
-            UnionValue value = new UnionValue { id = union.id, isActive = true };
+            UnionValue value = new UnionValue();
+            value.id = union.id;
+            value.isActive = true;
             foreach (string member in union.group_heros_id.Split('|'))
             {
                 string[] pair = member.Split(',');
-                if (pair.Length > 1 && pair[0] == "1" && !team.Exists(h => h.hero_id == int.Parse(pair[1])))
+                if (pair.Length > 1 && pair[0] == "1" && !InTeam(team, int.Parse(pair[1])))
                 {
                     value.isActive = false;
                 }
@@ -94,5 +96,17 @@ public static class HeroHelper
             unions.Add(value);
         }
         return unions;
+    }
+
+    private static bool InTeam(List<HeroValue> team, int heroId)
+    {
+        foreach (HeroValue hero in team)
+        {
+            if (hero.hero_id == heroId)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 }

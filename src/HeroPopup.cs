@@ -16,7 +16,11 @@ public class HeroPopup : UIScriptBehaviour
     {
         GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("HeroPopup")) as GameObject;
         HeroValue value = hero as HeroValue;
-        XmlHero xml = hero as XmlHero ?? XmlModel.Get<XmlHero>(value.hero_id);
+        XmlHero xml = hero as XmlHero;
+        if (xml == null)
+        {
+            xml = XmlModel.Get<XmlHero>(value.hero_id);
+        }
         UnityHelper.GetLabel(go, "Level").text = "Lv." + (value != null ? value.hero_level : 1);
         UnityHelper.GetLabel(go, "Qualification").text = "Aptitude: " + xml.qualifications;
         EquipPopup.Open(go, xml.name, xml.quality, xml.info, buttons, callback, hero);

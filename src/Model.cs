@@ -35,7 +35,13 @@ public class Model : IModel
         List<Entry> list;
         if (mObservers.TryGetValue(type, out list))
         {
-            list.RemoveAll(e => e.observer == observer);
+            for (int i = list.Count - 1; i >= 0; i--)
+            {
+                if (list[i].observer == observer)
+                {
+                    list.RemoveAt(i);
+                }
+            }
         }
     }
 
@@ -54,7 +60,13 @@ public class Model : IModel
         }
         // Observers may add or remove observers while they run, so a copy is walked.
         Entry[] entries = list.ToArray();
-        list.RemoveAll(e => e.once);
+        for (int i = list.Count - 1; i >= 0; i--)
+        {
+            if (list[i].once)
+            {
+                list.RemoveAt(i);
+            }
+        }
         foreach (Entry entry in entries)
         {
             if (entry.once || list.Contains(entry))
@@ -72,9 +84,16 @@ public class Model : IModel
             list = new List<Entry>();
             mObservers[type] = list;
         }
-        if (!list.Exists(e => e.observer == observer))
+        foreach (Entry entry in list)
         {
-            list.Add(new Entry { observer = observer, once = once });
+            if (entry.observer == observer)
+            {
+                return;
+            }
         }
+        Entry added = new Entry();
+        added.observer = observer;
+        added.once = once;
+        list.Add(added);
     }
 }

@@ -32,9 +32,15 @@ public class ScriptManager
         Type type = null;
         foreach (Assembly assembly in GetInstance().mAssemblies)
         {
-            type = type ?? assembly.GetType(typeName);
+            if (type == null)
+            {
+                type = assembly.GetType(typeName);
+            }
         }
-        type = type ?? typeof(ScriptManager).Assembly.GetType(typeName);
+        if (type == null)
+        {
+            type = typeof(ScriptManager).Assembly.GetType(typeName);
+        }
         return go.AddComponent(type) as UIScriptBehaviour;
     }
 }

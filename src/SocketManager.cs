@@ -74,7 +74,7 @@ public class SocketManager
             mStream = null;
             mConnected = false;
         }
-        Thread thread = new Thread(() => Run(client, host, port));
+        Thread thread = new Thread(delegate () { Run(client, host, port); });
         thread.IsBackground = true;
         thread.Start();
     }
@@ -104,7 +104,11 @@ public class SocketManager
     public void PushMessage(int module, int command, ASObject args)
     {
         EnsureDriver();
-        ASObject request = args ?? new ASObject();
+        ASObject request = args;
+        if (request == null)
+        {
+            request = new ASObject();
+        }
         Queue<ASObject> pending;
         if (!mRequests.TryGetValue(Key(module, command), out pending))
         {
@@ -321,7 +325,11 @@ public class SocketManager
             {
                 request = pending.Dequeue();
             }
-            ASObject response = data as ASObject ?? new ASObject();
+            ASObject response = data as ASObject;
+            if (response == null)
+            {
+                response = new ASObject();
+            }
             Type type;
             if (mProtocols.TryGetValue(key, out type))
             {
@@ -331,9 +339,13 @@ public class SocketManager
             List<SocketCallback> list;
             if (mCallbacks.TryGetValue(key, out list))
             {
+                if (request == null)
+                {
+                    request = new ASObject();
+                }
                 foreach (SocketCallback callback in list.ToArray())
                 {
-                    callback(response, request ?? new ASObject());
+                    callback(response, request);
                 }
             }
         }

@@ -33,7 +33,7 @@ public class StarToSellWin : UIScriptBehaviour
         stars.ItemRenderer = AssetManager.LoadAtCommon("StarBtnItemRenderer");
         stars.DataProvider = mStars;
         EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, OnConfirm);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Cancel").onClick, () => PopupManager.RemovePopup(gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Cancel").onClick, delegate { PopupManager.RemovePopup(gameObject); });
         base.Start();
     }
 

@@ -28,8 +28,8 @@ public class StoneController : MonoBehaviour
         mSeller = UnityHelper.Get<StoneSellerController>(transform, "Seller");
         mIdentify.gameObject.SetActive(false);
         mSeller.gameObject.SetActive(false);
-        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Package").onClick, () => ShowPanel(mPackage));
-        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Identify").onClick, () => ShowPanel(mIdentify.gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Package").onClick, delegate { ShowPanel(mPackage); });
+        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Identify").onClick, delegate { ShowPanel(mIdentify.gameObject); });
         EventDelegate.Add(UnityHelper.GetButton(mMenu, "Sell").onClick, OnClickSell);
         mModel = ModelManager.GetModel<StoneModel>();
         mModel.AddObserver("UpdateStones", OnUpdateStones);
@@ -102,7 +102,15 @@ public class StoneController : MonoBehaviour
             }
             mListPopup.gameObject.SetActive(true);
             mListPopup.type = mStone.suit != 0 ? UIStoneListPopup.Type.Stone1 : UIStoneListPopup.Type.Stone2;
-            mListPopup.Data = new ListCollection(mModel.Stones.FindAll(s => s != mStone));
+            ListCollection stones = new ListCollection();
+            foreach (StoneValue stone in mModel.Stones)
+            {
+                if (stone != mStone)
+                {
+                    stones.Add(stone);
+                }
+            }
+            mListPopup.Data = stones;
         }
     }
 

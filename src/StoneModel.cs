@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using DALDELOR.File.XmlTable;
@@ -92,7 +91,15 @@ public class StoneModel : Model
     /// </summary>
     public ListCollection GetIdentifyStones(int quality, int etid, int all)
     {
-        return Select(s => s.is_can == 1 && s.etid != etid && IsOf(s, quality, all));
+        ListCollection list = new ListCollection();
+        foreach (StoneValue stone in Stones)
+        {
+            if (stone.is_can == 1 && stone.etid != etid && IsOf(stone, quality, all))
+            {
+                list.Add(stone);
+            }
+        }
+        return list;
     }
 
     /// <summary>
@@ -101,7 +108,15 @@ public class StoneModel : Model
     /// </summary>
     public ListCollection GetSmeltStones(List<int> etids, int quality, int all)
     {
-        return Select(s => !etids.Contains(s.etid) && IsOf(s, quality, all));
+        ListCollection list = new ListCollection();
+        foreach (StoneValue stone in Stones)
+        {
+            if (!etids.Contains(stone.etid) && IsOf(stone, quality, all))
+            {
+                list.Add(stone);
+            }
+        }
+        return list;
     }
 
     /// <summary>
@@ -114,7 +129,9 @@ public class StoneModel : Model
         {
             if (stone.suit == 0)
             {
-                mSellStones.Add(new StoneCheckValue { stone = stone });
+                StoneCheckValue check = new StoneCheckValue();
+                check.stone = stone;
+                mSellStones.Add(check);
             }
         }
         return mSellStones;
@@ -126,9 +143,16 @@ public class StoneModel : Model
         return xml != null && xml.quality == quality && (all == 1 || stone.suit == 0);
     }
 
-    private ListCollection Select(Predicate<StoneValue> match)
+    private StoneValue FindStone(int etid)
     {
-        return new ListCollection(Stones.FindAll(match));
+        foreach (StoneValue stone in Stones)
+        {
+            if (stone.etid == etid)
+            {
+                return stone;
+            }
+        }
+        return null;
     }
 
     private void StonesCallback(ASObject response, ASObject request)
@@ -144,7 +168,7 @@ public class StoneModel : Model
     {
         if (Update(response))
         {
-            NotifyAnObserver("IdentifySucceed", Stones.Find(s => s.etid == (int)request["etid"]));
+            NotifyAnObserver("IdentifySucceed", FindStone((int)request["etid"]));
         }
     }
 
@@ -179,7 +203,7 @@ public class StoneModel : Model
         }
         foreach (ASObject data in (object[])response["stones"])
         {
-            StoneValue stone = Stones.Find(s => s.etid == (int)data["etid"]);
+            StoneValue stone = FindStone((int)data["etid"]);
             if (stone == null)
             {
                 stone = new StoneValue();

@@ -23,7 +23,7 @@ public class TreasurePopup : UIScriptBehaviour
         foreach (string name in buttons.Split('|'))
         {
             string action = name == "Strengthen" || name == "Refine" ? "Treasure" + name : name;
-            EventDelegate.Add(UnityHelper.GetButton(go, "Buttons/" + name).onClick, () => popup.OnClick(action));
+            EventDelegate.Add(UnityHelper.GetButton(go, "Buttons/" + name).onClick, delegate { popup.OnClick(action); });
         }
         popup.Data = treasure;
     }

@@ -29,7 +29,7 @@ public class TreasureRefinePopup : UIScriptBehaviour
 
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, () => mCallback(mData));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, delegate { mCallback(mData); });
         EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, OnClose);
         base.Start();
     }

@@ -23,7 +23,7 @@ public class TreasureRefineSuccPopup : UIScriptBehaviour
 
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, () => PopupManager.RemovePopup(gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, delegate { PopupManager.RemovePopup(gameObject); });
         base.Start();
     }
 

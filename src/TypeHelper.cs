@@ -14,7 +14,10 @@ namespace WP.Plugins
             {
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
-            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (Nullable.GetUnderlyingType(type) != null)
+            {
+                type = Nullable.GetUnderlyingType(type);
+            }
             if (type.IsInstanceOfType(value))
             {
                 return value;

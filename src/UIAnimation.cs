@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -142,7 +141,9 @@ public class UIAnimation : MonoBehaviour
                 // Without frames (missing art) the frames that events wait for pass at once.
                 if (mFrames.Count == 0)
                 {
-                    foreach (int frame in mEvents.Keys.OrderBy(f => f).ToList())
+                    List<int> frames = new List<int>(mEvents.Keys);
+                    frames.Sort();
+                    foreach (int frame in frames)
                     {
                         mEvents[frame]();
                     }

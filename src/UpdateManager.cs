@@ -49,34 +49,67 @@ public class UpdateManager
     public void AddTimerHandler(VoidEventHandler handler, float interval = 1f, int repeat = 0)
     {
         RemoveTimerHandler(handler);
-        mTimers.Add(new Timer { handler = handler, interval = interval, repeat = repeat });
+        Timer timer = new Timer();
+        timer.handler = handler;
+        timer.interval = interval;
+        timer.repeat = repeat;
+        mTimers.Add(timer);
     }
 
     public void RemoveTimerHandler(VoidEventHandler handler)
     {
-        mTimers.RemoveAll(t => !t.delay && t.handler == handler);
+        for (int i = mTimers.Count - 1; i >= 0; i--)
+        {
+            if (!mTimers[i].delay && mTimers[i].handler == handler)
+            {
+                mTimers.RemoveAt(i);
+            }
+        }
     }
 
     public void DelayCall(VoidEventHandler handler, float delay)
     {
         RemoveDelayCall(handler);
-        mTimers.Add(new Timer { handler = handler, interval = delay, repeat = 1, delay = true });
+        Timer timer = new Timer();
+        timer.handler = handler;
+        timer.interval = delay;
+        timer.repeat = 1;
+        timer.delay = true;
+        mTimers.Add(timer);
     }
 
     public void DelayCall(NotificationObserver handler, float delay, object data)
     {
         RemoveDelayCall(handler);
-        mTimers.Add(new Timer { observer = handler, data = data, interval = delay, repeat = 1, delay = true });
+        Timer timer = new Timer();
+        timer.observer = handler;
+        timer.data = data;
+        timer.interval = delay;
+        timer.repeat = 1;
+        timer.delay = true;
+        mTimers.Add(timer);
     }
 
     public void RemoveDelayCall(VoidEventHandler handler)
     {
-        mTimers.RemoveAll(t => t.delay && t.handler == handler);
+        for (int i = mTimers.Count - 1; i >= 0; i--)
+        {
+            if (mTimers[i].delay && mTimers[i].handler == handler)
+            {
+                mTimers.RemoveAt(i);
+            }
+        }
     }
 
     public void RemoveDelayCall(NotificationObserver handler)
     {
-        mTimers.RemoveAll(t => t.delay && t.observer == handler);
+        for (int i = mTimers.Count - 1; i >= 0; i--)
+        {
+            if (mTimers[i].delay && mTimers[i].observer == handler)
+            {
+                mTimers.RemoveAt(i);
+            }
+        }
     }
 
     private void Tick(float deltaTime)
