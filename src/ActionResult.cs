@@ -39,9 +39,8 @@ public class ActionResult
     }
 
     /// <summary>
-    /// True when result is 1. Otherwise the message is shown the given way and false is returned.
-    /// The argument is an ActionResult, the server's actionResult object, or a whole reply that
-    /// holds one under "actionResult".
+    /// True when result is 1; otherwise the server's message is shown the given way. The argument is
+    /// an ActionResult, the server's actionResult, or a reply holding one under "actionResult".
     /// </summary>
     public static bool Check(object result, Type type)
     {

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A message box popup from the "Alert" prefab (Common): "Title", "Message", and the buttons
-/// "Buttons/Yes" (for AlertType.OK or YES) and "Buttons/No" (CANCEL or NO). A button closes it
-/// and hands onClose CloseAlertType.OK (Yes) or CANCLE (No).
+/// A message box with the buttons "Buttons/Yes" (OK or YES) and "Buttons/No" (CANCEL or NO); a
+/// button closes it and hands onClose CloseAlertType.OK or CANCLE.
 /// </summary>
 public class Alert : MonoBehaviour
 {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Server reply of a fight (dungeon, elite, event dungeon, tower, dragon boss, report, guide):
-/// win is 1 when the local player's side won; heroes is the player's army where the request does
-/// not carry one, enemies the enemy waves in order.
+/// Server reply of a fight: win is 1 when the player's side won; heroes the player's army (where
+/// the request carries none), enemies the enemy waves in order.
 /// </summary>
 public class BattleFightValue
 {

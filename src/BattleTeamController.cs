@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The team battle screen, opened by BattleTeamModel with the fight the server sent: the backdrop
-/// ("scene"), then each duel in turn: its two players ("ownerHead", "enemyHead"), their cards on the
-/// three lanes (the loser's fall) and its row in the duel list; then the finish panel ("finish"):
-/// "Report" lists the duels again, "Confirm" shows a won dragon ball and closes the screen.
+/// The team battle screen: each duel in turn on the three lanes, then the finish panel ("Report"
+/// lists the duels, "Confirm" shows a won dragon ball and closes).
 /// </summary>
 public class BattleTeamController : Controller
 {

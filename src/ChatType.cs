@@ -1,6 +1,3 @@
-/// <summary>
-/// Chat channels.
-/// </summary>
 public enum ChatType
 {
     CHAT_TYPE_FACTION = 2,

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The peach orchard screen: the trees of a region's page ("Trees"), the player's trees ("MyTrees"),
-/// the battle log ("Mails", a tapped entry replays its battle), the region buttons "Region1".."Region3", "MsgBtn" for the thefts and
-/// "Return"; a tapped tree opens its info popup, whose requests go to CopperModel.
+/// The peach orchard screen: a region page's trees, the player's trees and the battle log; a tapped
+/// tree opens its info popup.
 /// </summary>
 public class CopperController : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// A peach tree of an orchard page: where it stands (region, page, position), its kind (XmlPeento
-/// id), the seconds its occupation has left, its occupant, how often the occupation was extended
-/// (overtime) and the ingots one more extension costs (gold).
+/// A peach tree of an orchard page: its place, kind (XmlPeento id), occupation seconds left and
+/// occupant, the extensions so far (overtime) and the ingots the next one costs (gold).
 /// </summary>
 public class CopperPageInfoVO
 {

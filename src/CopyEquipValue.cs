@@ -1,7 +1,6 @@
 /// <summary>
-/// A piece of equipment as the equipment and sell lists show it: a copy of the EquipValue with the
-/// wearer's hero_id (0 when none), the count sold (num), the extra sell price and the tick of the
-/// sell list (priceValue).
+/// A piece of equipment as the equipment and sell lists show it: the EquipValue with its wearer
+/// (hero_id, 0 when none), the count sold, the extra sell price and the sell tick (priceValue).
 /// </summary>
 public class CopyEquipValue : EquipItemValue
 {

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Character creation, shown when the enter reply says the account is new. It offers a name from
-/// RandomName (female when the Female toggle is on), draws another on Random, and sends the name
-/// on Confirm; a created character enters the game as a normal enter does ("EnterSucceed").
+/// Character creation for a new account: a random name (female with the Female toggle), another
+/// on Random; Confirm sends it and a created character enters as a normal enter does.
 /// </summary>
 public class CreateController : Controller
 {

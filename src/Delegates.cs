@@ -1,6 +1,3 @@
-/// <summary>
-/// Callback types of the game's framework.
-/// </summary>
 public delegate void TypeEventHandler(string type, object data = null);
 
 public delegate void EventHandler(object sender);
@@ -15,8 +12,7 @@ public delegate void CloseEventHandler(uint detail);
 public delegate void NotificationObserver(object data);
 
 /// <summary>
-/// A choice handed back to its asker: type names it, sender is the chooser's own value (a kind,
-/// a page...), data the choice.
+/// A choice handed back to its asker: type names it, sender is the chooser's own value, data the choice.
 /// </summary>
 public delegate void TypeSenderDataHandler(string type, object sender, object data);
 public delegate void SenderDataEventHandler(object sender, object data);

@@ -1,7 +1,6 @@
 /// <summary>
-/// The faction's Dragonlord (reply 9,39's bossInfo): the summoned dragon (boss_id, an XmlBoss id;
-/// "0" when none is summoned), its hit points, the player's attack cool-down in seconds and
-/// whether the player's auto-attack is on (1).
+/// The faction's Dragonlord (9,39 bossInfo): the summoned dragon (boss_id, "0" when none), its hit
+/// points, the player's attack cool-down in seconds and the auto-attack switch (1: on).
 /// </summary>
 public class DragonBossBattleVO
 {

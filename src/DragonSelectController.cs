@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Picks the goods to recast: the player's free heroes, equipment, treasures or dresses (those no
-/// hero wears), one kind at a time ("Tabs/Hero", "Tabs/Equip", "Tabs/Treasure", "Tabs/Fashions"),
-/// in "List". A tap hands the kind and the chosen goods back to the asker and closes the picker.
+/// Picks the goods to recast, one kind at a time (heroes, or equipment, treasures, dresses no hero
+/// wears); a tap hands the kind and the goods to the asker and closes the picker.
 /// </summary>
 public class DragonSelectController : Controller
 {

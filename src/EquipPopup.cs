@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The detail popup of a piece of equipment from the "EquipPopup" prefab (Common): "Name", "Level",
-/// "Attribute", "Info", and a button "Buttons/<name>" for each '|'-separated name of buttons. A
-/// button closes it and hands callback its event (Strengthen: "EquipStrengthen", Forge:
-/// "EquipForce", any other: its name) with the equipment.
+/// The detail popup of a piece of equipment, with a button "Buttons/<name>" per '|'-separated name;
+/// a button closes it and hands callback its event (Strengthen: "EquipStrengthen", Forge: "EquipForce").
 /// </summary>
 public class EquipPopup : UIScriptBehaviour
 {

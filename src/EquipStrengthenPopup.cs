@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Strengthens a piece of equipment (Data, an EquipValue): "Strengthen" raises it once (3,2),
-/// "AutoStrengthen" as far as the player's silver goes (3,20). Each reply's "itemvo" is the piece
-/// after it: it is kept in GlobalModel, shown in "Level" and handed to the callback. "Close" closes.
+/// Strengthens a piece of equipment (Data): once (3,2) or as far as the silver goes (3,20); each
+/// reply's "itemvo" is kept in GlobalModel, shown and handed to the callback.
 /// </summary>
 public class EquipStrengthenPopup : UIScriptBehaviour
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// The refine window of a piece of equipment (Data, an EquipValue): "Attribute" shows its refine
-/// bonuses, "WashBtn" washes them (3,3) and "NewAttribute" shows the result, "ReplaceBtn" keeps
-/// the result (3,4). "CloseBtn" hides the window and hands the piece to CloseHandler.
+/// The refine window of a piece of equipment (Data): "WashBtn" washes its bonuses (3,3),
+/// "ReplaceBtn" keeps the result (3,4), "CloseBtn" hands the piece to CloseHandler.
 /// </summary>
 public class EquipSuccinctWin : UIScriptBehaviour
 {

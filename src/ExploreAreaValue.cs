@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A region being explored (45,2 and 45,3): adv_cout special encounters waiting, battle_num the
-/// player's power, ctime seconds of exploring left, nexttime seconds to the next event, and the
-/// events so far.
+/// A region being explored (45,2 and 45,3): encounters waiting (adv_cout), the player's power,
+/// seconds of exploring left (ctime) and to the next event (nexttime), and the events so far.
 /// </summary>
 public class ExploreAreaValue
 {

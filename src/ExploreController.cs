@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Exploration screen (module "Explore"): lists the regions in "Content/ScrollView/Layout", hands
-/// the panels' events to the next panel or to ExploreModel's requests, and the replies back to
-/// the panels. "ShopButton" opens the talisman shop.
+/// Exploration screen: the regions' list; hands the panels' events to the next panel or to
+/// ExploreModel's requests, and the replies back to the panels.
 /// </summary>
 public class ExploreController : Controller
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// One event of an exploration, numbered by idx: event_id is its XmlExploreCase row, win 1 a won
-/// fight, reward the rewards as text; uname, fn (faction) and battle_num name the player met in a
-/// joust, hero_id the hero shown for the enemy (0: the case's own boss image).
+/// One event of an exploration: event_id its XmlExploreCase row, win 1 a won fight; uname, fn and
+/// battle_num name the player met in a joust, hero_id the enemy's image (0: the case's boss).
 /// </summary>
 public class ExploreEventValue
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// One exploration region of the region list (45,1): opened 1 when the player may explore it,
-/// status 0 idle, 1 exploring (time seconds left), 2 completed; wb and wpvp are the player's BOSS
-/// and PVP battle scores there.
+/// A region of the region list (45,1): opened 1 when it may be explored; status 0 idle, 1 exploring
+/// (time seconds left), 2 completed; wb and wpvp the player's BOSS and PVP scores there.
 /// </summary>
 public class ExploreNodeValue
 {

@@ -1,6 +1,3 @@
-/// <summary>
-/// An event of the faction's history.
-/// </summary>
 public class FamilyDynamicValue
 {
     public string content;

@@ -1,8 +1,7 @@
 namespace AppDLL
 {
     /// <summary>
-    /// The faction list: the rows (FamilyInfoValue), the cooldown before the player may join or
-    /// create again (seconds) and what creating a faction costs.
+    /// The faction list, the seconds before the player may join or create again, and the cost of creating one.
     /// </summary>
     public class FamilyValue
     {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The day's state: the player's side (akinfo) and the opponent's (dfinfo), ttime the seconds till
-/// the next battle (below 0 once the day has ended, 0 while fighting), tact the round length
-/// (1 to 3), the day's battles and wins.
+/// The day's state: both sides (akinfo, dfinfo), ttime the seconds to the next battle (below 0 once
+/// the day has ended, 0 while fighting), tact the round length (1 to 3), the battles and wins.
 /// </summary>
 public class FightingDayInfoVO
 {

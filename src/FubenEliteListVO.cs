@@ -1,6 +1,3 @@
-/// <summary>
-/// An elite dungeon of the elite list.
-/// </summary>
 public class FubenEliteListVO
 {
     public int elite_id;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The details of a genuine: "Name", "Level", "Attribute" and the text "Message"; the buttons
-/// "Yes" and "No" carry the given labels ("Yes" only when showYes), close it and hand "yes" or "no"
+/// The details of a genuine; "Yes" (only when showYes) and "No" close it and hand "yes" or "no"
 /// with the genuine to the callback.
 /// </summary>
 public class GenuineAlert : UIScriptBehaviour

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The demon hunt state (replies 7,1, 7,2 and 7,3): attempts used (cur) of max today, the refresh
-/// price in gold, the demon count (num), the spirit a full target set gives, the five demons to
-/// choose from and the target set.
+/// The demon hunt state (7,1 to 7,3): attempts used of max today, the refresh price, the demon
+/// count, the spirit a full target set gives, the five demons to choose from and the target set.
 /// </summary>
 public class GhostListValue
 {

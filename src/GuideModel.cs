@@ -5,9 +5,8 @@
 namespace WP.Plugins
 {
     /// <summary>
-    /// The new-player guide's state: the step it runs next (0 when no guide runs) and the feature
-    /// whose walkthrough it shows (Open). A feature's opening sends "ExecuteAction" to the guide on
-    /// screen, or puts the guide on screen, which starts at Step.
+    /// The new-player guide's state: the step it runs next (0: none) and the feature whose walkthrough
+    /// it shows (Open).
     /// </summary>
     public class GuideModel : Model
     {

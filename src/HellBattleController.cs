@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The Inferno Challenge screen (module "HellBattle"): asks HellBattleModel for the stage and shows
-/// it in the challenge status ("WinBuff"); the start notice ("Start") when the player was in
-/// yesterday's top 20; "BtnRank" asks for and opens yesterday's ranking ("Rank"); "BtnReward"
-/// opens the stage reward ("Reward") with its star tiers ("Reward/Tiers").
+/// The Inferno Challenge screen: the stage's challenge status, the start notice for yesterday's
+/// top 20, yesterday's ranking ("BtnRank") and the stage reward tiers ("BtnReward").
 /// </summary>
 public class HellBattleController : Controller
 {

@@ -10,8 +10,8 @@ public static class HeroHelper
     private static AttributeValue mFateAttribute;
 
     /// <summary>
-    /// The sum of the flat attributes ("attributeId,value", part 0 of XmlHero.list_attribute) of the
-    /// activated collection heroes; kept until InvalidateLineupHeroAttrbuteCache.
+    /// The sum of the flat attributes of the activated collection heroes, kept until
+    /// InvalidateLineupHeroAttrbuteCache.
     /// </summary>
     public static AttributeValue GetFateAttribute()
     {
@@ -58,8 +58,8 @@ public static class HeroHelper
     }
 
     /// <summary>
-    /// The unions of XmlHero.union; one is active when each of its heroes (type 1) is in the
-    /// line-up, or among the partners when withPartners.
+    /// The unions of XmlHero.union; one is active when each of its heroes is in the line-up (or among
+    /// the partners when withPartners).
     /// </summary>
     public static List<UnionValue> GetHeroUnions(object hero, bool withPartners)
     {

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The detail popup of a hero (a HeroValue or its XmlHero row) from the "HeroPopup" prefab
-/// (Common): "Name", "Level", "Qualification", "Info" and the buttons, as EquipPopup. The
-/// callers pass null for the last two arguments, which it does not read.
+/// The detail popup of a hero (a HeroValue or its XmlHero row), with the buttons as EquipPopup.
 /// </summary>
 public class HeroPopup : UIScriptBehaviour
 {

@@ -6,8 +6,8 @@ using System.Net.Http;
 public static class HttpHelper
 {
     /// <summary>
-    /// Posts the fields as a form and hands the reply text to the callback, or "error" when the
-    /// request fails or takes longer than timeout milliseconds. The call waits for the reply.
+    /// Posts the fields as a form and hands the reply text to the callback, or "error" on failure or
+    /// timeout (milliseconds). The call waits for the reply.
     /// </summary>
     public static void CreatePostHttpResponse(string url, IDictionary<string, string> fields, NotificationObserver callback, int timeout)
     {

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One row of a gift list: Data is an ASObject with "round" (the title), "rewardList" (the
-/// goods, as ResourceValue.ToValueByBID gives them) and "flag" (1 received, 2 claimable). The
-/// button hands the row to the list as "clickReward".
+/// One row of a gift list: Data is an ASObject with "round", "rewardList" and "flag" (1 received,
+/// 2 claimable); the button hands the row to the list as "clickReward".
 /// </summary>
 public class LevelGiftItemRenderer : UIItemRenderer
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// The time-limited hero event: the heroes on offer ("Heroes"), the ranking ("Ranks"), the
-/// player's rank, credits and the next summon's cost. "Buy" summons through LimitHeroModel and
-/// the summoned hero is revealed in "Show" (LimitHeroShowController), whose own "Buy" summons again.
+/// The time-limited hero event: the heroes on offer, the ranking and the player's standing; "Buy"
+/// summons and the summoned hero is revealed in "Show".
 /// </summary>
 public class LimitHeroController : Controller
 {

@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shows the game's modules (screens) under Parent, the UI root that GameManager sets. A module is
-/// made once from its prefab and named after it; showing it again re-activates it. Showing a
-/// module hides the current one unless told not to.
+/// Shows the game's modules under Parent, each made once from its prefab; showing one hides the
+/// current one unless told not to.
 /// </summary>
 public static class ModuleManager
 {
@@ -18,9 +17,6 @@ public static class ModuleManager
         get { return mCurrent; }
     }
 
-    /// <summary>
-    /// The city module, once loaded under Parent.
-    /// </summary>
     public static GameObject City
     {
         get
@@ -31,8 +27,7 @@ public static class ModuleManager
     }
 
     /// <summary>
-    /// Shows module name under parent (Parent if null). With hideCurrent, the current module is
-    /// hidden and this one becomes current; otherwise it opens on top of it.
+    /// With hideCurrent the current module is hidden and this one becomes current; otherwise it opens on top.
     /// </summary>
     public static GameObject Show(string name, Transform parent = null, bool hideCurrent = true)
     {

@@ -14,8 +14,7 @@ public static class ObjectHelper
     }
 
     /// <summary>
-    /// Objects are filled by public field of the same name, lists and arrays item by item, and
-    /// scalars are converted to the target type.
+    /// Objects are filled by public field of the same name, lists and arrays item by item, scalars converted.
     /// </summary>
     public static object Get(object source, Type type)
     {

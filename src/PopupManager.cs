@@ -10,8 +10,7 @@ public static class PopupManager
     private static readonly List<GameObject> mPopups = new List<GameObject>();
 
     /// <summary>
-    /// center puts the popup at its parent's origin; modal puts its panels in front of every panel
-    /// already under the root.
+    /// center puts the popup at its parent's origin; modal puts it in front of every panel under the root.
     /// </summary>
     public static void AddPopup(GameObject popup, bool center = false, bool modal = false, Transform parent = null)
     {

@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The secret store (module "SecretStore", from the dragon recast screen): eight goods cells from
-/// SecretStoreModel, Buy on a cell buys it, Refresh asks for new goods, Dragon goes back. The hell
-/// store reuses this layout through the virtual steps.
+/// The secret store: eight goods cells from SecretStoreModel, Buy, Refresh and back to Dragon. The
+/// hell store reuses this layout through the virtual steps.
 /// </summary>
 public class SecretStoreController : Controller
 {

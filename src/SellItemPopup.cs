@@ -2,9 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The sell list of the bag: the rows of Show's list (DirectCheckValue or TreasureCheckValue) with
-/// a tick each, drawn by the given renderer in "List". "Confirm" hands the ticked items
-/// (DirectValue or TreasureValue) to the callback as an ArrayList; "Close" closes it.
+/// The sell list of the bag, a tick per row; "Confirm" hands the ticked items to the callback as an
+/// ArrayList.
 /// </summary>
 public class SellItemPopup : UIScriptBehaviour
 {

@@ -7,10 +7,8 @@ using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// TCP client for the game's server. Frames both ways are a 4-byte big-endian length and a UTF-8
-/// JSON object {"module":m,"cmd":c,"data":{...}}. Replies are read on a background thread and
-/// handed to the callbacks of their (module, cmd) on the main thread, in the driver's Update,
-/// together with the request they answer.
+/// TCP client of the game's server: frames are a 4-byte big-endian length and a JSON object; replies
+/// reach their (module, cmd) callbacks on the main thread with the request they answer.
 /// </summary>
 public class SocketManager
 {

@@ -2,9 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Batch selection of a sell list by star (quality): one "StarBtnItemRenderer" per star 1-3 in
-/// "Stars"; "Confirm" ticks (priceValue) exactly the equipment of the chosen stars and hands the
-/// list to the callback; "Cancel" closes.
+/// Ticks the equipment of the chosen stars (1-3) in a sell list and hands the list to the callback.
 /// </summary>
 public class StarToSellWin : UIScriptBehaviour
 {

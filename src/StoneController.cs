@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The runestone screen (module "Stone"): the player's stones in "Package", one UIStonePart each
-/// (a tap shows the stone's detail popup), and the "Menu" buttons "Package", "Identify" (the
-/// appraise and smelt panel) and "Sell" (the sell panel, whose Back shows Menu and Package again).
-/// The detail popup's appraise and replace open those panels; the chosen replacement is put on
-/// (a free stone) or inserted (a stone in a slot) through StoneModel.
+/// The runestone screen: the player's stones, the appraise and smelt panel and the sell panel; a
+/// chosen replacement is put on or inserted through StoneModel.
 /// </summary>
 public class StoneController : MonoBehaviour
 {

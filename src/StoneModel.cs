@@ -86,8 +86,7 @@ public class StoneModel : Model
     }
 
     /// <summary>
-    /// Stones of QUALITY that can still be appraised, but the one with ETID; with ALL 0 only those
-    /// not inserted.
+    /// Stones of QUALITY still to be appraised but ETID; with ALL 0 only those not inserted.
     /// </summary>
     public ListCollection GetIdentifyStones(int quality, int etid, int all)
     {
@@ -103,8 +102,7 @@ public class StoneModel : Model
     }
 
     /// <summary>
-    /// Stones of QUALITY but those of ETIDS (already in a smelting slot); with ALL 0 only those not
-    /// inserted.
+    /// Stones of QUALITY but those of ETIDS; with ALL 0 only those not inserted.
     /// </summary>
     public ListCollection GetSmeltStones(List<int> etids, int quality, int all)
     {

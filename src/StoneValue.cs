@@ -1,7 +1,6 @@
 /// <summary>
-/// A runestone of the player (num of them): its row of XmlFushi (item_id), its level, its appraised
-/// attributes (wash_add: attribute kind of XmlNumericBaseCell, value shown as value / cu), is_can 1
-/// while it can be appraised further, and suit, the slot it is inserted in (0: none).
+/// A runestone of the player: its XmlFushi row, level, appraised attributes (wash_add), is_can 1
+/// while it can be appraised further, suit the slot it is in (0: none).
 /// </summary>
 public class StoneValue
 {

@@ -1,6 +1,3 @@
-/// <summary>
-/// A tower floor's special reward.
-/// </summary>
 public class TowerSpecialRewardData
 {
     public int floor;

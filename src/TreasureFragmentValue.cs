@@ -3,7 +3,6 @@
 /// </summary>
 public class TreasureFragmentValue
 {
-    public int etid;
     public int item_id;
     public int num;
 }

@@ -7,8 +7,7 @@ using System.Globalization;
 public static class TreasureHelper
 {
     /// <summary>
-    /// Each attribute of base_attribute plus grow_attribute * level. Example: base "1:100",
-    /// grow "1:10" at level 3 give {1: 130}.
+    /// Each attribute of base_attribute plus grow_attribute * level ("1:100", "1:10", level 3: {1: 130}).
     /// </summary>
     public static Dictionary<int, float> CalculateAttribute(TreasureValue value)
     {

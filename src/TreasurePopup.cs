@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The detail of a treasure (Data: TreasureValue): "Name", "Level", "Attribute", "Info", and one
-/// button "Buttons/NAME" for each NAME of "A|B". A button closes the popup and hands the callback
-/// its action: "TreasureStrengthen" and "TreasureRefine" for Strengthen and Refine, else the name.
+/// The detail of a treasure with a button per name; a button closes it and hands the callback its
+/// action ("TreasureStrengthen", "TreasureRefine", else the name).
 /// </summary>
 public class TreasurePopup : UIScriptBehaviour
 {

@@ -2,10 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Strengthens a treasure (Data: TreasureValue) by consuming others: "Name", "Level", and in
-/// "List" every other treasure no hero wears, each with a tick ("BagTreasureSellRenderer", Bag).
-/// "Confirm" hands the callback the treasure and the ticked ones (an ArrayList of TreasureValue);
-/// "Close" closes it.
+/// Strengthens a treasure by consuming the ticked ones among those no hero wears; "Confirm" hands
+/// the callback the treasure and the ticked ones.
 /// </summary>
 public class TreasureStrengthenPopup : UIScriptBehaviour
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// Achievement row of the tasks screen: title, text and the current tier (num), and one button:
-/// "Go" (a dungeon achievement: "Jump_Dungeon_module" with the task; else "Jump_module" with the
-/// XmlAchievement row), "Receive" ("Receive_achievement_awards" with the task) or "Received".
+/// Achievement row of the tasks screen: title, text, the current tier and one button ("Go",
+/// "Receive" or "Received").
 /// </summary>
 public class UIAchievementItemRenderer : UIDailyTasksItemRenderer
 {

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A frame animation on the UISprite of its object: the atlas sprites whose names start with
-/// namePrefix, in name order, framerate frames a second. It plays from the start; at the end it
-/// loops, or stops, calls onFinished and, with destroyOnFinish, removes its object.
+/// A frame animation on its UISprite: the atlas sprites named namePrefix..., in name order; at the
+/// end it loops, or stops and calls onFinished (removing its object with destroyOnFinish).
 /// </summary>
 public class UIAnimation : MonoBehaviour
 {
@@ -94,9 +93,6 @@ public class UIAnimation : MonoBehaviour
         mPlaying = true;
     }
 
-    /// <summary>
-    /// Plays again from the first frame.
-    /// </summary>
     public void ResetToBeginning()
     {
         mFrame = 0;

@@ -1,7 +1,5 @@
 /// <summary>
-/// Daily task row of the tasks screen: the task's title and progress, and one button: "Go" (event
-/// "Jump_module" with the XmlEveryday row), "Receive" ("Receive_awards" with the task) or
-/// "Received".
+/// Daily task row of the tasks screen: title, progress and one button ("Go", "Receive" or "Received").
 /// </summary>
 public class UIDailyTasksItemRenderer : UIItemRenderer
 {

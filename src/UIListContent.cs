@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Rows for a ListCollection: one renderer made from ItemRenderer per item, under this object,
-/// named after the prefab and its index (GoodsItemRenderer0, ...), with the item as its Data.
-/// The rows follow every change of the collection, hand their events on, and are laid out
-/// top-down, itemSize apart (an adaptive row by its own height).
+/// Rows for a ListCollection: a renderer per item named after the prefab and its index, following
+/// every change of the collection, laid out top-down itemSize apart.
 /// </summary>
 public abstract class UIListBase : MonoBehaviour
 {

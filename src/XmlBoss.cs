@@ -1,7 +1,6 @@
 /// <summary>
-/// A dragon of the faction's Dragonlord fight: its hero (dragon_id), the damage tiers (damage_need)
-/// with the reward of each ("bid,id,num" in damage_lv), both '|'-separated, and the best reward
-/// ("bid,id,num|...", drop_max).
+/// A dragon of the Dragonlord fight: its hero (dragon_id), the damage tiers (damage_need) with their
+/// rewards (damage_lv) and the best reward (drop_max).
 /// </summary>
 public class XmlBoss
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// Runestone row: name, quality (1..5), icon, the highest value of each attribute kind
-/// (stat_max "kind,max|..."), the price of a perfect appraisal by the number of attributes
-/// appraised (perfect_cost "count,price|...") and the silver one stone sells for.
+/// Runestone row: quality, the highest value of each attribute kind (stat_max), the price of a
+/// perfect appraisal by attributes appraised (perfect_cost) and the silver a stone sells for.
 /// </summary>
 public class XmlFushi
 {

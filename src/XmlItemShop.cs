@@ -1,7 +1,6 @@
 /// <summary>
-/// Shop goods row. goods_show is "type,id" (ResourceValue kind codes), need_cost_change
-/// "flag,step,cap" (flag 1: the price rises by step per purchase up to cap); times_limit_every 0
-/// means no daily limit. A VIP pack row also has a name and an old price (gold_cost_ex).
+/// Shop goods row: goods_show "type,id", need_cost_change "flag,step,cap" (flag 1: the price rises
+/// by step per purchase up to cap), times_limit_every 0 no daily limit.
 /// </summary>
 public class XmlItemShop
 {

@@ -1,6 +1,3 @@
-/// <summary>
-/// Treasure fragment row.
-/// </summary>
 public class XmlItemTreasureFragment
 {
     public int id;

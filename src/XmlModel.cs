@@ -17,9 +17,6 @@ public class XmlModel : Model
         mTables[name] = data;
     }
 
-    /// <summary>
-    /// The row of table T with this id, or null.
-    /// </summary>
     public T GetXmlItem<T>(object id)
     {
         Dictionary<string, object> table;

@@ -1,8 +1,6 @@
 /// <summary>
-/// A line of the new-player guide: the talker's words (dialogue) and who says them
-/// (dialogue_m / dialogue_fe "side,nameFlag,heroId" with their voice files), the battle cards it
-/// deals (card_join_m / card_join_fe "side,pos,?,?,heroId|...", card_join "mode,sound,volume") and
-/// the battle backdrop it changes to (sence_set). maleorfe: 0 one variant, 1 by the player's sex.
+/// A line of the new-player guide: the words and their talker, the battle cards it deals and the
+/// backdrop it changes to; maleorfe 1 picks the variant by the player's sex.
 /// </summary>
 public class XmlTeach
 {

@@ -1,7 +1,6 @@
 /// <summary>
-/// Tower floor row, keyed by the floor: its boss (cover_npc, an XmlHero id), background, base
-/// rewards ("bid,id,num|bid,id,num": silver then soul), special reward (special 1) and
-/// special_1 2 for a floor not yet open.
+/// Tower floor row: its boss (cover_npc), background, base rewards (silver then soul), special
+/// reward (special 1), special_1 2 for a floor not yet open.
 /// </summary>
 public class XmlTower
 {

@@ -4,6 +4,5 @@
 public class XmlUnion
 {
     public int id;
-    public string name;
     public string group_heros_id;
 }

@@ -9,7 +9,7 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Center = 4 }
 
     private Color mColor = Color.white;
     private int mWidth = 100;
@@ -58,7 +58,7 @@ public class UIWidget : UIRect
 
 public class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple, Sliced }
 
     public Type type { get; set; } = Type.Simple;
 }

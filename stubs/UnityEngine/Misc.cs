@@ -93,7 +93,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
     }
 
     public static class Time
@@ -103,7 +102,6 @@ namespace UnityEngine
         private static int mFrameCount;
 
         public static float deltaTime { get { return mDeltaTime; } }
-        public static float time { get { return (float)mTime; } }
         public static int frameCount { get { return mFrameCount; } }
 
         internal static void Advance(float deltaTime)

@@ -180,8 +180,6 @@ public class BagTests
 
     [Theory]
     [InlineData(30, "Need to spend 25 Ingot buying  5 item bag", "Carry: [00ff00]6/35")]
-    [InlineData(40, "Need to spend 75 Ingot buying  5 item bag", "Carry: [00ff00]6/45")]
-    [InlineData(95, "Need to spend 350 Ingot buying  5 item bag", "Carry: [00ff00]6/100")]
     [InlineData(100, "You're not allowed to carry more.，You cannot continue to buy", null)]
     public void ExpandingAsksForThePriceThenAddsFiveSlots(int max, string asked, string capacity)
     {

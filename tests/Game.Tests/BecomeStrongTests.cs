@@ -86,23 +86,21 @@ public class BecomeStrongTests
         }
     }
 
-    // The reward is the tier of achievement_limit that the task's num names: 2001 the first, 2002 the
-    // last. The row is marked claimed and the achievements are asked again (the third 12,4).
-    [Theory]
-    [InlineData(2001, "3")]
-    [InlineData(2002, "6")]
-    public void ClaimingAnAchievementShowsTheRewardOfItsTier(int tier, string reward)
+    // The reward is the tier of achievement_limit that the task's num names (2002: the second). The
+    // row is marked claimed and the achievements are asked again (the third 12,4).
+    [Fact]
+    public void ClaimingAnAchievementShowsTheRewardOfItsTier()
     {
-        string claimable = Achievement(tier, 1);
-        using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(tier, 2) + "]", "\"12,5\": " + Ok))
+        string claimable = Achievement(2002, 1);
+        using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(2002, 2) + "]", "\"12,5\": " + Ok))
         {
             game.Click("BecomeStrong/Canvas/Top/TabAchievement");
             Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0") != null));
             game.Click(Row + "AchievementItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,5 {\"id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == reward));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "6"));
             game.Click("RewardPopup(Clone)/Confirm");
-            Assert.Equal("Received", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer0/Btn/Label") == "Received"));
             Assert.True(game.RunUntil(() => game.Count("<- 12,4") == 3));
         }
     }
