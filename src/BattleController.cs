@@ -1,18 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The battle screen ("Battle") of a BattleModel fight: the backdrop ("Battleground/Scene") and
-/// the cards of each side ("Battleground/Owner", "Battleground/Enemy", one "Card" + pos each, the
-/// hero's half-length image). The entry effect of a card (type) has no art here. MoveToNext tells
-/// BattleModel "MoveFinish"; the reward panel tells it "ShowReward", and "BattleFinish" once
-/// confirmed, which closes the screen.
-/// </summary>
+// The battle screen of a guide battle or a report's replay: the cards of each side under
+// "Battleground/Owner" and "Battleground/Enemy", then the result panel, whose confirm closes it.
 public class BattleController : Controller
 {
     private BattleModel mModel;
+    private GameObject mBack;
 
-    // Awake: the guide plays the battle on as soon as the screen is shown, before Start.
     private void Awake()
     {
         mModel = ModelManager.GetModel<BattleModel>();
@@ -95,11 +90,26 @@ public class BattleController : Controller
         BattleRewardValue reward = new BattleRewardValue();
         reward.result = mModel.Result;
         panel.Data = reward;
-        panel.eventHandler = (type, data) =>
-        {
-            mModel.NotifyAnObserver("BattleFinish");
-            ModuleManager.Hide(gameObject, true);
-        };
+        panel.eventHandler = OnRewardClose;
         mModel.NotifyAnObserver("ShowReward");
+    }
+
+    // A report's replay: both armies and the result; closing shows the screen it came from again.
+    public void Replay(GameObject back)
+    {
+        mBack = back;
+        CreateListCard(mModel.GetOwnerArmy(), BattleDirection.Owner);
+        CreateListCard(mModel.GetNextEnemyArmy(), BattleDirection.Enemy);
+        ShowReward();
+    }
+
+    private void OnRewardClose(string type, object data)
+    {
+        mModel.NotifyAnObserver("BattleFinish");
+        ModuleManager.Hide(gameObject, true);
+        if (mBack != null)
+        {
+            ModuleManager.Show(mBack.name);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 // Battle protocol. The server decides every fight; each reply below is a BattleFightValue
 // {actionResult, win (1: the player's side won), luckyinfo (extra drops of a dungeon fight),
@@ -12,7 +13,8 @@ using System.Collections.Generic;
 //   20,3 guide battle         request {type} (BattleType.GuideOne or GuideTwo)
 // A failed reply's msg is shown and "BattleError" sent. Otherwise Result is set and "BattleStart"
 // sent, then "BattleFinish"; a guide battle shows the battle screen and sends "Initialized" instead,
-// and the guide plays it on.
+// and the guide plays it on; a report's replay shows the battle screen, which sends "BattleFinish"
+// once closed.
 public class BattleModel : Model
 {
     private const int MODULE = 20;
@@ -26,6 +28,7 @@ public class BattleModel : Model
     private BattleResult mResult;
     private bool mIsBattle;
     private bool mGuide;
+    private bool mReplay;
     private List<BattleArmyValue> mOwnerArmy = new List<BattleArmyValue>();
     private List<BattleArmyValue>[] mEnemyArmies = new List<BattleArmyValue>[0];
     private int mEnemyIndex;
@@ -108,9 +111,7 @@ public class BattleModel : Model
         return mOwnerArmy;
     }
 
-    /// <summary>
-    /// Each call moves on to the next enemy wave; an empty list once the waves are used up.
-    /// </summary>
+    // Each call moves on to the next enemy wave; an empty list once the waves are used up.
     public List<BattleArmyValue> GetNextEnemyArmy()
     {
         if (mEnemyIndex >= mEnemyArmies.Length)
@@ -120,9 +121,7 @@ public class BattleModel : Model
         return mEnemyArmies[mEnemyIndex++];
     }
 
-    /// <summary>
-    /// Plays the current round of a guide battle; its outcome came with the server's reply.
-    /// </summary>
+    // Plays the current round of a guide battle; its outcome came with the server's reply.
     public void DoBattle()
     {
         NotifyAnObserver("CourseFinish");
@@ -144,6 +143,7 @@ public class BattleModel : Model
     {
         mGuide = guide || IsGuide;
         IsGuide = false;
+        mReplay = module == MODULE && command == CMD_REPORT;
         mIsBattle = true;
         // Registered anew so that it runs after the other handlers of this reply (the dungeon
         // keeps the extra drops), which then see BattleFinish with the reply already taken.
@@ -166,7 +166,11 @@ public class BattleModel : Model
         {
             mOwnerArmy = value.heroes;
         }
-        mEnemyArmies = value.enemies ?? new List<BattleArmyValue>[0];
+        mEnemyArmies = value.enemies;
+        if (mEnemyArmies == null)
+        {
+            mEnemyArmies = new List<BattleArmyValue>[0];
+        }
         mEnemyIndex = 0;
 
         NotifyAnObserver("BattleStart", value);
@@ -175,6 +179,12 @@ public class BattleModel : Model
             // The guide plays it on the battle screen.
             ModuleManager.Show("Battle");
             NotifyAnObserver("Initialized", value);
+            return;
+        }
+        if (mReplay)
+        {
+            GameObject back = ModuleManager.Current;
+            ModuleManager.Show("Battle").GetComponent<BattleController>().Replay(back);
             return;
         }
         NotifyAnObserver("BattleFinish", value);

@@ -124,15 +124,24 @@ public class MailTests
         }
     }
 
+    // The replay shows both armies and the result; closing it goes back to the mail.
     [Fact]
-    public void TheReportButtonAsksForTheBattle()
+    public void TheReportButtonReplaysTheBattleAndClosingReturnsToTheMail()
     {
-        using (Harness game = Open(Mails))
+        string fight = "\"20,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"win\": 0, \"heroes\": [{\"hero_id\": 1001, \"pos\": 2}], \"enemies\": [[{\"hero_id\": 1002, \"pos\": 3}]]}";
+        using (Harness game = Open(Mails, fight))
         {
             Assert.True(game.RunUntil(() => Harness.Find(Row + "3") != null));
             Assert.Equal("[See Battle Report]", Harness.Label(Row + "3/MailType/LookBtn"));
             game.Click(Row + "3/MailType/LookBtn");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"arena-4\"}"));
+            game.Sees("Failed the loot... You have some accidental trophies.。");
+            Assert.NotNull(Harness.Find("Battle/Battleground/Owner/Card2"));
+            Assert.NotNull(Harness.Find("Battle/Battleground/Enemy/Card3"));
+            Assert.Null(Harness.Find("Mail"));
+            game.Click("Battle/BattleTeamNormalFinish(Clone)/Confirm");
+            Assert.True(game.RunUntil(() => Harness.Find("Battle") == null));
+            Assert.NotNull(Harness.Find(Row + "3"));
         }
     }
 
