@@ -50,7 +50,7 @@ public class BecomeStrongTests
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": " + Ok))
         {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Click(Row + "DailyTasksItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,2 {\"id\":1}"));
             game.Sees("Silver Pouch");
@@ -95,7 +95,7 @@ public class BecomeStrongTests
         using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(2002, 2) + "]", "\"12,5\": " + Ok))
         {
             game.Click("BecomeStrong/Canvas/Top/TabAchievement");
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0/Btn") != null));
             game.Click(Row + "AchievementItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,5 {\"id\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "6"));
@@ -110,7 +110,7 @@ public class BecomeStrongTests
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Already claimed\"}}"))
         {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Click(Row + "DailyTasksItemRenderer0/Btn");
             game.Sees("Already claimed");
             Assert.Null(Harness.Find("RewardPopup(Clone)"));
@@ -122,7 +122,7 @@ public class BecomeStrongTests
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1)))
         {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer2") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer2/Btn") != null));
             game.Click(Row + "DailyTasksItemRenderer2/Btn");
             Assert.True(game.RunUntil(() => Harness.Find("Bag") != null));
             Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
@@ -142,7 +142,7 @@ public class BecomeStrongTests
             {
                 game.Click("BecomeStrong/Canvas/Top/" + tab);
             }
-            Assert.True(game.RunUntil(() => Harness.Find(Row + row) != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + row + "/Btn") != null));
             game.Click(Row + row + "/Btn");
             Assert.True(game.RunUntil(() => ModuleManager.Current != null && ModuleManager.Current.name == module));
             if (module == "MoreActivity")
@@ -179,7 +179,7 @@ public class BecomeStrongTests
         string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": " + finish);
         using (Harness game = Open(tasks, Achievements(2001, 1)))
         {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Run(0.2f);
             Assert.Equal(badge, Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null);
         }
