@@ -1,8 +1,10 @@
-// Holds the sign-in and billing SDK (IPlatform) and hands its events to LoginModel.
+// Holds the sign-in and billing SDK (IPlatform) and hands its events to LoginModel, a payment's
+// ("pay...") to the handler given to Pay.
 public class PlatformManager
 {
     private static PlatformManager mInstance;
     private IPlatform mPlatform;
+    private TypeEventHandler mPayHandler;
 
     public static PlatformManager GetInstance()
     {
@@ -40,6 +42,12 @@ public class PlatformManager
         mPlatform.U3DAppUpdate(updateType, versionId, updateUrl, isUpdate, downloadUrl);
     }
 
+    public void Pay(double price, int serverCode, int roleId, TypeEventHandler handler)
+    {
+        mPayHandler = handler;
+        mPlatform.U3DSDKPay(price, serverCode, roleId);
+    }
+
     public void Center()
     {
         mPlatform.U3DSDKCenter();
@@ -52,6 +60,11 @@ public class PlatformManager
 
     private void OnPlatformEvent(string type, object data)
     {
+        if (type.StartsWith("pay"))
+        {
+            mPayHandler(type, data);
+            return;
+        }
         ModelManager.GetModel<LoginModel>().OnPlatformEvent(type, data);
     }
 }
