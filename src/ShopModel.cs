@@ -90,7 +90,7 @@ public class ShopModel : Model
         if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
             ListCollection packs = new ListCollection();
-            foreach (ASObject row in (List<object>)response["packs"])
+            foreach (ASObject row in (object[])response["packs"])
             {
                 ShopPacksValue pack = new ShopPacksValue();
                 pack.item = XmlModel.Get<XmlItemShop>(row["id"]);
