@@ -26,9 +26,9 @@ public class ShopModel : Model
     {
         SocketManager socket = SocketManager.GetInstance();
         socket.RegisterCallback(MODULE, CMD_GOODS, GoodsCallback, true);
-        socket.RegisterCallback(MODULE, CMD_BUY_GOODS, BuyGoodsCallback, true);
+        socket.RegisterCallback(MODULE, CMD_BUY_GOODS, BuyCallback, true);
         socket.RegisterCallback(MODULE, CMD_PACKS, PacksCallback, true);
-        socket.RegisterCallback(MODULE, CMD_BUY_PACK, BuyPackCallback, true);
+        socket.RegisterCallback(MODULE, CMD_BUY_PACK, BuyCallback, true);
         socket.RegisterCallback(MODULE, CMD_DRAWS, DrawsCallback, true);
         socket.RegisterCallback(MODULE, CMD_RECRUIT, RecruitCallback, true);
     }
@@ -76,12 +76,19 @@ public class ShopModel : Model
         }
     }
 
-    private void BuyGoodsCallback(ASObject response, ASObject request)
+    private void BuyCallback(ASObject response, ASObject request)
     {
         if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
             RewardPopup.Show(ObjectHelper.Get<List<ResourceValue>>(response["rewardinfo"]));
-            DoGetGoods();
+            if (request.ContainsKey("shopid"))
+            {
+                DoGetGoods();
+            }
+            else
+            {
+                DoGetPacks();
+            }
         }
     }
 
@@ -98,15 +105,6 @@ public class ShopModel : Model
                 packs.Add(pack);
             }
             NotifyAnObserver("Shop_packs", packs);
-        }
-    }
-
-    private void BuyPackCallback(ASObject response, ASObject request)
-    {
-        if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
-        {
-            RewardPopup.Show(ObjectHelper.Get<List<ResourceValue>>(response["rewardinfo"]));
-            DoGetPacks();
         }
     }
 
