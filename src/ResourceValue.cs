@@ -1,3 +1,5 @@
+using BELVODOR.Common;
+
 /// <summary>
 /// A reward or goods entry as the server and the tables give it: bid is the kind code (1 equipment,
 /// 2 equipment fragment, 3 treasure, 4 treasure fragment, 5 dress, 6 item, 7 hero, 8 hero fragment,
@@ -12,40 +14,60 @@ public class ResourceValue
 
     private static readonly string[] mTypes = { null, "item", "item_freagment", "treasure", "treasure_freagment", "dress", "item_consume", "hero", "hero_fragment", "resource" };
 
-    /// <summary>
-    /// The value class of the kind ctype names (DirectValue, EquipValue, HeroValue...), a resource
-    /// itself, or null for a kind that has no value class.
-    /// </summary>
+    // The value class of the kind ctype names, the resource itself, or null for a kind without one.
     public object ToValue()
     {
         switch (ctype)
         {
             case "item":
-                return new EquipValue { item_id = id, level = 1 };
+                EquipValue equip = new EquipValue();
+                equip.item_id = id;
+                equip.level = 1;
+                return equip;
             case "item_freagment":
-                return new BELVODOR.Common.EquipFragmentValue { item_id = id, num = num };
+                EquipFragmentValue fragment = new EquipFragmentValue();
+                fragment.item_id = id;
+                fragment.num = num;
+                return fragment;
             case "treasure":
-                return new TreasureValue { item_id = id, num = num };
+                TreasureValue treasure = new TreasureValue();
+                treasure.item_id = id;
+                treasure.num = num;
+                return treasure;
             case "treasure_freagment":
-                return new TreasureFragmentValue { item_id = id, num = num };
+                TreasureFragmentValue treasureFragment = new TreasureFragmentValue();
+                treasureFragment.item_id = id;
+                treasureFragment.num = num;
+                return treasureFragment;
             case "dress":
-                return new EquipDressValue { item_id = id, level = 1 };
+                EquipDressValue dress = new EquipDressValue();
+                dress.item_id = id;
+                dress.level = 1;
+                return dress;
             case "item_consume":
-                return new DirectValue { item_id = id, num = num };
+                DirectValue direct = new DirectValue();
+                direct.item_id = id;
+                direct.num = num;
+                return direct;
             case "hero":
-                return new HeroValue { hero_id = id, hero_level = 1, hero_name = string.Empty };
+                HeroValue hero = new HeroValue();
+                hero.hero_id = id;
+                hero.hero_level = 1;
+                hero.hero_name = string.Empty;
+                return hero;
             case "resource":
                 return this;
         }
         return null;
     }
 
-    /// <summary>
-    /// ToValue of the kind bid names; ctype is set from bid.
-    /// </summary>
+    // ToValue of the kind bid names; a bid of no kind leaves ctype as it is.
     public object ToValueByBID()
     {
-        ctype = bid > 0 && bid < mTypes.Length ? mTypes[bid] : null;
+        if (bid > 0 && bid < mTypes.Length)
+        {
+            ctype = mTypes[bid];
+        }
         return ToValue();
     }
 }
