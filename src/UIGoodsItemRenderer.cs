@@ -1,14 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Reflection;
 using BELVODOR.Common;
 using UnityEngine;
 
 /// <summary>
-/// The icon of one goods value (DirectValue, EquipValue, HeroValue..., or a ResourceValue, shown as
-/// what ToValue gives): icon, quality frame, name (GoodName) and amount. A click hands ITEM_CLICK
-/// with the value to eventHandler; ShowItem opens the value's detail popup.
+/// The icon of one goods value (or a ResourceValue, shown as what ToValue gives): icon, quality frame,
+/// name ("Name") and amount. A click hands ITEM_CLICK with the value to eventHandler.
 /// </summary>
 public class UIGoodsItemRenderer : UIItemRenderer
 {
@@ -16,8 +11,12 @@ public class UIGoodsItemRenderer : UIItemRenderer
 
     public UISprite icon;
     public UISprite border;
-    public UILabel GoodName;
     public UILabel num;
+
+    public UILabel GoodName
+    {
+        get { return UnityHelper.GetLabel(transform, "Name"); }
+    }
 
     protected override void Start()
     {
@@ -46,10 +45,7 @@ public class UIGoodsItemRenderer : UIItemRenderer
         }
     }
 
-    /// <summary>
-    /// Equipment opens EquipPopup, a hero HeroPopup, any other goods an Alert with its name and
-    /// description.
-    /// </summary>
+    // Equipment opens EquipPopup, a hero HeroPopup, any other goods an Alert with its name and info.
     public static void ShowItem(object data)
     {
         object value = ToGoods(data);
@@ -73,46 +69,121 @@ public class UIGoodsItemRenderer : UIItemRenderer
     private static object ToGoods(object data)
     {
         ResourceValue resource = data as ResourceValue;
-        return resource != null && resource.ctype != "resource" ? resource.ToValue() : data;
+        if (resource != null && resource.ctype != "resource")
+        {
+            return resource.ToValue();
+        }
+        return data;
     }
 
-    /// <summary>
-    /// The name, icon, quality and description of a goods value from its table row; returns its
-    /// amount (num, 1 for kinds without one).
-    /// </summary>
+    // The name, icon, quality and description of a goods value from its table row; returns its
+    // amount (1 for kinds without one).
     public static int Describe(object value, out string name, out string head, out int quality, out string info)
     {
-        object row = null;
-        Type table;
-        if (value != null && mTables.TryGetValue(value.GetType(), out table))
+        name = string.Empty;
+        head = string.Empty;
+        info = string.Empty;
+        quality = 0;
+        int count = 1;
+        if (value is DirectValue)
         {
-            FieldInfo id = value.GetType().GetField("item_id") ?? value.GetType().GetField(value is HeroValue ? "hero_id" : "id");
-            row = typeof(XmlModel).GetMethod("Get").MakeGenericMethod(table).Invoke(null, new object[] { id.GetValue(value) });
+            DirectValue temp = (DirectValue)value;
+            XmlItemDirect xml = XmlModel.Get<XmlItemDirect>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+            count = temp.num;
         }
-        name = Field(row, "name");
-        head = Field(row, "head_icon");
-        info = Field(row, "info");
-        int.TryParse(Field(row, "quality"), out quality);
-        FieldInfo num = value != null ? value.GetType().GetField("num") : null;
-        return num != null ? (int)num.GetValue(value) : 1;
-    }
-
-    private static readonly Dictionary<Type, Type> mTables = new Dictionary<Type, Type>
-    {
-        { typeof(DirectValue), typeof(XmlItemDirect) },
-        { typeof(TreasureValue), typeof(XmlItemTreasure) },
-        { typeof(TreasureFragmentValue), typeof(XmlItemTreasureFragment) },
-        { typeof(EquipValue), typeof(XmlItemArm) },
-        { typeof(EquipFragmentValue), typeof(XmlItemFragment) },
-        { typeof(EquipDressValue), typeof(XmlDress) },
-        { typeof(HeroValue), typeof(XmlHero) },
-        { typeof(ResourceValue), typeof(XmlResourceBaseCell) },
-    };
-
-    private static string Field(object row, string field)
-    {
-        FieldInfo info = row != null ? row.GetType().GetField(field) : null;
-        object value = info != null ? info.GetValue(row) : null;
-        return value != null ? Convert.ToString(value, CultureInfo.InvariantCulture) : string.Empty;
+        else if (value is TreasureValue)
+        {
+            TreasureValue temp = (TreasureValue)value;
+            XmlItemTreasure xml = XmlModel.Get<XmlItemTreasure>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+            count = temp.num;
+        }
+        else if (value is TreasureFragmentValue)
+        {
+            TreasureFragmentValue temp = (TreasureFragmentValue)value;
+            XmlItemTreasureFragment xml = XmlModel.Get<XmlItemTreasureFragment>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+            count = temp.num;
+        }
+        else if (value is EquipValue)
+        {
+            EquipValue temp = (EquipValue)value;
+            XmlItemArm xml = XmlModel.Get<XmlItemArm>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+        }
+        else if (value is EquipFragmentValue)
+        {
+            EquipFragmentValue temp = (EquipFragmentValue)value;
+            XmlItemFragment xml = XmlModel.Get<XmlItemFragment>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+            count = temp.num;
+        }
+        else if (value is EquipDressValue)
+        {
+            EquipDressValue temp = (EquipDressValue)value;
+            XmlDress xml = XmlModel.Get<XmlDress>(temp.item_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                int.TryParse(xml.quality, out quality);
+                info = xml.info;
+            }
+        }
+        else if (value is HeroValue)
+        {
+            HeroValue temp = (HeroValue)value;
+            XmlHero xml = XmlModel.Get<XmlHero>(temp.hero_id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+                quality = xml.quality;
+                info = xml.info;
+            }
+        }
+        else if (value is ResourceValue)
+        {
+            ResourceValue temp = (ResourceValue)value;
+            XmlResourceBaseCell xml = XmlModel.Get<XmlResourceBaseCell>(temp.id);
+            if (xml != null)
+            {
+                name = xml.name;
+                head = xml.head_icon;
+            }
+            count = temp.num;
+        }
+        return count;
     }
 }

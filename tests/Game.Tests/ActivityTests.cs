@@ -7,7 +7,7 @@ public class ActivityTests
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     private const string Pouch = "{\"bid\": 6, \"ctype\": \"item_consume\", \"id\": 3001, \"num\": 2}";
     private const string Sword = "{\"bid\": 1, \"ctype\": \"item\", \"id\": 2001, \"num\": 1}";
-    private const string RewardName = "RewardPopup(Clone)/List/GoodsItemRenderer0/GoodName";
+    private const string RewardName = "RewardPopup(Clone)/List/GoodsItemRenderer0/Name";
 
     // Enters the City with ENTRIES as the replies and shows MODULE.
     private static Harness Open(string module, params string[] entries)
@@ -124,7 +124,7 @@ public class ActivityTests
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Silver Pouch"));
             Assert.Equal("Received.", Harness.Label(row + "BtnReward/Label"));
             Assert.False(Enabled(row + "BtnReward"));
-            Assert.False(ModelManager.GetModel<CityModel>().Visibles["ServiceGift"]);
+            Assert.Null(Harness.Find("City/AnchorTop/SubNavigations/ServiceGift"));
         }
     }
 
@@ -200,7 +200,7 @@ public class ActivityTests
             Assert.True(game.Received("<- 23,2 {\"id\":7}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Silver Pouch"));
             Assert.True(game.RunUntil(() => Harness.Find("OnlineReward") == null));
-            Assert.False(ModelManager.GetModel<CityModel>().Visibles["OnlineReward"]);
+            Assert.Null(Harness.Find("City/AnchorTop/SubNavigations/OnlineReward"));
         }
     }
 
@@ -272,11 +272,11 @@ public class ActivityTests
             Assert.True(game.Received("<- 26,4 {\"type\":2,\"recastid\":21,\"is_start\":0}"));
             Assert.True(game.RunUntil(() => Harness.Label("DragonRecast/Bottom/Money/LabelMoney") == "20"));
             Assert.Null(Harness.Find("DragonSelect(Clone)"));
-            Assert.Equal("Iron Sword", Harness.Label("DragonRecast/Materials/Item/GoodsItemRenderer(Clone)/GoodName"));
+            Assert.Equal("Iron Sword", Harness.Label("DragonRecast/Materials/Item/GoodsItemRenderer(Clone)/Name"));
             game.Click("DragonRecast/Border/BtnPreview");
             string returned = "DragonRecast/RewardPopup/Popup/RewardInfo/RewardPanel/#";
-            Assert.Equal("Silver Pouch", Harness.Label(returned + "1/GoodName"));
-            Assert.Equal("Iron Sword", Harness.Label(returned + "2/GoodName"));
+            Assert.Equal("Silver Pouch", Harness.Label(returned + "1/Name"));
+            Assert.Equal("Iron Sword", Harness.Label(returned + "2/Name"));
             game.Click("DragonRecast/RewardPopup/Popup/Confirm");
             game.Click("DragonRecast/Materials/BtnRecast");
             Assert.True(game.Received("<- 26,4 {\"type\":2,\"recastid\":21,\"is_start\":1}"));

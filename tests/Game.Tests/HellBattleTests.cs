@@ -138,7 +138,7 @@ public class HellBattleTests
             Assert.Equal("[ffff00]9", Harness.Label("HellBattle/Reward/Canvas/LabelDesc/Star/Label"));
             Assert.Equal("3", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer0/Star/Label"));
             Assert.Equal("9", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/Star/Label"));
-            Assert.Equal("Iron Sword", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid/#0/GoodName"));
+            Assert.Equal("Iron Sword", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid/#0/Name"));
             Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/#0/num"));
             game.Click("HellBattle/Reward/Canvas/BtnReturn");
             Assert.Null(Harness.Find("HellBattle/Reward"));

@@ -36,7 +36,7 @@ public class ShopRowTests
             Assert.Equal("25", Harness.Label("Shop/ShopGoodsItemRenderer0/JiaGeLabel/GoldNum"));
             Assert.Equal(shown, Harness.Label("Shop/ShopGoodsItemRenderer0/Canvas/AlsoLabel"));
             Assert.Equal("[883600]Five silver pouches.[-]", Harness.Label("Shop/ShopGoodsItemRenderer0/Canvas/GoodsInfoLabel"));
-            Assert.Equal("Silver Pouch", Harness.Label("Shop/ShopGoodsItemRenderer0/GoodsItemRenderer/GoodName"));
+            Assert.Equal("Silver Pouch", Harness.Label("Shop/ShopGoodsItemRenderer0/GoodsItemRenderer/Name"));
             game.Click("Shop/ShopGoodsItemRenderer0/BuyBtn");
             Assert.Equal(left > 0, mEvents.Exists(e => e.Key == "Buy_goods"));
             Assert.Equal(left == 0, game.RunUntil(() => Harness.Shows("No more purchase attempts left."), 1f));
