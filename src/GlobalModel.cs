@@ -5,7 +5,6 @@
 // "direct", "treasure" (changed entries; a count of 0 removes the entry).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using BELVODOR.Common;
 
 /// <summary>
@@ -98,49 +97,163 @@ public class GlobalModel : Model
     // the change; a new id is added. Returns the held value.
     private static T Update<T>(List<T> list, T value, Func<T, int> id) where T : class
     {
-        T held = list.Find(v => id(v) == id(value));
-        if (held == null)
+        for (int i = 0; i < list.Count; i++)
         {
-            list.Add(value);
-            return value;
+            if (id(list[i]) == id(value))
+            {
+                Copy(list[i], value);
+                return list[i];
+            }
         }
-        foreach (FieldInfo field in typeof(T).GetFields())
+        list.Add(value);
+        return value;
+    }
+
+    private static void Copy(object held, object value)
+    {
+        if (held is DirectValue)
         {
-            field.SetValue(held, field.GetValue(value));
+            DirectValue direct = (DirectValue)held;
+            direct.item_id = ((DirectValue)value).item_id;
+            direct.num = ((DirectValue)value).num;
         }
-        return held;
+        else if (held is TreasureValue)
+        {
+            TreasureValue treasure = (TreasureValue)held;
+            TreasureValue from = (TreasureValue)value;
+            treasure.item_id = from.item_id;
+            treasure.num = from.num;
+            treasure.level = from.level;
+            treasure.refine = from.refine;
+            treasure.hpos = from.hpos;
+            treasure.isNew = from.isNew;
+        }
+        else if (held is EquipValue)
+        {
+            EquipValue equip = (EquipValue)held;
+            EquipValue from = (EquipValue)value;
+            equip.item_id = from.item_id;
+            equip.level = from.level;
+            equip.hpos = from.hpos;
+            equip.property_add = from.property_add;
+        }
+        else if (held is EquipFragmentValue)
+        {
+            EquipFragmentValue fragment = (EquipFragmentValue)held;
+            fragment.item_id = ((EquipFragmentValue)value).item_id;
+            fragment.num = ((EquipFragmentValue)value).num;
+        }
+        else if (held is EquipDressValue)
+        {
+            EquipDressValue dress = (EquipDressValue)held;
+            EquipDressValue from = (EquipDressValue)value;
+            dress.item_id = from.item_id;
+            dress.level = from.level;
+            dress.hpos = from.hpos;
+        }
+        else if (held is HeroValue)
+        {
+            HeroValue hero = (HeroValue)held;
+            HeroValue from = (HeroValue)value;
+            hero.hero_id = from.hero_id;
+            hero.hero_name = from.hero_name;
+            hero.hero_level = from.hero_level;
+            hero.relive_level = from.relive_level;
+            hero.hpos = from.hpos;
+            hero.form_id = from.form_id;
+        }
+        else if (held is GenuineValue)
+        {
+            GenuineValue genuine = (GenuineValue)held;
+            GenuineValue from = (GenuineValue)value;
+            genuine.item_id = from.item_id;
+            genuine.level = from.level;
+            genuine.hpos = from.hpos;
+            genuine.position = from.position;
+        }
+    }
+
+    private static int Etid(TreasureValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Etid(EquipValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Etid(EquipFragmentValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Etid(GenuineValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Htid(HeroValue value)
+    {
+        return value.htid;
     }
 
     public DirectValue GetDirectByID(int itemId)
     {
-        return Direct.Find(v => v.item_id == itemId);
+        foreach (DirectValue direct in Direct)
+        {
+            if (direct.item_id == itemId)
+            {
+                return direct;
+            }
+        }
+        return null;
     }
 
     public TreasureValue UpdateTreasure(TreasureValue value)
     {
-        TreasureValue held = Treasures.Find(v => v.etid == value.etid);
-        value.isNew = held == null || held.isNew;
-        return Update(Treasures, value, v => v.etid);
+        value.isNew = true;
+        foreach (TreasureValue held in Treasures)
+        {
+            if (held.etid == value.etid)
+            {
+                value.isNew = held.isNew;
+            }
+        }
+        return Update(Treasures, value, Etid);
     }
 
     public EquipValue UpdateEquip(EquipValue value)
     {
-        return Update(Equips, value, v => v.etid);
+        return Update(Equips, value, Etid);
     }
 
     public void RemoveEquip(int etid)
     {
-        Equips.RemoveAll(v => v.etid == etid);
+        for (int i = Equips.Count - 1; i >= 0; i--)
+        {
+            if (Equips[i].etid == etid)
+            {
+                Equips.RemoveAt(i);
+            }
+        }
     }
 
     public EquipFragmentValue GetEquipFragmentByTID(int etid)
     {
-        return EquipFragments.Find(v => v.etid == etid);
+        foreach (EquipFragmentValue fragment in EquipFragments)
+        {
+            if (fragment.etid == etid)
+            {
+                return fragment;
+            }
+        }
+        return null;
     }
 
     public void UpdateEquipFragment(EquipFragmentValue value)
     {
-        Update(EquipFragments, value, v => v.etid);
+        Update(EquipFragments, value, Etid);
     }
 
     public void RemoveEquipFragment(EquipFragmentValue value)
@@ -150,76 +263,131 @@ public class GlobalModel : Model
 
     public HeroValue GetHeroByTID(int htid)
     {
-        return mHeroes.Find(v => v.htid == htid);
+        foreach (HeroValue hero in mHeroes)
+        {
+            if (hero.htid == htid)
+            {
+                return hero;
+            }
+        }
+        return null;
     }
 
     public HeroValue GetHeroByHPos(int hpos)
     {
-        return mHeroes.Find(v => v.hpos == hpos);
+        foreach (HeroValue hero in mHeroes)
+        {
+            if (hero.hpos == hpos)
+            {
+                return hero;
+            }
+        }
+        return null;
     }
 
     public HeroValue UpdateHero(HeroValue value)
     {
-        return Update(mHeroes, value, v => v.htid);
+        return Update(mHeroes, value, Htid);
     }
 
     public List<HeroValue> GetLineupHeroes()
     {
-        return mHeroes.FindAll(v => v.hpos >= 1 && v.hpos <= 6);
+        return GetHeroes(1, 6);
     }
 
     public List<HeroValue> GetPartnerHeroes()
     {
-        return mHeroes.FindAll(v => v.hpos >= 7 && v.hpos <= 12);
+        return GetHeroes(7, 12);
     }
 
     public List<HeroValue> GetBackupHeroes()
     {
-        return mHeroes.FindAll(v => v.hpos == 0);
+        return GetHeroes(0, 0);
+    }
+
+    private List<HeroValue> GetHeroes(int minPos, int maxPos)
+    {
+        List<HeroValue> list = new List<HeroValue>();
+        foreach (HeroValue hero in mHeroes)
+        {
+            if (hero.hpos >= minPos && hero.hpos <= maxPos)
+            {
+                list.Add(hero);
+            }
+        }
+        return list;
     }
 
     public GenuineValue UpdateGenuine(GenuineValue value)
     {
-        return Update(mGenuines, value, v => v.etid);
+        return Update(mGenuines, value, Etid);
     }
 
     public List<GenuineValue> GetGenuinesByHPos(int hpos)
     {
-        return mGenuines.FindAll(v => v.hpos == hpos);
+        List<GenuineValue> list = new List<GenuineValue>();
+        foreach (GenuineValue genuine in mGenuines)
+        {
+            if (genuine.hpos == hpos)
+            {
+                list.Add(genuine);
+            }
+        }
+        return list;
     }
 
     public List<TreasureValue> GetTreasuresByMinorType(int minorType)
     {
-        return Treasures.FindAll(v =>
+        List<TreasureValue> list = new List<TreasureValue>();
+        foreach (TreasureValue treasure in Treasures)
         {
-            XmlItemTreasure xml = XmlModel.Get<XmlItemTreasure>(v.item_id);
-            return xml != null && xml.minor_type == minorType;
-        });
+            XmlItemTreasure xml = XmlModel.Get<XmlItemTreasure>(treasure.item_id);
+            if (xml != null && xml.minor_type == minorType)
+            {
+                list.Add(treasure);
+            }
+        }
+        return list;
     }
 
     public List<EquipValue> GetEquipsByMinorType(int minorType)
     {
-        return Equips.FindAll(v =>
+        List<EquipValue> list = new List<EquipValue>();
+        foreach (EquipValue equip in Equips)
         {
-            XmlItemArm xml = XmlModel.Get<XmlItemArm>(v.item_id);
-            return xml != null && xml.minor_type == minorType;
-        });
+            XmlItemArm xml = XmlModel.Get<XmlItemArm>(equip.item_id);
+            if (xml != null && xml.minor_type == minorType)
+            {
+                list.Add(equip);
+            }
+        }
+        return list;
     }
 
-    /// <summary>
-    /// The genuines not set on this hero, leaving out experience genuines (no base attribute).
-    /// </summary>
+    // The genuines not set on this hero, leaving out experience genuines (no base attribute).
     public List<GenuineValue> GetBackupGenuinesExceptExp(int hpos)
     {
-        return mGenuines.FindAll(v =>
+        List<GenuineValue> list = new List<GenuineValue>();
+        foreach (GenuineValue genuine in mGenuines)
         {
-            XmlZhenqi xml = XmlModel.Get<XmlZhenqi>(v.item_id);
-            return v.hpos != hpos && xml != null && !string.IsNullOrEmpty(xml.base_attrl);
-        });
+            XmlZhenqi xml = XmlModel.Get<XmlZhenqi>(genuine.item_id);
+            if (genuine.hpos != hpos && xml != null && !string.IsNullOrEmpty(xml.base_attrl))
+            {
+                list.Add(genuine);
+            }
+        }
+        return list;
     }
 
     public DaoHengHeroValue GetDaohengHeroByID(int heroId)
     {
-        return DaohengHeroes.Find(v => v.hero_id == heroId);
+        foreach (DaoHengHeroValue hero in DaohengHeroes)
+        {
+            if (hero.hero_id == heroId)
+            {
+                return hero;
+            }
+        }
+        return null;
     }
 }
