@@ -1,17 +1,22 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The equipment collection page of the Equip screen: the collection panel of HeroBuffController
-/// over GlobalModel.EquipCollect. An entry with activate 1 may be activated (EquipBuffModel), one
-/// with 2 is active and adds its equipment's base HP, Attack, DEF and RES to the totals.
-/// </summary>
+// The Equip screen's collection page: an entry with activate 1 may be activated, one with 2 adds
+// its equipment's base HP, Attack, DEF and RES to the totals.
 public class EquipBuffController : HeroBuffController
 {
     // The attribute ids of HeroBuffController's total rows that equipment gives.
     private static readonly int[] STATS = { 1, 2, 6, 7 };
 
     private EquipBuffModel mEquipBuffModel;
+
+    // Starts as HeroBuffController does, without its hero-result observer.
+    protected override void Start()
+    {
+        Init();
+        mIsStart = true;
+        CommitData();
+    }
 
     private void OnEnable()
     {
@@ -27,7 +32,13 @@ public class EquipBuffController : HeroBuffController
     private void OnActivateItemResult(object data)
     {
         int id = (int)((ASObject)data)["itemid"];
-        ModelManager.GetModel<GlobalModel>().EquipCollect.Find(v => v.id == id).activate = 2;
+        foreach (CollectInfoVO vo in ModelManager.GetModel<GlobalModel>().EquipCollect)
+        {
+            if (vo.id == id)
+            {
+                vo.activate = 2;
+            }
+        }
         HeroHelper.InvalidateLineupHeroAttrbuteCache();
         InvalidNow();
     }
@@ -38,12 +49,17 @@ public class EquipBuffController : HeroBuffController
         List<CollectInfoVO> list = global.EquipCollect;
         float[] totals = new float[6];
         mSumNum = list.Count;
-        mValNum = list.FindAll(v => v.activate == 2).Count;
+        mValNum = 0;
         mBox.size = new Vector2(640, (mSumNum / 5 + 1) * 220);
         mBox.center = new Vector2(0, -mBox.size.y / 2);
         mWidget.height = (int)mBox.size.y;
-        foreach (CollectInfoVO vo in list.FindAll(v => v.activate == 2))
+        foreach (CollectInfoVO vo in list)
         {
+            if (vo.activate != 2)
+            {
+                continue;
+            }
+            mValNum++;
             EquipValue equip = new EquipValue();
             equip.item_id = vo.id;
             AttributeValue attr = EquipHelper.CalculateAttribute(equip);

@@ -2,17 +2,22 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The treasure collection page of the bag: the collection panel of HeroBuffController over
-/// GlobalModel.TreasuresCollect. An entry with activate 1 may be activated (TreasureBuffModel),
-/// one with 2 is active and adds its treasure's base attributes to the totals.
-/// </summary>
+// The bag's treasure collection page: an entry with activate 1 may be activated, one with 2 adds
+// its treasure's base attributes to the totals.
 public class TreasureBuffController : HeroBuffController
 {
     // The attribute ids of the six total rows, in the order of HeroBuffController's rows.
     private static readonly int[] STATS = { 1, 2, 6, 7, 32, 34 };
 
     private TreasureBuffModel mTreasureBuffModel;
+
+    // Starts as HeroBuffController does, without its hero-result observer.
+    protected override void Start()
+    {
+        Init();
+        mIsStart = true;
+        CommitData();
+    }
 
     private void OnEnable()
     {
@@ -28,7 +33,13 @@ public class TreasureBuffController : HeroBuffController
     private void OnActivateTreasureResult(object data)
     {
         int id = (int)((ASObject)data)["treasureid"];
-        ModelManager.GetModel<GlobalModel>().TreasuresCollect.Find(v => v.id == id).activate = 2;
+        foreach (CollectInfoVO vo in ModelManager.GetModel<GlobalModel>().TreasuresCollect)
+        {
+            if (vo.id == id)
+            {
+                vo.activate = 2;
+            }
+        }
         HeroHelper.InvalidateLineupHeroAttrbuteCache();
         InvalidNow();
     }
