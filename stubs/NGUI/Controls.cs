@@ -173,10 +173,13 @@ public class UIToggle : UIWidgetContainer
             }
         }
         mIsActive = state;
-        UIToggle before = current;
-        current = this;
-        EventDelegate.Execute(onChange);
-        current = before;
+        // As in NGUI, a change made while another toggle's change runs is not reported.
+        if (current == null)
+        {
+            current = this;
+            EventDelegate.Execute(onChange);
+            current = null;
+        }
     }
 }
 
