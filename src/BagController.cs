@@ -107,6 +107,7 @@ public class BagController : MonoBehaviour
         mTreasureBuff = UnityHelper.Get<TreasureBuffController>(transform, "TreasureCollectfPanel");
         mTreasureFlag = UnityHelper.GetObject(menu, "TabTreasure/Flag");
         mCollectFlag = UnityHelper.GetObject(menu, "TabTreasureCollect/Flag");
+        mTabDirect.group = mTabTreasure.group = mTabTreasureCollect.group = 1;
     }
 
     private void InitializeEvent()
