@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The City: each of its navigation buttons shows the module it is named after.
+/// The City: each of its navigation buttons shows the module it is named after; CityModel flags or
+/// hides the top entries.
 /// </summary>
 public class CityController : Controller
 {
@@ -11,8 +12,11 @@ public class CityController : Controller
         "AnchorBottom/Navigations/Activity", "AnchorBottom/Navigations/Shop", "AnchorBottom/SubNavigations/Equip",
         "AnchorBottom/SubNavigations/Tactics", "AnchorBottom/SubNavigations/Stone", "AnchorBottom/SubNavigations/Hero",
         "AnchorBottom/SubNavigations/Genuine", "AnchorBottom/SubNavigations/Dragon", "AnchorBottom/SubNavigations/Bag",
-        "AnchorBottom/SubNavigations/ArmyGroup", "AnchorTop/SubNavigations/MoreActivity", "AnchorTop/SubNavigations/Arena"
+        "AnchorBottom/SubNavigations/ArmyGroup", "AnchorTop/SubNavigations/MoreActivity", "AnchorTop/SubNavigations/Arena",
+        "AnchorTop/SubNavigations/SevenDay", "AnchorTop/SubNavigations/ServiceGift", "AnchorTop/SubNavigations/OnlineReward"
     };
+
+    private CityModel mModel;
 
     protected override void Start()
     {
@@ -21,5 +25,30 @@ public class CityController : Controller
             string module = path.Substring(path.LastIndexOf('/') + 1);
             EventDelegate.Add(UnityHelper.GetButton(transform, path).onClick, delegate { ModuleManager.Show(module); });
         }
+        mModel = ModelManager.GetModel<CityModel>();
+        mModel.AddObserver("UpdateFlag", OnUpdateFlag);
+        mModel.AddObserver("UpdateVisible", OnUpdateVisible);
+    }
+
+    protected override void OnDestroy()
+    {
+        if (mModel != null)
+        {
+            mModel.RemoveObserver("UpdateFlag", OnUpdateFlag);
+            mModel.RemoveObserver("UpdateVisible", OnUpdateVisible);
+            mModel = null;
+        }
+    }
+
+    private void OnUpdateFlag(object data)
+    {
+        ASObject entry = (ASObject)data;
+        UnityHelper.GetObject(transform, "AnchorTop/SubNavigations/" + entry["name"] + "/Flag").SetActive((bool)entry["flag"]);
+    }
+
+    private void OnUpdateVisible(object data)
+    {
+        ASObject entry = (ASObject)data;
+        UnityHelper.GetObject(transform, "AnchorTop/SubNavigations/" + entry["name"]).SetActive((bool)entry["visible"]);
     }
 }

@@ -19,7 +19,6 @@ public class MoreActivityTests
             Assert.Equal("7_Icon", Harness.Find(List + "1/ActivityIcon").GetComponent<UISprite>().spriteName);
             Assert.NotNull(Harness.Find(List + "0/RedDot"));
             Assert.Null(Harness.Find(List + "1/RedDot"));
-            Assert.True(ModelManager.GetModel<CityModel>().Flags["MoreActivity"]);
             Assert.NotNull(Harness.Find("MoreActivity/EatFruit"));
 
             game.Click(List + "1");

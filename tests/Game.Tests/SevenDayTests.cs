@@ -81,7 +81,7 @@ public class SevenDayTests
         {
             game.Sees("Event Ended");
             Assert.Equal("Main", ModuleManager.Current.name);
-            Assert.False(ModelManager.GetModel<CityModel>().Visibles["SevenDay"]);
+            Assert.Null(Harness.Find("City/AnchorTop/SubNavigations/SevenDay"));
         }
     }
 }
