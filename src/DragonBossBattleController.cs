@@ -1,13 +1,9 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The faction's Dragonlord screen: the dragon (its figure, "HP", "ColdTime" and its best reward
-/// "best") from DragonBossBattleModel's boss info; "SummonBtn", "InspireBtn", "AttackBtn",
-/// "ClearBtn" (the attack cool-down) and "AutoBtn" (auto-attack on or off) send the model's
-/// requests and "Status" tells their result; "TopTenBtn" lists the damage ranking ("topTen"),
-/// "HelpBtn" and "RewardBtn" open the help and the reward tiers; the fight's end shows "finish".
-/// </summary>
+// The faction's Dragonlord screen: the summoned dragon's figure and best reward ("best"), the buttons
+// of DragonBossBattleModel's requests, and its ranking ("topTen"), help, reward tiers and fight's end ("finish").
 public class DragonBossBattleController : Controller
 {
     public DragonBossBattleHelp help;
@@ -17,9 +13,7 @@ public class DragonBossBattleController : Controller
     public BattleBossFinishController finish;
 
     private DragonBossBattleModel mModel;
-    private DragonBossBattleVO mBoss = new DragonBossBattleVO();
     private DragonBossBattleItemRenderer mDragon;
-    private UILabel mStatus;
 
     protected override void Start()
     {
@@ -27,37 +21,24 @@ public class DragonBossBattleController : Controller
         reward.gameObject.SetActive(false);
         topTen.gameObject.SetActive(false);
         finish.gameObject.SetActive(false);
-        finish.eventHandler = (type, data) => finish.gameObject.SetActive(false);
-        mStatus = UnityHelper.GetLabel(transform, "Status");
+        finish.eventHandler = OnFinishConfirm;
 
         mModel = ModelManager.GetModel<DragonBossBattleModel>();
-        Button("SummonBtn", () => mModel.DoCallDragonRequest(new ASObject { { "boss_id", mBoss.boss_id } }));
-        Button("InspireBtn", () => mModel.DoFamilyInspirProcRequest(new ASObject { { "type", 1 } }));
+        Button("SummonBtn", OnClickSummon);
+        Button("InspireBtn1", OnClickInspireOne);
+        Button("InspireBtn2", OnClickInspireTwo);
         Button("AttackBtn", mModel.DoBeginFamilyDragonFightRequest);
         Button("ClearBtn", mModel.DoFamilyDragonDecColdRequest);
-        Button("AutoBtn", () =>
-        {
-            if (mBoss.auto == 1)
-            {
-                mModel.DoStopDragonAutoAttackRequest();
-            }
-            else
-            {
-                mModel.DoFamilyDragonAutoAttackRequest();
-            }
-        });
+        Button("AutoBtn", mModel.DoFamilyDragonAutoAttackRequest);
+        Button("StopAutoBtn", mModel.DoStopDragonAutoAttackRequest);
         Button("TopTenBtn", mModel.DoGetDragonTopTenRequest);
-        Button("HelpBtn", () => help.gameObject.SetActive(true));
-        Button("RewardBtn", () => reward.gameObject.SetActive(true));
+        Button("HelpBtn", OnClickHelp);
+        Button("RewardBtn", OnClickReward);
 
         mModel.AddObserver("GetFamilyBossInfoResule", OnBossInfo);
-        mModel.AddObserver("CallDragonResule", OnSummon);
-        mModel.AddObserver("FamilyInspirProcResule", OnInspire);
-        mModel.AddObserver("FamilyDragonDecColdResule", OnClearCold);
         mModel.AddObserver("FamilyDragonAutoAttackResult", OnAutoAttack);
         mModel.AddObserver("StopDragonAutoAttackResult", OnStopAutoAttack);
         mModel.AddObserver("GetDragonTopTenResule", OnTopTen);
-        mModel.AddObserver("getBossHP", OnBossHP);
         mModel.AddObserver("getDragonBossFinish", OnFinish);
         mModel.DoGetFamilyBossInfoRequest();
     }
@@ -67,13 +48,9 @@ public class DragonBossBattleController : Controller
         if (mModel != null)
         {
             mModel.RemoveObserver("GetFamilyBossInfoResule", OnBossInfo);
-            mModel.RemoveObserver("CallDragonResule", OnSummon);
-            mModel.RemoveObserver("FamilyInspirProcResule", OnInspire);
-            mModel.RemoveObserver("FamilyDragonDecColdResule", OnClearCold);
             mModel.RemoveObserver("FamilyDragonAutoAttackResult", OnAutoAttack);
             mModel.RemoveObserver("StopDragonAutoAttackResult", OnStopAutoAttack);
             mModel.RemoveObserver("GetDragonTopTenResule", OnTopTen);
-            mModel.RemoveObserver("getBossHP", OnBossHP);
             mModel.RemoveObserver("getDragonBossFinish", OnFinish);
         }
     }
@@ -83,58 +60,93 @@ public class DragonBossBattleController : Controller
         EventDelegate.Add(UnityHelper.GetButton(transform, path).onClick, onClick);
     }
 
-    private void ShowBoss()
+    private void OnClickSummon()
     {
-        XmlBoss boss = XmlModel.Get<XmlBoss>(mBoss.boss_id);
-        if (mDragon == null)
+        reward.gameObject.SetActive(true);
+        StartCoroutine(ListenToDragons(OnChooseDragon));
+    }
+
+    private void OnClickReward()
+    {
+        reward.gameObject.SetActive(true);
+        StartCoroutine(ListenToDragons(null));
+    }
+
+    // The reward view lists every dragon, once it has started; opened by Summon, a tap on one summons it.
+    private IEnumerator ListenToDragons(UIEventListener.VoidDelegate onClick)
+    {
+        yield return null;
+        foreach (DragonBossBattleRewardItemRenderer row in reward.GetComponentsInChildren<DragonBossBattleRewardItemRenderer>())
         {
-            mDragon = NGUITools.AddChild(gameObject, Load("DragonBossBattleItemRenderer")).GetComponent<DragonBossBattleItemRenderer>();
+            UIEventListener.Get(row.gameObject).onClick = onClick;
         }
-        mDragon.Data = boss;
-        best.Data = boss;
-        UnityHelper.GetLabel(transform, "HP").text = mBoss.hp + "/" + mBoss.max_hp;
-        UnityHelper.GetLabel(transform, "ColdTime").text = mBoss.coldtime + "s";
-        UnityHelper.GetLabel(transform, "AutoBtn/Label").text = (mBoss.auto == 1) ? "Stop auto-attack" : "Auto-attack";
+    }
+
+    private void OnChooseDragon(GameObject go)
+    {
+        ASObject request = new ASObject();
+        request["boss_id"] = ((XmlBoss)go.GetComponent<DragonBossBattleRewardItemRenderer>().Data).id;
+        mModel.DoCallDragonRequest(request);
+        reward.gameObject.SetActive(false);
+    }
+
+    private void OnClickInspireOne()
+    {
+        Inspire(1);
+    }
+
+    private void OnClickInspireTwo()
+    {
+        Inspire(2);
+    }
+
+    private void Inspire(int type)
+    {
+        ASObject request = new ASObject();
+        request["type"] = type;
+        mModel.DoFamilyInspirProcRequest(request);
+    }
+
+    private void OnClickHelp()
+    {
+        help.gameObject.SetActive(true);
     }
 
     private void OnBossInfo(object data)
     {
-        mBoss = (DragonBossBattleVO)data;
-        ShowBoss();
+        DragonBossBattleVO value = (DragonBossBattleVO)data;
+        XmlBoss boss = XmlModel.Get<XmlBoss>(value.boss_id);
+        best.gameObject.SetActive(boss != null);
+        if (mDragon != null)
+        {
+            mDragon.gameObject.SetActive(boss != null);
+        }
+        if (boss != null)
+        {
+            if (mDragon == null)
+            {
+                mDragon = NGUITools.AddChild(gameObject, Load("DragonBossBattleItemRenderer")).GetComponent<DragonBossBattleItemRenderer>();
+            }
+            mDragon.Data = boss;
+            best.Data = boss;
+        }
+        ShowAuto(value.auto == 1);
     }
 
-    private void OnSummon(object data)
+    private void ShowAuto(bool auto)
     {
-        mStatus.text = "The Dragonlord has been summoned.";
-    }
-
-    private void OnInspire(object data)
-    {
-        ASObject result = (ASObject)data;
-        mBoss.coldtime = (int)result["coldtime"];
-        mStatus.text = ((int)result["suc_flag"] == 1) ? "Inspire succeeded." : "Inspire failed.";
-        ShowBoss();
-    }
-
-    private void OnClearCold(object data)
-    {
-        mBoss.coldtime = 0;
-        mStatus.text = "Attack cool-down cleared.";
-        ShowBoss();
+        UnityHelper.GetObject(transform, "AutoBtn").SetActive(!auto);
+        UnityHelper.GetObject(transform, "StopAutoBtn").SetActive(auto);
     }
 
     private void OnAutoAttack(object data)
     {
-        mBoss.auto = 1;
-        mStatus.text = "Auto-attack is on.";
-        ShowBoss();
+        ShowAuto(true);
     }
 
     private void OnStopAutoAttack(object data)
     {
-        mBoss.auto = 0;
-        mStatus.text = "Auto-attack is off.";
-        ShowBoss();
+        ShowAuto(false);
     }
 
     private void OnTopTen(object data)
@@ -147,12 +159,6 @@ public class DragonBossBattleController : Controller
         topTen.Show("Top 10 damage to the Dragonlord", rows);
     }
 
-    private void OnBossHP(object data)
-    {
-        mBoss.hp = (int)((ASObject)data)["hp"];
-        ShowBoss();
-    }
-
     private void OnFinish(object data)
     {
         BossBattleNormalRewardVO value = (BossBattleNormalRewardVO)data;
@@ -161,5 +167,10 @@ public class DragonBossBattleController : Controller
         rewardValue.prestige = value.prestige;
         finish.gameObject.SetActive(true);
         finish.Data = rewardValue;
+    }
+
+    private void OnFinishConfirm(string type, object data)
+    {
+        finish.gameObject.SetActive(false);
     }
 }

@@ -4,7 +4,12 @@ public class DragonBossBattleTests
 {
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
-    private const string Info = "\"9,39\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"bossInfo\": {\"boss_id\": \"1\", \"hp\": 80000, \"max_hp\": 100000, \"coldtime\": 30, \"auto\": 0}}";
+    private static readonly string Info = "\"9,39\": " + Boss("1");
+
+    private static string Boss(string id)
+    {
+        return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"bossInfo\": {\"boss_id\": \"" + id + "\", \"hp\": 80000, \"max_hp\": 100000, \"coldtime\": 30, \"auto\": 0}}";
+    }
 
     private static Harness Open(params string[] entries)
     {
@@ -13,38 +18,52 @@ public class DragonBossBattleTests
         entries.CopyTo(all, 1);
         Harness game = Harness.Open("DragonBossBattle", Player, all);
         Assert.True(game.Received("<- 9,39 {}"));
-        Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "80000/100000"));
+        Assert.True(game.RunUntil(() => Harness.Find("DragonBossBattle/best") != null));
         return game;
     }
 
     [Theory]
-    [InlineData("SummonBtn", "9,40", "<- 9,40 {\"boss_id\":\"1\"}", "The Dragonlord has been summoned.")]
-    [InlineData("InspireBtn", "9,41", "<- 9,41 {\"type\":1}", "Inspire succeeded.")]
-    [InlineData("ClearBtn", "9,43", "<- 9,43 {}", "Attack cool-down cleared.")]
-    public void EachButtonSendsItsRequestAndTellsTheResult(string button, string key, string request, string status)
+    [InlineData("InspireBtn2", "<- 9,41 {\"type\":2}")]
+    [InlineData("ClearBtn", "<- 9,43 {}")]
+    public void EachButtonSendsItsRequest(string button, string request)
     {
-        string reply = key == "9,41" ? "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"suc_flag\": 1, \"coldtime\": 20}" : Ok;
-        using (Harness game = Open("\"" + key + "\": " + reply))
+        using (Harness game = Open())
         {
             game.Click("DragonBossBattle/" + button);
             Assert.True(game.Received(request));
-            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/Status") == status));
+        }
+    }
+
+    // With no dragon up there is no figure nor best reward; Summon lists the dragons and sends the one tapped.
+    [Fact]
+    public void WithNoDragonSummonSendsTheChosenOneAndItsFigureShows()
+    {
+        using (Harness game = Harness.Open("DragonBossBattle", Player, "\"9,39\": [" + Boss("0") + ", " + Boss("2") + "]", "\"9,40\": " + Ok))
+        {
+            Assert.True(game.Received("<- 9,39 {}"));
+            game.Run(0.5f);
+            Assert.Null(Harness.Find("DragonBossBattle/best"));
+            Assert.Null(Harness.Find("DragonBossBattle/DragonBossBattleItemRenderer(Clone)"));
+            game.Click("DragonBossBattle/SummonBtn");
+            game.Click("DragonBossBattle/reward/Popup/ScrollView/#1");
+            Assert.True(game.Received("<- 9,40 {\"boss_id\":\"2\"}"));
+            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/best/Label") == "[ffff00]Everytime your faction challenges[ff9c00]Crimson Dragonlord[ffff00]the best reward will be:："));
+            Assert.NotNull(Harness.Find("DragonBossBattle/DragonBossBattleItemRenderer(Clone)"));
+            Assert.Null(Harness.Find("DragonBossBattle/reward"));
         }
     }
 
     [Fact]
-    public void AutoAttackTurnsOffAgainAndItsPushesMoveTheHitPoints()
+    public void AutoAttackTurnsOnAndOffAgain()
     {
-        using (Harness game = Open("\"9,44\": " + Ok, "\"9,44 push\": [{\"module\": 130, \"cmd\": 1, \"data\": {\"hp\": 70000}}]", "\"9,45\": " + Ok))
+        using (Harness game = Open("\"9,44\": " + Ok, "\"9,45\": " + Ok))
         {
             game.Click("DragonBossBattle/AutoBtn");
             Assert.True(game.Received("<- 9,44 {}"));
-            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/Status") == "Auto-attack is on."));
-            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/HP") == "70000/100000"));
-            Assert.Equal("Stop auto-attack", Harness.Label("DragonBossBattle/AutoBtn/Label"));
-            game.Click("DragonBossBattle/AutoBtn");
+            Assert.True(game.RunUntil(() => Harness.Find("DragonBossBattle/AutoBtn") == null));
+            game.Click("DragonBossBattle/StopAutoBtn");
             Assert.True(game.Received("<- 9,45 {}"));
-            Assert.True(game.RunUntil(() => Harness.Label("DragonBossBattle/Status") == "Auto-attack is off."));
+            Assert.True(game.RunUntil(() => Harness.Find("DragonBossBattle/AutoBtn") != null));
         }
     }
 
@@ -73,10 +92,9 @@ public class DragonBossBattleTests
         string reply = "{\"actionResult\": {\"result\": 0, \"status\": " + status + ", \"msg\": \"Not enough ingots.\"}}";
         using (Harness game = Open("\"9,41\": " + reply))
         {
-            game.Click("DragonBossBattle/InspireBtn");
+            game.Click("DragonBossBattle/InspireBtn1");
             Assert.True(game.Received("<- 9,41 "));
             Assert.Equal(shown, game.RunUntil(() => Harness.Shows("Not enough ingots."), 1f));
-            Assert.Equal("", Harness.Label("DragonBossBattle/Status"));
         }
     }
 
