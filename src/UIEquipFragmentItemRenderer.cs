@@ -1,15 +1,28 @@
 using UnityEngine;
 
-/// <summary>
-/// List entry for a stack of equipment fragments: icon, name and "num/need"; "ButtonComposite"
-/// asks the owner to combine them ("Frag_composite").
-/// </summary>
+// 装备碎片条目: icon, name and "num/need"; "ButtonComposite" asks the owner to combine them.
 public class UIEquipFragmentItemRenderer : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "ButtonComposite").onClick, () => eventHandler("Frag_composite", mData));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "ButtonComposite").onClick, OnComposite);
+        UIEventListener.Get(UnityHelper.GetObject(transform, "Item/Icon")).onClick = OnShowItem;
         base.Start();
+    }
+
+    private void OnComposite()
+    {
+        eventHandler("Frag_composite", mData);
+    }
+
+    // The owner shows the piece the fragments make: its XmlItemArm row has the fragment's id.
+    private void OnShowItem(GameObject go)
+    {
+        AudioManager.PlayButtonSound();
+        CopyEquipValue piece = new CopyEquipValue();
+        piece.item_id = (mData as CopyEquipFragmentValue).item_id;
+        piece.level = 1;
+        eventHandler("Show_fragment_item", piece);
     }
 
     protected override void CommitData()
