@@ -2,7 +2,8 @@
 // lists "direct", "treasure", "equip", "equip_fragment", "dress", "hero", "genuine",
 // "equip_collect", "treasure_collect", "daoheng_hero" (a missing list is empty).
 // (2,2) pushed by the server when the player's data changes: "user" (changed fields only),
-// "direct", "treasure" (changed entries; a count of 0 removes the entry).
+// "direct", "treasure", "equip", "equip_fragment", "dress", "genuine", "hero" (changed entries; a
+// count of 0 removes a direct, treasure or fragment entry).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,7 +67,21 @@ public class GlobalModel : Model
         }
         foreach (DirectValue value in GetList<DirectValue>(response, "direct"))
         {
-            DirectValue direct = Update(Direct, value, v => v.etid);
+            DirectValue direct = value;
+            for (int i = 0; i < Direct.Count; i++)
+            {
+                if (Direct[i].etid == value.etid)
+                {
+                    Direct[i].item_id = value.item_id;
+                    Direct[i].num = value.num;
+                    direct = Direct[i];
+                    break;
+                }
+            }
+            if (direct == value)
+            {
+                Direct.Add(value);
+            }
             if (direct.num <= 0)
             {
                 Direct.Remove(direct);
@@ -81,6 +96,45 @@ public class GlobalModel : Model
                 Treasures.Remove(treasure);
             }
             NotifyAnObserver("UpdateTreasure", treasure);
+        }
+        foreach (EquipValue value in GetList<EquipValue>(response, "equip"))
+        {
+            UpdateEquip(value);
+        }
+        foreach (EquipFragmentValue value in GetList<EquipFragmentValue>(response, "equip_fragment"))
+        {
+            UpdateEquipFragment(value);
+            if (value.num <= 0)
+            {
+                RemoveEquipFragment(GetEquipFragmentByTID(value.etid));
+            }
+        }
+        foreach (EquipDressValue value in GetList<EquipDressValue>(response, "dress"))
+        {
+            EquipDressValue dress = value;
+            for (int i = 0; i < EquipDresses.Count; i++)
+            {
+                if (EquipDresses[i].etid == value.etid)
+                {
+                    EquipDresses[i].item_id = value.item_id;
+                    EquipDresses[i].level = value.level;
+                    EquipDresses[i].hpos = value.hpos;
+                    dress = EquipDresses[i];
+                    break;
+                }
+            }
+            if (dress == value)
+            {
+                EquipDresses.Add(value);
+            }
+        }
+        foreach (GenuineValue value in GetList<GenuineValue>(response, "genuine"))
+        {
+            UpdateGenuine(value);
+        }
+        foreach (HeroValue value in GetList<HeroValue>(response, "hero"))
+        {
+            UpdateHero(value);
         }
     }
 
