@@ -428,8 +428,7 @@ namespace Modules.Equip {
 		private void OnCloseSellWin(object data) {
 			mEquipListContent.gameObject.SetActive(true);
 			mPlaidNumPanel.gameObject.SetActive(true);
-			ItemModelValue vo = mData as ItemModelValue;
-			mNumLabel.text = "Carry:[00CC00]" + vo.item.Count + "/" + vo.max;
+			OnBuyBagSucc(null);
 		}
 
 		private void OnShowSuccinct(object data) {
