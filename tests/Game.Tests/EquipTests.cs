@@ -15,7 +15,7 @@ public class EquipTests
             + "\"hero\": [{\"htid\": 10, \"hero_id\": 1, \"hero_name\": \"Liu Bei\", \"hero_level\": 12, \"hpos\": 1}], "
             + "\"equip\": [{\"etid\": 102, \"item_id\": 2002, \"level\": 3, \"hpos\": 0}, {\"etid\": 105, \"item_id\": 2001, \"level\": 1, \"hpos\": 0}, "
             + "{\"etid\": 104, \"item_id\": 2004, \"level\": 2, \"hpos\": 0}, {\"etid\": 101, \"item_id\": 2001, \"level\": 5, \"hpos\": 1}, {\"etid\": 103, \"item_id\": 2003, \"level\": 1, \"hpos\": 0}], "
-            + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 4001, \"num\": 12}], "
+            + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 2001, \"num\": 12}, {\"etid\": 202, \"item_id\": 2002, \"num\": 3}], "
             + "\"equip_collect\": [{\"id\": 2001, \"type\": \"item\", \"level\": \"1\", \"buff\": \"Attack+20\", \"activate\": 2}, {\"id\": 2002, \"type\": \"item\", \"level\": \"0\", \"buff\": \"HP+100\", \"activate\": 1}]}";
     }
 
@@ -81,10 +81,12 @@ public class EquipTests
         }
     }
 
+    // A good combine's 2,2 push brings the new piece and the fragments left.
     [Theory]
-    [InlineData("{" + Ok + ", \"itemvo\": {\"etid\": 106, \"item_id\": 2001, \"level\": 1, \"hpos\": 0}}", "Congratulations! You’ve got Iron Sword")]
-    [InlineData("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"Not enough fragments\"}}", "Not enough fragments")]
-    public void CombiningFragmentsAsksTheServerAndShowsTheResult(string reply, string shown)
+    [InlineData("{" + Ok + ", \"itemvo\": {\"etid\": 106, \"item_id\": 2001}}, \"3,7 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"equip\": [{\"etid\": 106, \"item_id\": 2001}], "
+        + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 2001, \"num\": 2}]}}]", "Congratulations! You’ve got Iron Sword", "Carry:[00CC00]6/60", "2/10")]
+    [InlineData("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"Not enough fragments\"}}", "Not enough fragments", "Carry:[00CC00]5/60", "12/10")]
+    public void CombiningFragmentsAsksTheServerAndShowsTheResult(string reply, string shown, string carry, string left)
     {
         using (Harness game = Open("TabEquipChip", Player(), "\"3,7\": " + reply))
         {
@@ -93,6 +95,20 @@ public class EquipTests
             game.Click(List + "EquipFragmentItemRenderer0/ButtonComposite");
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
             game.Sees(shown);
+            game.Click("Equip/Menu/TabEquip");
+            Assert.Equal(carry, Harness.Label("Equip/PlaidNumPanel"));
+            game.Click("Equip/Menu/TabEquipChip");
+            Assert.True(Harness.Shows(left));
+        }
+    }
+
+    [Fact]
+    public void TappingAFragmentShowsThePieceItMakes()
+    {
+        using (Harness game = Open("TabEquipChip", Player()))
+        {
+            game.Click(List + "EquipFragmentItemRenderer0/Item/Icon");
+            Assert.Equal("Iron Sword", Harness.Label("EquipPopup(Clone)/Name"));
         }
     }
 
@@ -160,6 +176,9 @@ public class EquipTests
             Assert.True(game.Received("<- 3,8 {\"bid\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label("Equip/PlaidNumPanel") == "Carry:[00CC00]5/65"));
             Assert.True(Harness.Shows("Expanded successfully"));
+            game.Click("Equip/Menu/SellBtn");
+            game.Click(Sell + "returnBtn");
+            Assert.Equal("Carry:[00CC00]5/65", Harness.Label("Equip/PlaidNumPanel"));
         }
     }
 
@@ -228,6 +247,27 @@ public class EquipTests
             Assert.Equal("0 0", Totals());
             game.Click(Sell + "returnBtn");
             Assert.Equal("Carry:[00CC00]4/60", Harness.Label("Equip/PlaidNumPanel"));
+        }
+    }
+
+    [Fact]
+    public void SellingFragmentsSendsTheStacksAndTheirPushRemovesThem()
+    {
+        string row = Sell + "panel/EquipFragmentSellItemRenderer";
+        string push = "\"3,5 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"equip_fragment\": [{\"etid\": 201, \"num\": 0}, {\"etid\": 202, \"num\": 0}]}}]";
+        using (Harness game = Open("TabEquipChip", Player(), "\"3,5\": {\"result\": 1, \"msg\": \"\"}", push))
+        {
+            game.Click("Equip/Menu/SellBtn");
+            game.Click(row + "0/CheckToggle");
+            game.Click(row + "1/CheckToggle");
+            Assert.Equal("2 84", Totals());
+            game.Click(Sell + "sellbtn");
+            Assert.True(game.Received("<- 3,5 {\"bid\":2,\"istr\":\"201:12|202:3\"}"));
+            Assert.True(game.RunUntil(() => Harness.Find(row + "0") == null));
+            game.Click(Sell + "returnBtn");
+            game.Click("Equip/Menu/TabEquip");
+            game.Click("Equip/Menu/TabEquipChip");
+            Assert.Equal("Carry:[00CC00]0/50", Harness.Label("Equip/PlaidNumPanel"));
         }
     }
 
