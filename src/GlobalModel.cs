@@ -67,21 +67,7 @@ public class GlobalModel : Model
         }
         foreach (DirectValue value in GetList<DirectValue>(response, "direct"))
         {
-            DirectValue direct = value;
-            for (int i = 0; i < Direct.Count; i++)
-            {
-                if (Direct[i].etid == value.etid)
-                {
-                    Direct[i].item_id = value.item_id;
-                    Direct[i].num = value.num;
-                    direct = Direct[i];
-                    break;
-                }
-            }
-            if (direct == value)
-            {
-                Direct.Add(value);
-            }
+            DirectValue direct = Update(Direct, value, Etid);
             if (direct.num <= 0)
             {
                 Direct.Remove(direct);
@@ -111,22 +97,7 @@ public class GlobalModel : Model
         }
         foreach (EquipDressValue value in GetList<EquipDressValue>(response, "dress"))
         {
-            EquipDressValue dress = value;
-            for (int i = 0; i < EquipDresses.Count; i++)
-            {
-                if (EquipDresses[i].etid == value.etid)
-                {
-                    EquipDresses[i].item_id = value.item_id;
-                    EquipDresses[i].level = value.level;
-                    EquipDresses[i].hpos = value.hpos;
-                    dress = EquipDresses[i];
-                    break;
-                }
-            }
-            if (dress == value)
-            {
-                EquipDresses.Add(value);
-            }
+            Update(EquipDresses, value, Etid);
         }
         foreach (GenuineValue value in GetList<GenuineValue>(response, "genuine"))
         {
@@ -136,6 +107,16 @@ public class GlobalModel : Model
         {
             UpdateHero(value);
         }
+    }
+
+    private static int Etid(DirectValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Etid(EquipDressValue value)
+    {
+        return value.etid;
     }
 
     private static List<T> GetList<T>(ASObject data, string key)
