@@ -2,7 +2,8 @@
 // lists "direct", "treasure", "equip", "equip_fragment", "dress", "hero", "genuine",
 // "equip_collect", "treasure_collect", "daoheng_hero" (a missing list is empty).
 // (2,2) pushed by the server when the player's data changes: "user" (changed fields only),
-// "direct", "treasure" (changed entries; a count of 0 removes the entry).
+// "direct", "treasure", "equip", "equip_fragment", "dress", "genuine", "hero" (changed entries; a
+// count of 0 removes a direct, treasure or fragment entry).
 using System;
 using System.Collections.Generic;
 using BELVODOR.Common;
@@ -65,7 +66,7 @@ public class GlobalModel : Model
         }
         foreach (DirectValue value in GetList<DirectValue>(response, "direct"))
         {
-            DirectValue direct = Update(Direct, value, v => v.etid);
+            DirectValue direct = Update(Direct, value, Etid);
             if (direct.num <= 0)
             {
                 Direct.Remove(direct);
@@ -81,6 +82,40 @@ public class GlobalModel : Model
             }
             NotifyAnObserver("UpdateTreasure", treasure);
         }
+        foreach (EquipValue value in GetList<EquipValue>(response, "equip"))
+        {
+            UpdateEquip(value);
+        }
+        foreach (EquipFragmentValue value in GetList<EquipFragmentValue>(response, "equip_fragment"))
+        {
+            UpdateEquipFragment(value);
+            if (value.num <= 0)
+            {
+                RemoveEquipFragment(GetEquipFragmentByTID(value.etid));
+            }
+        }
+        foreach (EquipDressValue value in GetList<EquipDressValue>(response, "dress"))
+        {
+            Update(EquipDresses, value, Etid);
+        }
+        foreach (GenuineValue value in GetList<GenuineValue>(response, "genuine"))
+        {
+            UpdateGenuine(value);
+        }
+        foreach (HeroValue value in GetList<HeroValue>(response, "hero"))
+        {
+            UpdateHero(value);
+        }
+    }
+
+    private static int Etid(DirectValue value)
+    {
+        return value.etid;
+    }
+
+    private static int Etid(EquipDressValue value)
+    {
+        return value.etid;
     }
 
     private static List<T> GetList<T>(ASObject data, string key)
