@@ -38,7 +38,7 @@ public class ShopTests
             Assert.Equal("(Today still can buy0)", Harness.Label(row + "0/Canvas/AlsoLabel"));
             game.Click(row + "1/BuyBtn");
             Assert.True(game.Received("<- 22,2 {\"shopid\":7002,\"num\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/GoodName") == "Silver Pouch"));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/Name") == "Silver Pouch"));
             game.Click(row + "0/BuyBtn");
             game.Sees("No more purchase attempts left.");
             Assert.Equal(1, game.Count("<- 22,2"));
