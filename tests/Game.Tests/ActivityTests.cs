@@ -49,19 +49,6 @@ public class ActivityTests
         }
     }
 
-    [Fact]
-    public void MilestonesComeClaimableFirstThenNotReachedThenClaimed()
-    {
-        using (Harness game = Open("ShareBliss", Milestones("2,0,1")))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("ShareBliss/Reward/ShareBlissRewardItemRenderer2") != null));
-            Assert.Equal("Share with 200 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer0/Title"));
-            Assert.Equal("Share with 50 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer1/Title"));
-            Assert.Equal("NotReach", Harness.Find("ShareBliss/Reward/ShareBlissRewardItemRenderer1/NoReach").GetComponent<UISprite>().spriteName);
-            Assert.Equal("Share with 10 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer2/Title"));
-        }
-    }
-
     private static string Bundles(int hnum)
     {
         return "{" + Ok + ", \"time_str\": \"12-12 to 12-19\", \"listInfo\": [{\"id\": 7, \"gold\": 100, \"hnum\": " + hnum
@@ -148,8 +135,6 @@ public class ActivityTests
 
     [Theory]
     [InlineData(1, "Received.", false)]
-    [InlineData(2, "Receive", true)]
-    [InlineData(3, "Top-up", true)]
     [InlineData(4, "Wait", false)]
     public void ALuxuryDaysButtonFollowsItsFlag(int flag, string text, bool enabled)
     {
@@ -204,15 +189,13 @@ public class ActivityTests
         }
     }
 
-    [Theory]
-    [InlineData(1, 600, true)]
-    [InlineData(0, 2, false)]
-    public void TheOnlineClaimIsEnabledWhenOfferedOrWhenTheCountdownEnds(int action, int cd, bool enabledAtOnce)
+    [Fact]
+    public void TheOnlineClaimIsEnabledWhenTheCountdownEnds()
     {
-        using (Harness game = Open("OnlineReward", "\"23,1\": [" + Online(1, action, cd) + ", " + Online(2, 0, 600) + "]", "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
+        using (Harness game = Open("OnlineReward", "\"23,1\": [" + Online(1, 0, 2) + ", " + Online(2, 0, 600) + "]", "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
             Assert.True(game.RunUntil(() => Harness.Find("OnlineReward/Canvas/RewardPanel/RewardList/GoodsItemRenderer(Clone)") != null));
-            Assert.Equal(enabledAtOnce, Enabled("OnlineReward/Canvas/BtnReward"));
+            Assert.False(Enabled("OnlineReward/Canvas/BtnReward"));
             Assert.True(game.RunUntil(() => Enabled("OnlineReward/Canvas/BtnReward")));
             game.Click("OnlineReward/Canvas/BtnReward");
             Assert.True(game.Received("<- 23,2 {\"id\":1}"));

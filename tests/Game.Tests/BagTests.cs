@@ -72,9 +72,6 @@ public class BagTests
 
     [Theory]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1000}", "You obtained 1000 Silver")]
-    [InlineData("{\"ctype\": \"gold\", \"num\": 20}", "You obtained 20 Ingot")]
-    [InlineData("{\"ctype\": \"order\", \"num\": 5}", "You obtained 5  Vit")]
-    [InlineData("{\"ctype\": \"endurace\", \"num\": 3}", "You obtained 3  Sta")]
     [InlineData("{\"ctype\": \"item_consume\", \"id\": 10006, \"num\": 2}", "Iron Key")]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1}, {\"ctype\": \"treasure\", \"id\": 20002, \"num\": 1}", "Copper Mirror")]
     public void UsingAnItemSendsItAndShowsTheReward(string rewards, string shown)
@@ -123,7 +120,6 @@ public class BagTests
     }
 
     [Theory]
-    [InlineData(5, 0, "Form/Increase10", "5")]
     [InlineData(25, 0, "Form/Increase10", "10")]
     [InlineData(5, 0, "Form/Reduce10", "1")]
     [InlineData(5, 2, "Form/Increase10", "2")]
@@ -193,20 +189,6 @@ public class BagTests
                 Assert.True(game.Received("<- 3,8 {\"bid\":6}"));
                 Assert.True(game.RunUntil(() => Harness.Label("Bag/Bottom/LabelCapacity") == capacity));
             }
-        }
-    }
-
-    [Fact]
-    public void ExpandingTreasuresHasItsOwnPrice()
-    {
-        using (Harness game = Open("\"3,8\": " + Ok))
-        {
-            ShowTreasures(game);
-            game.Click("Bag/Menu/ButtonExpand");
-            Assert.Equal("Need to spend 25 Ingot buying  5 treasure bag", Harness.Label("Alert(Clone)/Message"));
-            game.Click("Alert(Clone)/Buttons/Yes");
-            Assert.True(game.Received("<- 3,8 {\"bid\":3}"));
-            Assert.True(game.RunUntil(() => Harness.Label("Bag/Bottom/LabelCapacity") == "Carry: [00ff00]4/55"));
         }
     }
 

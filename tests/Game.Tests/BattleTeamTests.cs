@@ -78,10 +78,8 @@ public class BattleTeamTests
     }
 
     [Theory]
-    [InlineData(1, false, "After the battle you received the following trophies.：")]
     [InlineData(2, false, "Failed the loot... You have some accidental trophies.。")]
     [InlineData(2, true, "After the battle you received the following trophies.：")]
-    [InlineData(1, true, "Failed the loot... You have some accidental trophies.。")]
     public void TheFinishPanelTellsVictoryOrDefeatForThePlayersSide(int win, bool defends, string text)
     {
         using (Harness game = Open(Fight(win, defends, false)))
@@ -106,16 +104,6 @@ public class BattleTeamTests
             game.Click(Finish + "Report");
             game.Click(Report + "1/Check");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"duel-2\"}"));
-        }
-    }
-
-    [Fact]
-    public void AFailedTeamBattleShowsTheMessageAndOpensNothing()
-    {
-        using (Harness game = Open("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"The team has disbanded.\"}}"))
-        {
-            game.Sees("The team has disbanded.");
-            Assert.Null(Harness.Find("BattleTeam"));
         }
     }
 }

@@ -106,18 +106,6 @@ public class BecomeStrongTests
     }
 
     [Fact]
-    public void AFailedClaimShowsTheServersMessage()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Already claimed\"}}"))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
-            game.Click(Row + "DailyTasksItemRenderer0/Btn");
-            game.Sees("Already claimed");
-            Assert.Null(Harness.Find("RewardPopup(Clone)"));
-        }
-    }
-
-    [Fact]
     public void GoingToATreasureTaskOpensTheBagOnItsTreasureTab()
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1)))

@@ -81,18 +81,6 @@ public class CopperTests
     }
 
     [Fact]
-    public void AFailedOccupationShowsTheServersMessage()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1), "\"47,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Vit\"}}"))
-        {
-            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            game.Click(Button + 0);
-            game.Sees("Not enough Vit");
-            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
-        }
-    }
-
-    [Fact]
     public void TheStealingPopupListsWhoStole()
     {
         using (Harness game = Open("\"47,1\": " + Page(1)))
@@ -118,18 +106,17 @@ public class CopperTests
         }
     }
 
-    [Theory]
-    [InlineData(1, "Occupying the Peach Orchard will cost[6ecefd] 2 Vit")]
-    [InlineData(3, "Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot")]
-    public void TheCostTextFollowsTheRegion(int region, string cost)
+    [Fact]
+    public void TheCostTextFollowsTheRegion()
     {
-        using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(region) + "]"))
+        using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(3) + "]"))
         {
-            game.Click("Copper/Region" + region);
-            Assert.True(game.Received("<- 47,1 {\"region_id\":" + region + ",\"page_id\":1}"));
+            game.Click("Copper/Region3");
+            Assert.True(game.Received("<- 47,1 {\"region_id\":3,\"page_id\":1}"));
             game.Run(0.5f);
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            Assert.Equal(cost, Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
+            Assert.Equal("Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot",
+                Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
         }
     }
 

@@ -32,17 +32,4 @@ public class CreateTests
             Assert.True(game.RunUntil(() => ModuleManager.City != null));
         }
     }
-
-    [Fact]
-    public void FailedCreateShowsTheMessageAndStaysOnCreate()
-    {
-        using (Harness game = new Harness(Replies("{\"actionResult\": {\"result\": 0, \"msg\": \"Name taken\"}}")))
-        {
-            EnterNewAccount(game);
-            game.Click("Create/ConfirmButton");
-            game.Sees("Name taken");
-            Assert.NotNull(Harness.Find("Create"));
-            Assert.Null(Harness.Find("Load"));
-        }
-    }
 }

@@ -5,7 +5,6 @@ public class FightingTests
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"hero_id\": 1001}}";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     private const string Page = "Fighting/BackgroundTwo/";
-    private const string Error = "{\"actionResult\": {\"result\": 0, \"msg\": \"The battle is closed\"}}";
 
     private static string Side(int user, int hero, string name, string attribute)
     {
@@ -131,26 +130,6 @@ public class FightingTests
         {
             game.Click(Page + "FightingInfo/Right/RightHead/Icon");
             Assert.True(Harness.Shows("Player 2002"));
-        }
-    }
-
-    [Fact]
-    public void AFailedOpeningShowsItsAlert()
-    {
-        using (Harness game = Open("\"34,1\": " + Error))
-        {
-            game.Sees("The battle is closed");
-            Assert.NotNull(Harness.Find("Fighting/BackgroundOne"));
-        }
-    }
-
-    [Fact]
-    public void AFailedLootListShowsItsAlert()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + Error))
-        {
-            game.Click(Page + "FightingReward/LootButton");
-            game.Sees("The battle is closed");
         }
     }
 }

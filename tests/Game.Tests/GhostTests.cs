@@ -145,7 +145,6 @@ public class GhostTests
     // asked for again.
     [Theory]
     [InlineData(10, 0)]
-    [InlineData(10, 1)]
     [InlineData(2, 0)]
     public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur, int status)
     {

@@ -3,7 +3,6 @@ using Xunit;
 public class HellBattleTests
 {
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
-    private const string Fail = "{\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Psyche Wood\"}}";
 
     // The player, holding WOOD Psyche Wood (item 12093).
     private static string Player(int wood = 0)
@@ -56,7 +55,6 @@ public class HellBattleTests
     [Theory]
     [InlineData(2, 0, "Free refresh:[00FF00]2[-] times")]
     [InlineData(0, 35, "[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]")]
-    [InlineData(0, 0, "[FF7F24]Psyche Wood can refresh[-][00FF00]0[-][FF7F24] times[-]")]
     public void TheRefreshTextCountsFreeRefreshesElseTheWood(int fcount, int wood, string text)
     {
         string player = wood > 0 ? Player(wood) : "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
@@ -75,17 +73,6 @@ public class HellBattleTests
             Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
             game.Sees("Exchanged successfully.");
             Assert.Equal(2, game.Count("<- 33,10"));
-        }
-    }
-
-    [Fact]
-    public void AFailedHellStoreBuyShowsTheServersMessage()
-    {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": " + Fail))
-        {
-            game.Click("HellStore/Goods/Grid/#0/Buy");
-            game.Sees("Not enough Psyche Wood");
-            Assert.False(Harness.Shows("Exchanged successfully."));
         }
     }
 

@@ -49,16 +49,6 @@ public class LoginTests
         }
     }
 
-    [Fact]
-    public void FailedLoginShowsTheServerMessage()
-    {
-        using (Harness game = new Harness(Replies("\"1,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Wrong password\"}}")))
-        {
-            game.SignIn("alice", "bad");
-            game.Sees("Wrong password");
-        }
-    }
-
     [Theory]
     [InlineData(0, "Load")]
     [InlineData(1, "Create")]

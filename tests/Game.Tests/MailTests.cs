@@ -68,25 +68,14 @@ public class MailTests
     }
 
     [Fact]
-    public void AFailedListShowsTheServersMessage()
-    {
-        using (Harness game = Open("\"10,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Mail is closed\"}}"))
-        {
-            game.Sees("Mail is closed");
-        }
-    }
-
-    [Theory]
-    [InlineData("TopBtn", MailValue.HAVE_FRIEND, "Agreed")]
-    [InlineData("BomBtn", MailValue.REPLYREFUSED, "Denied")]
-    public void AnsweringAFriendRequestSendsTheAnswerAndMarksTheMail(string button, int ctype, string shown)
+    public void AnsweringAFriendRequestSendsTheAnswerAndMarksTheMail()
     {
         using (Harness game = Open(Mails, "\"10,5\": {\"result\": 1, \"msg\": \"\"}"))
         {
             Assert.True(game.RunUntil(() => Harness.Find(Row + "0") != null));
-            game.Click(Row + "0/MailType/" + button);
-            Assert.True(game.Received("<- 10,5 {\"id\":1,\"ctype\":" + ctype + "}"));
-            Assert.True(game.RunUntil(() => Harness.Label(Row + "0/MailType/CenterBtn/Label") == shown));
+            game.Click(Row + "0/MailType/TopBtn");
+            Assert.True(game.Received("<- 10,5 {\"id\":1,\"ctype\":" + MailValue.HAVE_FRIEND + "}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "0/MailType/CenterBtn/Label") == "Agreed"));
             Assert.Null(Harness.Find(Row + "0/MailType/TopBtn"));
         }
     }

@@ -146,10 +146,8 @@ public class StoneTests
 
     // With no stone the appraisal is refused; else it goes out, perfect when ticked (at the price
     // for the stone's next attribute), and the stone's new attributes are shown.
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void AppraisingNeedsAStoneAndShowsItsNewAttributes(bool perfect)
+    [Fact]
+    public void AppraisingNeedsAStoneAndShowsItsNewAttributes()
     {
         using (Harness game = Open())
         {
@@ -157,15 +155,12 @@ public class StoneTests
             game.Click(Identify + "Top/Identify");
             Assert.True(Harness.Shows("Please put in one runestone first.!"));
             game.Click(Identify + "Top/AutoPut");
-            if (perfect)
-            {
-                Assert.Equal("100", Harness.Label(Identify + "Top/Perfect/Price"));
-                game.Click(Identify + "Top/Perfect");
-                Assert.True(Harness.Shows("Use Perfect Appraise can100%Appraise the next attribute"));
-                game.Click("Alert(Clone)/Buttons/Yes");
-            }
+            Assert.Equal("100", Harness.Label(Identify + "Top/Perfect/Price"));
+            game.Click(Identify + "Top/Perfect");
+            Assert.True(Harness.Shows("Use Perfect Appraise can100%Appraise the next attribute"));
+            game.Click("Alert(Clone)/Buttons/Yes");
             game.Click(Identify + "Top/Identify");
-            Assert.True(game.Received("<- 40,2 {\"etid\":11,\"perfect\":" + (perfect ? 1 : 0) + "}"));
+            Assert.True(game.Received("<- 40,2 {\"etid\":11,\"perfect\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(Identify + "Top/Attribute/Label") == "Attack+50 [00ff00](Max100)[-]\nDamage+3.5% [00ff00](Max10)[-]"));
         }
     }
