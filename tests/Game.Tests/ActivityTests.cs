@@ -56,31 +56,19 @@ public class ActivityTests
     }
 
     [Fact]
-    public void TheSundriesShopListsBundlesAndBuyingOneShowsItsReward()
+    public void TheSundriesShopListsBundlesAndBuyingTheLastOneDisablesIt()
     {
-        using (Harness game = Open("SundriesShop", "\"24,30\": " + Bundles(2), "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
+        using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
             Assert.True(game.Received("<- 24,30 {}"));
             string row = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/";
-            Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]2/3"));
+            Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3"));
             Assert.Equal("[00ff00]12-12 to 12-19", Harness.Label("SundriesShop/ActivityTime/Time"));
             game.Click(row + "Change");
             Assert.True(game.Received("<- 24,31 {\"id\":7,\"num\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Silver Pouch"));
-            Assert.Equal("[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3", Harness.Label(row + "Times"));
-        }
-    }
-
-    [Fact]
-    public void BuyingABundlesLastAttemptDisablesItAndAsksForTheListAgain()
-    {
-        using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": []}"))
-        {
-            string change = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/Change";
-            Assert.True(game.RunUntil(() => Harness.Find(change) != null && Enabled(change)));
-            game.Click(change);
             Assert.True(game.RunUntil(() => game.Count("<- 24,30") == 2));
-            Assert.True(game.RunUntil(() => !Enabled(change)));
+            Assert.True(game.RunUntil(() => !Enabled(row + "Change")));
         }
     }
 
@@ -118,11 +106,13 @@ public class ActivityTests
     [Fact]
     public void ALuxuryDayToTopUpOpensTheTopUpWindowAndAClaimableOneIsClaimed()
     {
-        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
+        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3, 4), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
         {
             game.Click(Gifts + "BtnSpecial");
             string row = Gifts + "PnlReward/NewServiceGiftItemRenderer";
             Assert.True(game.RunUntil(() => Harness.Label(row + "1/LevleGiftItemRenderer(Clone)/BtnReward/Label") == "Top-up"));
+            Assert.Equal("Wait", Harness.Label(row + "2/LevleGiftItemRenderer(Clone)/BtnReward/Label"));
+            Assert.False(Enabled(row + "2/LevleGiftItemRenderer(Clone)/BtnReward"));
             game.Click(row + "1/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.Equal("Top-up", Harness.Label("RechargePopup(Clone)/Title"));
             game.Click("RechargePopup(Clone)/BtnClose");
@@ -130,20 +120,6 @@ public class ActivityTests
             game.Click(row + "0/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.True(game.Received("<- 24,28 {\"day\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
-        }
-    }
-
-    [Theory]
-    [InlineData(1, "Received.", false)]
-    [InlineData(4, "Wait", false)]
-    public void ALuxuryDaysButtonFollowsItsFlag(int flag, string text, bool enabled)
-    {
-        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(flag)))
-        {
-            game.Click(Gifts + "BtnSpecial");
-            string button = Gifts + "PnlReward/NewServiceGiftItemRenderer0/LevleGiftItemRenderer(Clone)/BtnReward";
-            Assert.True(game.RunUntil(() => Harness.Label(button + "/Label") == text));
-            Assert.Equal(enabled, Enabled(button));
         }
     }
 

@@ -1,12 +1,7 @@
 using Xunit;
 
-/// <summary>
-/// The bag (items, treasures, the treasure collection) from the start, on the shipped tables.
-/// Items in list order (best quality first): 0 Collector's Jade (not sellable), 1 Chosen Chest
-/// (choose one), 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate, 5 Iron Chest (needs a key).
-/// Treasures in list order: 0 Jade Ring (etid 11, worn by Liu Bei), 1 Tiger Tally (14, not
-/// sellable), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
-/// </summary>
+// Items listed: 0 Collector's Jade (not sellable), 1 Chosen Chest, 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate,
+// 5 Iron Chest; treasures: 0 Jade Ring (11, Liu Bei's), 1 Tiger Tally (14), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
 public class BagTests
 {
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
@@ -31,8 +26,7 @@ public class BagTests
         return OpenAs("\"level\": 12, \"max_direct\": 40, \"max_treasure\": 50", Items, entries);
     }
 
-    // The tabs are one toggle group in the prefab; the placeholder's are not, so the item tab is
-    // turned off first.
+    // The placeholder's tabs are no toggle group: the item tab is turned off first.
     private static void ShowTreasures(Harness game)
     {
         game.Click("Bag/Menu/TabDirect");

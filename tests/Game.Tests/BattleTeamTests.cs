@@ -11,9 +11,8 @@ public class BattleTeamTests
         return "{\"userid\": \"" + id + "\", \"nickName\": \"" + name + "\", \"heroid\": 1001}";
     }
 
-    // A team battle of two duels on one lane: Tester (1001) and Guan Ping against Cao Ren and Xu
-    // Huang; the first duel won by the attackers, the second by the defenders. The player attacks
-    // unless DEFENDS; the fight's WIN; rewards: 2 Silver Pouches and a dragon ball when DRAGON.
+    // Two duels: Tester and Guan Ping against Cao Ren and Xu Huang, the first won by the attackers, the second
+    // by the defenders; the player attacks unless DEFENDS; a dragon ball among the rewards when DRAGON.
     private static string Fight(int win, bool defends = false, bool dragon = true)
     {
         string tester = User("1001", "Tester"), ping = User("1003", "Guan Ping");
@@ -29,8 +28,7 @@ public class BattleTeamTests
             + "{\"userinfo\": [" + (defends ? xu + ", " + ping : ping + ", " + xu) + "], \"winSide\": 2, \"battleKey\": \"duel-2\"}]}}";
     }
 
-    // Enters the City and asks for the team battle's replay as BattleTeamModel does; a good reply
-    // opens the screen.
+    // Asks for the team battle's replay as BattleTeamModel does.
     private static Harness Open(string reply, params string[] entries)
     {
         string[] all = new string[entries.Length + 1];

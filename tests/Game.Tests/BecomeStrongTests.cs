@@ -42,6 +42,7 @@ public class BecomeStrongTests
             Assert.Equal("Receive", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
             Assert.Equal("Go", Harness.Label(Row + "DailyTasksItemRenderer2/Btn/Label"));
             Assert.Equal("60", Harness.Label(Chests + "1/NumLabel"));
+            Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null));
         }
     }
 
@@ -74,20 +75,7 @@ public class BecomeStrongTests
         }
     }
 
-    [Fact]
-    public void TheAchievementTabListsTheAchievements()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
-        {
-            game.Click("BecomeStrong/Canvas/Top/TabAchievement");
-            Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer1/TitleLabel") == "Collector"));
-            Assert.Equal("Clear the elite dungeon (2001)", Harness.Label(Row + "AchievementItemRenderer0/InfoLabel"));
-            Assert.Equal("Receive", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
-        }
-    }
-
-    // The reward is the tier of achievement_limit that the task's num names (2002: the second). The
-    // row is marked claimed and the achievements are asked again (the third 12,4).
+    // The reward is the tier of achievement_limit that num names (2002: the second).
     [Fact]
     public void ClaimingAnAchievementShowsTheRewardOfItsTier()
     {
@@ -95,7 +83,9 @@ public class BecomeStrongTests
         using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(2002, 2) + "]", "\"12,5\": " + Ok))
         {
             game.Click("BecomeStrong/Canvas/Top/TabAchievement");
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0/Btn") != null));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer1/TitleLabel") == "Collector"));
+            Assert.Equal("Clear the elite dungeon (2002)", Harness.Label(Row + "AchievementItemRenderer0/InfoLabel"));
+            Assert.Equal("Receive", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
             game.Click(Row + "AchievementItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,5 {\"id\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "6"));
@@ -117,8 +107,7 @@ public class BecomeStrongTests
         }
     }
 
-    // The presets each jump leaves for the screen it opens: the lucky box task opens the events on
-    // BoxActivity, a dungeon achievement opens the elite dungeon of its tier.
+    // The lucky box task opens the events on BoxActivity, a dungeon achievement its elite dungeon.
     [Theory]
     [InlineData(null, "DailyTasksItemRenderer1", "MoreActivity")]
     [InlineData("TabAchievement", "AchievementItemRenderer0", "Dungeon")]
@@ -144,7 +133,6 @@ public class BecomeStrongTests
         }
     }
 
-    // The girl says a line of XmlGirlTalk and falls silent after her five seconds.
     [Fact]
     public void TappingTheGirlShowsALineThenHidesIt()
     {
@@ -158,18 +146,15 @@ public class BecomeStrongTests
         }
     }
 
-    // The daily tab carries a badge while a task's award can be claimed.
-    [Theory]
-    [InlineData(1, true)]
-    [InlineData(2, false)]
-    public void TheDailyTabHasABadgeWhileATaskCanBeClaimed(int finish, bool badge)
+    [Fact]
+    public void TheDailyTabHasNoBadgeWithoutATaskToClaim()
     {
-        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": " + finish);
+        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": 2");
         using (Harness game = Open(tasks, Achievements(2001, 1)))
         {
             Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Run(0.2f);
-            Assert.Equal(badge, Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null);
+            Assert.Null(Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag"));
         }
     }
 

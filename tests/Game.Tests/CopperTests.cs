@@ -7,9 +7,8 @@ public class CopperTests
     // The popup's buttons are copies of one prefab: they are told apart by their place.
     private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
 
-    // An orchard page of REGION: a free tree (pos 1) and OCCUPANT's tree (pos 2, extended OVERTIME
-    // times, 40 ingots for the next extension), the player's slot (that tree when the player holds it,
-    // else empty), one battle log entry, one theft.
+    // A page of REGION: a free tree and OCCUPANT's tree (extended OVERTIME times), the player's slot
+    // (that tree when the player holds it), one battle log entry, one theft.
     private static string Page(int region, int occupant = 2002, int overtime = 0)
     {
         string slot = occupant == 1001 ? "\"region_id\": " + region + ", \"end_time\": 3600" : "\"region_id\": 0, \"end_time\": 0";

@@ -29,22 +29,13 @@ public class FightingTests
     }
 
     [Fact]
-    public void TheSignUpPageShowsUntilThePlayerJoins()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(0)))
-        {
-            Assert.NotNull(Harness.Find("Fighting/BackgroundOne/FightButton"));
-            Assert.Null(Harness.Find("Fighting/BackgroundTwo"));
-            game.Click("Fighting/BackgroundOne/DescButton");
-            Assert.NotNull(Harness.Find("Fighting/FightingDescription(Clone)/Close"));
-        }
-    }
-
-    [Fact]
     public void SigningUpShowsTheStatusPageWithTheDaysBoxes()
     {
         using (Harness game = Open("\"34,1\": [" + Day(0) + ", " + Day(1) + "]"))
         {
+            Assert.Null(Harness.Find("Fighting/BackgroundTwo"));
+            game.Click("Fighting/BackgroundOne/DescButton");
+            Assert.NotNull(Harness.Find("Fighting/FightingDescription(Clone)/Close"));
             game.Click("Fighting/BackgroundOne/FightButton");
             Assert.True(game.Received("<- 34,1 {\"active\":1}"));
             Assert.True(game.RunUntil(() => Harness.Find("Fighting/BackgroundOne") == null));

@@ -52,8 +52,7 @@ public class GhostTests
         }
     }
 
-    // Passing over a listed target asks first; the catch then goes out and, after its effect, the
-    // screen shows the reply's demons and attempts.
+    // Passing over a listed target asks first.
     [Theory]
     [InlineData(101, 2, true)]
     [InlineData(101, 1, false)]
@@ -141,8 +140,6 @@ public class GhostTests
         }
     }
 
-    // Refused only with the attempts used up and nothing to claim; else asked, sent, and the list
-    // asked for again.
     [Theory]
     [InlineData(10, 0)]
     [InlineData(2, 0)]

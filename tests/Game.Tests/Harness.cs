@@ -7,10 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// A run of the game from its start: a fresh scene with GameManager, the server stand-in on the
-/// ports the shipped Config.xml names, replies made for the test, and PlayerPrefs in a new folder.
-/// </summary>
+// A run of the game from its start, with the server stand-in on replies made for the test.
 public class Harness : IDisposable
 {
     public static readonly string Root = FindRoot();
@@ -55,10 +52,7 @@ public class Harness : IDisposable
         ((System.Collections.IDictionary)typeof(ModelManager).GetField("mModels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
-    /// <summary>
-    /// Replies for a run that reaches the City: the notices, a good sign-in and enter, the player's
-    /// data PLAYER (the 2,1 reply) and ENTRIES ("\"m,c\": {...}", each one key of the replies file).
-    /// </summary>
+    // Replies that reach the City: PLAYER is the 2,1 reply, each of ENTRIES one "\"m,c\": {...}" key.
     public static string CityReplies(string player, params string[] entries)
     {
         string start = "\"/api/loginmsg/getFrontMessage.php\": \"0*0**0*1.0.0******1*0**1\", \"/api/loginmsg/getLoginMessage.php\": \"0*0**0*1.0.0******1*0**1\", "
@@ -68,10 +62,7 @@ public class Harness : IDisposable
         return "{" + start + (entries.Length == 0 ? "" : ", " + string.Join(", ", entries)) + "}";
     }
 
-    /// <summary>
-    /// A run from the start on CityReplies(PLAYER, ENTRIES) that enters the City and shows MODULE
-    /// (unless it is null).
-    /// </summary>
+    // A run on CityReplies(PLAYER, ENTRIES) that enters the City and shows MODULE unless null.
     public static Harness Open(string module, string player, params string[] entries)
     {
         Harness game = new Harness(CityReplies(player, entries));
@@ -83,9 +74,6 @@ public class Harness : IDisposable
         return game;
     }
 
-    /// <summary>
-    /// Fills in the account window with USER and PASSWORD and presses its Login.
-    /// </summary>
     public void SignIn(string user = "alice", string password = "secret")
     {
         string window = "Login/AccountWindow(Clone)/NormalGame/Login/";
@@ -95,9 +83,6 @@ public class Harness : IDisposable
         Click(window + "Login");
     }
 
-    /// <summary>
-    /// Signs in as alice through the account window, then presses Enter.
-    /// </summary>
     public void SignInAndEnter()
     {
         SignIn();
@@ -105,18 +90,12 @@ public class Harness : IDisposable
         Click("Login/Bottom/EnterButton");
     }
 
-    /// <summary>
-    /// Signs in, enters and runs until the City is shown.
-    /// </summary>
     public void EnterCity()
     {
         SignInAndEnter();
         Assert.True(RunUntil(() => ModuleManager.City != null), "the City was not reached");
     }
 
-    /// <summary>
-    /// Shows MODULE as the hub screens do (ModuleManager.Show) and runs a few frames.
-    /// </summary>
     public void Show(string module)
     {
         ModuleManager.Show(module);
@@ -132,8 +111,7 @@ public class Harness : IDisposable
         }
     }
 
-    // Gives up only after SECONDS of game time and as many of real time, so that a busy machine
-    // still gets its replies.
+    // Gives up after SECONDS of game time and as many of real time, for a busy machine.
     public bool RunUntil(Func<bool> done, float seconds = 10f)
     {
         System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
@@ -149,9 +127,7 @@ public class Harness : IDisposable
         return done();
     }
 
-    /// <summary>
-    /// The active object at PATH below the UI root, by child names, or #N for the Nth child (null if missing).
-    /// </summary>
+    // The active object at PATH below the UI root (#N: the Nth child), or null.
     public static GameObject Find(string path)
     {
         GameObject root = GameObject.Find("GameManager");
@@ -190,9 +166,6 @@ public class Harness : IDisposable
         return go == null ? null : go.GetComponent<UILabel>().text;
     }
 
-    /// <summary>
-    /// True when an active label anywhere on screen shows TEXT.
-    /// </summary>
     public static bool Shows(string text)
     {
         foreach (GameObject root in EngineLoop.Roots)
@@ -208,9 +181,6 @@ public class Harness : IDisposable
         return false;
     }
 
-    /// <summary>
-    /// Runs until an active label shows TEXT, and fails if none does.
-    /// </summary>
     public void Sees(string text)
     {
         Assert.True(RunUntil(() => Shows(text)), "not shown: " + text);
@@ -221,9 +191,6 @@ public class Harness : IDisposable
         return RunUntil(() => Server.Requests.Exists(r => r.StartsWith(line)));
     }
 
-    /// <summary>
-    /// How many requests starting with LINE the server has received.
-    /// </summary>
     public int Count(string line)
     {
         return Server.Requests.FindAll(r => r.StartsWith(line)).Count;

@@ -48,43 +48,33 @@ public class HellBattleTests
             Assert.Equal("Hell Merchant", Harness.Label("HellStore/Title"));
             Assert.Equal("20 daoju_yanghun", Price(0));
             Assert.Equal("50 daoju_05", Price(1));
+            Assert.Equal("Free refresh:[00FF00]1[-] times", Harness.Label("HellStore/RefreshTime"));
             Assert.True(game.RunUntil(() => Harness.Label("HellStore/RefreshCountDown") == "Time till next free refresh：[00FF00]00:01:00[-]"));
         }
     }
 
-    [Theory]
-    [InlineData(2, 0, "Free refresh:[00FF00]2[-] times")]
-    [InlineData(0, 35, "[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]")]
-    public void TheRefreshTextCountsFreeRefreshesElseTheWood(int fcount, int wood, string text)
+    [Fact]
+    public void WithoutFreeRefreshesTheRefreshTextCountsTheWood()
     {
-        string player = wood > 0 ? Player(wood) : "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
-        using (Harness game = Open("HellStore", "<- 33,10", player, "\"33,10\": " + Goods(fcount)))
+        using (Harness game = Open("HellStore", "<- 33,10", Player(35), "\"33,10\": " + Goods(0)))
         {
-            Assert.Equal(text, Harness.Label("HellStore/RefreshTime"));
+            Assert.Equal("[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]", Harness.Label("HellStore/RefreshTime"));
         }
     }
 
     [Fact]
-    public void BuyingInTheHellStoreSendsTheGoodAndTellsTheExchange()
+    public void BuyingAndRefreshingInTheHellStoreSendTheirRequestsAndReopen()
     {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}"))
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}", "\"33,12\": {" + Ok + "}"))
         {
             game.Click("HellStore/Goods/Grid/#1/Buy");
             Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
             game.Sees("Exchanged successfully.");
-            Assert.Equal(2, game.Count("<- 33,10"));
-        }
-    }
-
-    [Fact]
-    public void RefreshingTheHellStoreSendsTheRequestAndReopens()
-    {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,12\": {" + Ok + "}"))
-        {
+            Assert.True(game.RunUntil(() => game.Count("<- 33,10") == 2));
             game.Click("HellStore/ButtonRefresh");
             Assert.True(game.Received("<- 33,12 {\"from\":0}"));
             game.Sees("Refreshed successfully");
-            Assert.Equal(2, game.Count("<- 33,10"));
+            Assert.True(game.RunUntil(() => game.Count("<- 33,10") == 3));
         }
     }
 
@@ -159,20 +149,12 @@ public class HellBattleTests
     }
 
     [Fact]
-    public void TheSecretStoreShowsItsGoodsWithTheirPricesAndIcons()
-    {
-        using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods()))
-        {
-            Assert.Equal("30 gold", Price(0));
-            Assert.Equal("200 ghost", Price(1));
-        }
-    }
-
-    [Fact]
     public void BuyingAndRefreshingInTheSecretStoreSendTheirRequests()
     {
         using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods(), "\"22,6\": {" + Ok + "}", "\"22,7\": {" + Ok + "}"))
         {
+            Assert.Equal("30 gold", Price(0));
+            Assert.Equal("200 ghost", Price(1));
             game.Click("SecretStore/Goods/Grid/#0/Buy");
             Assert.True(game.Received("<- 22,6 {\"sid\":1,\"id\":3001}"));
             game.Sees("Exchanged successfully.");

@@ -7,8 +7,7 @@ public class LockDemonTowerTests
     private const string Tower = "LockDemonTower/";
     private const string Yes = "Alert(Clone)/Buttons/Yes";
 
-    // The tower on floor CUR (best 3) with RESETS resets and NUM challenges left, sweeping when
-    // STATUS is 1.
+    // Floor CUR (best 3), RESETS resets and NUM challenges left, sweeping when STATUS is 1.
     private static string Floor(int cur, int resets = 1, int num = 2, int status = 0)
     {
         return "\"8,1\": {" + Ok + ", \"cur\": " + cur + ", \"max\": 3, \"reset_num\": " + resets + ", \"num\": " + num

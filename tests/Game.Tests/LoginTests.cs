@@ -12,21 +12,13 @@ public class LoginTests
     }
 
     [Fact]
-    public void StartShowsVersionAndListedServer()
+    public void StartShowsVersionAndListedServerAndPickingOneChangesTheLabel()
     {
         using (Harness game = new Harness(Replies(LoginOk)))
         {
             Assert.Equal("1.0.0", Harness.Label("Login/Bottom/Version"));
             Assert.Equal("S1 Dawn", Harness.Label("Login/Bottom/ChannelButton/Label"));
             Assert.Equal("flag_1", Harness.Find("Login/Bottom/ChannelButton/Sprite").GetComponent<UISprite>().spriteName);
-        }
-    }
-
-    [Fact]
-    public void PickingAServerChangesTheLabel()
-    {
-        using (Harness game = new Harness(Replies(LoginOk)))
-        {
             game.Click("Login/Bottom/ChannelButton");
             game.Click("Login/ChannelWindow(Clone)/ScrollView/Layout/ChannelItemRenderer2");
             Assert.Equal("S3 Ember", Harness.Label("Login/Bottom/ChannelButton/Label"));

@@ -48,7 +48,6 @@ public class MailTests
         }
     }
 
-    // Ten mails end with a "more" row that asks for the next page; an empty page ends the list.
     [Fact]
     public void TheMoreRowAsksForTheNextPageAndAnEmptyPageEndsTheList()
     {
@@ -93,7 +92,6 @@ public class MailTests
         }
     }
 
-    // An empty reply is refused and the window stays; a written one goes to the sender.
     [Fact]
     public void AReplyNeedsTextAndGoesToTheSender()
     {
@@ -113,7 +111,6 @@ public class MailTests
         }
     }
 
-    // The replay shows both armies and the result; closing it goes back to the mail.
     [Fact]
     public void TheReportButtonReplaysTheBattleAndClosingReturnsToTheMail()
     {

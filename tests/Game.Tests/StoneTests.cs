@@ -53,9 +53,7 @@ public class StoneTests
         }
     }
 
-    // The detail popup shows the stone with its maxima; its buttons go appraise it (a stone
-    // appraised to the end is refused there) or replace it: a free stone by one put on, a stone in
-    // a slot by one inserted there.
+    // A free stone is replaced by one put on, one in a slot by one inserted; one appraised to the end is refused.
     [Theory]
     [InlineData(1, "Runestone of Might", "+1", "Attack+50 [00ff00](Max100)[-]", "StonePutOnRender0", "<- 40,5 {\"etid\":12,\"pos\":0}")]
     [InlineData(3, "Runestone of Might", "+3", "Attack+80 [00ff00](Max100)[-]\nDamage+5.5% [00ff00](Max10)[-]", "StoneInsertRender0", "<- 40,6 {\"etid\":11,\"pos\":1}")]
@@ -96,8 +94,7 @@ public class StoneTests
         }
     }
 
-    // Picked from the list or put in by AutoPut, which goes through the appraisable free stones in
-    // turn.
+    // AutoPut goes through the appraisable free stones in turn.
     [Fact]
     public void TheStoneToAppraiseIsPickedFromTheListOrPutInInTurn()
     {
@@ -144,8 +141,7 @@ public class StoneTests
         }
     }
 
-    // With no stone the appraisal is refused; else it goes out, perfect when ticked (at the price
-    // for the stone's next attribute), and the stone's new attributes are shown.
+    // The perfect price is the one for the stone's next attribute.
     [Fact]
     public void AppraisingNeedsAStoneAndShowsItsNewAttributes()
     {
