@@ -251,16 +251,7 @@ public class BagTests
             Assert.True(game.Received("<- 36,3 {\"treasureid\":20002}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/3") && Harness.Shows("[00ff00]+20")));
             Assert.Equal("Activated", Harness.Label(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn/Label"));
-        }
-    }
-
-    [Fact]
-    public void ACollectedTreasureShowsWhereItDrops()
-    {
-        using (Harness game = Open())
-        {
-            game.Click("Bag/Menu/TabTreasureCollect");
-            game.Click("Bag/TreasureCollectfPanel/HeroPanel/Grid/HeroBuffItemRenderer2");
+            game.Click(panel + "HeroPanel/Grid/HeroBuffItemRenderer2");
             Assert.Equal("Tiger Tally", Harness.Label("TreasurePopup(Clone)/Name"));
             game.Click("TreasurePopup(Clone)/Buttons/DropSearch");
             Assert.Equal("Elite dungeon: Hulao Pass", Harness.Label("ChartDropSearch(Clone)/Info"));

@@ -31,9 +31,9 @@ public class BecomeStrongTests
     }
 
     [Fact]
-    public void TheDailyTabListsTheTasksTheActivenessAndTheChests()
+    public void TheDailyTabListsTheTasksAndTheChestsAndAChestOpens()
     {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
         {
             Assert.True(game.Received("<- 12,1 {}"));
             game.Sees("[ffff00]Current Activeness :45[-]");
@@ -43,6 +43,10 @@ public class BecomeStrongTests
             Assert.Equal("Go", Harness.Label(Row + "DailyTasksItemRenderer2/Btn/Label"));
             Assert.Equal("60", Harness.Label(Chests + "1/NumLabel"));
             Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null));
+            Assert.Equal("30", Harness.Label(Chests + "0/NumLabel"));
+            game.Click(Chests + "0/Box");
+            Assert.True(game.Received("<- 12,3 {\"id\":30}"));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
         }
     }
 
@@ -59,19 +63,6 @@ public class BecomeStrongTests
             game.Click("RewardPopup(Clone)/Confirm");
             Assert.Equal("Received", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
             Assert.True(game.RunUntil(() => game.Count("<- 12,1") == 2));
-        }
-    }
-
-    [Fact]
-    public void OpeningAChestShowsItsReward()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid/ActiveChestItemRenderer(Clone)") != null));
-            Assert.Equal("30", Harness.Label(Chests + "0/NumLabel"));
-            game.Click(Chests + "0/Box");
-            Assert.True(game.Received("<- 12,3 {\"id\":30}"));
-            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
         }
     }
 

@@ -35,6 +35,10 @@ public class CopperTests
         {
             Assert.Equal("Free", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer0/Label"));
             Assert.Equal("Zhang Fei", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer1/Label"));
+            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
+            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
+            Assert.True(Harness.Shows("Maser, you have not yet occupied any peach tree."));
+            Assert.Null(Harness.Find("Copper/infoPanel"));
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
             Assert.True(Harness.Shows("Common Peach Tree"));
             Assert.True(Harness.Shows("Occupy"));
@@ -80,32 +84,6 @@ public class CopperTests
     }
 
     [Fact]
-    public void TheStealingPopupListsWhoStole()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
-        {
-            game.Click("Copper/MsgBtn");
-            Assert.True(Harness.Shows("Stealing Info"));
-            Assert.True(Harness.Shows("Zhang Fei stole 300 Silver."));
-            Assert.True(Harness.Shows("09:15"));
-            game.Click("Copper/msgPanel/Popup/BtnPanel/CloseBtn");
-            Assert.Null(Harness.Find("Copper/msgPanel"));
-        }
-    }
-
-    [Fact]
-    public void MyTreesWithNoneTellsThePlayer()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
-        {
-            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
-            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
-            Assert.True(Harness.Shows("Maser, you have not yet occupied any peach tree."));
-            Assert.Null(Harness.Find("Copper/infoPanel"));
-        }
-    }
-
-    [Fact]
     public void TheCostTextFollowsTheRegion()
     {
         using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(3) + "]"))
@@ -120,13 +98,19 @@ public class CopperTests
     }
 
     [Fact]
-    public void TheBattleLogShowsItsEntriesAndReplaysOne()
+    public void TheBattleLogAndTheThefts()
     {
         using (Harness game = Open("\"47,1\": " + Page(1)))
         {
             string row = "Copper/Mails/ListContent/CopperMailItemRenderer0/Mail/";
             Assert.Equal("Zhang Fei looted your tree.", Harness.Label(row + "InfoLabel"));
             Assert.Equal("Orchard battle", Harness.Label(row + "DesLabel"));
+            game.Click("Copper/MsgBtn");
+            Assert.True(Harness.Shows("Stealing Info"));
+            Assert.True(Harness.Shows("Zhang Fei stole 300 Silver."));
+            Assert.True(Harness.Shows("09:15"));
+            game.Click("Copper/msgPanel/Popup/BtnPanel/CloseBtn");
+            Assert.Null(Harness.Find("Copper/msgPanel"));
             game.Click(row + "LookBtn");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"b7\"}"));
         }

@@ -58,6 +58,8 @@ public class FightingTests
             Assert.True(game.RunUntil(() => Harness.Label(Page + "FightingInfo/Left/LeftAddLabel") == "Extra Bonus：+8%Attack"));
             Assert.Equal("Refresh bonus", Harness.Label(Page + "FightingMain/Background/GetFightAdd/GetFightAddLabel"));
             Assert.Equal("20", Harness.Label(Page + "FightingMain/Background/GetFightAdd/Icon/IconLabel"));
+            game.Click(Page + "FightingInfo/Right/RightHead/Icon");
+            Assert.True(Harness.Shows("Player 2002"));
         }
     }
 
@@ -111,16 +113,6 @@ public class FightingTests
             string row = Page + "FightingTodayDescWin(Clone)/ScrollView/ListContent/FightingDescItemRenderer0/Background/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "DescLabel/Label") == "Tester beat Zhang Fei."));
             Assert.Equal("10:00", Harness.Label(row + "Date"));
-        }
-    }
-
-    [Fact]
-    public void TappingAFighterShowsHisLineUp()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(1)))
-        {
-            game.Click(Page + "FightingInfo/Right/RightHead/Icon");
-            Assert.True(Harness.Shows("Player 2002"));
         }
     }
 }

@@ -49,6 +49,10 @@ public class GhostTests
             Assert.Equal(new[] { "ghost_101", "ghost_106", "ghost_107", "ghost_108" }, Icons("Ghost/ghostTarget/grid"));
             Assert.Equal("Four Fiends", Harness.Label("Ghost/ghostTarget/ghostCombineName"));
             Assert.Equal("47/141", Harness.Label("Ghost/ghostChoose/Ghost/Label"));
+            game.Click("Ghost/closeDesc");
+            Assert.Null(Harness.Find("Ghost/desctiptionPanel"));
+            game.Click("Ghost/desc");
+            Assert.NotNull(Harness.Find("Ghost/desctiptionPanel"));
         }
     }
 
@@ -103,9 +107,9 @@ public class GhostTests
     }
 
     [Fact]
-    public void TheRewardPanelAsksForTheRewardsAndListsThem()
+    public void TheRewardPanelListsTheRewardsAndAClaimableOneIsClaimed()
     {
-        using (Harness game = Open(List(2, 101)))
+        using (Harness game = Open(List(2, 101), 1))
         {
             Assert.True(game.Received("<- 7,4"));
             game.Run(0.5f);
@@ -116,41 +120,27 @@ public class GhostTests
             Assert.Equal("Current Demon Spirit: 47", Harness.Label("Ghost/rewardPanel/nowGas"));
             Assert.Equal("Cost:   30", Harness.Label("Ghost/rewardPanel/RefreshCost"));
             Assert.Equal("500", Harness.Label("Ghost/rewardPanel/grid/#0/Goods/num"));
-        }
-    }
-
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    public void ClaimingSendsOnlyWithAClaimableRewardAndShowsIt(int status)
-    {
-        using (Harness game = Open(List(2, 101), status))
-        {
-            game.Click("Ghost/reward");
-            game.Run(0.5f);
             game.Click("Ghost/getReward");
-            if (status == 0)
-            {
-                Assert.True(Harness.Shows("No available rewards.！"));
-                Assert.Equal(0, game.Count("<- 7,5"));
-                return;
-            }
             Assert.True(game.Received("<- 7,5 {}"));
             Assert.True(game.RunUntil(() => Harness.Find("RewardPopup(Clone)/List/GoodsItemRenderer0") != null));
         }
     }
 
+    // With nothing to claim, claiming is refused, and refreshing too once the attempts are used up.
     [Theory]
-    [InlineData(10, 0)]
-    [InlineData(2, 0)]
-    public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur, int status)
+    [InlineData(10)]
+    [InlineData(2)]
+    public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur)
     {
-        using (Harness game = Open(List(cur, 101), status))
+        using (Harness game = Open(List(cur, 101)))
         {
             game.Click("Ghost/reward");
             game.Run(0.5f);
+            game.Click("Ghost/getReward");
+            Assert.True(Harness.Shows("No available rewards.！"));
+            Assert.Equal(0, game.Count("<- 7,5"));
             game.Click("Ghost/rewardPanel/Refresh");
-            if (cur == 10 && status == 0)
+            if (cur == 10)
             {
                 Assert.True(Harness.Shows("No more demon hunt attempts left.！"));
                 return;
@@ -161,18 +151,6 @@ public class GhostTests
             Assert.True(game.Received("<- 7,6"));
             game.Sees("Refreshed successfully");
             Assert.True(game.RunUntil(() => game.Count("<- 7,4") == asked + 1));
-        }
-    }
-
-    [Fact]
-    public void TheRulesOpenAndClose()
-    {
-        using (Harness game = Open(List(2, 101)))
-        {
-            game.Click("Ghost/closeDesc");
-            Assert.Null(Harness.Find("Ghost/desctiptionPanel"));
-            game.Click("Ghost/desc");
-            Assert.NotNull(Harness.Find("Ghost/desctiptionPanel"));
         }
     }
 }

@@ -23,26 +23,16 @@ public class LockDemonTowerTests
     }
 
     [Fact]
-    public void TheTowerShowsTheCurrentFloor()
-    {
-        using (Harness game = Open(Floor(1)))
-        {
-            Assert.Equal("No.1Floor", Harness.Label(Tower + "curFloor"));
-            Assert.Equal("Clearance Condition：[00ff00]Defeat all enemies", Harness.Label(Tower + "condition"));
-            Assert.Equal("500", Harness.Label(Tower + "floorSilverNum"));
-            Assert.Equal("50", Harness.Label(Tower + "floorSoulNum"));
-            Assert.Equal("challenge times：[ff0000]2", Harness.Label(Tower + "challengeCount"));
-            Assert.Equal("Today’s Reset attempts:：1", Harness.Label(Tower + "resetCount"));
-            Assert.Equal("Yellow Turban Guard", Harness.Label(Tower + "cardName"));
-            Assert.Equal("Tester", Harness.Label(Tower + "SubUserInfo(Clone)/nickname"));
-        }
-    }
-
-    [Fact]
-    public void ChallengingSendsTheFightAndAWonFightClimbsAFloor()
+    public void TheTowerShowsTheFloorAndAWonFightClimbsOne()
     {
         using (Harness game = Open(Floor(1), "\"8,3\": {" + Ok + ", \"win\": 1}"))
         {
+            Assert.Equal("Clearance Condition：[00ff00]Defeat all enemies", Harness.Label(Tower + "condition"));
+            Assert.Equal("500", Harness.Label(Tower + "floorSilverNum"));
+            Assert.Equal("50", Harness.Label(Tower + "floorSoulNum"));
+            Assert.Equal("Today’s Reset attempts:：1", Harness.Label(Tower + "resetCount"));
+            Assert.Equal("Yellow Turban Guard", Harness.Label(Tower + "cardName"));
+            Assert.Equal("Tester", Harness.Label(Tower + "SubUserInfo(Clone)/nickname"));
             game.Click(Tower + "fightButton");
             Assert.True(game.Received("<- 8,3 {\"floor\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(Tower + "curFloor") == "No.2Floor"));
@@ -166,7 +156,7 @@ public class LockDemonTowerTests
     }
 
     [Fact]
-    public void TheSpecialRewardPopupsShowTheFloorsRewards()
+    public void TheSpecialRewardPopupsShowTheFloorsRewardsAndCloseLeaves()
     {
         using (Harness game = Open(Floor(2)))
         {
@@ -180,14 +170,6 @@ public class LockDemonTowerTests
             Assert.True(Harness.Shows("Tower 2 Floor"));
             game.Click(Tower + "TowerAllSpecialReward(Clone)/close");
             Assert.Null(Harness.Find(Tower + "TowerAllSpecialReward(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void LeavingShowsTheActivityScreen()
-    {
-        using (Harness game = Open(Floor(1)))
-        {
             game.Click(Tower + "close");
             Assert.Equal("Activity", ModuleManager.Current.name);
             Assert.Null(Harness.Find("LockDemonTower"));

@@ -2,19 +2,13 @@ using Xunit;
 
 public class LoginTests
 {
-    private const string Notices = "\"/api/loginmsg/getFrontMessage.php\": \"0*0**0*1.0.0******1*0**1\", \"/api/loginmsg/getLoginMessage.php\": \"0*0**0*1.0.0******1*0**1\"";
-    private const string LoginOk = "\"1,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
     private const string Window = "Login/AccountWindow(Clone)/NormalGame/Login/";
-
-    private static string Replies(params string[] entries)
-    {
-        return "{" + Notices + ", " + string.Join(", ", entries) + "}";
-    }
+    private static readonly string Replies = Harness.CityReplies("{\"user\": {\"id\": 1001}}");
 
     [Fact]
     public void StartShowsVersionAndListedServerAndPickingOneChangesTheLabel()
     {
-        using (Harness game = new Harness(Replies(LoginOk)))
+        using (Harness game = new Harness(Replies))
         {
             Assert.Equal("1.0.0", Harness.Label("Login/Bottom/Version"));
             Assert.Equal("S1 Dawn", Harness.Label("Login/Bottom/ChannelButton/Label"));
@@ -28,7 +22,7 @@ public class LoginTests
     [Fact]
     public void AccountWindowRefusesEmptyFieldsThenSignsIn()
     {
-        using (Harness game = new Harness(Replies(LoginOk)))
+        using (Harness game = new Harness(Replies))
         {
             game.SignIn("alice", "");
             Assert.True(Harness.Shows("Account or password cannot be empty.!!"));
@@ -46,8 +40,7 @@ public class LoginTests
     [InlineData(1, "Create")]
     public void EnterShowsLoadOrCreateForANewAccount(int isNew, string module)
     {
-        string enter = "\"1,3\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"is_new\": " + isNew + ", \"xmlpath\": \"http://127.0.0.1:47311/Xml\", \"xmlversion\": 1}";
-        using (Harness game = new Harness(Replies(LoginOk, enter)))
+        using (Harness game = new Harness(Replies.Replace("\"is_new\": 0", "\"is_new\": " + isNew)))
         {
             game.SignIn();
             game.Click("Login/Bottom/EnterButton");

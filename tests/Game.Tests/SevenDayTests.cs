@@ -14,7 +14,7 @@ public class SevenDayTests
     }
 
     [Fact]
-    public void OpeningSelectsTheCurrentDayAndListsItsGifts()
+    public void OpeningSelectsTheCurrentDayAndOnlyOpenedDaysCanBePicked()
     {
         using (Harness game = Open(Rows, Claimed))
         {
@@ -23,15 +23,6 @@ public class SevenDayTests
             Assert.True(game.RunUntil(() => Harness.Label(Row + "1/Tittle") == "[00ff00]Log in today to receive"));
             Assert.Equal("[00ff00]Total Top-up100Yuan[ff0000] (30/100)", Harness.Label(Row + "0/Tittle"));
             Assert.False(Harness.Find(Row + "0/BtnReward").GetComponent<UIButton>().isEnabled);
-        }
-    }
-
-    [Fact]
-    public void OnlyOpenedDaysCanBePicked()
-    {
-        using (Harness game = Open(Rows))
-        {
-            Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/DayCanvas/Day/BtnDay4");
             game.Sees("The number of opening days not reached requirement");
             game.Click("SevenDay/DayCanvas/Day/BtnDay2");

@@ -41,18 +41,6 @@ public class StoneTests
         game.Run(0.25f);
     }
 
-    [Fact]
-    public void OpeningShowsEveryStoneOfThePlayer()
-    {
-        using (Harness game = Open())
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("Stone/Package/Part5") != null));
-            Transform package = Harness.Find("Stone/Package").transform;
-            string[] icons = Enumerable.Range(0, package.childCount).Select(i => package.GetChild(i).GetComponent<UIStonePart>().icon.spriteName).ToArray();
-            Assert.Equal(new[] { "fushi_501", "fushi_502", "fushi_501", "fushi_511", "fushi_502" }, icons);
-        }
-    }
-
     // A free stone is replaced by one put on, one in a slot by one inserted; one appraised to the end is refused.
     [Theory]
     [InlineData(1, "Runestone of Might", "+1", "Attack+50 [00ff00](Max100)[-]", "StonePutOnRender0", "<- 40,5 {\"etid\":12,\"pos\":0}")]
@@ -194,10 +182,14 @@ public class StoneTests
 
     // The total follows the ticks (sell price times the stack); selling sends what is ticked.
     [Fact]
-    public void SellingSendsTheTickedStonesAtTheirTotal()
+    public void TheStonesShowAndSellingSendsTheTickedOnesAtTheirTotal()
     {
         using (Harness game = Open())
         {
+            Assert.True(game.RunUntil(() => Harness.Find("Stone/Package/Part5") != null));
+            Transform package = Harness.Find("Stone/Package").transform;
+            string[] icons = Enumerable.Range(0, package.childCount).Select(i => package.GetChild(i).GetComponent<UIStonePart>().icon.spriteName).ToArray();
+            Assert.Equal(new[] { "fushi_501", "fushi_502", "fushi_501", "fushi_511", "fushi_502" }, icons);
             game.Click("Stone/Menu/Sell");
             Assert.Null(Harness.Find("Stone/Menu"));
             Assert.True(game.RunUntil(() => Harness.Find(Seller + "ScrollView/Layout/StoneSellRender3") != null));
