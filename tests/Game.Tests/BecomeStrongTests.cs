@@ -86,21 +86,11 @@ public class BecomeStrongTests
         }
     }
 
-    [Fact]
-    public void GoingToATreasureTaskOpensTheBagOnItsTreasureTab()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer2/Btn") != null));
-            game.Click(Row + "DailyTasksItemRenderer2/Btn");
-            Assert.True(game.RunUntil(() => Harness.Find("Bag") != null));
-            Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
-        }
-    }
-
-    // The lucky box task opens the events on BoxActivity, a dungeon achievement its elite dungeon.
+    // The lucky box task opens the events on BoxActivity, a treasure task the bag's treasure tab, a
+    // dungeon achievement its elite dungeon.
     [Theory]
     [InlineData(null, "DailyTasksItemRenderer1", "MoreActivity")]
+    [InlineData(null, "DailyTasksItemRenderer2", "Bag")]
     [InlineData("TabAchievement", "AchievementItemRenderer0", "Dungeon")]
     public void AJumpPresetsTheScreenItOpens(string tab, string row, string module)
     {
@@ -116,6 +106,10 @@ public class BecomeStrongTests
             if (module == "MoreActivity")
             {
                 Assert.Equal("BoxActivity", ModelManager.GetModel<MoreActivityModel>().defaultModule);
+            }
+            else if (module == "Bag")
+            {
+                Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
             }
             else
             {

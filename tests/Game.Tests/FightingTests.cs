@@ -64,14 +64,17 @@ public class FightingTests
     }
 
     [Fact]
-    public void NoBonusIsAskedOnceTheDayHasEnded()
+    public void NoBonusIsAskedOnceTheDayHasEndedNorBattlesShownWithoutAny()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1, -1)))
+        using (Harness game = Open("\"34,1\": " + Day(1, -1, "[]")))
         {
             Assert.Equal("Battle has ended.", Harness.Label(Page + "FightingMain/Background/NextTimeLabel"));
             game.Click(Page + "FightingMain/Background/GetFightAdd");
             Assert.True(Harness.Shows("Today’s battle has ended.，Cannot receive attribute bonus.！"));
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 34,2"));
+            game.Click(Page + "FightingMain/Background/TodayFightButton");
+            Assert.True(Harness.Shows("You have not fought today.！"));
+            Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
         }
     }
 
@@ -87,17 +90,6 @@ public class FightingTests
             game.Click(row + "Button");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"fight-1\"}"));
             game.Click(Page + "FightingTodayInfoWin(Clone)/Background/Close");
-            Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void WithoutBattlesTodayThePlayerIsTold()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(1, 3600, "[]")))
-        {
-            game.Click(Page + "FightingMain/Background/TodayFightButton");
-            Assert.True(Harness.Shows("You have not fought today.！"));
             Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
         }
     }

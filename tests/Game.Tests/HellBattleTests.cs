@@ -94,21 +94,9 @@ public class HellBattleTests
     }
 
     [Fact]
-    public void ABuffIsBoughtWithItsStarsUnlessItIsNotForSale()
+    public void TheRewardViewListsTheStarTiersAndABuffIsBoughtWithItsStars()
     {
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,3\": " + Stage(0)))
-        {
-            Assert.True(Harness.Find("HellBattle/WinBuff/Grid/#1/Btn").GetComponent<UIButton>().isEnabled);
-            Assert.False(Harness.Find("HellBattle/WinBuff/Grid/#2/Btn").GetComponent<UIButton>().isEnabled);
-            game.Click("HellBattle/WinBuff/Grid/#1/Btn");
-            Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
-        }
-    }
-
-    [Fact]
-    public void TheRewardViewListsTheStarTiers()
-    {
-        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0)))
         {
             game.Click("HellBattle/BtnReward");
             Assert.Equal("Stage 2: gain stars to earn silver and items.", Harness.Label("HellBattle/Reward/Canvas/LabelDesc"));
@@ -119,6 +107,9 @@ public class HellBattleTests
             Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/#0/num"));
             game.Click("HellBattle/Reward/Canvas/BtnReturn");
             Assert.Null(Harness.Find("HellBattle/Reward"));
+            Assert.False(Harness.Find("HellBattle/WinBuff/Grid/#2/Btn").GetComponent<UIButton>().isEnabled);
+            game.Click("HellBattle/WinBuff/Grid/#1/Btn");
+            Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
         }
     }
 

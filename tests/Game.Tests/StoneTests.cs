@@ -82,31 +82,9 @@ public class StoneTests
         }
     }
 
-    // AutoPut goes through the appraisable free stones in turn.
+    // AutoPut goes through the appraisable free stones in turn; the filter picks the quality.
     [Fact]
-    public void TheStoneToAppraiseIsPickedFromTheListOrPutInInTurn()
-    {
-        using (Harness game = Open())
-        {
-            OpenIdentify(game);
-            Assert.Equal("Selected[00ff00]Level 1[-]\n([ffff00]2 can be appraised[-])", Harness.Label(Identify + "Top/Number"));
-            game.Click(Identify + "Top/Item");
-            game.Click(Identify + "StoneListPopup(Clone)/ScrollView/ListContent/StonePutOnRender0/Insert");
-            Assert.Null(Harness.Find(Identify + "StoneListPopup(Clone)"));
-            Assert.Equal("Attack+50 [00ff00](Max100)[-]", Harness.Label(Identify + "Top/Attribute/Label"));
-
-            string[] shown = new string[3];
-            for (int i = 0; i < 3; i++)
-            {
-                game.Click(Identify + "Top/AutoPut");
-                shown[i] = Harness.Label(Identify + "Top/Attribute/Label");
-            }
-            Assert.Equal(new[] { "Attack+50 [00ff00](Max100)[-]", "", "Attack+50 [00ff00](Max100)[-]" }, shown);
-        }
-    }
-
-    [Fact]
-    public void TheFilterPicksTheQualityToAppraise()
+    public void TheStoneToAppraiseIsPickedFromTheListOrPutInInTurnAndFiltered()
     {
         using (Harness game = Open())
         {
@@ -121,6 +99,19 @@ public class StoneTests
                 new GameObject("Label").AddComponent<UILabel>().transform.SetParent(button.transform, false);
             }
             OpenIdentify(game);
+            Assert.Equal("Selected[00ff00]Level 1[-]\n([ffff00]2 can be appraised[-])", Harness.Label(Identify + "Top/Number"));
+            game.Click(Identify + "Top/Item");
+            game.Click(Identify + "StoneListPopup(Clone)/ScrollView/ListContent/StonePutOnRender0/Insert");
+            Assert.Null(Harness.Find(Identify + "StoneListPopup(Clone)"));
+            Assert.Equal("Attack+50 [00ff00](Max100)[-]", Harness.Label(Identify + "Top/Attribute/Label"));
+
+            string[] shown = new string[3];
+            for (int i = 0; i < 3; i++)
+            {
+                game.Click(Identify + "Top/AutoPut");
+                shown[i] = Harness.Label(Identify + "Top/Attribute/Label");
+            }
+            Assert.Equal(new[] { "Attack+50 [00ff00](Max100)[-]", "", "Attack+50 [00ff00](Max100)[-]" }, shown);
             game.Click(Identify + "Top/Quality");
             game.Click(Identify + "StoneQuality2Popup(Clone)/Grid/Button2");
             Assert.Null(Harness.Find(Identify + "StoneQuality2Popup(Clone)"));
