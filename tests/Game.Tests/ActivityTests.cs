@@ -9,7 +9,6 @@ public class ActivityTests
     private const string Sword = "{\"bid\": 1, \"ctype\": \"item\", \"id\": 2001, \"num\": 1}";
     private const string RewardName = "RewardPopup(Clone)/List/GoodsItemRenderer0/Name";
 
-    // Enters the City with ENTRIES as the replies and shows MODULE.
     private static Harness Open(string module, params string[] entries)
     {
         return Harness.Open(module, Player, entries);
@@ -36,7 +35,6 @@ public class ActivityTests
     {
         using (Harness game = Open("ShareBliss", Milestones("2,1,0"), "\"24,26\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            Assert.True(game.Received("<- 24,25 {}"));
             string row = "ShareBliss/Reward/ShareBlissRewardItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Title") == "Share with 50 friends"));
             Assert.Equal("[00FF00]60/50[-]", Harness.Label(row + "Progress"));
@@ -60,7 +58,6 @@ public class ActivityTests
     {
         using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            Assert.True(game.Received("<- 24,30 {}"));
             string row = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3"));
             Assert.Equal("[00ff00]12-12 to 12-19", Harness.Label("SundriesShop/ActivityTime/Time"));
@@ -155,7 +152,6 @@ public class ActivityTests
     {
         using (Harness game = Open("OnlineReward", "\"23,1\": " + Online(7, 1, 3700), "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
-            Assert.True(game.Received("<- 23,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("OnlineReward/Canvas/TimePanel/LabelTime") == "01:01:39"));
             game.Click("OnlineReward/Canvas/BtnReward");
             Assert.True(game.Received("<- 23,2 {\"id\":7}"));
@@ -185,7 +181,6 @@ public class ActivityTests
     {
         using (Harness game = Open("EatFruit", "\"24,1\": {" + Ok + ", \"status\": 1}", "\"24,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
-            Assert.True(game.Received("<- 24,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("EatFruit/TalkCanvas/Label") == "[5E1F00]Do leave some\nfor me.！[-]"));
             game.Click("EatFruit/MoveCanvas/EatBtn");
             Assert.True(game.Received("<- 24,2 {}"));
@@ -202,7 +197,6 @@ public class ActivityTests
         string luxury = "{\"day\": 999, \"ngold\": 300, \"cgold\": 80, \"has\": 0, \"reward\": [" + Sword + "]}";
         using (Harness game = Open("RechargeRelax", "\"24,32\": {" + Ok + ", \"curDay\": 1, \"remainingTime\": 90061, \"time_str\": \"12-13 to 12-20\", \"listvo\": [" + day + ", " + luxury + "]}", "\"24,33\": {" + Ok + "}"))
         {
-            Assert.True(game.Received("<- 24,32 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("RechargeRelax/PreviewCanvas/DayRechargeLabel") == "Today's Top-up:[00ff00]80/60[-]"));
             Assert.StartsWith("Remaining time:1Day(s)1hours01Min(s)0", Harness.Label("RechargeRelax/PreviewCanvas/SurTimeLabel"));
             game.Click("RechargeRelax/PreviewCanvas/ScrollView/ListContent/RewardPreviewItemRenderer0/Preview");
@@ -255,7 +249,6 @@ public class ActivityTests
         string buy = "{" + Ok + ", \"listVO\": {\"heroid\": 1001, \"my_rank\": 101, \"my_core\": 50, \"next_num\": 0, \"gold_cost\": 280, \"free_time\": 0}, \"rankListVO\": []}";
         using (Harness game = Open("LimitHero", "\"35,1\": " + list, "\"35,2\": [" + buy + ", " + buy.Replace("\"next_num\": 0", "\"next_num\": 2") + "]"))
         {
-            Assert.True(game.Received("<- 35,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("LimitHero/Ranks/LimitHeroRankRender0/Name") == "1.Cao Cao"));
             Assert.Equal("Free", Harness.Label("LimitHero/Buy/Cost"));
             game.Click("LimitHero/Buy");

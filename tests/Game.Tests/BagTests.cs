@@ -34,20 +34,6 @@ public class BagTests
     }
 
     [Fact]
-    public void TheItemTabListsThePlayersItemsAndTheirCount()
-    {
-        using (Harness game = Open())
-        {
-            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
-            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
-            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
-            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
-            game.Click(List + "BagDirectRenderer3/Item/Icon");
-            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
-        }
-    }
-
-    [Fact]
     public void TheTreasureTabListsTreasuresAndWhoWearsThem()
     {
         using (Harness game = Open())
@@ -135,11 +121,18 @@ public class BagTests
     }
 
     [Fact]
-    public void SellingSendsTheTickedItemsAndTakesThemOff()
+    public void TheItemTabListsTheItemsAndSellingSendsTheTickedOnes()
     {
         string push = "\"3,5 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"direct\": [{\"etid\": 3, \"item_id\": 10002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,5\": " + Ok, push))
         {
+            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
+            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
+            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
+            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
+            game.Click(List + "BagDirectRenderer3/Item/Icon");
+            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
+            game.Click("DirectPopup(Clone)/Close");
             game.Click("Bag/Menu/ButtonSell");
             game.Click("SellItemPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("No items for sale has been selected."));

@@ -2,7 +2,6 @@ using Xunit;
 
 public class BattleTeamTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Report = "BattleTeam/BattleTeamReport(Clone)/ScrollView/Layout/BattleTeamReportRender";
     private const string Finish = "BattleTeam/finish/";
 
@@ -28,13 +27,12 @@ public class BattleTeamTests
             + "{\"userinfo\": [" + (defends ? xu + ", " + ping : ping + ", " + xu) + "], \"winSide\": 2, \"battleKey\": \"duel-2\"}]}}";
     }
 
-    // Asks for the team battle's replay as BattleTeamModel does.
     private static Harness Open(string reply, params string[] entries)
     {
         string[] all = new string[entries.Length + 1];
         all[0] = "\"20,2\": " + reply;
         entries.CopyTo(all, 1);
-        Harness game = Harness.Open(null, Player, all);
+        Harness game = Harness.Open(null, Harness.Player, all);
         ModelManager.GetModel<BattleTeamModel>().StartReportBattle("team-1");
         Assert.True(game.Received("<- 20,2 {\"battle_key\":\"team-1\"}"));
         if (!reply.Contains("\"result\": 0"))
@@ -44,7 +42,6 @@ public class BattleTeamTests
         return game;
     }
 
-    // Runs until PATH is on screen and its parts have started.
     private static bool Shown(Harness game, string path)
     {
         bool shown = game.RunUntil(() => Harness.Find(path) != null);

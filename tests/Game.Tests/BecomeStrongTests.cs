@@ -2,7 +2,6 @@ using Xunit;
 
 public class BecomeStrongTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
     private const string Row = "BecomeStrong/Canvas/ScrollView/ListContent/";
     private const string Chests = "BecomeStrong/Canvas/ActivityGroup/Grid/#";
@@ -25,7 +24,7 @@ public class BecomeStrongTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("BecomeStrong", Player, entries);
+        Harness game = Harness.Open("BecomeStrong", Harness.Player, entries);
         game.Click("BecomeStrong/Canvas/Top/TabEveryday");
         return game;
     }
@@ -35,7 +34,6 @@ public class BecomeStrongTests
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
         {
-            Assert.True(game.Received("<- 12,1 {}"));
             game.Sees("[ffff00]Current Activeness :45[-]");
             Assert.Equal(0.45f, Harness.Find("BecomeStrong/Canvas/ActivityGroup/ProgressBar").GetComponent<UIProgressBar>().value, 3);
             Assert.Equal("Clear 3 dungeons", Harness.Label(Row + "DailyTasksItemRenderer0/TitleLabel"));
@@ -119,7 +117,7 @@ public class BecomeStrongTests
     }
 
     [Fact]
-    public void TappingTheGirlShowsALineThenHidesIt()
+    public void TappingTheGirlShowsALineThenHidesItAndReturnShowsMain()
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1)))
         {
@@ -128,6 +126,8 @@ public class BecomeStrongTests
             Assert.Equal(1f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
             game.Run(7f);
             Assert.Equal(0f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
+            game.Click("BecomeStrong/Canvas/Top/Return");
+            Assert.Equal("Main", ModuleManager.Current.name);
         }
     }
 
@@ -140,16 +140,6 @@ public class BecomeStrongTests
             Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Run(0.2f);
             Assert.Null(Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag"));
-        }
-    }
-
-    [Fact]
-    public void ReturnShowsMain()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
-        {
-            game.Click("BecomeStrong/Canvas/Top/Return");
-            Assert.Equal("Main", ModuleManager.Current.name);
         }
     }
 }

@@ -38,15 +38,17 @@ public class BoxActivityTests
     }
 
     [Fact]
-    public void TheChestsShowTheOwnedBoxesAndKeysAndTheDiscount()
+    public void TheChestsShowTheOwnedBoxesAndKeysAndTheCopperChestOpensWithItsBox()
     {
-        using (Harness game = Open(Replies("{\"etid\": 11, \"item_id\": 70003, \"num\": 2}, {\"etid\": 12, \"item_id\": 71003, \"num\": 1}", 3600)))
+        using (Harness game = Open(Replies("{\"etid\": 11, \"item_id\": 70003, \"num\": 2}, {\"etid\": 12, \"item_id\": 71003, \"num\": 1}, {\"etid\": 13, \"item_id\": 70001, \"num\": 1}", 3600)))
         {
             Assert.Equal("2", Count(1, "Box"));
             Assert.Equal("1", Count(1, "Key"));
             Assert.Equal("0", Count(2, "Box"));
             Assert.True(Harness.Shows("Time-limited 8Off"));
             Assert.True(Harness.Shows("[42ff00]01:00:00Free"));
+            ClickChest(game, 3);
+            Assert.True(game.Received("<- 3,13 {\"type\":1,\"etid\":13,\"num\":1}"));
         }
     }
 
@@ -75,19 +77,8 @@ public class BoxActivityTests
     }
 
     [Fact]
-    public void TheCopperChestWithItsBoxOpensIt()
-    {
-        using (Harness game = Open(Replies("{\"etid\": 12, \"item_id\": 70001, \"num\": 1}", 3600)))
-        {
-            ClickChest(game, 3);
-            Assert.True(game.Received("<- 3,13 {\"type\":1,\"etid\":12,\"num\":1}"));
-        }
-    }
-
-    [Fact]
     public void OpeningAChestBuysTheMissingBoxThenTheKeyThenUsesTheBox()
     {
-        // The server's push after the box purchase gives the bought box its etid.
         string buy = "\"22,4\": {\"result\": 1, \"msg\": \"\"}, \"22,4 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"direct\": [{\"etid\": 21, \"item_id\": 70002, \"num\": 1}]}}]";
         using (Harness game = Open(Replies("", -1, buy)))
         {

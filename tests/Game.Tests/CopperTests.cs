@@ -2,7 +2,6 @@ using Xunit;
 
 public class CopperTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     // The popup's buttons are copies of one prefab: they are told apart by their place.
     private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
@@ -22,7 +21,7 @@ public class CopperTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("Copper", Player, entries);
+        Harness game = Harness.Open("Copper", Harness.Player, entries);
         Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
         Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
         return game;
@@ -84,23 +83,9 @@ public class CopperTests
     }
 
     [Fact]
-    public void TheCostTextFollowsTheRegion()
+    public void TheBattleLogTheTheftsAndTheCostOfARegion()
     {
         using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(3) + "]"))
-        {
-            game.Click("Copper/Region3");
-            Assert.True(game.Received("<- 47,1 {\"region_id\":3,\"page_id\":1}"));
-            game.Run(0.5f);
-            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            Assert.Equal("Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot",
-                Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
-        }
-    }
-
-    [Fact]
-    public void TheBattleLogAndTheThefts()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
         {
             string row = "Copper/Mails/ListContent/CopperMailItemRenderer0/Mail/";
             Assert.Equal("Zhang Fei looted your tree.", Harness.Label(row + "InfoLabel"));
@@ -113,6 +98,12 @@ public class CopperTests
             Assert.Null(Harness.Find("Copper/msgPanel"));
             game.Click(row + "LookBtn");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"b7\"}"));
+            game.Click("Copper/Region3");
+            Assert.True(game.Received("<- 47,1 {\"region_id\":3,\"page_id\":1}"));
+            game.Run(0.5f);
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
+            Assert.Equal("Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot",
+                Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
         }
     }
 }

@@ -2,7 +2,6 @@ using Xunit;
 
 public class CreateTests
 {
-    // The shipped start with an enter reply that sends a new account to Create, and CREATE as the 1,4 reply.
     private static string Replies(string create)
     {
         return Harness.CityReplies("{\"user\": {\"id\": 1001, \"nickname\": \"Mylo\", \"level\": 1}}", "\"1,4\": " + create)

@@ -79,9 +79,10 @@ public class FightingTests
     }
 
     [Fact]
-    public void TodaysBattlesListTheFightsAndReplayOne()
+    public void TodaysBattlesListTheFightsAndTheLootWindowTheMails()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1)))
+        string mails = "{" + Ok + ", \"mailinfo\": [{\"title\": \"10:00\", \"message\": \"Tester beat Zhang Fei.\"}]}";
+        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + mails))
         {
             game.Click(Page + "FightingMain/Background/TodayFightButton");
             string row = Page + "FightingTodayInfoWin(Clone)/ScrollView/ListContent/FightingInfoItemRenderer0/";
@@ -91,18 +92,9 @@ public class FightingTests
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"fight-1\"}"));
             game.Click(Page + "FightingTodayInfoWin(Clone)/Background/Close");
             Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void TheLootWindowListsTheBattleMails()
-    {
-        string mails = "{" + Ok + ", \"mailinfo\": [{\"title\": \"10:00\", \"message\": \"Tester beat Zhang Fei.\"}]}";
-        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + mails))
-        {
             game.Click(Page + "FightingReward/LootButton");
             Assert.True(game.Received("<- 34,3 {}"));
-            string row = Page + "FightingTodayDescWin(Clone)/ScrollView/ListContent/FightingDescItemRenderer0/Background/";
+            row = Page + "FightingTodayDescWin(Clone)/ScrollView/ListContent/FightingDescItemRenderer0/Background/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "DescLabel/Label") == "Tester beat Zhang Fei."));
             Assert.Equal("10:00", Harness.Label(row + "Date"));
         }

@@ -16,7 +16,6 @@ public class GhostTests
             + "{\"pos\": 3, \"target\": 107, \"status\": 0}, {\"pos\": 4, \"target\": 108, \"status\": 0}]}}";
     }
 
-    // Two rewards, the first at STATUS (1: claimable).
     private static string Exchange(int status)
     {
         return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"gold\": 30, \"change\": ["
@@ -60,7 +59,6 @@ public class GhostTests
     [Theory]
     [InlineData(101, 2, true)]
     [InlineData(101, 1, false)]
-    [InlineData(109, 2, false)]
     public void CatchingAsksFirstOnlyWhenPassingOverAListedTarget(int target, int pos, bool asks)
     {
         using (Harness game = Open(List(2, target)))

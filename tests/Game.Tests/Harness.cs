@@ -10,6 +10,7 @@ using Xunit;
 // A run of the game from its start, with the server stand-in on replies made for the test.
 public class Harness : IDisposable
 {
+    public const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     public static readonly string Root = FindRoot();
     public readonly GameServerInstance Server;
     // The run a failed test left undisposed: the next one stops it, so that its ports are free.

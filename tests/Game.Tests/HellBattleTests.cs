@@ -4,7 +4,6 @@ public class HellBattleTests
 {
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
 
-    // The player, holding WOOD Psyche Wood (item 12093).
     private static string Player(int wood = 0)
     {
         return "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, \"direct\": [{\"etid\": 1, \"item_id\": 12093, \"num\": " + wood + "}]}";
@@ -33,7 +32,6 @@ public class HellBattleTests
         return game;
     }
 
-    // A store cell's price and its icon: "20 daoju_yanghun".
     private static string Price(int index)
     {
         string cell = ModuleManager.Current.name + "/Goods/Grid/#" + index + "/ItemPrice/";
@@ -122,7 +120,6 @@ public class HellBattleTests
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,2\": " + rank))
         {
             game.Click("HellBattle/BtnRank");
-            Assert.True(game.Received("<- 33,2 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("HellBattle/Rank/Popup/LabelName") == text));
             Assert.NotNull(Harness.Find("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1"));
         }

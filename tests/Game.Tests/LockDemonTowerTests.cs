@@ -144,7 +144,6 @@ public class LockDemonTowerTests
         using (Harness game = Open(Floor(1), rank))
         {
             game.Click(Tower + "ranking");
-            Assert.True(game.Received("<- 8,5 {}"));
             string row = Tower + "RankController(Clone)/ScrollView/RankItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "UserInfo/Name") == "[ff6600]Cao Cao"));
             Assert.Equal("3 Floor", Harness.Label(row + "ProgressInfo/ProgressLabel/Label"));

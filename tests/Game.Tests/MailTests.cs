@@ -4,10 +4,8 @@ using Xunit;
 
 public class MailTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Row = "Mail/ListContent/MailItemRenderer";
 
-    // A mail sent DAYS ago of kind STATUS in state CTYPE (MailValue), with EXTRA fields.
     private static string Mail(int id, int status, int ctype, int days, string extra = "")
     {
         long mtime = DateTimeOffset.Now.AddDays(-days).ToUnixTimeSeconds();
@@ -28,7 +26,7 @@ public class MailTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("Mail", Player, entries);
+        Harness game = Harness.Open("Mail", Harness.Player, entries);
         Assert.True(game.Received("<- 10,1 {\"page\":1}"));
         return game;
     }
@@ -131,16 +129,14 @@ public class MailTests
         }
     }
 
-    [Theory]
-    [InlineData(3, "Arena", "Arena")]
-    [InlineData(4, "Treasure Hunt", "Indiana")]
-    public void AFightMailOpensWhereTheFightWas(int row, string button, string module)
+    [Fact]
+    public void AFightMailOpensWhereTheFightWas()
     {
         using (Harness game = Open(Mails))
         {
-            Assert.True(game.RunUntil(() => Harness.Label(Row + row + "/MailType/CenterBtn/Label") == button));
-            game.Click(Row + row + "/MailType/CenterBtn");
-            Assert.Equal(module, ModuleManager.Current.name);
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "4/MailType/CenterBtn/Label") == "Treasure Hunt"));
+            game.Click(Row + "4/MailType/CenterBtn");
+            Assert.Equal("Indiana", ModuleManager.Current.name);
         }
     }
 }

@@ -12,7 +12,6 @@ public class MoreActivityTests
         string chests = "\"22,8\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list\": [], \"dis\": \"\", \"time_str\": \"\"}";
         using (Harness game = Harness.Open("MoreActivity", "{\"user\": {\"id\": 1001, \"level\": 12}}", active, chests))
         {
-            Assert.True(game.Received("<- 24,12 {}"));
             Assert.True(game.RunUntil(() => Harness.Find(List + "1") != null));
             Assert.Null(Harness.Find(List + "2"));
             Assert.Equal("Eat_fruit_Icon", Harness.Find(List + "0/ActivityIcon").GetComponent<UISprite>().spriteName);

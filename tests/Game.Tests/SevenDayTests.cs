@@ -10,7 +10,7 @@ public class SevenDayTests
 
     private static Harness Open(params string[] entries)
     {
-        return Harness.Open("SevenDay", "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries);
+        return Harness.Open("SevenDay", Harness.Player, entries);
     }
 
     [Fact]
@@ -32,7 +32,7 @@ public class SevenDayTests
     }
 
     [Fact]
-    public void ATabListsItsTypeAndAClaimShowsTheRowsRewards()
+    public void ATabListsItsTypeAndAClaimShowsTheRowsRewardsAndTheHalfPriceOfferIsBoughtOnce()
     {
         using (Harness game = Open(Rows, Claimed))
         {
@@ -45,19 +45,10 @@ public class SevenDayTests
             Assert.True(game.Received("<- 32,8 {\"id\":1,\"type\":2,\"day\":3}"));
             Assert.True(game.RunUntil(() => Harness.Label(Row + "1/BtnReward/Label") == "Received."));
             Assert.True(Harness.Shows("Silver Pouch"));
-        }
-    }
 
-    [Fact]
-    public void TheHalfPriceOfferIsBoughtOnce()
-    {
-        using (Harness game = Open(Rows, Claimed))
-        {
-            Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/Tab/TabHalf");
             Assert.True(game.Received("<- 32,7 {\"type\":4,\"day\":3}"));
             game.Sees("Limited to the first50players to buy（Remaining50 left）");
-
             game.Click("SevenDay/SellCanvas/BtnBuy");
             Assert.True(game.Received("<- 32,8 {\"id\":1,\"type\":4,\"day\":3}"));
             game.Sees("Limited to the first50players to buy（Remaining49 left）");

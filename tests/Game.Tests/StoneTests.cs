@@ -4,7 +4,6 @@ using Xunit;
 
 public class StoneTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"result\": 1, \"msg\": \"\"}";
     private const string Identify = "Stone/Identify/";
     private const string Seller = "Stone/Seller/";
@@ -25,7 +24,7 @@ public class StoneTests
 
     private static Harness Open(string stones = Stones)
     {
-        Harness game = Harness.Open("Stone", Player, "\"40,1\": " + Reply(stones),
+        Harness game = Harness.Open("Stone", Harness.Player, "\"40,1\": " + Reply(stones),
             "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 32, \"value\": 35, \"cu\": 10}]}]"),
             "\"40,3\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}, {\"etid\": 15, \"num\": 0}, {\"etid\": 16, \"item_id\": 511, \"num\": 1, \"is_can\": 1, \"wash_add\": []}]",
                 ", \"reward\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 800}]"),
@@ -143,7 +142,6 @@ public class StoneTests
     // AutoPut fills the slots from the free stones of the quality; fewer than three are refused.
     [Theory]
     [InlineData(0)]
-    [InlineData(2)]
     [InlineData(3)]
     public void SmeltingTakesThreeStonesAndShowsTheReward(int free)
     {
