@@ -31,14 +31,6 @@ public class BagTests
         return OpenAs("\"level\": 12, \"max_direct\": 40, \"max_treasure\": 50", Items, entries);
     }
 
-    // The tabs are one toggle group in the prefab; the placeholder's are not, so the item tab is
-    // turned off first.
-    private static void ShowTreasures(Harness game)
-    {
-        game.Click("Bag/Menu/TabDirect");
-        game.Click("Bag/Menu/TabTreasure");
-    }
-
     [Fact]
     public void TheItemTabListsThePlayersItemsAndTheirCount()
     {
@@ -58,7 +50,7 @@ public class BagTests
     {
         using (Harness game = Open())
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             Assert.Equal("Carry: [00ff00]4/50", Harness.Label("Bag/Bottom/LabelCapacity"));
             Assert.Equal("@Liu Bei", Harness.Label(List + "BagTreasureRenderer0/SetupTips"));
             Assert.Null(Harness.Find(List + "BagTreasureRenderer2/SetupTips"));
@@ -113,8 +105,9 @@ public class BagTests
             game.Click(List + "BagDirectRenderer1/ButtonUse");
             game.Click(window + "Confirm");
             Assert.True(Harness.Shows("Please choose a reward."));
-            // The last of the two rows: the Copper Mirror, index 1 of the preview.
-            game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
+            // The last ticked of the two rows: the Copper Mirror, index 1 of the preview.
+            game.Click(window + "GridTop/#0/CheckBox");
+            game.Click(window + "GridTop/#1/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
             game.Sees("Copper Mirror");
@@ -168,7 +161,7 @@ public class BagTests
     {
         using (Harness game = Open("\"3,5\": " + Ok))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click("Bag/Menu/ButtonSell");
             Assert.Equal("Copper Mirror", Harness.Label("SellItemPopup(Clone)/List/BagTreasureSellRenderer1/Name"));
             Assert.Null(Harness.Find("SellItemPopup(Clone)/List/BagTreasureSellRenderer2"));
@@ -203,7 +196,7 @@ public class BagTests
     {
         using (Harness game = Open("\"3,8\": " + Ok))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click("Bag/Menu/ButtonExpand");
             Assert.Equal("Need to spend 25 Ingot buying  5 treasure bag", Harness.Label("Alert(Clone)/Message"));
             game.Click("Alert(Clone)/Buttons/Yes");
@@ -219,7 +212,7 @@ public class BagTests
         string push = "\"3,15 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"treasure\": [{\"etid\": 13, \"item_id\": 20002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,15\": " + reply, push))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonStrengthen");
             game.Click("TreasureStrengthenPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("Please choose the treasures to consume."));
@@ -241,7 +234,7 @@ public class BagTests
         string reply = "{\"actionResult\": {\"result\": " + result + ", \"msg\": \"Not enough stones\"}, \"datavo\": {\"etid\": 12, \"item_id\": 20002, \"num\": 1, \"level\": 1, \"refine\": 1}}";
         using (Harness game = Open("\"3,16\": " + reply))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonRefine");
             game.Click("TreasureRefinePopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,16 {\"etid\":12}"));
@@ -298,8 +291,10 @@ public class BagTests
     {
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
             + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
-        using (Harness game = Harness.Open("HeroBuff", player, "\"36,1\": " + Ok))
+        using (Harness game = Harness.Open("Bag", player, "\"36,1\": " + Ok))
         {
+            game.Click("Bag/Menu/TabTreasureCollect");
+            game.Show("HeroBuff");
             Assert.True(Harness.Shows("Completion 0/2"));
             Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
             game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");
