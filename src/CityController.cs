@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -16,7 +17,10 @@ public class CityController : Controller
         "AnchorTop/SubNavigations/SevenDay", "AnchorTop/SubNavigations/ServiceGift", "AnchorTop/SubNavigations/OnlineReward"
     };
 
+    private static readonly string[] FLAGGED = { "MoreActivity", "SevenDay", "ServiceGift", "OnlineReward" };
+
     private CityModel mModel;
+    private Dictionary<string, GameObject> mFlags = new Dictionary<string, GameObject>();
 
     protected override void Start()
     {
@@ -24,6 +28,10 @@ public class CityController : Controller
         {
             string module = path.Substring(path.LastIndexOf('/') + 1);
             EventDelegate.Add(UnityHelper.GetButton(transform, path).onClick, delegate { ModuleManager.Show(module); });
+        }
+        foreach (string name in FLAGGED)
+        {
+            mFlags[name] = UnityHelper.GetObject(transform, "AnchorTop/SubNavigations/" + name + "/Flag");
         }
         mModel = ModelManager.GetModel<CityModel>();
         mModel.AddObserver("UpdateFlag", OnUpdateFlag);
@@ -43,7 +51,7 @@ public class CityController : Controller
     private void OnUpdateFlag(object data)
     {
         ASObject entry = (ASObject)data;
-        UnityHelper.GetObject(transform, "AnchorTop/SubNavigations/" + entry["name"] + "/Flag").SetActive((bool)entry["flag"]);
+        mFlags[(string)entry["name"]].SetActive((bool)entry["flag"]);
     }
 
     private void OnUpdateVisible(object data)

@@ -7,10 +7,14 @@ public class SevenDayTests
         + "\"endTime\": \"2026-12-19\", \"remainTime\": 3600, \"days\": 3}";
     private const string Claimed = "\"32,8\": {\"result\": 1, \"msg\": \"\"}";
     private const string Row = "SevenDay/Canvas/ScrollView/AccPayGiftItemRenderer";
+    private const string Entry = "City/AnchorTop/SubNavigations/";
 
     private static Harness Open(params string[] entries)
     {
-        return Harness.Open("SevenDay", "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries);
+        Harness game = Harness.Open(null, "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries);
+        game.Run(0.25f);
+        game.Click(Entry + "SevenDay");
+        return game;
     }
 
     [Fact]
@@ -23,6 +27,9 @@ public class SevenDayTests
             Assert.True(game.RunUntil(() => Harness.Label(Row + "1/Tittle") == "[00ff00]Log in today to receive"));
             Assert.Equal("[00ff00]Total Top-up100Yuan[ff0000] (30/100)", Harness.Label(Row + "0/Tittle"));
             Assert.False(Harness.Find(Row + "0/BtnReward").GetComponent<UIButton>().isEnabled);
+            // Opening the event clears its entry's flag in the City; the others keep theirs.
+            Assert.Null(Harness.Find(Entry + "SevenDay/Flag"));
+            Assert.NotNull(Harness.Find(Entry + "ServiceGift/Flag"));
         }
     }
 
@@ -81,7 +88,7 @@ public class SevenDayTests
         {
             game.Sees("Event Ended");
             Assert.Equal("Main", ModuleManager.Current.name);
-            Assert.Null(Harness.Find("City/AnchorTop/SubNavigations/SevenDay"));
+            Assert.Null(Harness.Find(Entry + "SevenDay"));
         }
     }
 }
