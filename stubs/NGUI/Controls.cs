@@ -194,7 +194,7 @@ public class UIInput : MonoBehaviour
         get { return mValue; }
         set
         {
-            string text = value ?? "";
+            string text = value != null ? value : "";
             if (mValue == text)
             {
                 return;
