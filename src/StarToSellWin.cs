@@ -2,9 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Batch selection of a sell list by star (quality): one "StarBtnItemRenderer" per star 1-3 in
-/// "Stars"; "Confirm" ticks (priceValue) exactly the equipment of the chosen stars and hands the
-/// list to the callback; "Cancel" closes.
+/// Ticks the equipment of the chosen stars (1-3) in a sell list and hands the list to the callback.
 /// </summary>
 public class StarToSellWin : UIScriptBehaviour
 {
@@ -33,7 +31,7 @@ public class StarToSellWin : UIScriptBehaviour
         stars.ItemRenderer = AssetManager.LoadAtCommon("StarBtnItemRenderer");
         stars.DataProvider = mStars;
         EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, OnConfirm);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Cancel").onClick, () => PopupManager.RemovePopup(gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Cancel").onClick, delegate { PopupManager.RemovePopup(gameObject); });
         base.Start();
     }
 

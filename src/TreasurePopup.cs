@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The detail of a treasure (Data: TreasureValue): "Name", "Level", "Attribute", "Info", and one
-/// button "Buttons/NAME" for each NAME of "A|B". A button closes the popup and hands the callback
-/// its action: "TreasureStrengthen" and "TreasureRefine" for Strengthen and Refine, else the name.
+/// The detail of a treasure with a button per name; a button closes it and hands the callback its
+/// action ("TreasureStrengthen", "TreasureRefine", else the name).
 /// </summary>
 public class TreasurePopup : UIScriptBehaviour
 {
@@ -23,7 +22,7 @@ public class TreasurePopup : UIScriptBehaviour
         foreach (string name in buttons.Split('|'))
         {
             string action = name == "Strengthen" || name == "Refine" ? "Treasure" + name : name;
-            EventDelegate.Add(UnityHelper.GetButton(go, "Buttons/" + name).onClick, () => popup.OnClick(action));
+            EventDelegate.Add(UnityHelper.GetButton(go, "Buttons/" + name).onClick, delegate { popup.OnClick(action); });
         }
         popup.Data = treasure;
     }
