@@ -1,6 +1,7 @@
 // Inferno Challenge protocol (module 33; the hell store holds 33,10 to 33,12):
 //   33,1 open         request {}           reply {actionResult} + the stage (below)
-//   33,2 rank         request {}           reply {actionResult, hell_list [...], self_order (0: not ranked)}
+//   33,2 rank         request {}           reply {actionResult, hell_list [{order, nickname, level, floor, total_star}],
+//                                           self_order (0: not ranked)}
 //   33,3 add buff     request {cstar}      reply {actionResult} + the stage
 //   33,4 choose       request {type_id}    reply {actionResult} + the stage
 // The stage: floor, total_star, consume_star, property [{type, value}],

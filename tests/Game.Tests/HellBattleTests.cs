@@ -150,13 +150,15 @@ public class HellBattleTests
     [InlineData(0, "Your Rankings：Not ranked")]
     public void TheRankViewShowsThePlayersPlace(int order, string text)
     {
-        string rank = "{" + Ok + ", \"hell_list\": [{}, {}], \"self_order\": " + order + "}";
+        string rank = "{" + Ok + ", \"hell_list\": [{}, {\"order\": 2, \"nickname\": \"Cao Ren\", \"level\": 30, \"floor\": 12, \"total_star\": 35}], \"self_order\": " + order + "}";
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,2\": " + rank))
         {
             game.Click("HellBattle/BtnRank");
             Assert.True(game.Received("<- 33,2 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("HellBattle/Rank/Popup/LabelName") == text));
-            Assert.NotNull(Harness.Find("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1"));
+            Assert.Equal("Cao Ren", Harness.Label("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1/Name"));
+            Assert.Equal("12", Harness.Label("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1/Floor"));
+            Assert.Equal("35", Harness.Label("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1/Star"));
         }
     }
 
