@@ -127,10 +127,15 @@ public class FightingTests
     [Fact]
     public void TappingAFighterShowsHisLineUp()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1)))
+        string lineup = "\"11,2\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"nickname\": \"Zhang Fei\", \"heroes\": [{\"hero_id\": 1001, \"level\": 28}]}";
+        using (Harness game = Open("\"34,1\": " + Day(1), lineup))
         {
             game.Click(Page + "FightingInfo/Right/RightHead/Icon");
-            Assert.True(Harness.Shows("Player 2002"));
+            Assert.True(game.Received("<- 11,2 {\"user_id\":2002}"));
+            game.Sees("Guan Yu Lv.28");
+            Assert.Equal("Zhang Fei", Harness.Label("CheckFormationPopup(Clone)/Name"));
+            game.Click("CheckFormationPopup(Clone)/Close");
+            Assert.Null(Harness.Find("CheckFormationPopup(Clone)"));
         }
     }
 

@@ -162,7 +162,7 @@ public class LockDemonTowerTests
             Assert.Equal("Not ranked", Harness.Label(Tower + "RankController(Clone)/Background/MineRankSprite/Label"));
             Assert.Equal("1Floor", Harness.Label(Tower + "RankController(Clone)/Background/ProgressLabel/Label"));
             game.Click(row + "Head/Icon");
-            Assert.True(Harness.Shows("Player 2001"));
+            Assert.True(game.Received("<- 11,2 {\"user_id\":2001}"));
         }
     }
 
