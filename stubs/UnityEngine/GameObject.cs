@@ -190,7 +190,14 @@ namespace UnityEngine
             {
                 return found[0];
             }
-            return mPlaceholder && CanAdd(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
+            return mPlaceholder && CanAdd(typeof(T)) ? (T)(object)ChildFor(typeof(T)).GetComponent(typeof(T)) : default(T);
+        }
+
+        // A component missing under a placeholder is on a child named after its type ("ListContent").
+        private GameObject ChildFor(Type type)
+        {
+            string name = type.Name.StartsWith("UI") ? type.Name.Substring(2) : type.Name;
+            return mTransform.Find(name).gameObject;
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -383,11 +390,30 @@ namespace UnityEngine
                     {
                         return null;
                     }
+                    next = OtherCase(cur, part);
+                }
+                if (next == null)
+                {
                     next = GameObject.AddPlaceholder(cur, part).transform;
                 }
                 cur = next;
             }
             return cur;
+        }
+
+        // In a placeholder a child made for a field ("scrollView") answers to "ScrollView" too.
+        private static Transform OtherCase(Transform parent, string name)
+        {
+            string first = name.Substring(0, 1);
+            string other = (first == first.ToUpperInvariant() ? first.ToLowerInvariant() : first.ToUpperInvariant()) + name.Substring(1);
+            foreach (Transform child in parent.mChildren)
+            {
+                if (child.name == other)
+                {
+                    return child;
+                }
+            }
+            return null;
         }
     }
 }

@@ -37,7 +37,7 @@ public class ActivityTests
         using (Harness game = Open("ShareBliss", Milestones("2,1,0"), "\"24,26\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
             Assert.True(game.Received("<- 24,25 {}"));
-            string row = "ShareBliss/Reward/ShareBlissRewardItemRenderer0/";
+            string row = "ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Title") == "Share with 50 friends"));
             Assert.Equal("[00FF00]60/50[-]", Harness.Label(row + "Progress"));
             Assert.Equal("[00ff00]50[532e2e] to receive", Harness.Label(row + "Condition"));
@@ -54,11 +54,11 @@ public class ActivityTests
     {
         using (Harness game = Open("ShareBliss", Milestones("2,0,1")))
         {
-            Assert.True(game.RunUntil(() => Harness.Find("ShareBliss/Reward/ShareBlissRewardItemRenderer2") != null));
-            Assert.Equal("Share with 200 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer0/Title"));
-            Assert.Equal("Share with 50 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer1/Title"));
-            Assert.Equal("NotReach", Harness.Find("ShareBliss/Reward/ShareBlissRewardItemRenderer1/NoReach").GetComponent<UISprite>().spriteName);
-            Assert.Equal("Share with 10 friends", Harness.Label("ShareBliss/Reward/ShareBlissRewardItemRenderer2/Title"));
+            Assert.True(game.RunUntil(() => Harness.Find("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer2") != null));
+            Assert.Equal("Share with 200 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer0/Title"));
+            Assert.Equal("Share with 50 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer1/Title"));
+            Assert.Equal("NotReach", Harness.Find("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer1/NoReach").GetComponent<UISprite>().spriteName);
+            Assert.Equal("Share with 10 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer2/Title"));
         }
     }
 
@@ -74,7 +74,7 @@ public class ActivityTests
         using (Harness game = Open("SundriesShop", "\"24,30\": " + Bundles(2), "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
             Assert.True(game.Received("<- 24,30 {}"));
-            string row = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/";
+            string row = "SundriesShop/Goods/ListContent/SundriesShopGoodItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]2/3"));
             Assert.Equal("[00ff00]12-12 to 12-19", Harness.Label("SundriesShop/ActivityTime/Time"));
             game.Click(row + "Change");
@@ -89,7 +89,7 @@ public class ActivityTests
     {
         using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": []}"))
         {
-            string change = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/Change";
+            string change = "SundriesShop/Goods/ListContent/SundriesShopGoodItemRenderer0/Change";
             Assert.True(game.RunUntil(() => Harness.Find(change) != null && Enabled(change)));
             game.Click(change);
             Assert.True(game.RunUntil(() => game.Count("<- 24,30") == 2));
@@ -116,7 +116,7 @@ public class ActivityTests
         {
             Assert.True(game.Received("<- 24,5 {}"));
             Assert.True(game.Received("<- 24,27 {}"));
-            string row = Gifts + "PnlReward/ServiceGiftItemRenderer1/LevleGiftItemRenderer(Clone)/";
+            string row = Gifts + "PnlReward/ListContent/ServiceGiftItemRenderer1/LevleGiftItemRenderer(Clone)/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Tittle") == "Log in2 Day(s)"));
             Assert.Equal("Log in every day to receive rewards.", Harness.Label(Gifts + "Label"));
             game.Click(row + "BtnReward");
@@ -134,7 +134,7 @@ public class ActivityTests
         using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
         {
             game.Click(Gifts + "BtnSpecial");
-            string row = Gifts + "PnlReward/NewServiceGiftItemRenderer";
+            string row = Gifts + "PnlReward/ListContent/NewServiceGiftItemRenderer";
             Assert.True(game.RunUntil(() => Harness.Label(row + "1/LevleGiftItemRenderer(Clone)/BtnReward/Label") == "Top-up"));
             game.Click(row + "1/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.Equal("Top-up", Harness.Label("RechargePopup(Clone)/Title"));
@@ -156,7 +156,7 @@ public class ActivityTests
         using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(flag)))
         {
             game.Click(Gifts + "BtnSpecial");
-            string button = Gifts + "PnlReward/NewServiceGiftItemRenderer0/LevleGiftItemRenderer(Clone)/BtnReward";
+            string button = Gifts + "PnlReward/ListContent/NewServiceGiftItemRenderer0/LevleGiftItemRenderer(Clone)/BtnReward";
             Assert.True(game.RunUntil(() => Harness.Label(button + "/Label") == text));
             Assert.Equal(enabled, Enabled(button));
         }
@@ -172,14 +172,14 @@ public class ActivityTests
             game.Click("LuxuryDraw/BtnReward");
             string button = "LuxuryDraw/RewardPopup/Canvas/BtnReward";
             Assert.True(game.RunUntil(() => Harness.Find(button) != null && Enabled(button)));
-            Assert.Equal("Receive", Harness.Label(button));
+            Assert.Equal("Receive", Harness.Label(button + "/Label"));
             game.Click(button);
             Assert.True(game.Received("<- 24,35 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
             Assert.True(game.RunUntil(() => game.Count("<- 24,34") == 2));
             game.Run(0.5f);
             game.Click("LuxuryDraw/BtnReward");
-            Assert.Equal("Received.", Harness.Label(button));
+            Assert.Equal("Received.", Harness.Label(button + "/Label"));
             Assert.False(Enabled(button));
         }
     }

@@ -66,7 +66,7 @@ public class ArmyGroupTests
         }
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"family_id\": " + family + ", \"family_place\": " + place + "}}";
         Harness game = Harness.Open("ArmyGroup", player, all.ToArray());
-        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
+        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ListContent/ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
         return game;
     }
 
@@ -97,8 +97,8 @@ public class ArmyGroupTests
         using (Harness game = Open(0, 0, "\"9,1\": " + Reply("\"ctime\": 100, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}]")))
         {
             Assert.True(game.Received("<- 9,1 {\"page\":1}"));
-            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
-            Assert.Equal("12/30", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Num"));
+            Assert.Equal("Peach Garden", Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/Name"));
+            Assert.Equal("12/30", Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/Num"));
             Assert.Equal("Cooldown:\n00:01:40", Harness.Label(List + "TimeLabel"));
             Assert.NotNull(Harness.Find(List + "createFamilyBtn"));
         }
@@ -109,11 +109,11 @@ public class ArmyGroupTests
     {
         using (Harness game = Open(0, 0, "\"9,1\": [" + Faction["9,1"] + ", " + Faction["9,2"] + "]"))
         {
-            game.Click(List + "ArmyGroupItemRenderer1/More");
+            game.Click(List + "ListContent/ArmyGroupItemRenderer1/More");
             Assert.True(game.Received("<- 9,1 {\"page\":2}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer1/Info/Name") == "Wei Court"));
-            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
-            Assert.NotNull(Harness.Find(List + "ArmyGroupItemRenderer2/More"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ListContent/ArmyGroupItemRenderer1/Info/Name") == "Wei Court"));
+            Assert.Equal("Peach Garden", Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/Name"));
+            Assert.NotNull(Harness.Find(List + "ListContent/ArmyGroupItemRenderer2/More"));
         }
     }
 
@@ -122,12 +122,12 @@ public class ArmyGroupTests
     {
         using (Harness game = Open(0, 0))
         {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            game.Click(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn");
             Assert.True(game.Received("<- 9,3 {\"family_id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Cancel"));
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Cancel"));
+            game.Click(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn");
             Assert.True(game.Received("<- 9,4 {\"family_id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Apply"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Apply"));
         }
     }
 
@@ -136,7 +136,7 @@ public class ArmyGroupTests
     {
         using (Harness game = Open(0, 0, "\"9,3 push\": " + Push(1)))
         {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            game.Click(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn");
             Assert.True(game.Received("<- 9,5 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(Main + "Name") == "Peach Garden"));
             Assert.Null(Harness.Find(List));
@@ -154,7 +154,7 @@ public class ArmyGroupTests
             game.Type(List + "input", "Wei");
             game.Click(List + "searchBtn");
             Assert.True(game.Received("<- 9,2 {\"name\":\"Wei\"}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name") == "Wei Court"));
+            Assert.True(game.RunUntil(() => Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/Name") == "Wei Court"));
         }
     }
 
@@ -175,7 +175,7 @@ public class ArmyGroupTests
         using (Harness game = Open(1, 0))
         {
             game.Click(Main + "Open_family_list");
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupListItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ListContent/ArmyGroupListItemRenderer0") != null));
             Assert.Null(Harness.Find(List + "createFamilyBtn"));
             int opened = game.Count("<- 9,5");
             game.Click(List + "returnBtn");
@@ -258,7 +258,7 @@ public class ArmyGroupTests
             Assert.True(Harness.Shows(question));
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received("<- 9,7 {}"));
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ListContent/ArmyGroupItemRenderer0") != null));
             game.Run(0.25f);
             Assert.False(Harness.Shows("You are remove from the faction."));
         }
@@ -271,7 +271,7 @@ public class ArmyGroupTests
         {
             game.Click(Main + "Dynamic");
             game.Sees("You are remove from the faction.");
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ListContent/ArmyGroupItemRenderer0") != null));
         }
     }
 
@@ -558,9 +558,9 @@ public class ArmyGroupTests
     {
         using (Harness game = Open(0, 0, "\"9,3\": {\"actionResult\": {\"result\": 0, \"msg\": \"The faction is full\"}}"))
         {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            game.Click(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn");
             game.Sees("The faction is full");
-            Assert.Equal("Apply", Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label"));
+            Assert.Equal("Apply", Harness.Label(List + "ListContent/ArmyGroupItemRenderer0/Info/ApplyBtn/Label"));
         }
     }
 }

@@ -13,7 +13,7 @@ public class BagTests
     private const string Items = "[{\"etid\": 1, \"item_id\": 12093, \"num\": 600}, {\"etid\": 2, \"item_id\": 10001, \"num\": 5}, "
         + "{\"etid\": 3, \"item_id\": 10002, \"num\": 1}, {\"etid\": 4, \"item_id\": 10003, \"num\": 1}, "
         + "{\"etid\": 5, \"item_id\": 10004, \"num\": 1}, {\"etid\": 6, \"item_id\": 10005, \"num\": 1}]";
-    private const string List = "Bag/ListPanel/";
+    private const string List = "Bag/ListPanel/ListContent/";
 
     private static Harness OpenAs(string user, string items, params string[] entries)
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 public class EquipTests
 {
-    private const string List = "Equip/ScrollView/";
+    private const string List = "Equip/ScrollView/ListContent/";
     private const string Sell = "Equip/SellItemWin/";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
 
@@ -38,11 +38,11 @@ public class EquipTests
     // The sell row showing NAME.
     private static string SellRow(string name)
     {
-        for (int i = 0; Harness.Find(Sell + "panel/EquipSellItemRenderer" + i) != null; i++)
+        for (int i = 0; Harness.Find(Sell + "panel/ListContent/EquipSellItemRenderer" + i) != null; i++)
         {
-            if (Harness.Label(Sell + "panel/EquipSellItemRenderer" + i + "/Name") == name)
+            if (Harness.Label(Sell + "panel/ListContent/EquipSellItemRenderer" + i + "/Name") == name)
             {
-                return Sell + "panel/EquipSellItemRenderer" + i + "/";
+                return Sell + "panel/ListContent/EquipSellItemRenderer" + i + "/";
             }
         }
         return null;
@@ -58,7 +58,7 @@ public class EquipTests
     {
         using (Harness game = Open(null, Player()))
         {
-            Assert.Equal("Carry:[00CC00]5/60", Harness.Label("Equip/PlaidNumPanel"));
+            Assert.Equal("Carry:[00CC00]5/60", Harness.Label("Equip/PlaidNumPanel/Label"));
             Assert.Equal("Iron Sword", Harness.Label(Row(0) + "Name"));
             Assert.Equal("@Liu Bei", Harness.Label(Row(0) + "SetupTips"));
             Assert.Null(Harness.Find(Row(1) + "SetupTips"));
@@ -158,7 +158,7 @@ public class EquipTests
             Assert.True(Harness.Shows("Need to spend 75 Ingot buying  5  bag"));
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received("<- 3,8 {\"bid\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label("Equip/PlaidNumPanel") == "Carry:[00CC00]5/65"));
+            Assert.True(game.RunUntil(() => Harness.Label("Equip/PlaidNumPanel/Label") == "Carry:[00CC00]5/65"));
             Assert.True(Harness.Shows("Expanded successfully"));
         }
     }
@@ -227,7 +227,7 @@ public class EquipTests
             Assert.True(Harness.Shows("Sold successfully"));
             Assert.Equal("0 0", Totals());
             game.Click(Sell + "returnBtn");
-            Assert.Equal("Carry:[00CC00]4/60", Harness.Label("Equip/PlaidNumPanel"));
+            Assert.Equal("Carry:[00CC00]4/60", Harness.Label("Equip/PlaidNumPanel/Label"));
         }
     }
 

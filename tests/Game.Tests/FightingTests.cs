@@ -52,8 +52,8 @@ public class FightingTests
             Assert.Equal("[ffff00]Today’s wins：[00ff00]2[ffff00] Battle", Harness.Label(Page + "FightingMain/Background/TodayWinLabel"));
             Assert.Equal("Zhang Fei", Harness.Label(Page + "FightingInfo/Right/RightHead/Name/NameLabel"));
             Assert.Equal("Extra Bonus：+5%HP", Harness.Label(Page + "FightingInfo/Left/LeftAddLabel"));
-            Assert.Equal("[00ff18]3 wins：", Harness.Label(Page + "FightingReward/ScrollView/FightingBoxItemRenderer1/WinLabel"));
-            Assert.Equal("[f0ff00]x30", Harness.Label(Page + "FightingReward/ScrollView/FightingBoxItemRenderer1/WinLabel/Reward2/Label"));
+            Assert.Equal("[00ff18]3 wins：", Harness.Label(Page + "FightingReward/ScrollView/ListContent/FightingBoxItemRenderer1/WinLabel"));
+            Assert.Equal("[f0ff00]x30", Harness.Label(Page + "FightingReward/ScrollView/ListContent/FightingBoxItemRenderer1/WinLabel/Reward2/Label"));
         }
     }
 

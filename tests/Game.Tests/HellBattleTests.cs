@@ -139,7 +139,7 @@ public class HellBattleTests
             Assert.Equal("3", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer0/Star/Label"));
             Assert.Equal("9", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/Star/Label"));
             Assert.Equal("Iron Sword", Harness.Label("HellBattle/Reward/Tiers/HellBattleRewardItemRenderer1/RewardList/Grid/#0/GoodName"));
-            Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/#0/num"));
+            Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/Grid/#0/num"));
             game.Click("HellBattle/Reward/Canvas/BtnReturn");
             Assert.Null(Harness.Find("HellBattle/Reward"));
         }
@@ -156,7 +156,7 @@ public class HellBattleTests
             game.Click("HellBattle/BtnRank");
             Assert.True(game.Received("<- 33,2 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("HellBattle/Rank/Popup/LabelName") == text));
-            Assert.NotNull(Harness.Find("HellBattle/Rank/Popup/ScrollView/HellBattleRankItemRenderer1"));
+            Assert.NotNull(Harness.Find("HellBattle/Rank/Popup/ScrollView/ListContent/HellBattleRankItemRenderer1"));
         }
     }
 

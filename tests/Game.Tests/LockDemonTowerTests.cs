@@ -156,7 +156,7 @@ public class LockDemonTowerTests
         {
             game.Click(Tower + "ranking");
             Assert.True(game.Received("<- 8,5 {}"));
-            string row = Tower + "RankController(Clone)/ScrollView/RankItemRenderer0/";
+            string row = Tower + "RankController(Clone)/ScrollView/ListContent/RankItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "UserInfo/Name") == "[ff6600]Cao Cao"));
             Assert.Equal("3 Floor", Harness.Label(row + "ProgressInfo/ProgressLabel/Label"));
             Assert.Equal("Not ranked", Harness.Label(Tower + "RankController(Clone)/Background/MineRankSprite/Label"));

@@ -6,7 +6,7 @@ public class SevenDayTests
     private const string Rows = "\"32,7\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"info\": [{\"id\": 2, \"num\": 30, \"finish\": 0}, {\"id\": 1, \"num\": 0, \"finish\": 1}], "
         + "\"endTime\": \"2026-12-19\", \"remainTime\": 3600, \"days\": 3}";
     private const string Claimed = "\"32,8\": {\"result\": 1, \"msg\": \"\"}";
-    private const string Row = "SevenDay/Canvas/ScrollView/AccPayGiftItemRenderer";
+    private const string Row = "SevenDay/Canvas/ScrollView/ListContent/AccPayGiftItemRenderer";
 
     private static Harness Open(params string[] entries)
     {
