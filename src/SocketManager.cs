@@ -7,10 +7,8 @@ using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// TCP client for the game's server. Frames both ways are a 4-byte big-endian length and a UTF-8
-/// JSON object {"module":m,"cmd":c,"data":{...}}. Replies are read on a background thread and
-/// handed to the callbacks of their (module, cmd) on the main thread, in the driver's Update,
-/// together with the request they answer.
+/// TCP client of the game's server: frames are a 4-byte big-endian length and a JSON object; replies
+/// reach their (module, cmd) callbacks on the main thread with the request they answer.
 /// </summary>
 public class SocketManager
 {
@@ -74,7 +72,7 @@ public class SocketManager
             mStream = null;
             mConnected = false;
         }
-        Thread thread = new Thread(() => Run(client, host, port));
+        Thread thread = new Thread(delegate () { Run(client, host, port); });
         thread.IsBackground = true;
         thread.Start();
     }
@@ -104,7 +102,11 @@ public class SocketManager
     public void PushMessage(int module, int command, ASObject args)
     {
         EnsureDriver();
-        ASObject request = args ?? new ASObject();
+        ASObject request = args;
+        if (request == null)
+        {
+            request = new ASObject();
+        }
         Queue<ASObject> pending;
         if (!mRequests.TryGetValue(Key(module, command), out pending))
         {
@@ -321,7 +323,11 @@ public class SocketManager
             {
                 request = pending.Dequeue();
             }
-            ASObject response = data as ASObject ?? new ASObject();
+            ASObject response = data as ASObject;
+            if (response == null)
+            {
+                response = new ASObject();
+            }
             Type type;
             if (mProtocols.TryGetValue(key, out type))
             {
@@ -331,9 +337,13 @@ public class SocketManager
             List<SocketCallback> list;
             if (mCallbacks.TryGetValue(key, out list))
             {
+                if (request == null)
+                {
+                    request = new ASObject();
+                }
                 foreach (SocketCallback callback in list.ToArray())
                 {
-                    callback(response, request ?? new ASObject());
+                    callback(response, request);
                 }
             }
         }
