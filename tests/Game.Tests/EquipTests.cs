@@ -96,7 +96,7 @@ public class EquipTests
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
             game.Sees(shown);
             game.Click("Equip/Menu/TabEquip");
-            Assert.Equal(carry, Harness.Label("Equip/PlaidNumPanel"));
+            Assert.Equal(carry, Harness.Label("Equip/PlaidNumPanel/Label"));
             game.Click("Equip/Menu/TabEquipChip");
             Assert.True(Harness.Shows(left));
         }
@@ -178,7 +178,7 @@ public class EquipTests
             Assert.True(Harness.Shows("Expanded successfully"));
             game.Click("Equip/Menu/SellBtn");
             game.Click(Sell + "returnBtn");
-            Assert.Equal("Carry:[00CC00]5/65", Harness.Label("Equip/PlaidNumPanel"));
+            Assert.Equal("Carry:[00CC00]5/65", Harness.Label("Equip/PlaidNumPanel/Label"));
         }
     }
 
@@ -253,7 +253,7 @@ public class EquipTests
     [Fact]
     public void SellingFragmentsSendsTheStacksAndTheirPushRemovesThem()
     {
-        string row = Sell + "panel/EquipFragmentSellItemRenderer";
+        string row = Sell + "panel/ListContent/EquipFragmentSellItemRenderer";
         string push = "\"3,5 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"equip_fragment\": [{\"etid\": 201, \"num\": 0}, {\"etid\": 202, \"num\": 0}]}}]";
         using (Harness game = Open("TabEquipChip", Player(), "\"3,5\": {\"result\": 1, \"msg\": \"\"}", push))
         {
@@ -267,7 +267,7 @@ public class EquipTests
             game.Click(Sell + "returnBtn");
             game.Click("Equip/Menu/TabEquip");
             game.Click("Equip/Menu/TabEquipChip");
-            Assert.Equal("Carry:[00CC00]0/50", Harness.Label("Equip/PlaidNumPanel"));
+            Assert.Equal("Carry:[00CC00]0/50", Harness.Label("Equip/PlaidNumPanel/Label"));
         }
     }
 
