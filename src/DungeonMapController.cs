@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The map of a story dungeon ("DungeonMap"): for each shown node a DungeonNodeDifficulty card per
-/// difficulty ("Nodes/Node<i>/<difficulty>"), the chapter's star boxes ("Reward/Box<i>"), "GoBack"
-/// and "Next" (the next chapter, once open). Fights, sweeps and boxes are DungeonModel's requests.
+/// The map of a story dungeon ("DungeonMap"): a CpointSprite per shown node ("Nodes/Node<i>") opening its
+/// difficulties ("DungeonFightSelect(Clone)/NodeFightSelect/<0..2>"), the star boxes ("Reward/CopperBox",
+/// "SilverBox", "GoldBox") opening their rewards ("DungeonBoxReward(Clone)"), "GoBack" and "Next".
 /// </summary>
 public class DungeonMapController : Controller
 {
@@ -11,24 +11,36 @@ public class DungeonMapController : Controller
     public EventHandler exitDungeonMapEventHandler;
     public VoidEventHandler onValidate;
 
+    private static string[] BOXES = new string[] { "CopperBox", "SilverBox", "GoldBox" };
+
     private FubenDungeonListVO mData;
     private DungeonModel mModel;
+    private GameObject mFightSelect;
+    private GameObject mBoxReward;
+    private int mNpcId;
     private int mBoxIndex;
 
     private void Awake()
     {
         mModel = ModelManager.GetModel<DungeonModel>();
         mModel.AddObserver("GetDungeonStarReward", OnStarReward);
-        mModel.AddObserver("QuickBattleRewardResult", OnRefresh);
+        mModel.AddObserver("QuickBattleRewardResult", OnQuickBattleReward);
+        mModel.AddObserver("DungeonFightExtraResult", OnFightExtraReward);
         mModel.AddObserver("DungeonTopupCleanResult", OnRefresh);
         UIEventListener.Get(UnityHelper.GetObject(transform, "GoBack")).onClick = OnGoBack;
         UIEventListener.Get(UnityHelper.GetObject(transform, "Next")).onClick = OnNext;
+        for (int i = 0; i < BOXES.Length; i++)
+        {
+            int index = i;
+            EventDelegate.Add(UnityHelper.GetButton(transform, "Reward/" + BOXES[i]).onClick, delegate { OnBox(index); });
+        }
     }
 
     protected override void OnDestroy()
     {
         mModel.RemoveObserver("GetDungeonStarReward", OnStarReward);
-        mModel.RemoveObserver("QuickBattleRewardResult", OnRefresh);
+        mModel.RemoveObserver("QuickBattleRewardResult", OnQuickBattleReward);
+        mModel.RemoveObserver("DungeonFightExtraResult", OnFightExtraReward);
         mModel.RemoveObserver("DungeonTopupCleanResult", OnRefresh);
     }
 
@@ -57,18 +69,23 @@ public class DungeonMapController : Controller
             DungeonNpcArmyInfoVO npc = mData.npc_info[i];
             if (npc.show == 1)
             {
-                ShowNode(nodes.Find("Node" + i), npc);
+                CpointSprite node = UnityHelper.Get<CpointSprite>(nodes, "Node" + i);
+                node.gameObject.SetActive(true);
+                UnityHelper.GetLabel(node, "Name").text = XmlModel.Get<XmlStronghold>(npc.npc_id).name;
+                UIEventListener.Get(node.gameObject).onClick = delegate { ShowFightSelect(npc.npc_id); };
             }
+        }
+        if (mFightSelect != null && mFightSelect.activeSelf)
+        {
+            ShowFightSelect(mNpcId);
         }
 
         string[] starLevel = xmlDungeon.star_level.Split(',');
         for (int i = 0; i < starLevel.Length; i++)
         {
-            int index = i;
-            GameObject box = UnityHelper.GetObject(transform, "Reward/Box" + i);
+            GameObject box = UnityHelper.GetObject(transform, "Reward/" + BOXES[i]);
             UnityHelper.GetLabel(box, "Label").text = starLevel[i];
             box.GetComponent<UIButton>().isEnabled = mData.change[i] == 1;
-            UIEventListener.Get(box).onClick = delegate { OnBox(index, int.Parse(starLevel[index])); };
         }
 
         FubenDungeonListVO next = mModel.GetDungeonData(xmlDungeon.next_dungeon);
@@ -81,11 +98,27 @@ public class DungeonMapController : Controller
     }
 
     // A difficulty is open once the one below it is beaten (degree is the best beaten).
-    private void ShowNode(Transform node, DungeonNpcArmyInfoVO npc)
+    private void ShowFightSelect(int npcId)
     {
-        XmlStronghold xmlNode = XmlModel.Get<XmlStronghold>(npc.npc_id);
-        node.gameObject.SetActive(true);
-        UnityHelper.GetLabel(node, "Name").text = xmlNode.name;
+        if (mFightSelect == null)
+        {
+            mFightSelect = Instantiate(AssetManager.LoadAtModule("DungeonFightSelect", "Dungeon")) as GameObject;
+            mFightSelect.transform.parent = transform;
+            mFightSelect.transform.localScale = Vector3.one;
+            UIEventListener.Get(UnityHelper.GetObject(mFightSelect, "Close")).onClick = OnCloseFightSelect;
+        }
+        mFightSelect.SetActive(true);
+        mNpcId = npcId;
+
+        DungeonNpcArmyInfoVO npc = null;
+        for (int i = 0; i < mData.npc_info.Length; i++)
+        {
+            if (mData.npc_info[i].npc_id == npcId)
+            {
+                npc = mData.npc_info[i];
+            }
+        }
+        XmlStronghold xmlNode = XmlModel.Get<XmlStronghold>(npcId);
         for (int difficulty = 1; difficulty <= 3; difficulty++)
         {
             NodeDifficultyData data = new NodeDifficultyData();
@@ -98,37 +131,121 @@ public class DungeonMapController : Controller
             data.isDisplay = true;
             data.fightCount = xmlNode.fight_times - npc.fight;
 
-            DungeonNodeDifficulty card = UnityHelper.Get<DungeonNodeDifficulty>(node, difficulty.ToString());
-            card.eventHandler = delegate(string type, object id) { OnCardEvent(npc.npc_id, type, (int)id); };
+            DungeonNodeDifficulty card = UnityHelper.Get<DungeonNodeDifficulty>(mFightSelect, "NodeFightSelect/" + (difficulty - 1));
+            card.eventHandler = OnCardEvent;
             card.Data = data;
             card.CommitData();
         }
     }
 
-    private void OnCardEvent(int npcId, string type, int difficulty)
+    private void OnCardEvent(string type, object difficulty)
     {
         if (type == "Common_Fight")
         {
-            mModel.DoChallengeNpc(difficulty, npcId);
+            mModel.DoChallengeNpc((int)difficulty, mNpcId);
         }
         else if (type == "MopUp")
         {
-            mModel.DoQuickBattle(difficulty, npcId);
+            mModel.DoQuickBattle((int)difficulty, mNpcId);
         }
     }
 
-    private void OnBox(int index, int stars)
+    private void OnCloseFightSelect(GameObject go)
     {
-        if (mData.change[index] == 1)
+        mFightSelect.SetActive(false);
+    }
+
+    // The box's rewards come from its column of the chapter's row; GetReward claims them.
+    private void OnBox(int index)
+    {
+        mBoxIndex = index;
+        if (mBoxReward == null)
         {
-            mBoxIndex = index;
-            mModel.DoGetStarReward(stars);
+            mBoxReward = Instantiate(AssetManager.LoadAtModule("DungeonBoxReward", "Dungeon")) as GameObject;
+            mBoxReward.transform.parent = transform;
+            mBoxReward.transform.localScale = Vector3.one;
+            UnityHelper.Get<UIListContent>(mBoxReward, "List").ItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
+            EventDelegate.Add(UnityHelper.GetButton(mBoxReward, "GetReward").onClick, OnGetReward);
+            UIEventListener.Get(UnityHelper.GetObject(mBoxReward, "Close")).onClick = OnCloseBoxReward;
         }
+        mBoxReward.SetActive(true);
+        mModel.OpenDungeonBoxReward(XmlModel.Get<XmlDungeon>(mData.dungeon_id).star_reward[index], index);
+        UnityHelper.Get<UIListContent>(mBoxReward, "List").DataProvider = ToGoods(mModel.mGeneralDungeonBoxReward);
+    }
+
+    private void OnGetReward()
+    {
+        string[] starLevel = XmlModel.Get<XmlDungeon>(mData.dungeon_id).star_level.Split(',');
+        mModel.DoGetStarReward(int.Parse(starLevel[mBoxIndex]));
+    }
+
+    private void OnCloseBoxReward(GameObject go)
+    {
+        mBoxReward.SetActive(false);
     }
 
     private void OnStarReward(object data)
     {
+        if (mBoxReward != null)
+        {
+            mBoxReward.SetActive(false);
+        }
         mModel.UpdateBoxRewardData(mBoxIndex, "GetBoxReward");
+    }
+
+    // A sweep's silver, soul and exp, then its items and lucky drops.
+    private void OnQuickBattleReward(object data)
+    {
+        ListCollection list = new ListCollection();
+        AddResource(list, 99901, mModel.mMopUpReward.silverNum);
+        AddResource(list, 99903, mModel.mMopUpReward.soulNum);
+        AddResource(list, 99911, mModel.mMopUpReward.expNum);
+        foreach (object item in ToGoods(mModel.mMopUpReward.itemList))
+        {
+            list.Add(item);
+        }
+        foreach (object item in ToGoods(mModel.mExtraReward))
+        {
+            list.Add(item);
+        }
+        RewardPopup.Show(list);
+        CommitData();
+    }
+
+    private void OnFightExtraReward(object data)
+    {
+        ListCollection list = ToGoods(mModel.mExtraReward);
+        if (list.Count > 0)
+        {
+            RewardPopup.Show(list);
+        }
+    }
+
+    private static void AddResource(ListCollection list, int id, int num)
+    {
+        if (num > 0)
+        {
+            ResourceValue res = new ResourceValue();
+            res.bid = 9;
+            res.id = id;
+            res.num = num;
+            list.Add(res.ToValueByBID());
+        }
+    }
+
+    private static ListCollection ToGoods(System.Collections.IList items)
+    {
+        ListCollection list = new ListCollection();
+        for (int i = 0; items != null && i < items.Count; i++)
+        {
+            ItemValue item = (ItemValue)items[i];
+            ResourceValue res = new ResourceValue();
+            res.bid = item.type;
+            res.id = item.id;
+            res.num = item.count;
+            list.Add(res.ToValueByBID());
+        }
+        return list;
     }
 
     private void OnRefresh(object data)
