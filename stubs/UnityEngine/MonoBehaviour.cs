@@ -67,13 +67,14 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             Behaviours.RemoveAll(b => b.mDestroyed);
-            // A behaviour that a Start adds starts in the same frame, before the Updates.
+            // A behaviour that a Start adds starts in the same frame, before the Updates; one already
+            // given to Destroy never starts.
             for (bool again = true; again;)
             {
                 again = false;
                 foreach (MonoBehaviour mb in Behaviours.ToArray())
                 {
-                    if (!mb.mStarted && Live(mb))
+                    if (!mb.mStarted && Live(mb) && !mDestroys.Contains(mb))
                     {
                         mb.mStarted = again = true;
                         if (Call(mb, "Start", null) is IEnumerator routine)

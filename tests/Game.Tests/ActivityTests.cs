@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class ActivityTests
@@ -136,7 +138,12 @@ public class ActivityTests
             game.Click(Gifts + "BtnSpecial");
             string row = Gifts + "PnlReward/NewServiceGiftItemRenderer";
             Assert.True(game.RunUntil(() => Harness.Label(row + "1/LevleGiftItemRenderer(Clone)/BtnReward/Label") == "Top-up"));
+            TextWriter error = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
             game.Click(row + "1/LevleGiftItemRenderer(Clone)/BtnReward");
+            Console.SetError(error);
+            Assert.DoesNotContain("Error", log.ToString());
             Assert.Equal("Top-up", Harness.Label("RechargePopup(Clone)/Title"));
             game.Click("RechargePopup(Clone)/BtnClose");
             Assert.True(game.RunUntil(() => game.Count("<- 24,27") == 3));
