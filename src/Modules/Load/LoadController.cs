@@ -321,11 +321,11 @@ namespace Modules.Load
             // again.
             mGlobalModel.RemoveObserver("Complete", OnLoadDataComplete);
             UserValue user = GlobalModel.GetUser();
+            GuideModel guideModel=ModelManager.GetModel<GuideModel>();
             //新手
             if (user.is_newer == 0 && user.step_point<=9000 && user.step_point>=9000)
             {
                 //创建新手功能 Guide
-                GuideModel guideModel=ModelManager.GetModel<GuideModel>();
                 guideModel.Step = user.step_point;
                 GameObject obj = AssetManager.LoadModule("Guide");
                 PopupManager.AddPopup(obj);
