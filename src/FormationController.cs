@@ -1,15 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The line-up screen. "Lineup" names the line-up heroes by place; the rows for the selected hero
-/// (FormationModel.selectHero) follow: "Heroes" (the partners, then the backup heroes), "Equips"
-/// and "Genuines" (what the selected hero wears, then the backup pieces) and "Dresses" (the
-/// backup dresses). A row's "LineupHero" takes a partner down, or puts a backup hero in the first
-/// free place of the line-up, else of the partners, else in the selected hero's place; "SetupEquip"
-/// and "SetupGenuine" take a worn piece off the selected hero or set a backup one on it (a genuine
-/// in its first free slot, else slot 1); "SetupDress" sets a dress on place 8; "CheckHero" and
-/// "ShowDress" show the details. "OneKeyEquip" and "OneKeyGenuine" equip the best pieces. Each
-/// reply rebuilds the screen from GlobalModel.
+/// The line-up screen: a head and a figure per line-up place. Picking a head selects its place,
+/// whose worn and backup pieces the rows list; picking a figure opens the backup heroes for it.
 /// </summary>
 public class FormationController : Controller
 {
@@ -17,38 +10,49 @@ public class FormationController : Controller
 
     private FormationModel mModel;
     private GlobalModel mGlobalModel;
-    private UILabel mLineup;
+    private ListCollection mLineup;
+    private UIListContent mHeads;
+    private UIListContent mBodies;
+    private UIGrid mBodyGrid;
+    private UICenterOnChild mCenter;
+    private GameObject mBackup;
     private UIListContent mHeroes;
     private UIListContent mEquips;
     private UIListContent mGenuines;
     private UIListContent mDresses;
-    private EquipDressValue mSetupDress;
 
     protected override void Start()
     {
         mModel = ModelManager.GetModel<FormationModel>();
         mGlobalModel = ModelManager.GetModel<GlobalModel>();
-        mLineup = UnityHelper.GetLabel(transform, "Lineup");
-        mHeroes = CreateList("Heroes", "FormationBackupHeroRenderer");
+        mHeads = CreateList("Lineup/HeadPanel/ScrollView/ListContent", "FormationHeadRenderer");
+        UnityHelper.Get<UIPanel>(transform, "Lineup/HeroPanel/HeroBody");
+        mBodyGrid = UnityHelper.Get<UIGrid>(transform, "Lineup/HeroPanel/HeroBody/Grid");
+        mBodyGrid.onReposition = CenterSelected;
+        mCenter = UnityHelper.Get<UICenterOnChild>(transform, "Lineup/HeroPanel/HeroBody/Grid");
+        mBodies = CreateList("Lineup/HeroPanel/HeroBody/Grid", "FormationBodyRenderer");
+        mBackup = UnityHelper.GetObject(transform, "Backup");
+        mBackup.SetActive(false);
+        mHeroes = CreateList("Backup/ScrollPanel/ListContent", "FormationBackupHeroRenderer");
         mEquips = CreateList("Equips", "FormationBackupEquipRenderer");
         mGenuines = CreateList("Genuines", "FormationBackupGenuineRenderer");
         mDresses = CreateList("Dresses", "DressBackupItemRenderer");
-        EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyEquip").onClick, () => mModel.DoOneSetEquip(mModel.selectHero.hpos));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyGenuine").onClick, () => mModel.DoOneSetGenuine(mModel.selectHero.hpos));
-        mModel.AddObserver("LineupHeroSucceed", OnUpdate);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyEquip").onClick, OnClickOneKeyEquip);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyGenuine").onClick, OnClickOneKeyGenuine);
+        mModel.AddObserver("LineupHeroSucceed", OnLineup);
         mModel.AddObserver("lineupPartnerSucceed", OnUpdate);
-        mModel.AddObserver("SetupItemSucceed", OnSetupItem);
+        mModel.AddObserver("SetupItemSucceed", OnUpdate);
         mModel.AddObserver("SetupGenuineSucceed", OnUpdate);
-        OnUpdate(null);
+        OnLineup(null);
     }
 
     protected override void OnDestroy()
     {
         if (mModel != null)
         {
-            mModel.RemoveObserver("LineupHeroSucceed", OnUpdate);
+            mModel.RemoveObserver("LineupHeroSucceed", OnLineup);
             mModel.RemoveObserver("lineupPartnerSucceed", OnUpdate);
-            mModel.RemoveObserver("SetupItemSucceed", OnSetupItem);
+            mModel.RemoveObserver("SetupItemSucceed", OnUpdate);
             mModel.RemoveObserver("SetupGenuineSucceed", OnUpdate);
         }
     }
@@ -61,22 +65,59 @@ public class FormationController : Controller
         return list;
     }
 
-    private void OnUpdate(object data)
+    private void OnClickOneKeyEquip()
     {
-        string names = string.Empty;
-        foreach (FormationItemValue place in mModel.GetLineupHeroes())
+        mModel.DoOneSetEquip(mModel.selectHero.hpos);
+    }
+
+    private void OnClickOneKeyGenuine()
+    {
+        mModel.DoOneSetGenuine(mModel.selectHero.hpos);
+    }
+
+    // The places are made anew; the place picked before stays picked.
+    private void OnLineup(object data)
+    {
+        int hpos = mModel.selectHero != null ? mModel.selectHero.hpos : 0;
+        mLineup = mModel.GetLineupHeroes();
+        mHeads.DataProvider = mLineup;
+        mBodies.DataProvider = new ListCollection(mLineup);
+        foreach (FormationItemValue place in mLineup)
         {
-            if (place.hero != null)
+            if (place.hpos == hpos)
             {
-                names += (names == string.Empty ? "" : "\n") + place.hpos + " " + place.hero.hero_name;
+                mModel.UpdateSelected(place);
             }
         }
-        mLineup.text = names;
+        mBodyGrid.repositionNow = true;
+        OnUpdate(null);
+    }
+
+    private void CenterSelected()
+    {
+        foreach (UIFormationBodyRenderer body in mBodyGrid.GetComponentsInChildren<UIFormationBodyRenderer>())
+        {
+            if (body.Data == mModel.selectHero)
+            {
+                mCenter.CenterOn(body.transform);
+            }
+        }
+    }
+
+    private void OnUpdate(object data)
+    {
         int hpos = mModel.selectHero.hpos;
         ListCollection heroes = new ListCollection(mGlobalModel.GetPartnerHeroes());
         heroes.AddRange(mModel.GetBackupHeroes());
         mHeroes.DataProvider = heroes;
-        ListCollection equips = new ListCollection(mGlobalModel.Equips.FindAll(v => v.hpos == hpos));
+        ListCollection equips = new ListCollection();
+        foreach (EquipValue equip in mGlobalModel.Equips)
+        {
+            if (equip.hpos == hpos)
+            {
+                equips.Add(equip);
+            }
+        }
         for (int minorType = 1; minorType <= 4; minorType++)
         {
             equips.AddRange(mModel.GetBackupEquips(hpos, minorType));
@@ -85,17 +126,20 @@ public class FormationController : Controller
         ListCollection genuines = new ListCollection(mGlobalModel.GetGenuinesByHPos(hpos));
         genuines.AddRange(mModel.GetBackupGenuines(hpos));
         mGenuines.DataProvider = genuines;
-        mDresses.DataProvider = new ListCollection(mGlobalModel.EquipDresses.FindAll(v => v.hpos != hpos));
+        ListCollection dresses = new ListCollection();
+        foreach (EquipDressValue dress in mGlobalModel.EquipDresses)
+        {
+            if (dress.hpos != hpos)
+            {
+                dresses.Add(dress);
+            }
+        }
+        mDresses.DataProvider = dresses;
     }
 
-    private void OnSetupItem(object succeeded)
+    // The backup panel pops up, then lists its heroes.
+    private void OnBackupShown()
     {
-        // The reply carries equipment and treasures only: a dress set is moved here.
-        if (mSetupDress != null && (bool)succeeded)
-        {
-            mSetupDress.hpos = mModel.selectHero.hpos;
-        }
-        mSetupDress = null;
         OnUpdate(null);
     }
 
@@ -104,6 +148,23 @@ public class FormationController : Controller
         int hpos = mModel.selectHero.hpos;
         switch (type)
         {
+            case "SelectHero":
+            case "ShowBackup":
+                FormationItemValue place = data as FormationItemValue;
+                if (place.isLock)
+                {
+                    break;
+                }
+                mModel.UpdateSelected(place);
+                mBodyGrid.repositionNow = true;
+                OnUpdate(null);
+                if (type == "ShowBackup")
+                {
+                    mBackup.SetActive(true);
+                    mBackup.transform.localScale = Vector3.zero;
+                    EventDelegate.Add(TweenScale.Begin(mBackup, 0.2f, Vector3.one).onFinished, OnBackupShown, true);
+                }
+                break;
             case "LineupHero":
                 HeroValue hero = data as HeroValue;
                 if (hero.hpos > 6)
@@ -111,8 +172,7 @@ public class FormationController : Controller
                     mModel.DoLineDownParner(hero.hpos, hero.htid);
                     break;
                 }
-                mModel.InitPartnerHeroItemData();
-                mModel.DoLineupHero(FirstFree(mModel.GetLineupHeroes(), FirstFree(mModel.GetPartnerHerosData(), hpos)), hero.htid);
+                mModel.DoLineupHero(hpos, hero.htid);
                 break;
             case "CheckHero":
                 HeroPopup.Show(data, "Back");
@@ -140,8 +200,7 @@ public class FormationController : Controller
                 mModel.DoSetupGenuine(hpos, genuine.etid, FirstFree(mModel.GetNowLineUpHeroGenuineData(), 1));
                 break;
             case "SetupDress":
-                mSetupDress = data as EquipDressValue;
-                mModel.DoSetupItem(hpos, mSetupDress.etid, DRESS_PLACE);
+                mModel.DoSetupItem(hpos, (data as EquipDressValue).etid, DRESS_PLACE);
                 break;
             case "ShowDress":
                 DressPopup.Show(data as EquipDressValue, DRESS_PLACE);

@@ -2,7 +2,7 @@
 // lists "direct", "treasure", "equip", "equip_fragment", "dress", "hero", "genuine",
 // "equip_collect", "treasure_collect", "daoheng_hero" (a missing list is empty).
 // (2,2) pushed by the server when the player's data changes: "user" (changed fields only),
-// "direct", "treasure" (changed entries; a count of 0 removes the entry).
+// "direct", "treasure" (changed entries; a count of 0 removes the entry), "dress" (a moved dress).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -82,6 +82,15 @@ public class GlobalModel : Model
             }
             NotifyAnObserver("UpdateTreasure", treasure);
         }
+        foreach (EquipDressValue value in GetList<EquipDressValue>(response, "dress"))
+        {
+            Update(EquipDresses, value, DressId);
+        }
+    }
+
+    private static int DressId(EquipDressValue value)
+    {
+        return value.etid;
     }
 
     private static List<T> GetList<T>(ASObject data, string key)

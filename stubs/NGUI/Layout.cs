@@ -178,38 +178,42 @@ public class UICenterOnChild : MonoBehaviour
         {
             return;
         }
-        Transform panelTrans = panel.transform;
-        Vector4 clip = panel.baseClipRegion;
-        Vector2 clipOffset = panel.clipOffset;
-        float centerX = clip.x + clipOffset.x;
-        float centerY = clip.y + clipOffset.y;
         Transform closest = null;
         float best = float.MaxValue;
-        Vector3 shift = Vector3.zero;
         foreach (Transform child in transform)
         {
-            if (!child.gameObject.activeSelf)
+            if (child.gameObject.activeSelf && Offset(panel, child).magnitude < best)
             {
-                continue;
-            }
-            Vector3 local = panelTrans.InverseTransformPoint(child.position);
-            Vector3 offset = new Vector3(local.x - centerX, local.y - centerY, 0f);
-            if (offset.magnitude < best)
-            {
-                best = offset.magnitude;
+                best = Offset(panel, child).magnitude;
                 closest = child;
-                shift = offset;
             }
         }
-        if (closest == null)
+        if (closest != null)
+        {
+            CenterOn(closest);
+        }
+    }
+
+    // Springs the panel above so that target sits in the centre of its clip.
+    public void CenterOn(Transform target)
+    {
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+        if (panel == null)
         {
             return;
         }
-        mCenteredObject = closest.gameObject;
-        SpringPanel.Begin(panel.gameObject, panelTrans.localPosition - shift, springStrength).onFinished = onFinished;
+        mCenteredObject = target.gameObject;
+        SpringPanel.Begin(panel.gameObject, panel.transform.localPosition - Offset(panel, target), springStrength).onFinished = onFinished;
         if (onCenter != null)
         {
             onCenter(mCenteredObject);
         }
+    }
+
+    private static Vector3 Offset(UIPanel panel, Transform child)
+    {
+        Vector3 local = panel.transform.InverseTransformPoint(child.position);
+        Vector4 clip = panel.baseClipRegion;
+        return new Vector3(local.x - clip.x - panel.clipOffset.x, local.y - clip.y - panel.clipOffset.y, 0f);
     }
 }

@@ -3,7 +3,8 @@ using Xunit;
 public class FormationTests
 {
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
-    private const string Heroes = "Formation/Heroes/FormationBackupHeroRenderer";
+    private const string Heroes = "Formation/Backup/ScrollPanel/ListContent/FormationBackupHeroRenderer";
+    private const string Bodies = "Formation/Lineup/HeroPanel/HeroBody/Grid/FormationBodyRenderer";
     private const string Equips = "Formation/Equips/FormationBackupEquipRenderer";
     private const string Genuines = "Formation/Genuines/FormationBackupGenuineRenderer";
 
@@ -29,17 +30,21 @@ public class FormationTests
     }
 
     [Fact]
-    public void PuttingABackupHeroInTheLineupTakesTheFirstFreePlace()
+    public void PickingAPlacesFigureListsTheBackupHeroesToPutInThatPlace()
     {
         using (Harness game = Open("\"2,5\": {" + Ok + ", \"heroinfo\": [" + Hero("Guan Yu", 2) + "]}"))
         {
-            Assert.Equal("1 Liu Bei", Harness.Label("Formation/Lineup"));
+            Assert.Equal("Liu Bei", Harness.Label(Bodies + "0/heroName"));
+            Assert.Null(Harness.Find(Heroes + "0"));
+            game.Click(Bodies + "1");
             Assert.Equal("Zhang Fei", Harness.Label(Heroes + "0/heroName"));
             Assert.Equal("Guan Yu", Harness.Label(Heroes + "1/heroName"));
             game.Click(Heroes + "1/lineup");
             Assert.True(game.Received("<- 2,5 {\"pos\":2,\"htid\":11}"));
-            Assert.True(game.RunUntil(() => Harness.Label("Formation/Lineup") == "1 Liu Bei\n2 Guan Yu"));
+            Assert.True(game.RunUntil(() => Harness.Label(Bodies + "1/heroName") == "Guan Yu"));
             Assert.Null(Harness.Find(Heroes + "1"));
+            game.Click("Formation/OneKeyEquip");
+            Assert.True(game.Received("<- 3,19 {\"pos\":2}"));
         }
     }
 
@@ -48,6 +53,7 @@ public class FormationTests
     {
         using (Harness game = Open("\"2,7\": {" + Ok + ", \"heroinfo\": [" + Hero("Zhang Fei", 0) + "]}"))
         {
+            game.Click(Bodies + "0");
             game.Click(Heroes + "0/lineup");
             Assert.True(game.Received("<- 2,7 {\"pos\":7,\"htid\":12}"));
             Assert.True(game.RunUntil(() => Harness.Label(Heroes + "1/heroName") == "Zhang Fei"));
@@ -101,7 +107,8 @@ public class FormationTests
     [Fact]
     public void ADressRowShowsItsStatsAndIsSetOnTheSelectedHero()
     {
-        using (Harness game = Open("\"3,17\": {" + Ok + ", \"itemvo\": [], \"treasurevo\": []}"))
+        using (Harness game = Open("\"3,17\": {" + Ok + ", \"itemvo\": [], \"treasurevo\": []}",
+            "\"3,17 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"dress\": [{\"etid\": 301, \"item_id\": 8001, \"hpos\": 1}]}}]"))
         {
             string row = "Formation/Dresses/DressBackupItemRenderer0/";
             Assert.Equal("HP: +240\nAttack: +24\nDEF: +12", Harness.Label(row + "Attribute/Label1"));
@@ -111,7 +118,9 @@ public class FormationTests
             game.Click("DressPopup(Clone)/Back");
             game.Click(row + "Setup");
             Assert.True(game.Received("<- 3,17 {\"pos\":1,\"etid\":301,\"minor_type\":8}"));
-            Assert.True(game.RunUntil(() => Harness.Find(row) == null));
+            Assert.True(game.RunUntil(() => ModelManager.GetModel<GlobalModel>().EquipDresses[0].hpos == 1));
+            game.Click("Formation/Lineup/HeadPanel/ScrollView/ListContent/FormationHeadRenderer0");
+            Assert.Null(Harness.Find(row));
         }
     }
 }
