@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Picks the goods to recast: the player's free heroes, equipment, treasures or dresses (those no
-/// hero wears), one kind at a time ("Tabs/Hero", "Tabs/Equip", "Tabs/Treasure", "Tabs/Fashions"),
-/// in "List". A tap hands the kind and the chosen goods back to the asker and closes the picker.
+/// Picks the goods to recast, one kind at a time (heroes, or equipment, treasures, dresses no hero
+/// wears); a tap hands the kind and the goods to the asker and closes the picker.
 /// </summary>
 public class DragonSelectController : Controller
 {
@@ -56,13 +55,34 @@ public class DragonSelectController : Controller
                 goods = model.GetBackupHeroes();
                 break;
             case MajorType.EQUIP:
-                goods = model.Equips.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (EquipValue equip in model.Equips)
+                {
+                    if (equip.hpos == 0)
+                    {
+                        goods.Add(equip);
+                    }
+                }
                 break;
             case MajorType.TREASURE:
-                goods = model.Treasures.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (TreasureValue treasure in model.Treasures)
+                {
+                    if (treasure.hpos == 0)
+                    {
+                        goods.Add(treasure);
+                    }
+                }
                 break;
             case MajorType.FASHIONS:
-                goods = model.EquipDresses.FindAll(v => v.hpos == 0);
+                goods = new ArrayList();
+                foreach (EquipDressValue dress in model.EquipDresses)
+                {
+                    if (dress.hpos == 0)
+                    {
+                        goods.Add(dress);
+                    }
+                }
                 break;
         }
         mList.DataProvider = new ListCollection(goods);
@@ -80,7 +100,9 @@ public class DragonSelectController : Controller
             equip.copy(data);
             data = equip;
         }
-        mCallback(mType, mMajorType, new ArrayList { data });
+        ArrayList goods = new ArrayList();
+        goods.Add(data);
+        mCallback(mType, mMajorType, goods);
         Close();
     }
 

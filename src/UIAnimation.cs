@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// A frame animation on the UISprite of its object: the atlas sprites whose names start with
-/// namePrefix, in name order, framerate frames a second. It plays from the start; at the end it
-/// loops, or stops, calls onFinished and, with destroyOnFinish, removes its object.
+/// A frame animation on its UISprite: the atlas sprites named namePrefix..., in name order; at the
+/// end it loops, or stops and calls onFinished (removing its object with destroyOnFinish).
 /// </summary>
 public class UIAnimation : MonoBehaviour
 {
@@ -95,9 +93,6 @@ public class UIAnimation : MonoBehaviour
         mPlaying = true;
     }
 
-    /// <summary>
-    /// Plays again from the first frame.
-    /// </summary>
     public void ResetToBeginning()
     {
         mFrame = 0;
@@ -142,7 +137,9 @@ public class UIAnimation : MonoBehaviour
                 // Without frames (missing art) the frames that events wait for pass at once.
                 if (mFrames.Count == 0)
                 {
-                    foreach (int frame in mEvents.Keys.OrderBy(f => f).ToList())
+                    List<int> frames = new List<int>(mEvents.Keys);
+                    frames.Sort();
+                    foreach (int frame in frames)
                     {
                         mEvents[frame]();
                     }
