@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A message box popup from the "Alert" prefab (Common): "Title", "Message", and the buttons
-/// "Buttons/Yes" (for AlertType.OK or YES) and "Buttons/No" (CANCEL or NO). A button closes it
-/// and hands onClose CloseAlertType.OK (Yes) or CANCLE (No).
+/// A message box with the buttons "Buttons/Yes" (OK or YES) and "Buttons/No" (CANCEL or NO); a
+/// button closes it and hands onClose CloseAlertType.OK or CANCLE.
 /// </summary>
 public class Alert : MonoBehaviour
 {
@@ -32,7 +31,7 @@ public class Alert : MonoBehaviour
         UIButton button = UnityHelper.GetButton(this, path);
         button.gameObject.SetActive(shown != 0);
         UnityHelper.GetLabel(button, "Label").text = label;
-        EventDelegate.Add(button.onClick, () => Close((uint)detail));
+        EventDelegate.Add(button.onClick, delegate { Close((uint)detail); });
     }
 
     private void Close(uint detail)
@@ -55,7 +54,7 @@ public static class LabelAlert
         GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("LabelAlert")) as GameObject;
         UnityHelper.GetLabel(go, "Label").text = msg;
         PopupManager.AddPopup(go, true, true, parent);
-        UIDelayCall.Begin(go, 2f, () => PopupManager.RemovePopup(go));
+        UIDelayCall.Begin(go, 2f, delegate { PopupManager.RemovePopup(go); });
     }
 }
 

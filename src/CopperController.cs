@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The peach orchard screen: the trees of a region's page ("Trees"), the player's trees ("MyTrees"),
-/// the battle log ("Mails", a tapped entry replays its battle), the region buttons "Region1".."Region3", "MsgBtn" for the thefts and
-/// "Return"; a tapped tree opens its info popup, whose requests go to CopperModel.
+/// The peach orchard screen: a region page's trees, the player's trees and the battle log; a tapped
+/// tree opens its info popup.
 /// </summary>
 public class CopperController : MonoBehaviour
 {
@@ -25,10 +24,10 @@ public class CopperController : MonoBehaviour
         for (int i = 1; i <= 3; i++)
         {
             int region = i;
-            EventDelegate.Add(UnityHelper.GetButton(transform, "Region" + i).onClick, () => mModel.DoGetPeentoPageRequest(region, 1));
+            EventDelegate.Add(UnityHelper.GetButton(transform, "Region" + i).onClick, delegate { mModel.DoGetPeentoPageRequest(region, 1); });
         }
         EventDelegate.Add(UnityHelper.GetButton(transform, "MsgBtn").onClick, OnMsg);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, () => ModuleManager.Show("Main"));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, delegate { ModuleManager.Show("Main"); });
         mModel = ModelManager.GetModel<CopperModel>();
         mModel.AddObserver("UpdatePage", OnUpdatePage);
         mModel.DoGetPeentoPageRequest(mModel.RegionId, 1);

@@ -1,7 +1,6 @@
 /// <summary>
-/// The refine window of a piece of equipment (Data, an EquipValue): "Attribute" shows its refine
-/// bonuses, "WashBtn" washes them (3,3) and "NewAttribute" shows the result, "ReplaceBtn" keeps
-/// the result (3,4). "CloseBtn" hides the window and hands the piece to CloseHandler.
+/// The refine window of a piece of equipment (Data): "WashBtn" washes its bonuses (3,3),
+/// "ReplaceBtn" keeps the result (3,4), "CloseBtn" hands the piece to CloseHandler.
 /// </summary>
 public class EquipSuccinctWin : UIScriptBehaviour
 {
@@ -18,8 +17,8 @@ public class EquipSuccinctWin : UIScriptBehaviour
         mModel = ModelManager.GetModel<EquipModel>();
         mModel.AddObserver("Wash", OnWash);
         mModel.AddObserver("Replace_wash", OnReplaceWash);
-        EventDelegate.Add(UnityHelper.GetButton(transform, "WashBtn").onClick, () => mModel.DoWash((mData as EquipValue).etid, 1, 0));
-        EventDelegate.Add(UnityHelper.GetButton(transform, "ReplaceBtn").onClick, () => mModel.DoReplaceWash((mData as EquipValue).etid));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "WashBtn").onClick, delegate { mModel.DoWash((mData as EquipValue).etid, 1, 0); });
+        EventDelegate.Add(UnityHelper.GetButton(transform, "ReplaceBtn").onClick, delegate { mModel.DoReplaceWash((mData as EquipValue).etid); });
         EventDelegate.Add(UnityHelper.GetButton(transform, "CloseBtn").onClick, OnClose);
         base.Start();
     }

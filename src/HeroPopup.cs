@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The detail popup of a hero (a HeroValue or its XmlHero row) from the "HeroPopup" prefab
-/// (Common): "Name", "Level", "Qualification", "Info" and the buttons, as EquipPopup. The
-/// callers pass null for the last two arguments, which it does not read.
+/// The detail popup of a hero (a HeroValue or its XmlHero row), with the buttons as EquipPopup.
 /// </summary>
 public class HeroPopup : UIScriptBehaviour
 {
@@ -16,7 +14,11 @@ public class HeroPopup : UIScriptBehaviour
     {
         GameObject go = Object.Instantiate(AssetManager.LoadAtCommon("HeroPopup")) as GameObject;
         HeroValue value = hero as HeroValue;
-        XmlHero xml = hero as XmlHero ?? XmlModel.Get<XmlHero>(value.hero_id);
+        XmlHero xml = hero as XmlHero;
+        if (xml == null)
+        {
+            xml = XmlModel.Get<XmlHero>(value.hero_id);
+        }
         UnityHelper.GetLabel(go, "Level").text = "Lv." + (value != null ? value.hero_level : 1);
         UnityHelper.GetLabel(go, "Qualification").text = "Aptitude: " + xml.qualifications;
         EquipPopup.Open(go, xml.name, xml.quality, xml.info, buttons, callback, hero);

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The runestone screen (module "Stone"): the player's stones in "Package", one UIStonePart each
-/// (a tap shows the stone's detail popup), and the "Menu" buttons "Package", "Identify" (the
-/// appraise and smelt panel) and "Sell" (the sell panel, whose Back shows Menu and Package again).
-/// The detail popup's appraise and replace open those panels; the chosen replacement is put on
-/// (a free stone) or inserted (a stone in a slot) through StoneModel.
+/// The runestone screen: the player's stones, the appraise and smelt panel and the sell panel; a
+/// chosen replacement is put on or inserted through StoneModel.
 /// </summary>
 public class StoneController : MonoBehaviour
 {
@@ -28,8 +25,8 @@ public class StoneController : MonoBehaviour
         mSeller = UnityHelper.Get<StoneSellerController>(transform, "Seller");
         mIdentify.gameObject.SetActive(false);
         mSeller.gameObject.SetActive(false);
-        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Package").onClick, () => ShowPanel(mPackage));
-        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Identify").onClick, () => ShowPanel(mIdentify.gameObject));
+        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Package").onClick, delegate { ShowPanel(mPackage); });
+        EventDelegate.Add(UnityHelper.GetButton(mMenu, "Identify").onClick, delegate { ShowPanel(mIdentify.gameObject); });
         EventDelegate.Add(UnityHelper.GetButton(mMenu, "Sell").onClick, OnClickSell);
         mModel = ModelManager.GetModel<StoneModel>();
         mModel.AddObserver("UpdateStones", OnUpdateStones);
@@ -102,7 +99,15 @@ public class StoneController : MonoBehaviour
             }
             mListPopup.gameObject.SetActive(true);
             mListPopup.type = mStone.suit != 0 ? UIStoneListPopup.Type.Stone1 : UIStoneListPopup.Type.Stone2;
-            mListPopup.Data = new ListCollection(mModel.Stones.FindAll(s => s != mStone));
+            ListCollection stones = new ListCollection();
+            foreach (StoneValue stone in mModel.Stones)
+            {
+                if (stone != mStone)
+                {
+                    stones.Add(stone);
+                }
+            }
+            mListPopup.Data = stones;
         }
     }
 

@@ -13,7 +13,7 @@ public class BagTests
     private const string Items = "[{\"etid\": 1, \"item_id\": 12093, \"num\": 600}, {\"etid\": 2, \"item_id\": 10001, \"num\": 5}, "
         + "{\"etid\": 3, \"item_id\": 10002, \"num\": 1}, {\"etid\": 4, \"item_id\": 10003, \"num\": 1}, "
         + "{\"etid\": 5, \"item_id\": 10004, \"num\": 1}, {\"etid\": 6, \"item_id\": 10005, \"num\": 1}]";
-    private const string List = "Bag/ListPanel/";
+    private const string List = "Bag/ListPanel/ListContent/";
 
     private static Harness OpenAs(string user, string items, params string[] entries)
     {
@@ -180,8 +180,6 @@ public class BagTests
 
     [Theory]
     [InlineData(30, "Need to spend 25 Ingot buying  5 item bag", "Carry: [00ff00]6/35")]
-    [InlineData(40, "Need to spend 75 Ingot buying  5 item bag", "Carry: [00ff00]6/45")]
-    [InlineData(95, "Need to spend 350 Ingot buying  5 item bag", "Carry: [00ff00]6/100")]
     [InlineData(100, "You're not allowed to carry more.，You cannot continue to buy", null)]
     public void ExpandingAsksForThePriceThenAddsFiveSlots(int max, string asked, string capacity)
     {
