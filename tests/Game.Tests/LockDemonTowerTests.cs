@@ -156,13 +156,13 @@ public class LockDemonTowerTests
         {
             game.Click(Tower + "ranking");
             Assert.True(game.Received("<- 8,5 {}"));
-            string row = Tower + "RankController(Clone)/ScrollView/RankItemRenderer0/";
+            string row = Tower + "RankController(Clone)/ScrollView/ListContent/RankItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "UserInfo/Name") == "[ff6600]Cao Cao"));
             Assert.Equal("3 Floor", Harness.Label(row + "ProgressInfo/ProgressLabel/Label"));
             Assert.Equal("Not ranked", Harness.Label(Tower + "RankController(Clone)/Background/MineRankSprite/Label"));
             Assert.Equal("1Floor", Harness.Label(Tower + "RankController(Clone)/Background/ProgressLabel/Label"));
             game.Click(row + "Head/Icon");
-            Assert.True(Harness.Shows("Player 2001"));
+            Assert.True(game.Received("<- 11,2 {\"user_id\":2001}"));
         }
     }
 
