@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class ActivityTests
@@ -35,7 +37,7 @@ public class ActivityTests
     {
         using (Harness game = Open("ShareBliss", Milestones("2,1,0"), "\"24,26\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            string row = "ShareBliss/Reward/ShareBlissRewardItemRenderer0/";
+            string row = "ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Title") == "Share with 50 friends"));
             Assert.Equal("[00FF00]60/50[-]", Harness.Label(row + "Progress"));
             Assert.Equal("[00ff00]50[532e2e] to receive", Harness.Label(row + "Condition"));
@@ -58,7 +60,7 @@ public class ActivityTests
     {
         using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            string row = "SundriesShop/Goods/SundriesShopGoodItemRenderer0/";
+            string row = "SundriesShop/Goods/ListContent/SundriesShopGoodItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3"));
             Assert.Equal("[00ff00]12-12 to 12-19", Harness.Label("SundriesShop/ActivityTime/Time"));
             game.Click(row + "Change");
@@ -88,7 +90,7 @@ public class ActivityTests
         {
             Assert.True(game.Received("<- 24,5 {}"));
             Assert.True(game.Received("<- 24,27 {}"));
-            string row = Gifts + "PnlReward/ServiceGiftItemRenderer1/LevleGiftItemRenderer(Clone)/";
+            string row = Gifts + "PnlReward/ListContent/ServiceGiftItemRenderer1/LevleGiftItemRenderer(Clone)/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Tittle") == "Log in2 Day(s)"));
             Assert.Equal("Log in every day to receive rewards.", Harness.Label(Gifts + "Label"));
             game.Click(row + "BtnReward");
@@ -106,11 +108,16 @@ public class ActivityTests
         using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3, 4), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
         {
             game.Click(Gifts + "BtnSpecial");
-            string row = Gifts + "PnlReward/NewServiceGiftItemRenderer";
+            string row = Gifts + "PnlReward/ListContent/NewServiceGiftItemRenderer";
             Assert.True(game.RunUntil(() => Harness.Label(row + "1/LevleGiftItemRenderer(Clone)/BtnReward/Label") == "Top-up"));
             Assert.Equal("Wait", Harness.Label(row + "2/LevleGiftItemRenderer(Clone)/BtnReward/Label"));
             Assert.False(Enabled(row + "2/LevleGiftItemRenderer(Clone)/BtnReward"));
+            TextWriter error = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
             game.Click(row + "1/LevleGiftItemRenderer(Clone)/BtnReward");
+            Console.SetError(error);
+            Assert.DoesNotContain("Error", log.ToString());
             Assert.Equal("Top-up", Harness.Label("RechargePopup(Clone)/Title"));
             game.Click("RechargePopup(Clone)/BtnClose");
             Assert.True(game.RunUntil(() => game.Count("<- 24,27") == 3));
@@ -130,14 +137,14 @@ public class ActivityTests
             game.Click("LuxuryDraw/BtnReward");
             string button = "LuxuryDraw/RewardPopup/Canvas/BtnReward";
             Assert.True(game.RunUntil(() => Harness.Find(button) != null && Enabled(button)));
-            Assert.Equal("Receive", Harness.Label(button));
+            Assert.Equal("Receive", Harness.Label(button + "/Label"));
             game.Click(button);
             Assert.True(game.Received("<- 24,35 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
             Assert.True(game.RunUntil(() => game.Count("<- 24,34") == 2));
             game.Run(0.5f);
             game.Click("LuxuryDraw/BtnReward");
-            Assert.Equal("Received.", Harness.Label(button));
+            Assert.Equal("Received.", Harness.Label(button + "/Label"));
             Assert.False(Enabled(button));
         }
     }
