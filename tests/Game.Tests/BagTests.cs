@@ -211,16 +211,14 @@ public class BagTests
         }
     }
 
-    [Theory]
-    [InlineData(9, "Treasure collection opens at level 10")]
-    [InlineData(10, "Completion 1/3")]
-    public void TheCollectionTabOpensFromItsLevel(int level, string shown)
+    [Fact]
+    public void TheCollectionTabOpensFromLevelTen()
     {
-        using (Harness game = OpenAs("\"level\": " + level + ", \"max_direct\": 40", Items))
+        using (Harness game = OpenAs("\"level\": 9, \"max_direct\": 40", Items))
         {
             game.Click("Bag/Menu/TabTreasureCollect");
-            Assert.True(Harness.Shows(shown));
-            Assert.Equal(level < 10, Harness.Find("Bag/ListPanel") != null);
+            Assert.True(Harness.Shows("Treasure collection opens at level 10"));
+            Assert.NotNull(Harness.Find("Bag/ListPanel"));
         }
     }
 

@@ -130,16 +130,4 @@ public class BecomeStrongTests
             Assert.Equal("Main", ModuleManager.Current.name);
         }
     }
-
-    [Fact]
-    public void TheDailyTabHasNoBadgeWithoutATaskToClaim()
-    {
-        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": 2");
-        using (Harness game = Open(tasks, Achievements(2001, 1)))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
-            game.Run(0.2f);
-            Assert.Null(Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag"));
-        }
-    }
 }

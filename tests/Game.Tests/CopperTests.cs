@@ -3,7 +3,6 @@ using Xunit;
 public class CopperTests
 {
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
-    // The popup's buttons are copies of one prefab: they are told apart by their place.
     private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
 
     // A page of REGION: a free tree and OCCUPANT's tree (extended OVERTIME times), the player's slot
