@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -96,8 +95,8 @@ public class GameServerInstance
         mHttpListener = new TcpListener(IPAddress.Loopback, webPort);
         mHttpListener.Start();
         httpPort = ((IPEndPoint)mHttpListener.LocalEndpoint).Port;
-        StartThread(() => AcceptLoop(mSocketListener, ServeSocket));
-        StartThread(() => AcceptLoop(mHttpListener, ServeHttp));
+        StartThread(delegate { AcceptLoop(mSocketListener, ServeSocket); });
+        StartThread(delegate { AcceptLoop(mHttpListener, ServeHttp); });
     }
 
     public void Stop()
@@ -143,7 +142,7 @@ public class GameServerInstance
             {
                 mClients.Add(client);
             }
-            StartThread(() =>
+            StartThread(delegate
             {
                 try
                 {
@@ -295,7 +294,12 @@ public class GameServerInstance
         }
         else if (Directory.Exists(file))
         {
-            IEnumerable<string> names = Directory.GetFiles(file).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal);
+            List<string> names = new List<string>();
+            foreach (string name in Directory.GetFiles(file))
+            {
+                names.Add(Path.GetFileName(name));
+            }
+            names.Sort(StringComparer.Ordinal);
             content = Encoding.UTF8.GetBytes(string.Join("\n", names) + "\n");
         }
         else if (File.Exists(file))

@@ -83,7 +83,7 @@ public class UILabel : UIWidget
     public string text
     {
         get { return mText; }
-        set { mText = value ?? ""; }
+        set { mText = value != null ? value : ""; }
     }
 
     public int fontSize { get; set; } = 16;

@@ -74,12 +74,18 @@ public static class Program
         GameObject found = null;
         foreach (GameObject root in EngineLoop.Roots)
         {
-            found = found ?? Walk(root.transform, path.Split('/'), 0);
+            if (found == null)
+            {
+                found = Walk(root.transform, path.Split('/'), 0);
+            }
         }
         if (found == null && ModuleManager.Parent != null)
         {
-            found = Walk(ModuleManager.Parent, (ModuleManager.Parent.name + "/" + path).Split('/'), 0)
-                ?? Walk(ModuleManager.Parent, path.Split('/'), 0);
+            found = Walk(ModuleManager.Parent, (ModuleManager.Parent.name + "/" + path).Split('/'), 0);
+            if (found == null)
+            {
+                found = Walk(ModuleManager.Parent, path.Split('/'), 0);
+            }
         }
         if (found == null)
         {
@@ -117,6 +123,35 @@ public static class Program
         return null;
     }
 
+    private static string Describe(Component component)
+    {
+        if (component is UILabel)
+        {
+            return " label \"" + ((UILabel)component).text + "\"";
+        }
+        if (component is UISprite)
+        {
+            return " sprite \"" + ((UISprite)component).spriteName + "\"";
+        }
+        if (component is UIButton)
+        {
+            return " button " + (((UIButton)component).isEnabled ? "on" : "off");
+        }
+        if (component is UIToggle)
+        {
+            return " toggle " + (((UIToggle)component).value ? "on" : "off");
+        }
+        if (component is UIInput)
+        {
+            return " input \"" + ((UIInput)component).value + "\"";
+        }
+        if (component is UIProgressBar)
+        {
+            return " bar " + ((UIProgressBar)component).value.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+        return "";
+    }
+
     private static void Dump(GameObject go, int depth)
     {
         if (!go.activeSelf)
@@ -126,16 +161,7 @@ public static class Program
         StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
         foreach (Component component in go.GetComponents<Component>())
         {
-            line.Append(component switch
-            {
-                UILabel label => " label \"" + label.text + "\"",
-                UISprite sprite => " sprite \"" + sprite.spriteName + "\"",
-                UIButton button => " button " + (button.isEnabled ? "on" : "off"),
-                UIToggle toggle => " toggle " + (toggle.value ? "on" : "off"),
-                UIInput input => " input \"" + input.value + "\"",
-                UIProgressBar bar => " bar " + bar.value.ToString("0.00", CultureInfo.InvariantCulture),
-                _ => ""
-            });
+            line.Append(Describe(component));
         }
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -84,15 +83,19 @@ namespace UnityEngine
 
         public static void Save()
         {
-            IEnumerable<string> lines = Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + (p.Value is int ? "i" : "s")
-                + "\t" + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            List<string> lines = new List<string>();
+            foreach (KeyValuePair<string, object> p in Values)
+            {
+                lines.Add(Uri.EscapeDataString(p.Key) + "\t" + (p.Value is int ? "i" : "s")
+                    + "\t" + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            }
             File.WriteAllLines(mFile, lines);
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
+        public static void SetString(string key, string value) { Set(key, value != null ? value : string.Empty); }
     }
 
     public static class Time

@@ -63,10 +63,21 @@ namespace UnityEngine
         // Set by Application.Quit; the host stops when it sees it.
         public static bool QuitRequested { get; internal set; }
 
+        private static void RemoveDestroyed()
+        {
+            for (int i = Behaviours.Count - 1; i >= 0; i--)
+            {
+                if (Behaviours[i].mDestroyed)
+                {
+                    Behaviours.RemoveAt(i);
+                }
+            }
+        }
+
         public static void Frame(float deltaTime)
         {
             Time.Advance(deltaTime);
-            Behaviours.RemoveAll(b => b.mDestroyed);
+            RemoveDestroyed();
             // A behaviour that a Start adds starts in the same frame, before the Updates; one already
             // given to Destroy never starts.
             for (bool again = true; again;)
@@ -112,7 +123,7 @@ namespace UnityEngine
             Roots.Clear();
             mCoroutines.Clear();
             mDestroys.Clear();
-            Behaviours.RemoveAll(b => b.mDestroyed);
+            RemoveDestroyed();
             Time.Reset();
             QuitRequested = false;
         }
@@ -159,7 +170,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException != null ? e.InnerException : e);
                 return null;
             }
         }
@@ -409,7 +420,13 @@ namespace UnityEngine
                     Step(co);
                 }
             }
-            mCoroutines.RemoveAll(c => c.mDone);
+            for (int i = mCoroutines.Count - 1; i >= 0; i--)
+            {
+                if (mCoroutines[i].mDone)
+                {
+                    mCoroutines.RemoveAt(i);
+                }
+            }
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
