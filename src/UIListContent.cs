@@ -93,14 +93,15 @@ public abstract class UIListBase : MonoBehaviour
             RemoveRow(row);
         }
         mRows.Clear();
+        // Validated once rows are made from data: the guide waits for that to find them.
         if (mPrefab != null && mProvider != null)
         {
             for (int i = 0; i < mProvider.Count; i++)
             {
                 mRows.Add(CreateRow(i));
             }
+            Validate();
         }
-        Validate();
     }
 
     private UIItemRenderer CreateRow(int index)
