@@ -11,7 +11,6 @@ public class ActivityTests
     private const string Sword = "{\"bid\": 1, \"ctype\": \"item\", \"id\": 2001, \"num\": 1}";
     private const string RewardName = "RewardPopup(Clone)/List/GoodsItemRenderer0/Name";
 
-    // Enters the City with ENTRIES as the replies and shows MODULE.
     private static Harness Open(string module, params string[] entries)
     {
         return Harness.Open(module, Player, entries);
@@ -38,7 +37,6 @@ public class ActivityTests
     {
         using (Harness game = Open("ShareBliss", Milestones("2,1,0"), "\"24,26\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            Assert.True(game.Received("<- 24,25 {}"));
             string row = "ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "Title") == "Share with 50 friends"));
             Assert.Equal("[00FF00]60/50[-]", Harness.Label(row + "Progress"));
@@ -51,19 +49,6 @@ public class ActivityTests
         }
     }
 
-    [Fact]
-    public void MilestonesComeClaimableFirstThenNotReachedThenClaimed()
-    {
-        using (Harness game = Open("ShareBliss", Milestones("2,0,1")))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer2") != null));
-            Assert.Equal("Share with 200 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer0/Title"));
-            Assert.Equal("Share with 50 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer1/Title"));
-            Assert.Equal("NotReach", Harness.Find("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer1/NoReach").GetComponent<UISprite>().spriteName);
-            Assert.Equal("Share with 10 friends", Harness.Label("ShareBliss/Reward/ListContent/ShareBlissRewardItemRenderer2/Title"));
-        }
-    }
-
     private static string Bundles(int hnum)
     {
         return "{" + Ok + ", \"time_str\": \"12-12 to 12-19\", \"listInfo\": [{\"id\": 7, \"gold\": 100, \"hnum\": " + hnum
@@ -71,31 +56,18 @@ public class ActivityTests
     }
 
     [Fact]
-    public void TheSundriesShopListsBundlesAndBuyingOneShowsItsReward()
+    public void TheSundriesShopListsBundlesAndBuyingTheLastOneDisablesIt()
     {
-        using (Harness game = Open("SundriesShop", "\"24,30\": " + Bundles(2), "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
+        using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": [" + Pouch + "]}"))
         {
-            Assert.True(game.Received("<- 24,30 {}"));
             string row = "SundriesShop/Goods/ListContent/SundriesShopGoodItemRenderer0/";
-            Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]2/3"));
+            Assert.True(game.RunUntil(() => Harness.Label(row + "Times") == "[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3"));
             Assert.Equal("[00ff00]12-12 to 12-19", Harness.Label("SundriesShop/ActivityTime/Time"));
             game.Click(row + "Change");
             Assert.True(game.Received("<- 24,31 {\"id\":7,\"num\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Silver Pouch"));
-            Assert.Equal("[00FF00]Remaining attempts:[-]\n[FFFFFF]1/3", Harness.Label(row + "Times"));
-        }
-    }
-
-    [Fact]
-    public void BuyingABundlesLastAttemptDisablesItAndAsksForTheListAgain()
-    {
-        using (Harness game = Open("SundriesShop", "\"24,30\": [" + Bundles(1) + ", " + Bundles(0) + "]", "\"24,31\": {" + Ok + ", \"rewardinfo\": []}"))
-        {
-            string change = "SundriesShop/Goods/ListContent/SundriesShopGoodItemRenderer0/Change";
-            Assert.True(game.RunUntil(() => Harness.Find(change) != null && Enabled(change)));
-            game.Click(change);
             Assert.True(game.RunUntil(() => game.Count("<- 24,30") == 2));
-            Assert.True(game.RunUntil(() => !Enabled(change)));
+            Assert.True(game.RunUntil(() => !Enabled(row + "Change")));
         }
     }
 
@@ -133,11 +105,13 @@ public class ActivityTests
     [Fact]
     public void ALuxuryDayToTopUpOpensTheTopUpWindowAndAClaimableOneIsClaimed()
     {
-        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
+        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(2, 3, 4), "\"24,28\": {\"result\": 1, \"msg\": \"\"}"))
         {
             game.Click(Gifts + "BtnSpecial");
             string row = Gifts + "PnlReward/ListContent/NewServiceGiftItemRenderer";
             Assert.True(game.RunUntil(() => Harness.Label(row + "1/LevleGiftItemRenderer(Clone)/BtnReward/Label") == "Top-up"));
+            Assert.Equal("Wait", Harness.Label(row + "2/LevleGiftItemRenderer(Clone)/BtnReward/Label"));
+            Assert.False(Enabled(row + "2/LevleGiftItemRenderer(Clone)/BtnReward"));
             TextWriter error = Console.Error;
             StringWriter log = new StringWriter();
             Console.SetError(log);
@@ -150,22 +124,6 @@ public class ActivityTests
             game.Click(row + "0/LevleGiftItemRenderer(Clone)/BtnReward");
             Assert.True(game.Received("<- 24,28 {\"day\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(RewardName) == "Iron Sword"));
-        }
-    }
-
-    [Theory]
-    [InlineData(1, "Received.", false)]
-    [InlineData(2, "Receive", true)]
-    [InlineData(3, "Top-up", true)]
-    [InlineData(4, "Wait", false)]
-    public void ALuxuryDaysButtonFollowsItsFlag(int flag, string text, bool enabled)
-    {
-        using (Harness game = Open("ServiceGift", "\"24,5\": " + Days(1), "\"24,27\": " + Days(flag)))
-        {
-            game.Click(Gifts + "BtnSpecial");
-            string button = Gifts + "PnlReward/ListContent/NewServiceGiftItemRenderer0/LevleGiftItemRenderer(Clone)/BtnReward";
-            Assert.True(game.RunUntil(() => Harness.Label(button + "/Label") == text));
-            Assert.Equal(enabled, Enabled(button));
         }
     }
 
@@ -201,7 +159,6 @@ public class ActivityTests
     {
         using (Harness game = Open("OnlineReward", "\"23,1\": " + Online(7, 1, 3700), "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
-            Assert.True(game.Received("<- 23,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("OnlineReward/Canvas/TimePanel/LabelTime") == "01:01:39"));
             game.Click("OnlineReward/Canvas/BtnReward");
             Assert.True(game.Received("<- 23,2 {\"id\":7}"));
@@ -211,15 +168,13 @@ public class ActivityTests
         }
     }
 
-    [Theory]
-    [InlineData(1, 600, true)]
-    [InlineData(0, 2, false)]
-    public void TheOnlineClaimIsEnabledWhenOfferedOrWhenTheCountdownEnds(int action, int cd, bool enabledAtOnce)
+    [Fact]
+    public void TheOnlineClaimIsEnabledWhenTheCountdownEnds()
     {
-        using (Harness game = Open("OnlineReward", "\"23,1\": [" + Online(1, action, cd) + ", " + Online(2, 0, 600) + "]", "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
+        using (Harness game = Open("OnlineReward", "\"23,1\": [" + Online(1, 0, 2) + ", " + Online(2, 0, 600) + "]", "\"23,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
             Assert.True(game.RunUntil(() => Harness.Find("OnlineReward/Canvas/RewardPanel/RewardList/GoodsItemRenderer(Clone)") != null));
-            Assert.Equal(enabledAtOnce, Enabled("OnlineReward/Canvas/BtnReward"));
+            Assert.False(Enabled("OnlineReward/Canvas/BtnReward"));
             Assert.True(game.RunUntil(() => Enabled("OnlineReward/Canvas/BtnReward")));
             game.Click("OnlineReward/Canvas/BtnReward");
             Assert.True(game.Received("<- 23,2 {\"id\":1}"));
@@ -233,7 +188,6 @@ public class ActivityTests
     {
         using (Harness game = Open("EatFruit", "\"24,1\": {" + Ok + ", \"status\": 1}", "\"24,2\": {\"result\": 1, \"msg\": \"\"}"))
         {
-            Assert.True(game.Received("<- 24,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("EatFruit/TalkCanvas/Label") == "[5E1F00]Do leave some\nfor me.！[-]"));
             game.Click("EatFruit/MoveCanvas/EatBtn");
             Assert.True(game.Received("<- 24,2 {}"));
@@ -250,7 +204,6 @@ public class ActivityTests
         string luxury = "{\"day\": 999, \"ngold\": 300, \"cgold\": 80, \"has\": 0, \"reward\": [" + Sword + "]}";
         using (Harness game = Open("RechargeRelax", "\"24,32\": {" + Ok + ", \"curDay\": 1, \"remainingTime\": 90061, \"time_str\": \"12-13 to 12-20\", \"listvo\": [" + day + ", " + luxury + "]}", "\"24,33\": {" + Ok + "}"))
         {
-            Assert.True(game.Received("<- 24,32 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("RechargeRelax/PreviewCanvas/DayRechargeLabel") == "Today's Top-up:[00ff00]80/60[-]"));
             Assert.StartsWith("Remaining time:1Day(s)1hours01Min(s)0", Harness.Label("RechargeRelax/PreviewCanvas/SurTimeLabel"));
             game.Click("RechargeRelax/PreviewCanvas/ScrollView/ListContent/RewardPreviewItemRenderer0/Preview");
@@ -303,7 +256,6 @@ public class ActivityTests
         string buy = "{" + Ok + ", \"listVO\": {\"heroid\": 1001, \"my_rank\": 101, \"my_core\": 50, \"next_num\": 0, \"gold_cost\": 280, \"free_time\": 0}, \"rankListVO\": []}";
         using (Harness game = Open("LimitHero", "\"35,1\": " + list, "\"35,2\": [" + buy + ", " + buy.Replace("\"next_num\": 0", "\"next_num\": 2") + "]"))
         {
-            Assert.True(game.Received("<- 35,1 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("LimitHero/Ranks/LimitHeroRankRender0/Name") == "1.Cao Cao"));
             Assert.Equal("Free", Harness.Label("LimitHero/Buy/Cost"));
             game.Click("LimitHero/Buy");

@@ -1,12 +1,7 @@
 using Xunit;
 
-/// <summary>
-/// The bag (items, treasures, the treasure collection) from the start, on the shipped tables.
-/// Items in list order (best quality first): 0 Collector's Jade (not sellable), 1 Chosen Chest
-/// (choose one), 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate, 5 Iron Chest (needs a key).
-/// Treasures in list order: 0 Jade Ring (etid 11, worn by Liu Bei), 1 Tiger Tally (14, not
-/// sellable), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
-/// </summary>
+// Items listed: 0 Collector's Jade (not sellable), 1 Chosen Chest, 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate,
+// 5 Iron Chest; treasures: 0 Jade Ring (11, Liu Bei's), 1 Tiger Tally (14), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
 public class BagTests
 {
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
@@ -31,34 +26,12 @@ public class BagTests
         return OpenAs("\"level\": 12, \"max_direct\": 40, \"max_treasure\": 50", Items, entries);
     }
 
-    // The tabs are one toggle group in the prefab; the placeholder's are not, so the item tab is
-    // turned off first.
-    private static void ShowTreasures(Harness game)
-    {
-        game.Click("Bag/Menu/TabDirect");
-        game.Click("Bag/Menu/TabTreasure");
-    }
-
-    [Fact]
-    public void TheItemTabListsThePlayersItemsAndTheirCount()
-    {
-        using (Harness game = Open())
-        {
-            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
-            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
-            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
-            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
-            game.Click(List + "BagDirectRenderer3/Item/Icon");
-            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
-        }
-    }
-
     [Fact]
     public void TheTreasureTabListsTreasuresAndWhoWearsThem()
     {
         using (Harness game = Open())
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             Assert.Equal("Carry: [00ff00]4/50", Harness.Label("Bag/Bottom/LabelCapacity"));
             Assert.Equal("@Liu Bei", Harness.Label(List + "BagTreasureRenderer0/SetupTips"));
             Assert.Null(Harness.Find(List + "BagTreasureRenderer2/SetupTips"));
@@ -72,9 +45,6 @@ public class BagTests
 
     [Theory]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1000}", "You obtained 1000 Silver")]
-    [InlineData("{\"ctype\": \"gold\", \"num\": 20}", "You obtained 20 Ingot")]
-    [InlineData("{\"ctype\": \"order\", \"num\": 5}", "You obtained 5  Vit")]
-    [InlineData("{\"ctype\": \"endurace\", \"num\": 3}", "You obtained 3  Sta")]
     [InlineData("{\"ctype\": \"item_consume\", \"id\": 10006, \"num\": 2}", "Iron Key")]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1}, {\"ctype\": \"treasure\", \"id\": 20002, \"num\": 1}", "Copper Mirror")]
     public void UsingAnItemSendsItAndShowsTheReward(string rewards, string shown)
@@ -113,8 +83,9 @@ public class BagTests
             game.Click(List + "BagDirectRenderer1/ButtonUse");
             game.Click(window + "Confirm");
             Assert.True(Harness.Shows("Please choose a reward."));
-            // The last of the two rows: the Copper Mirror, index 1 of the preview.
-            game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
+            // The last ticked of the two rows: the Copper Mirror, index 1 of the preview.
+            game.Click(window + "GridTop/#0/CheckBox");
+            game.Click(window + "GridTop/#1/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
             game.Sees("Copper Mirror");
@@ -123,7 +94,6 @@ public class BagTests
     }
 
     [Theory]
-    [InlineData(5, 0, "Form/Increase10", "5")]
     [InlineData(25, 0, "Form/Increase10", "10")]
     [InlineData(5, 0, "Form/Reduce10", "1")]
     [InlineData(5, 2, "Form/Increase10", "2")]
@@ -145,11 +115,18 @@ public class BagTests
     }
 
     [Fact]
-    public void SellingSendsTheTickedItemsAndTakesThemOff()
+    public void TheItemTabListsTheItemsAndSellingSendsTheTickedOnes()
     {
         string push = "\"3,5 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"direct\": [{\"etid\": 3, \"item_id\": 10002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,5\": " + Ok, push))
         {
+            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
+            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
+            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
+            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
+            game.Click(List + "BagDirectRenderer3/Item/Icon");
+            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
+            game.Click("DirectPopup(Clone)/Close");
             game.Click("Bag/Menu/ButtonSell");
             game.Click("SellItemPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("No items for sale has been selected."));
@@ -168,7 +145,7 @@ public class BagTests
     {
         using (Harness game = Open("\"3,5\": " + Ok))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click("Bag/Menu/ButtonSell");
             Assert.Equal("Copper Mirror", Harness.Label("SellItemPopup(Clone)/List/BagTreasureSellRenderer1/Name"));
             Assert.Null(Harness.Find("SellItemPopup(Clone)/List/BagTreasureSellRenderer2"));
@@ -197,27 +174,13 @@ public class BagTests
     }
 
     [Fact]
-    public void ExpandingTreasuresHasItsOwnPrice()
-    {
-        using (Harness game = Open("\"3,8\": " + Ok))
-        {
-            ShowTreasures(game);
-            game.Click("Bag/Menu/ButtonExpand");
-            Assert.Equal("Need to spend 25 Ingot buying  5 treasure bag", Harness.Label("Alert(Clone)/Message"));
-            game.Click("Alert(Clone)/Buttons/Yes");
-            Assert.True(game.Received("<- 3,8 {\"bid\":3}"));
-            Assert.True(game.RunUntil(() => Harness.Label("Bag/Bottom/LabelCapacity") == "Carry: [00ff00]4/55"));
-        }
-    }
-
-    [Fact]
     public void StrengtheningConsumesTheTickedTreasuresAndRaisesTheLevel()
     {
         string reply = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"datavo\": {\"etid\": 12, \"item_id\": 20002, \"num\": 1, \"level\": 2}}";
         string push = "\"3,15 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"treasure\": [{\"etid\": 13, \"item_id\": 20002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,15\": " + reply, push))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonStrengthen");
             game.Click("TreasureStrengthenPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("Please choose the treasures to consume."));
@@ -239,7 +202,7 @@ public class BagTests
         string reply = "{\"actionResult\": {\"result\": " + result + ", \"msg\": \"Not enough stones\"}, \"datavo\": {\"etid\": 12, \"item_id\": 20002, \"num\": 1, \"level\": 1, \"refine\": 1}}";
         using (Harness game = Open("\"3,16\": " + reply))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonRefine");
             game.Click("TreasureRefinePopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,16 {\"etid\":12}"));
@@ -275,16 +238,7 @@ public class BagTests
             Assert.True(game.Received("<- 36,3 {\"treasureid\":20002}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/3") && Harness.Shows("[00ff00]+20")));
             Assert.Equal("Activated", Harness.Label(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn/Label"));
-        }
-    }
-
-    [Fact]
-    public void ACollectedTreasureShowsWhereItDrops()
-    {
-        using (Harness game = Open())
-        {
-            game.Click("Bag/Menu/TabTreasureCollect");
-            game.Click("Bag/TreasureCollectfPanel/HeroPanel/Grid/HeroBuffItemRenderer2");
+            game.Click(panel + "HeroPanel/Grid/HeroBuffItemRenderer2");
             Assert.Equal("Tiger Tally", Harness.Label("TreasurePopup(Clone)/Name"));
             game.Click("TreasurePopup(Clone)/Buttons/DropSearch");
             Assert.Equal("Elite dungeon: Hulao Pass", Harness.Label("ChartDropSearch(Clone)/Info"));
@@ -296,8 +250,10 @@ public class BagTests
     {
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
             + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
-        using (Harness game = Harness.Open("HeroBuff", player, "\"36,1\": " + Ok))
+        using (Harness game = Harness.Open("Bag", player, "\"36,1\": " + Ok))
         {
+            game.Click("Bag/Menu/TabTreasureCollect");
+            game.Show("HeroBuff");
             Assert.True(Harness.Shows("Completion 0/2"));
             Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
             game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");

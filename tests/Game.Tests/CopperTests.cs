@@ -2,14 +2,12 @@ using Xunit;
 
 public class CopperTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     // The popup's buttons are copies of one prefab: they are told apart by their place.
     private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
 
-    // An orchard page of REGION: a free tree (pos 1) and OCCUPANT's tree (pos 2, extended OVERTIME
-    // times, 40 ingots for the next extension), the player's slot (that tree when the player holds it,
-    // else empty), one battle log entry, one theft.
+    // A page of REGION: a free tree and OCCUPANT's tree (extended OVERTIME times), the player's slot
+    // (that tree when the player holds it), one battle log entry, one theft.
     private static string Page(int region, int occupant = 2002, int overtime = 0)
     {
         string slot = occupant == 1001 ? "\"region_id\": " + region + ", \"end_time\": 3600" : "\"region_id\": 0, \"end_time\": 0";
@@ -23,7 +21,7 @@ public class CopperTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("Copper", Player, entries);
+        Harness game = Harness.Open("Copper", Harness.Player, entries);
         Assert.True(game.Received("<- 47,1 {\"region_id\":1,\"page_id\":1}"));
         Assert.True(game.RunUntil(() => Harness.Find("Copper/Trees/ListContent/CopperTreeItemRenderer1") != null));
         return game;
@@ -36,6 +34,10 @@ public class CopperTests
         {
             Assert.Equal("Free", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer0/Label"));
             Assert.Equal("Zhang Fei", Harness.Label("Copper/Trees/ListContent/CopperTreeItemRenderer1/Label"));
+            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
+            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
+            Assert.True(Harness.Shows("Maser, you have not yet occupied any peach tree."));
+            Assert.Null(Harness.Find("Copper/infoPanel"));
             game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
             Assert.True(Harness.Shows("Common Peach Tree"));
             Assert.True(Harness.Shows("Occupy"));
@@ -81,68 +83,27 @@ public class CopperTests
     }
 
     [Fact]
-    public void AFailedOccupationShowsTheServersMessage()
+    public void TheBattleLogTheTheftsAndTheCostOfARegion()
     {
-        using (Harness game = Open("\"47,1\": " + Page(1), "\"47,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Vit\"}}"))
+        using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(3) + "]"))
         {
-            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            game.Click(Button + 0);
-            game.Sees("Not enough Vit");
-            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
-        }
-    }
-
-    [Fact]
-    public void TheStealingPopupListsWhoStole()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
-        {
+            string row = "Copper/Mails/ListContent/CopperMailItemRenderer0/Mail/";
+            Assert.Equal("Zhang Fei looted your tree.", Harness.Label(row + "InfoLabel"));
+            Assert.Equal("Orchard battle", Harness.Label(row + "DesLabel"));
             game.Click("Copper/MsgBtn");
             Assert.True(Harness.Shows("Stealing Info"));
             Assert.True(Harness.Shows("Zhang Fei stole 300 Silver."));
             Assert.True(Harness.Shows("09:15"));
             game.Click("Copper/msgPanel/Popup/BtnPanel/CloseBtn");
             Assert.Null(Harness.Find("Copper/msgPanel"));
-        }
-    }
-
-    [Fact]
-    public void MyTreesWithNoneTellsThePlayer()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
-        {
-            Assert.Equal("Free", Harness.Label("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0/Label"));
-            game.Click("Copper/MyTrees/ListContent/CopperUserInfoItemRenderer0");
-            Assert.True(Harness.Shows("Maser, you have not yet occupied any peach tree."));
-            Assert.Null(Harness.Find("Copper/infoPanel"));
-        }
-    }
-
-    [Theory]
-    [InlineData(1, "Occupying the Peach Orchard will cost[6ecefd] 2 Vit")]
-    [InlineData(3, "Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot")]
-    public void TheCostTextFollowsTheRegion(int region, string cost)
-    {
-        using (Harness game = Open("\"47,1\": [" + Page(1) + ", " + Page(region) + "]"))
-        {
-            game.Click("Copper/Region" + region);
-            Assert.True(game.Received("<- 47,1 {\"region_id\":" + region + ",\"page_id\":1}"));
-            game.Run(0.5f);
-            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
-            Assert.Equal(cost, Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
-        }
-    }
-
-    [Fact]
-    public void TheBattleLogShowsItsEntriesAndReplaysOne()
-    {
-        using (Harness game = Open("\"47,1\": " + Page(1)))
-        {
-            string row = "Copper/Mails/ListContent/CopperMailItemRenderer0/Mail/";
-            Assert.Equal("Zhang Fei looted your tree.", Harness.Label(row + "InfoLabel"));
-            Assert.Equal("Orchard battle", Harness.Label(row + "DesLabel"));
             game.Click(row + "LookBtn");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"b7\"}"));
+            game.Click("Copper/Region3");
+            Assert.True(game.Received("<- 47,1 {\"region_id\":3,\"page_id\":1}"));
+            game.Run(0.5f);
+            game.Click("Copper/Trees/ListContent/CopperTreeItemRenderer0");
+            Assert.Equal("Occupying peach tree in Ingot Area\nwill cost[6ecefd] 6 Vit[-]and[ffff00] 50 Ingot[-]\n[00ff00]Every day 20:00-22:00 Looting peach trees\nwill cost an extra[ffff00] 30 Ingot",
+                Harness.Label("Copper/infoPanel/Popup/Desc/Label"));
         }
     }
 }

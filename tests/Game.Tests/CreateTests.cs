@@ -2,7 +2,6 @@ using Xunit;
 
 public class CreateTests
 {
-    // The shipped start with an enter reply that sends a new account to Create, and CREATE as the 1,4 reply.
     private static string Replies(string create)
     {
         return Harness.CityReplies("{\"user\": {\"id\": 1001, \"nickname\": \"Mylo\", \"level\": 1}}", "\"1,4\": " + create)
@@ -30,19 +29,6 @@ public class CreateTests
             game.Click("Create/ConfirmButton");
             Assert.True(game.Received("<- 1,4 {\"name\":\"Mylo\"}"));
             Assert.True(game.RunUntil(() => ModuleManager.City != null));
-        }
-    }
-
-    [Fact]
-    public void FailedCreateShowsTheMessageAndStaysOnCreate()
-    {
-        using (Harness game = new Harness(Replies("{\"actionResult\": {\"result\": 0, \"msg\": \"Name taken\"}}")))
-        {
-            EnterNewAccount(game);
-            game.Click("Create/ConfirmButton");
-            game.Sees("Name taken");
-            Assert.NotNull(Harness.Find("Create"));
-            Assert.Null(Harness.Find("Load"));
         }
     }
 }

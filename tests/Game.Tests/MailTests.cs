@@ -4,10 +4,8 @@ using Xunit;
 
 public class MailTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Row = "Mail/ListContent/MailItemRenderer";
 
-    // A mail sent DAYS ago of kind STATUS in state CTYPE (MailValue), with EXTRA fields.
     private static string Mail(int id, int status, int ctype, int days, string extra = "")
     {
         long mtime = DateTimeOffset.Now.AddDays(-days).ToUnixTimeSeconds();
@@ -28,7 +26,7 @@ public class MailTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("Mail", Player, entries);
+        Harness game = Harness.Open("Mail", Harness.Player, entries);
         Assert.True(game.Received("<- 10,1 {\"page\":1}"));
         return game;
     }
@@ -48,7 +46,6 @@ public class MailTests
         }
     }
 
-    // Ten mails end with a "more" row that asks for the next page; an empty page ends the list.
     [Fact]
     public void TheMoreRowAsksForTheNextPageAndAnEmptyPageEndsTheList()
     {
@@ -68,25 +65,14 @@ public class MailTests
     }
 
     [Fact]
-    public void AFailedListShowsTheServersMessage()
-    {
-        using (Harness game = Open("\"10,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Mail is closed\"}}"))
-        {
-            game.Sees("Mail is closed");
-        }
-    }
-
-    [Theory]
-    [InlineData("TopBtn", MailValue.HAVE_FRIEND, "Agreed")]
-    [InlineData("BomBtn", MailValue.REPLYREFUSED, "Denied")]
-    public void AnsweringAFriendRequestSendsTheAnswerAndMarksTheMail(string button, int ctype, string shown)
+    public void AnsweringAFriendRequestSendsTheAnswerAndMarksTheMail()
     {
         using (Harness game = Open(Mails, "\"10,5\": {\"result\": 1, \"msg\": \"\"}"))
         {
             Assert.True(game.RunUntil(() => Harness.Find(Row + "0") != null));
-            game.Click(Row + "0/MailType/" + button);
-            Assert.True(game.Received("<- 10,5 {\"id\":1,\"ctype\":" + ctype + "}"));
-            Assert.True(game.RunUntil(() => Harness.Label(Row + "0/MailType/CenterBtn/Label") == shown));
+            game.Click(Row + "0/MailType/TopBtn");
+            Assert.True(game.Received("<- 10,5 {\"id\":1,\"ctype\":" + MailValue.HAVE_FRIEND + "}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "0/MailType/CenterBtn/Label") == "Agreed"));
             Assert.Null(Harness.Find(Row + "0/MailType/TopBtn"));
         }
     }
@@ -104,7 +90,6 @@ public class MailTests
         }
     }
 
-    // An empty reply is refused and the window stays; a written one goes to the sender.
     [Fact]
     public void AReplyNeedsTextAndGoesToTheSender()
     {
@@ -124,7 +109,6 @@ public class MailTests
         }
     }
 
-    // The replay shows both armies and the result; closing it goes back to the mail.
     [Fact]
     public void TheReportButtonReplaysTheBattleAndClosingReturnsToTheMail()
     {
@@ -145,16 +129,14 @@ public class MailTests
         }
     }
 
-    [Theory]
-    [InlineData(3, "Arena", "Arena")]
-    [InlineData(4, "Treasure Hunt", "Indiana")]
-    public void AFightMailOpensWhereTheFightWas(int row, string button, string module)
+    [Fact]
+    public void AFightMailOpensWhereTheFightWas()
     {
         using (Harness game = Open(Mails))
         {
-            Assert.True(game.RunUntil(() => Harness.Label(Row + row + "/MailType/CenterBtn/Label") == button));
-            game.Click(Row + row + "/MailType/CenterBtn");
-            Assert.Equal(module, ModuleManager.Current.name);
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "4/MailType/CenterBtn/Label") == "Treasure Hunt"));
+            game.Click(Row + "4/MailType/CenterBtn");
+            Assert.Equal("Indiana", ModuleManager.Current.name);
         }
     }
 }

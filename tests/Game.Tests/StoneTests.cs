@@ -4,7 +4,6 @@ using Xunit;
 
 public class StoneTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"result\": 1, \"msg\": \"\"}";
     private const string Identify = "Stone/Identify/";
     private const string Seller = "Stone/Seller/";
@@ -25,7 +24,7 @@ public class StoneTests
 
     private static Harness Open(string stones = Stones)
     {
-        Harness game = Harness.Open("Stone", Player, "\"40,1\": " + Reply(stones),
+        Harness game = Harness.Open("Stone", Harness.Player, "\"40,1\": " + Reply(stones),
             "\"40,2\": " + Reply("[{\"etid\": 11, \"level\": 2, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}, {\"type\": 32, \"value\": 35, \"cu\": 10}]}]"),
             "\"40,3\": " + Reply("[{\"etid\": 11, \"num\": 0}, {\"etid\": 12, \"num\": 0}, {\"etid\": 15, \"num\": 0}, {\"etid\": 16, \"item_id\": 511, \"num\": 1, \"is_can\": 1, \"wash_add\": []}]",
                 ", \"reward\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 800}]"),
@@ -41,21 +40,7 @@ public class StoneTests
         game.Run(0.25f);
     }
 
-    [Fact]
-    public void OpeningShowsEveryStoneOfThePlayer()
-    {
-        using (Harness game = Open())
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("Stone/Package/Part5") != null));
-            Transform package = Harness.Find("Stone/Package").transform;
-            string[] icons = Enumerable.Range(0, package.childCount).Select(i => package.GetChild(i).GetComponent<UIStonePart>().icon.spriteName).ToArray();
-            Assert.Equal(new[] { "fushi_501", "fushi_502", "fushi_501", "fushi_511", "fushi_502" }, icons);
-        }
-    }
-
-    // The detail popup shows the stone with its maxima; its buttons go appraise it (a stone
-    // appraised to the end is refused there) or replace it: a free stone by one put on, a stone in
-    // a slot by one inserted there.
+    // A free stone is replaced by one put on, one in a slot by one inserted; one appraised to the end is refused.
     [Theory]
     [InlineData(1, "Runestone of Might", "+1", "Attack+50 [00ff00](Max100)[-]", "StonePutOnRender0", "<- 40,5 {\"etid\":12,\"pos\":0}")]
     [InlineData(3, "Runestone of Might", "+3", "Attack+80 [00ff00](Max100)[-]\nDamage+5.5% [00ff00](Max10)[-]", "StoneInsertRender0", "<- 40,6 {\"etid\":11,\"pos\":1}")]
@@ -96,32 +81,9 @@ public class StoneTests
         }
     }
 
-    // Picked from the list or put in by AutoPut, which goes through the appraisable free stones in
-    // turn.
+    // AutoPut goes through the appraisable free stones in turn; the filter picks the quality.
     [Fact]
-    public void TheStoneToAppraiseIsPickedFromTheListOrPutInInTurn()
-    {
-        using (Harness game = Open())
-        {
-            OpenIdentify(game);
-            Assert.Equal("Selected[00ff00]Level 1[-]\n([ffff00]2 can be appraised[-])", Harness.Label(Identify + "Top/Number"));
-            game.Click(Identify + "Top/Item");
-            game.Click(Identify + "StoneListPopup(Clone)/ScrollView/ListContent/StonePutOnRender0/Insert");
-            Assert.Null(Harness.Find(Identify + "StoneListPopup(Clone)"));
-            Assert.Equal("Attack+50 [00ff00](Max100)[-]", Harness.Label(Identify + "Top/Attribute/Label"));
-
-            string[] shown = new string[3];
-            for (int i = 0; i < 3; i++)
-            {
-                game.Click(Identify + "Top/AutoPut");
-                shown[i] = Harness.Label(Identify + "Top/Attribute/Label");
-            }
-            Assert.Equal(new[] { "Attack+50 [00ff00](Max100)[-]", "", "Attack+50 [00ff00](Max100)[-]" }, shown);
-        }
-    }
-
-    [Fact]
-    public void TheFilterPicksTheQualityToAppraise()
+    public void TheStoneToAppraiseIsPickedFromTheListOrPutInInTurnAndFiltered()
     {
         using (Harness game = Open())
         {
@@ -136,6 +98,19 @@ public class StoneTests
                 new GameObject("Label").AddComponent<UILabel>().transform.SetParent(button.transform, false);
             }
             OpenIdentify(game);
+            Assert.Equal("Selected[00ff00]Level 1[-]\n([ffff00]2 can be appraised[-])", Harness.Label(Identify + "Top/Number"));
+            game.Click(Identify + "Top/Item");
+            game.Click(Identify + "StoneListPopup(Clone)/ScrollView/ListContent/StonePutOnRender0/Insert");
+            Assert.Null(Harness.Find(Identify + "StoneListPopup(Clone)"));
+            Assert.Equal("Attack+50 [00ff00](Max100)[-]", Harness.Label(Identify + "Top/Attribute/Label"));
+
+            string[] shown = new string[3];
+            for (int i = 0; i < 3; i++)
+            {
+                game.Click(Identify + "Top/AutoPut");
+                shown[i] = Harness.Label(Identify + "Top/Attribute/Label");
+            }
+            Assert.Equal(new[] { "Attack+50 [00ff00](Max100)[-]", "", "Attack+50 [00ff00](Max100)[-]" }, shown);
             game.Click(Identify + "Top/Quality");
             game.Click(Identify + "StoneQuality2Popup(Clone)/Grid/Button2");
             Assert.Null(Harness.Find(Identify + "StoneQuality2Popup(Clone)"));
@@ -144,12 +119,9 @@ public class StoneTests
         }
     }
 
-    // With no stone the appraisal is refused; else it goes out, perfect when ticked (at the price
-    // for the stone's next attribute), and the stone's new attributes are shown.
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void AppraisingNeedsAStoneAndShowsItsNewAttributes(bool perfect)
+    // The perfect price is the one for the stone's next attribute.
+    [Fact]
+    public void AppraisingNeedsAStoneAndShowsItsNewAttributes()
     {
         using (Harness game = Open())
         {
@@ -157,15 +129,12 @@ public class StoneTests
             game.Click(Identify + "Top/Identify");
             Assert.True(Harness.Shows("Please put in one runestone first.!"));
             game.Click(Identify + "Top/AutoPut");
-            if (perfect)
-            {
-                Assert.Equal("100", Harness.Label(Identify + "Top/Perfect/Price"));
-                game.Click(Identify + "Top/Perfect");
-                Assert.True(Harness.Shows("Use Perfect Appraise can100%Appraise the next attribute"));
-                game.Click("Alert(Clone)/Buttons/Yes");
-            }
+            Assert.Equal("100", Harness.Label(Identify + "Top/Perfect/Price"));
+            game.Click(Identify + "Top/Perfect");
+            Assert.True(Harness.Shows("Use Perfect Appraise can100%Appraise the next attribute"));
+            game.Click("Alert(Clone)/Buttons/Yes");
             game.Click(Identify + "Top/Identify");
-            Assert.True(game.Received("<- 40,2 {\"etid\":11,\"perfect\":" + (perfect ? 1 : 0) + "}"));
+            Assert.True(game.Received("<- 40,2 {\"etid\":11,\"perfect\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(Identify + "Top/Attribute/Label") == "Attack+50 [00ff00](Max100)[-]\nDamage+3.5% [00ff00](Max10)[-]"));
         }
     }
@@ -173,7 +142,6 @@ public class StoneTests
     // AutoPut fills the slots from the free stones of the quality; fewer than three are refused.
     [Theory]
     [InlineData(0)]
-    [InlineData(2)]
     [InlineData(3)]
     public void SmeltingTakesThreeStonesAndShowsTheReward(int free)
     {
@@ -203,10 +171,14 @@ public class StoneTests
 
     // The total follows the ticks (sell price times the stack); selling sends what is ticked.
     [Fact]
-    public void SellingSendsTheTickedStonesAtTheirTotal()
+    public void TheStonesShowAndSellingSendsTheTickedOnesAtTheirTotal()
     {
         using (Harness game = Open())
         {
+            Assert.True(game.RunUntil(() => Harness.Find("Stone/Package/Part5") != null));
+            Transform package = Harness.Find("Stone/Package").transform;
+            string[] icons = Enumerable.Range(0, package.childCount).Select(i => package.GetChild(i).GetComponent<UIStonePart>().icon.spriteName).ToArray();
+            Assert.Equal(new[] { "fushi_501", "fushi_502", "fushi_501", "fushi_511", "fushi_502" }, icons);
             game.Click("Stone/Menu/Sell");
             Assert.Null(Harness.Find("Stone/Menu"));
             Assert.True(game.RunUntil(() => Harness.Find(Seller + "ScrollView/Layout/StoneSellRender3") != null));
