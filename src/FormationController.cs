@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The line-up screen: a head and a figure per line-up place. Picking a head selects its place,
-/// whose worn and backup pieces the rows list; picking a figure opens the backup heroes for it.
+/// whose worn and backup pieces the rows list, and a backup hero goes to that place; picking a
+/// figure shows its hero, or for an empty place brings up the backup heroes.
 /// </summary>
 public class FormationController : Controller
 {
@@ -32,12 +33,11 @@ public class FormationController : Controller
         mCenter = UnityHelper.Get<UICenterOnChild>(transform, "Lineup/HeroPanel/HeroBody/Grid");
         mBodies = CreateList("Lineup/HeroPanel/HeroBody/Grid", "FormationBodyRenderer");
         mBackup = UnityHelper.GetObject(transform, "Backup");
-        mBackup.SetActive(false);
         mHeroes = CreateList("Backup/ScrollPanel/ListContent", "FormationBackupHeroRenderer");
         mEquips = CreateList("Equips", "FormationBackupEquipRenderer");
         mGenuines = CreateList("Genuines", "FormationBackupGenuineRenderer");
         mDresses = CreateList("Dresses", "DressBackupItemRenderer");
-        EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyEquip").onClick, OnClickOneKeyEquip);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Lineup/HeroPanel/HeroAttribute/AutoEquip").onClick, OnClickOneKeyEquip);
         EventDelegate.Add(UnityHelper.GetButton(transform, "OneKeyGenuine").onClick, OnClickOneKeyGenuine);
         mModel.AddObserver("LineupHeroSucceed", OnLineup);
         mModel.AddObserver("lineupPartnerSucceed", OnUpdate);
@@ -137,7 +137,7 @@ public class FormationController : Controller
         mDresses.DataProvider = dresses;
     }
 
-    // The backup panel pops up, then lists its heroes.
+    // The backup panel pops up, then lists its heroes anew.
     private void OnBackupShown()
     {
         OnUpdate(null);
@@ -149,8 +149,13 @@ public class FormationController : Controller
         switch (type)
         {
             case "SelectHero":
-            case "ShowBackup":
+            case "PickPlace":
                 FormationItemValue place = data as FormationItemValue;
+                if (type == "PickPlace" && place.hero != null)
+                {
+                    HeroPopup.Show(place.hero, "Back");
+                    break;
+                }
                 if (place.isLock)
                 {
                     break;
@@ -158,9 +163,8 @@ public class FormationController : Controller
                 mModel.UpdateSelected(place);
                 mBodyGrid.repositionNow = true;
                 OnUpdate(null);
-                if (type == "ShowBackup")
+                if (type == "PickPlace")
                 {
-                    mBackup.SetActive(true);
                     mBackup.transform.localScale = Vector3.zero;
                     EventDelegate.Add(TweenScale.Begin(mBackup, 0.2f, Vector3.one).onFinished, OnBackupShown, true);
                 }

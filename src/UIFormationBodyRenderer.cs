@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A line-up place's figure ("Formation/Lineup/HeroPanel/HeroBody"): the hero's body and name, or
-/// an empty place; tapping it raises "ShowBackup".
+/// an empty place; tapping it raises "PickPlace".
 /// </summary>
 public class UIFormationBodyRenderer : UIItemRenderer
 {
@@ -19,7 +19,7 @@ public class UIFormationBodyRenderer : UIItemRenderer
     {
         if (eventHandler != null)
         {
-            eventHandler("ShowBackup", mData);
+            eventHandler("PickPlace", mData);
         }
     }
 

@@ -30,12 +30,13 @@ public class FormationTests
     }
 
     [Fact]
-    public void PickingAPlacesFigureListsTheBackupHeroesToPutInThatPlace()
+    public void PickingAPlacesFigureShowsItsHeroOrBringsUpTheBackupHeroesForIt()
     {
         using (Harness game = Open("\"2,5\": {" + Ok + ", \"heroinfo\": [" + Hero("Guan Yu", 2) + "]}"))
         {
-            Assert.Equal("Liu Bei", Harness.Label(Bodies + "0/heroName"));
-            Assert.Null(Harness.Find(Heroes + "0"));
+            game.Click(Bodies + "0");
+            Assert.Equal("Liu Bei", Harness.Label("HeroPopup(Clone)/Name"));
+            game.Click("HeroPopup(Clone)/Buttons/Back");
             game.Click(Bodies + "1");
             Assert.Equal("Zhang Fei", Harness.Label(Heroes + "0/heroName"));
             Assert.Equal("Guan Yu", Harness.Label(Heroes + "1/heroName"));
@@ -43,7 +44,7 @@ public class FormationTests
             Assert.True(game.Received("<- 2,5 {\"pos\":2,\"htid\":11}"));
             Assert.True(game.RunUntil(() => Harness.Label(Bodies + "1/heroName") == "Guan Yu"));
             Assert.Null(Harness.Find(Heroes + "1"));
-            game.Click("Formation/OneKeyEquip");
+            game.Click("Formation/Lineup/HeroPanel/HeroAttribute/AutoEquip");
             Assert.True(game.Received("<- 3,19 {\"pos\":2}"));
         }
     }
@@ -53,7 +54,6 @@ public class FormationTests
     {
         using (Harness game = Open("\"2,7\": {" + Ok + ", \"heroinfo\": [" + Hero("Zhang Fei", 0) + "]}"))
         {
-            game.Click(Bodies + "0");
             game.Click(Heroes + "0/lineup");
             Assert.True(game.Received("<- 2,7 {\"pos\":7,\"htid\":12}"));
             Assert.True(game.RunUntil(() => Harness.Label(Heroes + "1/heroName") == "Zhang Fei"));
@@ -78,7 +78,7 @@ public class FormationTests
             Assert.Equal("Iron Sword", Harness.Label(Equips + "1/equipName"));
             game.Click(Equips + "0/Setup");
             Assert.True(game.Received("<- 3,18 {\"pos\":1,\"etid\":103,\"minor_type\":1}"));
-            game.Click("Formation/OneKeyEquip");
+            game.Click("Formation/Lineup/HeroPanel/HeroAttribute/AutoEquip");
             Assert.True(game.Received("<- 3,19 {\"pos\":1}"));
         }
     }
