@@ -13,7 +13,7 @@ public class BagTests
     private const string Items = "[{\"etid\": 1, \"item_id\": 12093, \"num\": 600}, {\"etid\": 2, \"item_id\": 10001, \"num\": 5}, "
         + "{\"etid\": 3, \"item_id\": 10002, \"num\": 1}, {\"etid\": 4, \"item_id\": 10003, \"num\": 1}, "
         + "{\"etid\": 5, \"item_id\": 10004, \"num\": 1}, {\"etid\": 6, \"item_id\": 10005, \"num\": 1}]";
-    private const string List = "Bag/ListPanel/";
+    private const string List = "Bag/ListPanel/ListContent/";
 
     private static Harness OpenAs(string user, string items, params string[] entries)
     {
@@ -29,14 +29,6 @@ public class BagTests
     private static Harness Open(params string[] entries)
     {
         return OpenAs("\"level\": 12, \"max_direct\": 40, \"max_treasure\": 50", Items, entries);
-    }
-
-    // The tabs are one toggle group in the prefab; the placeholder's are not, so the item tab is
-    // turned off first.
-    private static void ShowTreasures(Harness game)
-    {
-        game.Click("Bag/Menu/TabDirect");
-        game.Click("Bag/Menu/TabTreasure");
     }
 
     [Fact]
@@ -58,7 +50,7 @@ public class BagTests
     {
         using (Harness game = Open())
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             Assert.Equal("Carry: [00ff00]4/50", Harness.Label("Bag/Bottom/LabelCapacity"));
             Assert.Equal("@Liu Bei", Harness.Label(List + "BagTreasureRenderer0/SetupTips"));
             Assert.Null(Harness.Find(List + "BagTreasureRenderer2/SetupTips"));
@@ -113,8 +105,9 @@ public class BagTests
             game.Click(List + "BagDirectRenderer1/ButtonUse");
             game.Click(window + "Confirm");
             Assert.True(Harness.Shows("Please choose a reward."));
-            // The last of the two rows: the Copper Mirror, index 1 of the preview.
-            game.Click(window + "GridTop/BagSelectRewardItemRenderer(Clone)/CheckBox");
+            // The last ticked of the two rows: the Copper Mirror, index 1 of the preview.
+            game.Click(window + "GridTop/#0/CheckBox");
+            game.Click(window + "GridTop/#1/CheckBox");
             game.Click(window + "Confirm");
             Assert.True(game.Received("<- 3,13 {\"etid\":3,\"num\":1,\"inkey\":1}"));
             game.Sees("Copper Mirror");
@@ -168,7 +161,7 @@ public class BagTests
     {
         using (Harness game = Open("\"3,5\": " + Ok))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click("Bag/Menu/ButtonSell");
             Assert.Equal("Copper Mirror", Harness.Label("SellItemPopup(Clone)/List/BagTreasureSellRenderer1/Name"));
             Assert.Null(Harness.Find("SellItemPopup(Clone)/List/BagTreasureSellRenderer2"));
@@ -201,7 +194,7 @@ public class BagTests
     {
         using (Harness game = Open("\"3,8\": " + Ok))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click("Bag/Menu/ButtonExpand");
             Assert.Equal("Need to spend 25 Ingot buying  5 treasure bag", Harness.Label("Alert(Clone)/Message"));
             game.Click("Alert(Clone)/Buttons/Yes");
@@ -217,7 +210,7 @@ public class BagTests
         string push = "\"3,15 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"treasure\": [{\"etid\": 13, \"item_id\": 20002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,15\": " + reply, push))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonStrengthen");
             game.Click("TreasureStrengthenPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("Please choose the treasures to consume."));
@@ -239,7 +232,7 @@ public class BagTests
         string reply = "{\"actionResult\": {\"result\": " + result + ", \"msg\": \"Not enough stones\"}, \"datavo\": {\"etid\": 12, \"item_id\": 20002, \"num\": 1, \"level\": 1, \"refine\": 1}}";
         using (Harness game = Open("\"3,16\": " + reply))
         {
-            ShowTreasures(game);
+            game.Click("Bag/Menu/TabTreasure");
             game.Click(List + "BagTreasureRenderer2/ButtonRefine");
             game.Click("TreasureRefinePopup(Clone)/Confirm");
             Assert.True(game.Received("<- 3,16 {\"etid\":12}"));
@@ -296,8 +289,10 @@ public class BagTests
     {
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, "
             + "\"daoheng_hero\": [{\"hero_id\": 1001, \"quality\": 4, \"is_have\": 1}, {\"hero_id\": 1002, \"quality\": 3}]}";
-        using (Harness game = Harness.Open("HeroBuff", player, "\"36,1\": " + Ok))
+        using (Harness game = Harness.Open("Bag", player, "\"36,1\": " + Ok))
         {
+            game.Click("Bag/Menu/TabTreasureCollect");
+            game.Show("HeroBuff");
             Assert.True(Harness.Shows("Completion 0/2"));
             Assert.False(Harness.Find("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer1/Btn").GetComponent<UIButton>().isEnabled);
             game.Click("HeroBuff/HeroPanel/Grid/HeroBuffItemRenderer0/Btn");

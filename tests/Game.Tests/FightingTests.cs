@@ -52,8 +52,8 @@ public class FightingTests
             Assert.Equal("[ffff00]Today’s wins：[00ff00]2[ffff00] Battle", Harness.Label(Page + "FightingMain/Background/TodayWinLabel"));
             Assert.Equal("Zhang Fei", Harness.Label(Page + "FightingInfo/Right/RightHead/Name/NameLabel"));
             Assert.Equal("Extra Bonus：+5%HP", Harness.Label(Page + "FightingInfo/Left/LeftAddLabel"));
-            Assert.Equal("[00ff18]3 wins：", Harness.Label(Page + "FightingReward/ScrollView/FightingBoxItemRenderer1/WinLabel"));
-            Assert.Equal("[f0ff00]x30", Harness.Label(Page + "FightingReward/ScrollView/FightingBoxItemRenderer1/WinLabel/Reward2/Label"));
+            Assert.Equal("[00ff18]3 wins：", Harness.Label(Page + "FightingReward/ScrollView/ListContent/FightingBoxItemRenderer1/WinLabel"));
+            Assert.Equal("[f0ff00]x30", Harness.Label(Page + "FightingReward/ScrollView/ListContent/FightingBoxItemRenderer1/WinLabel/Reward2/Label"));
         }
     }
 
@@ -127,10 +127,15 @@ public class FightingTests
     [Fact]
     public void TappingAFighterShowsHisLineUp()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1)))
+        string lineup = "\"11,2\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"nickname\": \"Zhang Fei\", \"heroes\": [{\"hero_id\": 1001, \"level\": 28}]}";
+        using (Harness game = Open("\"34,1\": " + Day(1), lineup))
         {
             game.Click(Page + "FightingInfo/Right/RightHead/Icon");
-            Assert.True(Harness.Shows("Player 2002"));
+            Assert.True(game.Received("<- 11,2 {\"user_id\":2002}"));
+            game.Sees("Guan Yu Lv.28");
+            Assert.Equal("Zhang Fei", Harness.Label("CheckFormationPopup(Clone)/Name"));
+            game.Click("CheckFormationPopup(Clone)/Close");
+            Assert.Null(Harness.Find("CheckFormationPopup(Clone)"));
         }
     }
 
