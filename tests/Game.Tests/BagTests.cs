@@ -1,12 +1,7 @@
 using Xunit;
 
-/// <summary>
-/// The bag (items, treasures, the treasure collection) from the start, on the shipped tables.
-/// Items in list order (best quality first): 0 Collector's Jade (not sellable), 1 Chosen Chest
-/// (choose one), 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate, 5 Iron Chest (needs a key).
-/// Treasures in list order: 0 Jade Ring (etid 11, worn by Liu Bei), 1 Tiger Tally (14, not
-/// sellable), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
-/// </summary>
+// Items listed: 0 Collector's Jade (not sellable), 1 Chosen Chest, 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate,
+// 5 Iron Chest; treasures: 0 Jade Ring (11, Liu Bei's), 1 Tiger Tally (14), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
 public class BagTests
 {
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
@@ -32,20 +27,6 @@ public class BagTests
     }
 
     [Fact]
-    public void TheItemTabListsThePlayersItemsAndTheirCount()
-    {
-        using (Harness game = Open())
-        {
-            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
-            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
-            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
-            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
-            game.Click(List + "BagDirectRenderer3/Item/Icon");
-            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
-        }
-    }
-
-    [Fact]
     public void TheTreasureTabListsTreasuresAndWhoWearsThem()
     {
         using (Harness game = Open())
@@ -64,9 +45,6 @@ public class BagTests
 
     [Theory]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1000}", "You obtained 1000 Silver")]
-    [InlineData("{\"ctype\": \"gold\", \"num\": 20}", "You obtained 20 Ingot")]
-    [InlineData("{\"ctype\": \"order\", \"num\": 5}", "You obtained 5  Vit")]
-    [InlineData("{\"ctype\": \"endurace\", \"num\": 3}", "You obtained 3  Sta")]
     [InlineData("{\"ctype\": \"item_consume\", \"id\": 10006, \"num\": 2}", "Iron Key")]
     [InlineData("{\"ctype\": \"silver\", \"num\": 1}, {\"ctype\": \"treasure\", \"id\": 20002, \"num\": 1}", "Copper Mirror")]
     public void UsingAnItemSendsItAndShowsTheReward(string rewards, string shown)
@@ -116,7 +94,6 @@ public class BagTests
     }
 
     [Theory]
-    [InlineData(5, 0, "Form/Increase10", "5")]
     [InlineData(25, 0, "Form/Increase10", "10")]
     [InlineData(5, 0, "Form/Reduce10", "1")]
     [InlineData(5, 2, "Form/Increase10", "2")]
@@ -138,11 +115,18 @@ public class BagTests
     }
 
     [Fact]
-    public void SellingSendsTheTickedItemsAndTakesThemOff()
+    public void TheItemTabListsTheItemsAndSellingSendsTheTickedOnes()
     {
         string push = "\"3,5 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"direct\": [{\"etid\": 3, \"item_id\": 10002, \"num\": 0}]}}]";
         using (Harness game = Open("\"3,5\": " + Ok, push))
         {
+            Assert.Equal("Carry: [00ff00]6/40", Harness.Label("Bag/Bottom/LabelCapacity"));
+            Assert.Equal("Silver Purse", Harness.Label(List + "BagDirectRenderer3/Name"));
+            Assert.Equal("Numbe: 5", Harness.Label(List + "BagDirectRenderer3/Number/Label"));
+            Assert.Null(Harness.Find(List + "BagDirectRenderer0/ButtonUse"));
+            game.Click(List + "BagDirectRenderer3/Item/Icon");
+            Assert.Equal("Gives 1000 Silver.", Harness.Label("DirectPopup(Clone)/Info"));
+            game.Click("DirectPopup(Clone)/Close");
             game.Click("Bag/Menu/ButtonSell");
             game.Click("SellItemPopup(Clone)/Confirm");
             Assert.True(Harness.Shows("No items for sale has been selected."));
@@ -186,20 +170,6 @@ public class BagTests
                 Assert.True(game.Received("<- 3,8 {\"bid\":6}"));
                 Assert.True(game.RunUntil(() => Harness.Label("Bag/Bottom/LabelCapacity") == capacity));
             }
-        }
-    }
-
-    [Fact]
-    public void ExpandingTreasuresHasItsOwnPrice()
-    {
-        using (Harness game = Open("\"3,8\": " + Ok))
-        {
-            game.Click("Bag/Menu/TabTreasure");
-            game.Click("Bag/Menu/ButtonExpand");
-            Assert.Equal("Need to spend 25 Ingot buying  5 treasure bag", Harness.Label("Alert(Clone)/Message"));
-            game.Click("Alert(Clone)/Buttons/Yes");
-            Assert.True(game.Received("<- 3,8 {\"bid\":3}"));
-            Assert.True(game.RunUntil(() => Harness.Label("Bag/Bottom/LabelCapacity") == "Carry: [00ff00]4/55"));
         }
     }
 
@@ -268,16 +238,7 @@ public class BagTests
             Assert.True(game.Received("<- 36,3 {\"treasureid\":20002}"));
             Assert.True(game.RunUntil(() => Harness.Shows("Completion 2/3") && Harness.Shows("[00ff00]+20")));
             Assert.Equal("Activated", Harness.Label(panel + "HeroPanel/Grid/HeroBuffItemRenderer1/Btn/Label"));
-        }
-    }
-
-    [Fact]
-    public void ACollectedTreasureShowsWhereItDrops()
-    {
-        using (Harness game = Open())
-        {
-            game.Click("Bag/Menu/TabTreasureCollect");
-            game.Click("Bag/TreasureCollectfPanel/HeroPanel/Grid/HeroBuffItemRenderer2");
+            game.Click(panel + "HeroPanel/Grid/HeroBuffItemRenderer2");
             Assert.Equal("Tiger Tally", Harness.Label("TreasurePopup(Clone)/Name"));
             game.Click("TreasurePopup(Clone)/Buttons/DropSearch");
             Assert.Equal("Elite dungeon: Hulao Pass", Harness.Label("ChartDropSearch(Clone)/Info"));

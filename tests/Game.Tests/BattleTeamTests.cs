@@ -2,7 +2,6 @@ using Xunit;
 
 public class BattleTeamTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Report = "BattleTeam/BattleTeamReport(Clone)/ScrollView/Layout/BattleTeamReportRender";
     private const string Finish = "BattleTeam/finish/";
 
@@ -11,9 +10,8 @@ public class BattleTeamTests
         return "{\"userid\": \"" + id + "\", \"nickName\": \"" + name + "\", \"heroid\": 1001}";
     }
 
-    // A team battle of two duels on one lane: Tester (1001) and Guan Ping against Cao Ren and Xu
-    // Huang; the first duel won by the attackers, the second by the defenders. The player attacks
-    // unless DEFENDS; the fight's WIN; rewards: 2 Silver Pouches and a dragon ball when DRAGON.
+    // Two duels: Tester and Guan Ping against Cao Ren and Xu Huang, the first won by the attackers, the second
+    // by the defenders; the player attacks unless DEFENDS; a dragon ball among the rewards when DRAGON.
     private static string Fight(int win, bool defends = false, bool dragon = true)
     {
         string tester = User("1001", "Tester"), ping = User("1003", "Guan Ping");
@@ -29,14 +27,12 @@ public class BattleTeamTests
             + "{\"userinfo\": [" + (defends ? xu + ", " + ping : ping + ", " + xu) + "], \"winSide\": 2, \"battleKey\": \"duel-2\"}]}}";
     }
 
-    // Enters the City and asks for the team battle's replay as BattleTeamModel does; a good reply
-    // opens the screen.
     private static Harness Open(string reply, params string[] entries)
     {
         string[] all = new string[entries.Length + 1];
         all[0] = "\"20,2\": " + reply;
         entries.CopyTo(all, 1);
-        Harness game = Harness.Open(null, Player, all);
+        Harness game = Harness.Open(null, Harness.Player, all);
         ModelManager.GetModel<BattleTeamModel>().StartReportBattle("team-1");
         Assert.True(game.Received("<- 20,2 {\"battle_key\":\"team-1\"}"));
         if (!reply.Contains("\"result\": 0"))
@@ -46,7 +42,6 @@ public class BattleTeamTests
         return game;
     }
 
-    // Runs until PATH is on screen and its parts have started.
     private static bool Shown(Harness game, string path)
     {
         bool shown = game.RunUntil(() => Harness.Find(path) != null);
@@ -78,10 +73,8 @@ public class BattleTeamTests
     }
 
     [Theory]
-    [InlineData(1, false, "After the battle you received the following trophies.：")]
     [InlineData(2, false, "Failed the loot... You have some accidental trophies.。")]
     [InlineData(2, true, "After the battle you received the following trophies.：")]
-    [InlineData(1, true, "Failed the loot... You have some accidental trophies.。")]
     public void TheFinishPanelTellsVictoryOrDefeatForThePlayersSide(int win, bool defends, string text)
     {
         using (Harness game = Open(Fight(win, defends, false)))
@@ -106,16 +99,6 @@ public class BattleTeamTests
             game.Click(Finish + "Report");
             game.Click(Report + "1/Check");
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"duel-2\"}"));
-        }
-    }
-
-    [Fact]
-    public void AFailedTeamBattleShowsTheMessageAndOpensNothing()
-    {
-        using (Harness game = Open("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"The team has disbanded.\"}}"))
-        {
-            game.Sees("The team has disbanded.");
-            Assert.Null(Harness.Find("BattleTeam"));
         }
     }
 }

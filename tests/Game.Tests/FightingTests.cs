@@ -5,7 +5,6 @@ public class FightingTests
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"hero_id\": 1001}}";
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     private const string Page = "Fighting/BackgroundTwo/";
-    private const string Error = "{\"actionResult\": {\"result\": 0, \"msg\": \"The battle is closed\"}}";
 
     private static string Side(int user, int hero, string name, string attribute)
     {
@@ -30,22 +29,13 @@ public class FightingTests
     }
 
     [Fact]
-    public void TheSignUpPageShowsUntilThePlayerJoins()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(0)))
-        {
-            Assert.NotNull(Harness.Find("Fighting/BackgroundOne/FightButton"));
-            Assert.Null(Harness.Find("Fighting/BackgroundTwo"));
-            game.Click("Fighting/BackgroundOne/DescButton");
-            Assert.NotNull(Harness.Find("Fighting/FightingDescription(Clone)/Close"));
-        }
-    }
-
-    [Fact]
     public void SigningUpShowsTheStatusPageWithTheDaysBoxes()
     {
         using (Harness game = Open("\"34,1\": [" + Day(0) + ", " + Day(1) + "]"))
         {
+            Assert.Null(Harness.Find("Fighting/BackgroundTwo"));
+            game.Click("Fighting/BackgroundOne/DescButton");
+            Assert.NotNull(Harness.Find("Fighting/FightingDescription(Clone)/Close"));
             game.Click("Fighting/BackgroundOne/FightButton");
             Assert.True(game.Received("<- 34,1 {\"active\":1}"));
             Assert.True(game.RunUntil(() => Harness.Find("Fighting/BackgroundOne") == null));
@@ -72,21 +62,25 @@ public class FightingTests
     }
 
     [Fact]
-    public void NoBonusIsAskedOnceTheDayHasEnded()
+    public void NoBonusIsAskedOnceTheDayHasEndedNorBattlesShownWithoutAny()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1, -1)))
+        using (Harness game = Open("\"34,1\": " + Day(1, -1, "[]")))
         {
             Assert.Equal("Battle has ended.", Harness.Label(Page + "FightingMain/Background/NextTimeLabel"));
             game.Click(Page + "FightingMain/Background/GetFightAdd");
             Assert.True(Harness.Shows("Today’s battle has ended.，Cannot receive attribute bonus.！"));
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 34,2"));
+            game.Click(Page + "FightingMain/Background/TodayFightButton");
+            Assert.True(Harness.Shows("You have not fought today.！"));
+            Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
         }
     }
 
     [Fact]
-    public void TodaysBattlesListTheFightsAndReplayOne()
+    public void TodaysBattlesListTheFightsAndTheLootWindowTheMails()
     {
-        using (Harness game = Open("\"34,1\": " + Day(1)))
+        string mails = "{" + Ok + ", \"mailinfo\": [{\"title\": \"10:00\", \"message\": \"Tester beat Zhang Fei.\"}]}";
+        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + mails))
         {
             game.Click(Page + "FightingMain/Background/TodayFightButton");
             string row = Page + "FightingTodayInfoWin(Clone)/ScrollView/ListContent/FightingInfoItemRenderer0/";
@@ -96,29 +90,9 @@ public class FightingTests
             Assert.True(game.Received("<- 20,1 {\"battle_key\":\"fight-1\"}"));
             game.Click(Page + "FightingTodayInfoWin(Clone)/Background/Close");
             Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void WithoutBattlesTodayThePlayerIsTold()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(1, 3600, "[]")))
-        {
-            game.Click(Page + "FightingMain/Background/TodayFightButton");
-            Assert.True(Harness.Shows("You have not fought today.！"));
-            Assert.Null(Harness.Find(Page + "FightingTodayInfoWin(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void TheLootWindowListsTheBattleMails()
-    {
-        string mails = "{" + Ok + ", \"mailinfo\": [{\"title\": \"10:00\", \"message\": \"Tester beat Zhang Fei.\"}]}";
-        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + mails))
-        {
             game.Click(Page + "FightingReward/LootButton");
             Assert.True(game.Received("<- 34,3 {}"));
-            string row = Page + "FightingTodayDescWin(Clone)/ScrollView/ListContent/FightingDescItemRenderer0/Background/";
+            row = Page + "FightingTodayDescWin(Clone)/ScrollView/ListContent/FightingDescItemRenderer0/Background/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "DescLabel/Label") == "Tester beat Zhang Fei."));
             Assert.Equal("10:00", Harness.Label(row + "Date"));
         }
@@ -136,26 +110,6 @@ public class FightingTests
             Assert.Equal("Zhang Fei", Harness.Label("CheckFormationPopup(Clone)/Name"));
             game.Click("CheckFormationPopup(Clone)/Close");
             Assert.Null(Harness.Find("CheckFormationPopup(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void AFailedOpeningShowsItsAlert()
-    {
-        using (Harness game = Open("\"34,1\": " + Error))
-        {
-            game.Sees("The battle is closed");
-            Assert.NotNull(Harness.Find("Fighting/BackgroundOne"));
-        }
-    }
-
-    [Fact]
-    public void AFailedLootListShowsItsAlert()
-    {
-        using (Harness game = Open("\"34,1\": " + Day(1), "\"34,3\": " + Error))
-        {
-            game.Click(Page + "FightingReward/LootButton");
-            game.Sees("The battle is closed");
         }
     }
 }

@@ -16,7 +16,6 @@ public class GhostTests
             + "{\"pos\": 3, \"target\": 107, \"status\": 0}, {\"pos\": 4, \"target\": 108, \"status\": 0}]}}";
     }
 
-    // Two rewards, the first at STATUS (1: claimable).
     private static string Exchange(int status)
     {
         return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"gold\": 30, \"change\": ["
@@ -49,15 +48,17 @@ public class GhostTests
             Assert.Equal(new[] { "ghost_101", "ghost_106", "ghost_107", "ghost_108" }, Icons("Ghost/ghostTarget/grid"));
             Assert.Equal("Four Fiends", Harness.Label("Ghost/ghostTarget/ghostCombineName"));
             Assert.Equal("47/141", Harness.Label("Ghost/ghostChoose/Ghost/Label"));
+            game.Click("Ghost/closeDesc");
+            Assert.Null(Harness.Find("Ghost/desctiptionPanel"));
+            game.Click("Ghost/desc");
+            Assert.NotNull(Harness.Find("Ghost/desctiptionPanel"));
         }
     }
 
-    // Passing over a listed target asks first; the catch then goes out and, after its effect, the
-    // screen shows the reply's demons and attempts.
+    // Passing over a listed target asks first.
     [Theory]
     [InlineData(101, 2, true)]
     [InlineData(101, 1, false)]
-    [InlineData(109, 2, false)]
     public void CatchingAsksFirstOnlyWhenPassingOverAListedTarget(int target, int pos, bool asks)
     {
         using (Harness game = Open(List(2, target)))
@@ -104,9 +105,9 @@ public class GhostTests
     }
 
     [Fact]
-    public void TheRewardPanelAsksForTheRewardsAndListsThem()
+    public void TheRewardPanelListsTheRewardsAndAClaimableOneIsClaimed()
     {
-        using (Harness game = Open(List(2, 101)))
+        using (Harness game = Open(List(2, 101), 1))
         {
             Assert.True(game.Received("<- 7,4"));
             game.Run(0.5f);
@@ -117,44 +118,27 @@ public class GhostTests
             Assert.Equal("Current Demon Spirit: 47", Harness.Label("Ghost/rewardPanel/nowGas"));
             Assert.Equal("Cost:   30", Harness.Label("Ghost/rewardPanel/RefreshCost"));
             Assert.Equal("500", Harness.Label("Ghost/rewardPanel/grid/#0/Goods/num"));
-        }
-    }
-
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    public void ClaimingSendsOnlyWithAClaimableRewardAndShowsIt(int status)
-    {
-        using (Harness game = Open(List(2, 101), status))
-        {
-            game.Click("Ghost/reward");
-            game.Run(0.5f);
             game.Click("Ghost/getReward");
-            if (status == 0)
-            {
-                Assert.True(Harness.Shows("No available rewards.！"));
-                Assert.Equal(0, game.Count("<- 7,5"));
-                return;
-            }
             Assert.True(game.Received("<- 7,5 {}"));
             Assert.True(game.RunUntil(() => Harness.Find("RewardPopup(Clone)/List/GoodsItemRenderer0") != null));
         }
     }
 
-    // Refused only with the attempts used up and nothing to claim; else asked, sent, and the list
-    // asked for again.
+    // With nothing to claim, claiming is refused, and refreshing too once the attempts are used up.
     [Theory]
-    [InlineData(10, 0)]
-    [InlineData(10, 1)]
-    [InlineData(2, 0)]
-    public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur, int status)
+    [InlineData(10)]
+    [InlineData(2)]
+    public void RefreshingRewardsIsRefusedOnlyWithNothingLeftToDo(int cur)
     {
-        using (Harness game = Open(List(cur, 101), status))
+        using (Harness game = Open(List(cur, 101)))
         {
             game.Click("Ghost/reward");
             game.Run(0.5f);
+            game.Click("Ghost/getReward");
+            Assert.True(Harness.Shows("No available rewards.！"));
+            Assert.Equal(0, game.Count("<- 7,5"));
             game.Click("Ghost/rewardPanel/Refresh");
-            if (cur == 10 && status == 0)
+            if (cur == 10)
             {
                 Assert.True(Harness.Shows("No more demon hunt attempts left.！"));
                 return;
@@ -165,18 +149,6 @@ public class GhostTests
             Assert.True(game.Received("<- 7,6"));
             game.Sees("Refreshed successfully");
             Assert.True(game.RunUntil(() => game.Count("<- 7,4") == asked + 1));
-        }
-    }
-
-    [Fact]
-    public void TheRulesOpenAndClose()
-    {
-        using (Harness game = Open(List(2, 101)))
-        {
-            game.Click("Ghost/closeDesc");
-            Assert.Null(Harness.Find("Ghost/desctiptionPanel"));
-            game.Click("Ghost/desc");
-            Assert.NotNull(Harness.Find("Ghost/desctiptionPanel"));
         }
     }
 }

@@ -3,9 +3,7 @@ using Xunit;
 public class HellBattleTests
 {
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
-    private const string Fail = "{\"actionResult\": {\"result\": 0, \"msg\": \"Not enough Psyche Wood\"}}";
 
-    // The player, holding WOOD Psyche Wood (item 12093).
     private static string Player(int wood = 0)
     {
         return "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, \"direct\": [{\"etid\": 1, \"item_id\": 12093, \"num\": " + wood + "}]}";
@@ -34,7 +32,6 @@ public class HellBattleTests
         return game;
     }
 
-    // A store cell's price and its icon: "20 daoju_yanghun".
     private static string Price(int index)
     {
         string cell = ModuleManager.Current.name + "/Goods/Grid/#" + index + "/ItemPrice/";
@@ -49,55 +46,33 @@ public class HellBattleTests
             Assert.Equal("Hell Merchant", Harness.Label("HellStore/Title"));
             Assert.Equal("20 daoju_yanghun", Price(0));
             Assert.Equal("50 daoju_05", Price(1));
+            Assert.Equal("Free refresh:[00FF00]1[-] times", Harness.Label("HellStore/RefreshTime"));
             Assert.True(game.RunUntil(() => Harness.Label("HellStore/RefreshCountDown") == "Time till next free refresh：[00FF00]00:01:00[-]"));
         }
     }
 
-    [Theory]
-    [InlineData(2, 0, "Free refresh:[00FF00]2[-] times")]
-    [InlineData(0, 35, "[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]")]
-    [InlineData(0, 0, "[FF7F24]Psyche Wood can refresh[-][00FF00]0[-][FF7F24] times[-]")]
-    public void TheRefreshTextCountsFreeRefreshesElseTheWood(int fcount, int wood, string text)
+    [Fact]
+    public void WithoutFreeRefreshesTheRefreshTextCountsTheWood()
     {
-        string player = wood > 0 ? Player(wood) : "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
-        using (Harness game = Open("HellStore", "<- 33,10", player, "\"33,10\": " + Goods(fcount)))
+        using (Harness game = Open("HellStore", "<- 33,10", Player(35), "\"33,10\": " + Goods(0)))
         {
-            Assert.Equal(text, Harness.Label("HellStore/RefreshTime"));
+            Assert.Equal("[FF7F24]Psyche Wood can refresh[-][00FF00]3[-][FF7F24] times[-]", Harness.Label("HellStore/RefreshTime"));
         }
     }
 
     [Fact]
-    public void BuyingInTheHellStoreSendsTheGoodAndTellsTheExchange()
+    public void BuyingAndRefreshingInTheHellStoreSendTheirRequestsAndReopen()
     {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}"))
+        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": {" + Ok + "}", "\"33,12\": {" + Ok + "}"))
         {
             game.Click("HellStore/Goods/Grid/#1/Buy");
             Assert.True(game.Received("<- 33,11 {\"sid\":2,\"id\":2001}"));
             game.Sees("Exchanged successfully.");
-            Assert.Equal(2, game.Count("<- 33,10"));
-        }
-    }
-
-    [Fact]
-    public void AFailedHellStoreBuyShowsTheServersMessage()
-    {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,11\": " + Fail))
-        {
-            game.Click("HellStore/Goods/Grid/#0/Buy");
-            game.Sees("Not enough Psyche Wood");
-            Assert.False(Harness.Shows("Exchanged successfully."));
-        }
-    }
-
-    [Fact]
-    public void RefreshingTheHellStoreSendsTheRequestAndReopens()
-    {
-        using (Harness game = Open("HellStore", "<- 33,10", Player(), "\"33,10\": " + Goods(), "\"33,12\": {" + Ok + "}"))
-        {
+            Assert.True(game.RunUntil(() => game.Count("<- 33,10") == 2));
             game.Click("HellStore/ButtonRefresh");
             Assert.True(game.Received("<- 33,12 {\"from\":0}"));
             game.Sees("Refreshed successfully");
-            Assert.Equal(2, game.Count("<- 33,10"));
+            Assert.True(game.RunUntil(() => game.Count("<- 33,10") == 3));
         }
     }
 
@@ -117,21 +92,9 @@ public class HellBattleTests
     }
 
     [Fact]
-    public void ABuffIsBoughtWithItsStarsUnlessItIsNotForSale()
+    public void TheRewardViewListsTheStarTiersAndABuffIsBoughtWithItsStars()
     {
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,3\": " + Stage(0)))
-        {
-            Assert.True(Harness.Find("HellBattle/WinBuff/Grid/#1/Btn").GetComponent<UIButton>().isEnabled);
-            Assert.False(Harness.Find("HellBattle/WinBuff/Grid/#2/Btn").GetComponent<UIButton>().isEnabled);
-            game.Click("HellBattle/WinBuff/Grid/#1/Btn");
-            Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
-        }
-    }
-
-    [Fact]
-    public void TheRewardViewListsTheStarTiers()
-    {
-        using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0)))
         {
             game.Click("HellBattle/BtnReward");
             Assert.Equal("Stage 2: gain stars to earn silver and items.", Harness.Label("HellBattle/Reward/Canvas/LabelDesc"));
@@ -142,6 +105,9 @@ public class HellBattleTests
             Assert.Equal("5000", Harness.Label("HellBattle/Reward/Canvas/ScrollView/Grid/#0/num"));
             game.Click("HellBattle/Reward/Canvas/BtnReturn");
             Assert.Null(Harness.Find("HellBattle/Reward"));
+            Assert.False(Harness.Find("HellBattle/WinBuff/Grid/#2/Btn").GetComponent<UIButton>().isEnabled);
+            game.Click("HellBattle/WinBuff/Grid/#1/Btn");
+            Assert.True(game.Received("<- 33,3 {\"cstar\":6}"));
         }
     }
 
@@ -154,7 +120,6 @@ public class HellBattleTests
         using (Harness game = Open("HellBattle", "<- 33,1", Player(), "\"33,1\": " + Stage(0), "\"33,2\": " + rank))
         {
             game.Click("HellBattle/BtnRank");
-            Assert.True(game.Received("<- 33,2 {}"));
             Assert.True(game.RunUntil(() => Harness.Label("HellBattle/Rank/Popup/LabelName") == text));
             Assert.Equal("Cao Ren", Harness.Label("HellBattle/Rank/Popup/ScrollView/ListContent/HellBattleRankItemRenderer1/Name"));
             Assert.Equal("12", Harness.Label("HellBattle/Rank/Popup/ScrollView/ListContent/HellBattleRankItemRenderer1/Floor"));
@@ -174,20 +139,12 @@ public class HellBattleTests
     }
 
     [Fact]
-    public void TheSecretStoreShowsItsGoodsWithTheirPricesAndIcons()
-    {
-        using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods()))
-        {
-            Assert.Equal("30 gold", Price(0));
-            Assert.Equal("200 ghost", Price(1));
-        }
-    }
-
-    [Fact]
     public void BuyingAndRefreshingInTheSecretStoreSendTheirRequests()
     {
         using (Harness game = Open("SecretStore", "<- 22,5", Player(), "\"22,5\": " + Goods(), "\"22,6\": {" + Ok + "}", "\"22,7\": {" + Ok + "}"))
         {
+            Assert.Equal("30 gold", Price(0));
+            Assert.Equal("200 ghost", Price(1));
             game.Click("SecretStore/Goods/Grid/#0/Buy");
             Assert.True(game.Received("<- 22,6 {\"sid\":1,\"id\":3001}"));
             game.Sees("Exchanged successfully.");

@@ -11,14 +11,14 @@ public class SevenDayTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open(null, "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}", entries);
+        Harness game = Harness.Open(null, Harness.Player, entries);
         game.Run(0.25f);
         game.Click(Entry + "SevenDay");
         return game;
     }
 
     [Fact]
-    public void OpeningSelectsTheCurrentDayAndListsItsGifts()
+    public void OpeningSelectsTheCurrentDayAndOnlyOpenedDaysCanBePicked()
     {
         using (Harness game = Open(Rows, Claimed))
         {
@@ -30,15 +30,6 @@ public class SevenDayTests
             // Opening the event clears its entry's flag in the City; the others keep theirs.
             Assert.Null(Harness.Find(Entry + "SevenDay/Flag"));
             Assert.NotNull(Harness.Find(Entry + "ServiceGift/Flag"));
-        }
-    }
-
-    [Fact]
-    public void OnlyOpenedDaysCanBePicked()
-    {
-        using (Harness game = Open(Rows))
-        {
-            Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/DayCanvas/Day/BtnDay4");
             game.Sees("The number of opening days not reached requirement");
             game.Click("SevenDay/DayCanvas/Day/BtnDay2");
@@ -48,7 +39,7 @@ public class SevenDayTests
     }
 
     [Fact]
-    public void ATabListsItsTypeAndAClaimShowsTheRowsRewards()
+    public void ATabListsItsTypeAndAClaimShowsTheRowsRewardsAndTheHalfPriceOfferIsBoughtOnce()
     {
         using (Harness game = Open(Rows, Claimed))
         {
@@ -61,19 +52,10 @@ public class SevenDayTests
             Assert.True(game.Received("<- 32,8 {\"id\":1,\"type\":2,\"day\":3}"));
             Assert.True(game.RunUntil(() => Harness.Label(Row + "1/BtnReward/Label") == "Received."));
             Assert.True(Harness.Shows("Silver Pouch"));
-        }
-    }
 
-    [Fact]
-    public void TheHalfPriceOfferIsBoughtOnce()
-    {
-        using (Harness game = Open(Rows, Claimed))
-        {
-            Assert.True(game.Received("<- 32,7 {\"type\":1,\"day\":3}"));
             game.Click("SevenDay/Tab/TabHalf");
             Assert.True(game.Received("<- 32,7 {\"type\":4,\"day\":3}"));
             game.Sees("Limited to the first50players to buy（Remaining50 left）");
-
             game.Click("SevenDay/SellCanvas/BtnBuy");
             Assert.True(game.Received("<- 32,8 {\"id\":1,\"type\":4,\"day\":3}"));
             game.Sees("Limited to the first50players to buy（Remaining49 left）");
