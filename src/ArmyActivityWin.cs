@@ -11,8 +11,15 @@ namespace AppDLL
 
         protected override void Start()
         {
-            EventDelegate.Add(UnityHelper.GetButton(transform, "DragonBossBattle").onClick, () => eventHandler("Click_activity_button", new MoreActivityBtnValue { moduleName = "DragonBossBattle" }));
+            EventDelegate.Add(UnityHelper.GetButton(transform, "DragonBossBattle").onClick, OnDragonBoss);
             base.Start();
+        }
+
+        private void OnDragonBoss()
+        {
+            MoreActivityBtnValue val = new MoreActivityBtnValue();
+            val.moduleName = "DragonBossBattle";
+            eventHandler("Click_activity_button", val);
         }
     }
 }

@@ -5,8 +5,13 @@ public class ArmyCopyBigTeamItemRenderer : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "JoinBtn").onClick, () => eventHandler(AppEvent.Join_copy_team, ((FamilyBigTeamValue)mData).team_id));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "JoinBtn").onClick, OnJoin);
         base.Start();
+    }
+
+    private void OnJoin()
+    {
+        eventHandler(AppEvent.Join_copy_team, ((FamilyBigTeamValue)mData).team_id);
     }
 
     protected override void CommitData()

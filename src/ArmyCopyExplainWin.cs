@@ -5,8 +5,13 @@ public class ArmyCopyExplainWin : UIScriptBehaviour
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "CloseBtn").onClick, () => gameObject.SetActive(false));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "CloseBtn").onClick, OnClose);
         base.Start();
+    }
+
+    private void OnClose()
+    {
+        gameObject.SetActive(false);
     }
 
     protected override void CommitData()

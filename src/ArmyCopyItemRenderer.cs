@@ -6,8 +6,13 @@ public class ArmyCopyItemRenderer : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "RewardBtn").onClick, () => eventHandler(AppEvent.Open_copy_reward_win, mData));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "RewardBtn").onClick, OnReward);
         base.Start();
+    }
+
+    private void OnReward()
+    {
+        eventHandler(AppEvent.Open_copy_reward_win, mData);
     }
 
     protected override void CommitData()

@@ -6,8 +6,13 @@ public class ArmyCopySmallTeamItemRenderer : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "FightBtn").onClick, () => eventHandler(AppEvent.Copy_team_go_fight));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "FightBtn").onClick, OnFight);
         base.Start();
+    }
+
+    private void OnFight()
+    {
+        eventHandler(AppEvent.Copy_team_go_fight, null);
     }
 
     protected override void CommitData()

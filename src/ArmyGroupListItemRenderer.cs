@@ -6,8 +6,13 @@ public class ArmyGroupListItemRenderer : UIItemRenderer
 {
     protected override void Start()
     {
-        EventDelegate.Add(UnityHelper.GetButton(transform, "More").onClick, () => eventHandler("Get_more_family"));
+        EventDelegate.Add(UnityHelper.GetButton(transform, "More").onClick, OnMore);
         base.Start();
+    }
+
+    private void OnMore()
+    {
+        eventHandler("Get_more_family", null);
     }
 
     protected override void CommitData()

@@ -1,23 +1,21 @@
 namespace AppDLL
 {
-    /// <summary>
-    /// The player's faction: its name, level, declaration and notice, its buildings (200001..200005,
-    /// each raised with its FamilyTeachInfoValue) and the buttons of the faction's other windows.
-    /// </summary>
+    // The player's faction: its name, level, declaration and notice, its buildings "Build/<id>" (raised
+    // with their FamilyTeachInfoValue) and the buttons of the faction's other windows.
     public class ArmyGroupMainWin : UIScriptBehaviour
     {
         public TypeEventHandler eventHandler;
 
         protected override void Start()
         {
-            foreach (string name in new string[] { "Manage", "Member", "Chat", "Dynamic", "Open_family_list" })
+            string[] names = new string[] { "Manage", "Member", "Chat", "Dynamic", "Open_family_list" };
+            for (int i = 0; i < names.Length; i++)
             {
-                EventDelegate.Add(UnityHelper.GetButton(transform, name).onClick, () => eventHandler(name));
+                EventDelegate.Add(UnityHelper.GetButton(transform, names[i]).onClick, OnButton);
             }
             for (int id = 200001; id <= 200005; id++)
             {
-                int build = id;
-                EventDelegate.Add(UnityHelper.GetButton(transform, "Build/" + id).onClick, () => OpenBuildID(build));
+                EventDelegate.Add(UnityHelper.GetButton(transform, "Build/" + id).onClick, OnBuild);
             }
             EventDelegate.Add(UnityHelper.GetButton(transform, "Notice").onClick, OnNotice);
             base.Start();
@@ -38,13 +36,43 @@ namespace AppDLL
         public void OpenBuildID(int id)
         {
             FamilyMainValue val = mData as FamilyMainValue;
-            eventHandler(id.ToString(), val == null ? null : val.build.Find(b => b.id == id));
+            FamilyTeachInfoValue build = null;
+            if (val != null)
+            {
+                foreach (FamilyTeachInfoValue b in val.build)
+                {
+                    if (b.id == id)
+                    {
+                        build = b;
+                    }
+                }
+            }
+            eventHandler(id.ToString(), build);
+        }
+
+        private void OnButton()
+        {
+            eventHandler(UIButton.current.name, null);
+        }
+
+        private void OnBuild()
+        {
+            OpenBuildID(int.Parse(UIButton.current.name));
         }
 
         private void OnNotice()
         {
             FamilyMainValue val = mData as FamilyMainValue;
-            ModifyManifestoPopup.Show(new ModifyMainifestoValue { text = val.familyInfo.inner_desc, title = "Notice", type = 1 }, data => eventHandler("Update_inner_desc", data));
+            ModifyMainifestoValue notice = new ModifyMainifestoValue();
+            notice.text = val.familyInfo.inner_desc;
+            notice.title = "Notice";
+            notice.type = 1;
+            ModifyManifestoPopup.Show(notice, OnNoticeChanged);
+        }
+
+        private void OnNoticeChanged(object data)
+        {
+            eventHandler("Update_inner_desc", data);
         }
     }
 }

@@ -12,8 +12,13 @@ namespace AppDLL
 
         protected override void Start()
         {
-            EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, () => eventHandler("Return"));
+            EventDelegate.Add(UnityHelper.GetButton(transform, "Return").onClick, OnReturn);
             base.Start();
+        }
+
+        private void OnReturn()
+        {
+            eventHandler("Return", null);
         }
 
         // typeIndex picks the tab of the member window (1 members, 2 applications).

@@ -1,10 +1,15 @@
 namespace AppDLL
 {
-    /// <summary>
-    /// The faction warehouse.
-    /// </summary>
+    // The faction warehouse: its goods (Data: the 9,20 rows) as goods rows.
     public class ArmyWarehouse : UIScriptBehaviour
     {
         public TypeEventHandler eventHandler;
+
+        protected override void CommitData()
+        {
+            UIListContent list = UnityHelper.Get<UIListContent>(transform, "ScrollView/ListContent");
+            list.ItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
+            list.DataProvider = mData as ListCollection;
+        }
     }
 }

@@ -13,10 +13,14 @@ namespace AppDLL
         {
             for (int i = 1; i <= 3; i++)
             {
-                int type = i;
-                EventDelegate.Add(UnityHelper.GetButton(transform, "Worship" + i).onClick, () => eventHandler("Call_on_temple", type));
+                EventDelegate.Add(UnityHelper.GetButton(transform, "Worship" + i).onClick, OnWorship);
             }
             base.Start();
+        }
+
+        private void OnWorship()
+        {
+            eventHandler("Call_on_temple", int.Parse(UIButton.current.name.Substring(7)));
         }
 
         public void OverTemple()

@@ -3,12 +3,12 @@ using UnityEngine;
 
 namespace AppDLL
 {
-    /// <summary>
-    /// A popup of buttons ("Grid/&lt;ctype&gt;" labelled with the name), one per ManageButtonValue;
-    /// a button closes it and hands its ctype to the callback. "CloseBtn" just closes it.
-    /// </summary>
+    // A popup of buttons "Grid/<ctype>" labelled with their names; a button closes it and hands its
+    // ctype (and Data) to the callback. "CloseBtn" just closes it.
     public class ManagementPopup : UIScriptBehaviour
     {
+        private TypeEventHandler mCallback;
+
         public static void Show(ArrayList list, TypeEventHandler callback)
         {
             Open("ManagementPopup", list, null, callback);
@@ -17,19 +17,29 @@ namespace AppDLL
         protected static void Open(string prefab, ArrayList list, object data, TypeEventHandler callback)
         {
             GameObject go = Object.Instantiate(AssetManager.LoadAtModule(prefab, "ArmyGroup")) as GameObject;
+            ManagementPopup popup = go.GetComponent<ManagementPopup>();
+            popup.mCallback = callback;
+            popup.Data = data;
             foreach (ManageButtonValue val in list)
             {
                 UIButton button = UnityHelper.GetButton(go, "Grid/" + val.ctype);
                 UnityHelper.GetLabel(button, "Label").text = val.name;
-                string type = val.ctype;
-                EventDelegate.Add(button.onClick, () =>
-                {
-                    PopupManager.RemovePopup(go);
-                    callback(type, data);
-                });
+                EventDelegate.Add(button.onClick, popup.OnButton);
             }
-            EventDelegate.Add(UnityHelper.GetButton(go, "CloseBtn").onClick, () => PopupManager.RemovePopup(go));
+            EventDelegate.Add(UnityHelper.GetButton(go, "CloseBtn").onClick, popup.OnClose);
             PopupManager.AddPopup(go, true, true);
+        }
+
+        private void OnButton()
+        {
+            string type = UIButton.current.name;
+            PopupManager.RemovePopup(gameObject);
+            mCallback(type, mData);
+        }
+
+        private void OnClose()
+        {
+            PopupManager.RemovePopup(gameObject);
         }
     }
 }
