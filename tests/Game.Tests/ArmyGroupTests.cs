@@ -27,7 +27,7 @@ public class ArmyGroupTests
     // The faction's replies; an entry given to Open replaces the one of its key.
     private static readonly Dictionary<string, string> Faction = new Dictionary<string, string>
     {
-        { "9,1", Reply("\"ctime\": 0, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}], \"spend_list\": [{\"id\": 99902, \"num\": 100}]") },
+        { "9,1", Reply("\"ctime\": 0, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}], \"spend_list\": [{\"ctype\": \"resource\", \"id\": 99902, \"num\": 100}]") },
         { "9,2", Reply("\"listVO\": [{\"id\": 2, \"name\": \"Wei Court\", \"level\": 5, \"num\": 25, \"max_num\": 40, \"leader\": \"Cao Cao\"}]") },
         { "9,5", Reply("\"familyInfo\": {\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"desc\": \"Brothers in arms.\", \"inner_desc\": \"Dungeon at 18:00\", \"allscore\": 1200}, "
             + "\"build\": [{\"id\": 200001, \"lv\": \"3\", \"cur\": 1200, \"max\": 2000}, {\"id\": 200003, \"lv\": \"2\", \"cur\": 800, \"max\": 1500}], "
@@ -40,7 +40,6 @@ public class ArmyGroupTests
         { "9,22", Teams("", MyTeam) },
         { "9,23", Teams("", JoinedTeam) },
         { "9,24", Teams(OpenTeam, "") },
-        { "9,26", Teams(OpenTeam, "") },
         { "9,27", Reply("\"win\": 1, \"getexp\": 100, \"silver\": 500, \"hero_soul\": 20, \"rewardinfo\": [{\"ctype\": \"item_consume\", \"bid\": 6, \"id\": 12093, \"num\": 1}], \"teamInfo\": {\"battleRoundInfo\": ["
             + "{\"userinfo\": [{\"userid\": \"1001\", \"nickName\": \"Tester\"}, {\"userid\": \"0\", \"nickName\": \"Zhang Jiao\"}], \"winSide\": 1}, "
             + "{\"userinfo\": [{\"userid\": \"2001\", \"nickName\": \"Liu Bei\"}, {\"userid\": \"0\", \"nickName\": \"Zhang Bao\"}], \"winSide\": 2}]}") },
@@ -57,7 +56,7 @@ public class ArmyGroupTests
                 all.Add("\"" + pair.Key + "\": " + pair.Value);
             }
         }
-        for (int cmd = 3; cmd <= 20; cmd++)
+        for (int cmd = 3; cmd <= 30; cmd++)
         {
             if (!Faction.ContainsKey("9," + cmd) && !entries.Any(e => e.StartsWith("\"9," + cmd + "\"")))
             {
@@ -92,42 +91,18 @@ public class ArmyGroupTests
     }
 
     [Fact]
-    public void APlayerInNoFactionSeesTheFactionsAndTheCooldown()
+    public void APlayerInNoFactionSeesTheFactionsTheCooldownAndMore()
     {
-        using (Harness game = Open(0, 0, "\"9,1\": " + Reply("\"ctime\": 100, \"listVO\": [{\"id\": 1, \"name\": \"Peach Garden\", \"level\": 3, \"num\": 12, \"max_num\": 30, \"leader\": \"Liu Bei\"}]")))
+        using (Harness game = Open(0, 0, "\"9,1\": [" + Faction["9,1"].Replace("\"ctime\": 0", "\"ctime\": 100") + ", " + Faction["9,2"] + "]"))
         {
             Assert.True(game.Received("<- 9,1 {\"page\":1}"));
-            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
             Assert.Equal("12/30", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Num"));
             Assert.Equal("Cooldown:\n00:01:40", Harness.Label(List + "TimeLabel"));
-            Assert.NotNull(Harness.Find(List + "createFamilyBtn"));
-        }
-    }
-
-    [Fact]
-    public void MoreFactionsAsksForTheNextPageAndAddsItsRows()
-    {
-        using (Harness game = Open(0, 0, "\"9,1\": [" + Faction["9,1"] + ", " + Faction["9,2"] + "]"))
-        {
             game.Click(List + "ArmyGroupItemRenderer1/More");
             Assert.True(game.Received("<- 9,1 {\"page\":2}"));
             Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer1/Info/Name") == "Wei Court"));
             Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
             Assert.NotNull(Harness.Find(List + "ArmyGroupItemRenderer2/More"));
-        }
-    }
-
-    [Fact]
-    public void ApplyingSendsTheRequestAndTheRowOffersToCancel()
-    {
-        using (Harness game = Open(0, 0))
-        {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
-            Assert.True(game.Received("<- 9,3 {\"family_id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Cancel"));
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
-            Assert.True(game.Received("<- 9,4 {\"family_id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label") == "Apply"));
         }
     }
 
@@ -144,8 +119,9 @@ public class ArmyGroupTests
     }
 
     [Fact]
-    public void SearchingAsksForANameThenListsTheResult()
+    public void SearchingAsksForANameThenListsTheResultToApplyAndCancel()
     {
+        string apply = List + "ArmyGroupItemRenderer0/Info/ApplyBtn";
         using (Harness game = Open(0, 0))
         {
             game.Click(List + "searchBtn");
@@ -155,17 +131,29 @@ public class ArmyGroupTests
             game.Click(List + "searchBtn");
             Assert.True(game.Received("<- 9,2 {\"name\":\"Wei\"}"));
             Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name") == "Wei Court"));
+            game.Click(apply);
+            Assert.True(game.Received("<- 9,3 {\"family_id\":2}"));
+            Assert.True(game.RunUntil(() => Harness.Label(apply + "/Label") == "Cancel"));
+            game.Click(apply);
+            Assert.True(game.Received("<- 9,4 {\"family_id\":2}"));
+            Assert.True(game.RunUntil(() => Harness.Label(apply + "/Label") == "Apply"));
         }
     }
 
     [Fact]
-    public void CreatingOpensTheCreateWindowWithItsCost()
+    public void CreatingShowsTheCostThenTheRefusalOrTheNewFaction()
     {
-        using (Harness game = Open(0, 0))
+        using (Harness game = Open(0, 0, "\"9,28\": [{\"actionResult\": {\"result\": 0, \"msg\": \"Name it\"}}, " + Reply() + "]"))
         {
+            string win = List + "creatFamilyWin/";
             game.Click(List + "createFamilyBtn");
-            Assert.NotNull(Harness.Find(List + "creatFamilyWin"));
-            Assert.NotNull(Harness.Find(List + "creatFamilyWin").GetComponent<AppDLL.CreateArmyGroupWin>().Data);
+            Assert.Equal("100", Harness.Label(win + "Cost/GoodsItemRenderer0/num"));
+            game.Click(win + "CreateBtn");
+            game.Sees("Name it");
+            game.Type(win + "Input", "Oath");
+            game.Click(win + "CreateBtn");
+            Assert.True(game.Received("<- 9,28 {\"name\":\"Oath\"}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Main + "Name") == "Peach Garden"));
         }
     }
 
@@ -184,40 +172,29 @@ public class ArmyGroupTests
         }
     }
 
-    [Theory]
-    [InlineData(1, "XuanYan,ShenHe,Cangku,JieSan")]
-    [InlineData(2, "XuanYan,ShenHe,Cangku")]
-    [InlineData(0, "Cangku")]
-    public void TheManagementMenuFollowsTheRank(int place, string buttons)
-    {
-        using (Harness game = Open(1, place))
-        {
-            game.Click(Main + "Manage");
-            Assert.Equal(buttons, Buttons("ManagementPopup(Clone)"));
-        }
-    }
-
     [Fact]
-    public void TheDeclarationAndTheNoticeAreEditedAndSent()
+    public void AnEditedDeclarationShowsAndARefusedNoticeIsTold()
     {
-        using (Harness game = Open(1, 1))
+        using (Harness game = Open(1, 1, "\"9,12\": {\"actionResult\": {\"result\": 0, \"msg\": \"Not now\"}}"))
         {
-            Assert.Equal("Brothers in arms.", Harness.Label(Main + "Desc"));
             game.Click(Main + "Manage");
             game.Click("ManagementPopup(Clone)/Grid/XuanYan");
             Assert.Equal("Brothers in arms.", Harness.Find("ModifyManifestoPopup(Clone)/Input").GetComponent<UIInput>().value);
             game.Type("ModifyManifestoPopup(Clone)/Input", "One oath");
             game.Click("ModifyManifestoPopup(Clone)/OkBtn");
             Assert.True(game.Received("<- 9,11 {\"desc\":\"One oath\"}"));
+            Assert.True(game.RunUntil(() => Harness.Label(Main + "Desc") == "One oath"));
             game.Click(Main + "Notice");
             game.Type("ModifyManifestoPopup(Clone)/Input", "Gather at noon");
             game.Click("ModifyManifestoPopup(Clone)/OkBtn");
             Assert.True(game.Received("<- 9,12 {\"inner_desc\":\"Gather at noon\"}"));
+            game.Sees("Not now");
+            Assert.Equal("Dungeon at 18:00", Harness.Label(Main + "Notice/Label"));
         }
     }
 
     [Fact]
-    public void ALeaderSeesTheApplicationsAndTheirCount()
+    public void ALeaderSeesTheApplicationsAndAcceptsOne()
     {
         using (Harness game = Open(1, 1))
         {
@@ -227,20 +204,10 @@ public class ArmyGroupTests
             game.Click("ManagementPopup(Clone)/Grid/ShenHe");
             Assert.True(game.RunUntil(() => Harness.Label(Members + "0/Name") == "Ma Chao"));
             Assert.Equal("1", Harness.Label("ArmyGroup/armyMemberWin/Tabs/Apply/Flag"));
-        }
-    }
-
-    [Fact]
-    public void TheMembersAreListedWithTheirRanks()
-    {
-        using (Harness game = Open(1, 0))
-        {
-            Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,6"));
-            game.Click(Main + "Member");
-            Assert.True(game.RunUntil(() => Harness.Label(Members + "1/Name") == "Liu Bei"));
-            Assert.Equal("Leader", Harness.Label(Members + "1/Place"));
-            Assert.Equal("Vice Leader", Harness.Label(Members + "2/Place"));
-            Assert.Equal("Member", Harness.Label(Members + "3/Place"));
+            game.Click(Members + "0");
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.Received("<- 9,30 {\"user_id\":3001}"));
+            Assert.True(game.RunUntil(() => Harness.Find(Members + "0") == null));
         }
     }
 
@@ -276,25 +243,31 @@ public class ArmyGroupTests
     }
 
     [Theory]
-    [InlineData(1, 2, "JiaHaoYou,CheXiao,ZhuangRang,TiChu,SiLiao")]
-    [InlineData(1, 3, "JiaHaoYou,RenMing,ZhuangRang,TiChu,SiLiao")]
-    [InlineData(2, 3, "JiaHaoYou,SiLiao")]
-    public void TheActionsOnAMemberFollowBothRanks(int place, int row, string buttons)
+    [InlineData(1, 2, "XuanYan,ShenHe,Cangku,JieSan", "JiaHaoYou,CheXiao,ZhuangRang,TiChu,SiLiao")]
+    [InlineData(1, 3, "XuanYan,ShenHe,Cangku,JieSan", "JiaHaoYou,RenMing,ZhuangRang,TiChu,SiLiao")]
+    [InlineData(2, 3, "XuanYan,ShenHe,Cangku", "JiaHaoYou,SiLiao")]
+    [InlineData(0, 3, "Cangku", "JiaHaoYou,SiLiao")]
+    public void TheMenusAndTheMembersFollowTheRanks(int place, int row, string manage, string buttons)
     {
         using (Harness game = Open(1, place))
         {
+            game.Click(Main + "Manage");
+            Assert.Equal(manage, Buttons("ManagementPopup(Clone)"));
+            game.Click("ManagementPopup(Clone)/CloseBtn");
             game.Click(Main + "Member");
+            Assert.Equal("Leader", Harness.Label(Members + "1/Place"));
+            Assert.Equal(place == 1 ? 1 : 0, game.Count("<- 9,6"));
             game.Click(Members + row);
             Assert.Equal(buttons, Buttons("MilitaryAffairsPopup(Clone)"));
         }
     }
 
     [Theory]
-    [InlineData("JiaHaoYou", null, "<- 11,1 {\"suser_id\":2003,\"content\":\"I hit it off with you.")]
-    [InlineData("RenMing", null, "<- 9,10 {\"type\":1,\"user_id\":2003}")]
-    [InlineData("ZhuangRang", "Are you sure you want to transfer the leadership to this player?？", "<- 9,9 {\"user_id\":2003}")]
-    [InlineData("TiChu", "Are you sure you want to remove this player from the faction?？", "<- 9,8 {\"user_id\":2003}")]
-    public void ALeadersActionOnAMemberSendsItsRequest(string button, string question, string request)
+    [InlineData("JiaHaoYou", null, "<- 11,1 {\"suser_id\":2003,\"content\":\"I hit it off with you.", "Member")]
+    [InlineData("RenMing", null, "<- 9,10 {\"type\":1,\"user_id\":2003}", "Vice Leader")]
+    [InlineData("ZhuangRang", "Are you sure you want to transfer the leadership to this player?？", "<- 9,9 {\"user_id\":2003}", "Member")]
+    [InlineData("TiChu", "Are you sure you want to remove this player from the faction?？", "<- 9,8 {\"user_id\":2003}", null)]
+    public void ALeadersActionOnAMemberSendsItsRequestAndTheListFollows(string button, string question, string request, string after)
     {
         using (Harness game = Open(1, 1, "\"11,1\": " + Reply()))
         {
@@ -307,6 +280,7 @@ public class ArmyGroupTests
                 game.Click("Alert(Clone)/Buttons/Yes");
             }
             Assert.True(game.Received(request));
+            Assert.True(game.RunUntil(() => Harness.Label(Members + "3/Place") == after));
         }
     }
 
@@ -342,7 +316,8 @@ public class ArmyGroupTests
     [Fact]
     public void TheHallTempleShopActivitiesAndWarehouseOpenTheirWindows()
     {
-        using (Harness game = Open(1, 0))
+        using (Harness game = Open(1, 0, "\"9,18\": " + Reply("\"list\": [{\"shop_id\": 11, \"ctype\": \"item_consume\", \"id\": 10001, \"num\": 5, \"price\": 50}]"),
+            "\"9,20\": " + Reply("\"list\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 3}]")))
         {
             game.Click(Main + "Build/200001");
             Assert.True(game.Received("<- 9,14 {}"));
@@ -360,6 +335,11 @@ public class ArmyGroupTests
             Assert.True(game.Received("<- 9,17 {}"));
             game.Click("ArmyGroup/armyShopWin/Tabs/Common");
             Assert.True(game.Received("<- 9,18 {}"));
+            game.Sees("Silver Purse");
+            game.Click("ArmyGroup/armyShopWin/ScrollView/ListContent/GoodsItemRenderer0");
+            Assert.True(Harness.Shows("Spend 50 contribution to buy it?"));
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.Received("<- 9,29 {\"shop_id\":11}"));
 
             game.Click("ArmyGroup/armyNavigations/Return");
             game.Click(Main + "Build/200005");
@@ -372,7 +352,7 @@ public class ArmyGroupTests
             game.Click(Main + "Manage");
             game.Click("ManagementPopup(Clone)/Grid/Cangku");
             Assert.True(game.Received("<- 9,20 {}"));
-            Assert.True(game.RunUntil(() => Harness.Find("ArmyGroup/armyWarehouse") != null));
+            game.Sees("Silver Pouch");
         }
     }
 
@@ -395,7 +375,7 @@ public class ArmyGroupTests
     }
 
     [Fact]
-    public void AFactionShownForABuildingOpensThatBuilding()
+    public void AFactionShownForABuildingOpensItAndItAsksAgainEveryFiveSeconds()
     {
         ArmyGroupModel.ShowType = 3;
         using (Harness game = Open(1, 0))
@@ -404,16 +384,6 @@ public class ArmyGroupTests
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,21"));
             Assert.True(game.RunUntil(() => Harness.Label(Copy + "LvLabel") == "LV.2"));
             Assert.Equal(0, ArmyGroupModel.ShowType);
-        }
-    }
-
-    [Fact]
-    public void TheDungeonAsksAgainEveryFiveSeconds()
-    {
-        using (Harness game = Open(1, 0))
-        {
-            game.Click(Main + "Build/200003");
-            Assert.True(game.Received("<- 9,16 {}"));
             game.Run(5.5f);
             Assert.Equal(2, game.Count("<- 9,16"));
         }
@@ -490,7 +460,7 @@ public class ArmyGroupTests
     }
 
     [Fact]
-    public void TheRoomIsAskedAgainOnRefresh()
+    public void TheRoomIsAskedAgainOnRefreshAndItsChatIsTheFactions()
     {
         using (Harness game = Open(1, 0))
         {
@@ -498,15 +468,6 @@ public class ArmyGroupTests
             game.Click(Room + "Btns/RefreshBtn");
             Assert.True(game.RunUntil(() => game.Count("<- 9,21 {\"fuid\":1}") == 2));
             Assert.True(game.Count("<- 9,16") >= 2);
-        }
-    }
-
-    [Fact]
-    public void TheRoomsChatOpensTheFactionChannel()
-    {
-        using (Harness game = Open(1, 0))
-        {
-            OpenStage(game);
             game.Click(Room + "Btns/ChatBtn");
             Assert.Equal(2, ModelManager.GetModel<ChatModel>().DefaultChannel);
         }
@@ -550,17 +511,6 @@ public class ArmyGroupTests
             Assert.DoesNotContain(game.Server.Requests, r => r.StartsWith("<- 9,27"));
             game.Click(Room + "Btns/AutoCheck");
             Assert.True(game.Received("<- 9,27 {}"));
-        }
-    }
-
-    [Fact]
-    public void AFailedRequestShowsTheServersMessage()
-    {
-        using (Harness game = Open(0, 0, "\"9,3\": {\"actionResult\": {\"result\": 0, \"msg\": \"The faction is full\"}}"))
-        {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
-            game.Sees("The faction is full");
-            Assert.Equal("Apply", Harness.Label(List + "ArmyGroupItemRenderer0/Info/ApplyBtn/Label"));
         }
     }
 }
