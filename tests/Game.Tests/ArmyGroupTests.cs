@@ -6,6 +6,7 @@ public class ArmyGroupTests
 {
     private const string Main = "ArmyGroup/armyGroupMainWin/";
     private const string List = "ArmyGroup/armyGroupListWin/";
+    private const string Row = List + "ListContent/ArmyGroupItemRenderer";
     private const string Members = "ArmyGroup/armyMemberWin/ScrollView/ListContent/FamilyMemberItemRenderer";
     private const string Copy = "ArmyGroup/armyCopyWin/";
     private const string Room = "ArmyGroup/armyCopyWin/ArmyCopyRankWin/";
@@ -65,7 +66,7 @@ public class ArmyGroupTests
         }
         string player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"family_id\": " + family + ", \"family_place\": " + place + "}}";
         Harness game = Harness.Open("ArmyGroup", player, all.ToArray());
-        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? List + "ArmyGroupItemRenderer0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
+        Assert.True(game.RunUntil(() => Harness.Find(family == 0 ? Row + "0" : Main + "Name") != null || !string.IsNullOrEmpty(Harness.Label(Copy + "LvLabel"))));
         return game;
     }
 
@@ -96,13 +97,13 @@ public class ArmyGroupTests
         using (Harness game = Open(0, 0, "\"9,1\": [" + Faction["9,1"].Replace("\"ctime\": 0", "\"ctime\": 100") + ", " + Faction["9,2"] + "]"))
         {
             Assert.True(game.Received("<- 9,1 {\"page\":1}"));
-            Assert.Equal("12/30", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Num"));
+            Assert.Equal("12/30", Harness.Label(Row + "0/Info/Num"));
             Assert.Equal("Cooldown:\n00:01:40", Harness.Label(List + "TimeLabel"));
-            game.Click(List + "ArmyGroupItemRenderer1/More");
+            game.Click(Row + "1/More");
             Assert.True(game.Received("<- 9,1 {\"page\":2}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer1/Info/Name") == "Wei Court"));
-            Assert.Equal("Peach Garden", Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name"));
-            Assert.NotNull(Harness.Find(List + "ArmyGroupItemRenderer2/More"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "1/Info/Name") == "Wei Court"));
+            Assert.Equal("Peach Garden", Harness.Label(Row + "0/Info/Name"));
+            Assert.NotNull(Harness.Find(Row + "2/More"));
         }
     }
 
@@ -111,7 +112,7 @@ public class ArmyGroupTests
     {
         using (Harness game = Open(0, 0, "\"9,3 push\": " + Push(1)))
         {
-            game.Click(List + "ArmyGroupItemRenderer0/Info/ApplyBtn");
+            game.Click(Row + "0/Info/ApplyBtn");
             Assert.True(game.Received("<- 9,5 {}"));
             Assert.True(game.RunUntil(() => Harness.Label(Main + "Name") == "Peach Garden"));
             Assert.Null(Harness.Find(List));
@@ -121,7 +122,7 @@ public class ArmyGroupTests
     [Fact]
     public void SearchingAsksForANameThenListsTheResultToApplyAndCancel()
     {
-        string apply = List + "ArmyGroupItemRenderer0/Info/ApplyBtn";
+        string apply = Row + "0/Info/ApplyBtn";
         using (Harness game = Open(0, 0))
         {
             game.Click(List + "searchBtn");
@@ -130,7 +131,7 @@ public class ArmyGroupTests
             game.Type(List + "input", "Wei");
             game.Click(List + "searchBtn");
             Assert.True(game.Received("<- 9,2 {\"name\":\"Wei\"}"));
-            Assert.True(game.RunUntil(() => Harness.Label(List + "ArmyGroupItemRenderer0/Info/Name") == "Wei Court"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "0/Info/Name") == "Wei Court"));
             game.Click(apply);
             Assert.True(game.Received("<- 9,3 {\"family_id\":2}"));
             Assert.True(game.RunUntil(() => Harness.Label(apply + "/Label") == "Cancel"));
@@ -163,7 +164,7 @@ public class ArmyGroupTests
         using (Harness game = Open(1, 0))
         {
             game.Click(Main + "Open_family_list");
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupListItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(List + "ListContent/ArmyGroupListItemRenderer0") != null));
             Assert.Null(Harness.Find(List + "createFamilyBtn"));
             int opened = game.Count("<- 9,5");
             game.Click(List + "returnBtn");
@@ -225,7 +226,7 @@ public class ArmyGroupTests
             Assert.True(Harness.Shows(question));
             game.Click("Alert(Clone)/Buttons/Yes");
             Assert.True(game.Received("<- 9,7 {}"));
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "0") != null));
             game.Run(0.25f);
             Assert.False(Harness.Shows("You are remove from the faction."));
         }
@@ -238,7 +239,7 @@ public class ArmyGroupTests
         {
             game.Click(Main + "Dynamic");
             game.Sees("You are remove from the faction.");
-            Assert.True(game.RunUntil(() => Harness.Find(List + "ArmyGroupItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "0") != null));
         }
     }
 

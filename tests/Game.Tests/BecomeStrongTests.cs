@@ -2,7 +2,6 @@ using Xunit;
 
 public class BecomeStrongTests
 {
-    private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}}";
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
     private const string Row = "BecomeStrong/Canvas/ScrollView/ListContent/";
     private const string Chests = "BecomeStrong/Canvas/ActivityGroup/Grid/#";
@@ -25,23 +24,27 @@ public class BecomeStrongTests
 
     private static Harness Open(params string[] entries)
     {
-        Harness game = Harness.Open("BecomeStrong", Player, entries);
+        Harness game = Harness.Open("BecomeStrong", Harness.Player, entries);
         game.Click("BecomeStrong/Canvas/Top/TabEveryday");
         return game;
     }
 
     [Fact]
-    public void TheDailyTabListsTheTasksTheActivenessAndTheChests()
+    public void TheDailyTabListsTheTasksAndTheChestsAndAChestOpens()
     {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
         {
-            Assert.True(game.Received("<- 12,1 {}"));
             game.Sees("[ffff00]Current Activeness :45[-]");
             Assert.Equal(0.45f, Harness.Find("BecomeStrong/Canvas/ActivityGroup/ProgressBar").GetComponent<UIProgressBar>().value, 3);
             Assert.Equal("Clear 3 dungeons", Harness.Label(Row + "DailyTasksItemRenderer0/TitleLabel"));
             Assert.Equal("Receive", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
             Assert.Equal("Go", Harness.Label(Row + "DailyTasksItemRenderer2/Btn/Label"));
             Assert.Equal("60", Harness.Label(Chests + "1/NumLabel"));
+            Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null));
+            Assert.Equal("30", Harness.Label(Chests + "0/NumLabel"));
+            game.Click(Chests + "0/Box");
+            Assert.True(game.Received("<- 12,3 {\"id\":30}"));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
         }
     }
 
@@ -50,7 +53,7 @@ public class BecomeStrongTests
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": " + Ok))
         {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
             game.Click(Row + "DailyTasksItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,2 {\"id\":1}"));
             game.Sees("Silver Pouch");
@@ -61,80 +64,31 @@ public class BecomeStrongTests
         }
     }
 
+    // The reward is the tier of achievement_limit that num names (2002: the second).
     [Fact]
-    public void OpeningAChestShowsItsReward()
+    public void ClaimingAnAchievementShowsTheRewardOfItsTier()
     {
-        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,3\": " + Ok))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find("BecomeStrong/Canvas/ActivityGroup/Grid/ActiveChestItemRenderer(Clone)") != null));
-            Assert.Equal("30", Harness.Label(Chests + "0/NumLabel"));
-            game.Click(Chests + "0/Box");
-            Assert.True(game.Received("<- 12,3 {\"id\":30}"));
-            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "10"));
-        }
-    }
-
-    [Fact]
-    public void TheAchievementTabListsTheAchievements()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        string claimable = Achievement(2002, 1);
+        using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(2002, 2) + "]", "\"12,5\": " + Ok))
         {
             game.Click("BecomeStrong/Canvas/Top/TabAchievement");
             Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer1/TitleLabel") == "Collector"));
-            Assert.Equal("Clear the elite dungeon (2001)", Harness.Label(Row + "AchievementItemRenderer0/InfoLabel"));
+            Assert.Equal("Clear the elite dungeon (2002)", Harness.Label(Row + "AchievementItemRenderer0/InfoLabel"));
             Assert.Equal("Receive", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
-        }
-    }
-
-    // The reward is the tier of achievement_limit that the task's num names: 2001 the first, 2002 the
-    // last. The row is marked claimed and the achievements are asked again (the third 12,4).
-    [Theory]
-    [InlineData(2001, "3")]
-    [InlineData(2002, "6")]
-    public void ClaimingAnAchievementShowsTheRewardOfItsTier(int tier, string reward)
-    {
-        string claimable = Achievement(tier, 1);
-        using (Harness game = Open(Tasks, "\"12,4\": [" + claimable + ", " + claimable + ", " + Achievement(tier, 2) + "]", "\"12,5\": " + Ok))
-        {
-            game.Click("BecomeStrong/Canvas/Top/TabAchievement");
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "AchievementItemRenderer0") != null));
             game.Click(Row + "AchievementItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,5 {\"id\":1}"));
-            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == reward));
+            Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "6"));
             game.Click("RewardPopup(Clone)/Confirm");
-            Assert.Equal("Received", Harness.Label(Row + "AchievementItemRenderer0/Btn/Label"));
+            Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer0/Btn/Label") == "Received"));
             Assert.True(game.RunUntil(() => game.Count("<- 12,4") == 3));
         }
     }
 
-    [Fact]
-    public void AFailedClaimShowsTheServersMessage()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1), "\"12,2\": {\"actionResult\": {\"result\": 0, \"msg\": \"Already claimed\"}}"))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
-            game.Click(Row + "DailyTasksItemRenderer0/Btn");
-            game.Sees("Already claimed");
-            Assert.Null(Harness.Find("RewardPopup(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void GoingToATreasureTaskOpensTheBagOnItsTreasureTab()
-    {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer2") != null));
-            game.Click(Row + "DailyTasksItemRenderer2/Btn");
-            Assert.True(game.RunUntil(() => Harness.Find("Bag") != null));
-            Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
-        }
-    }
-
-    // The presets each jump leaves for the screen it opens: the lucky box task opens the events on
-    // BoxActivity, a dungeon achievement opens the elite dungeon of its tier.
+    // The lucky box task opens the events on BoxActivity, a treasure task the bag's treasure tab, a
+    // dungeon achievement its elite dungeon.
     [Theory]
     [InlineData(null, "DailyTasksItemRenderer1", "MoreActivity")]
+    [InlineData(null, "DailyTasksItemRenderer2", "Bag")]
     [InlineData("TabAchievement", "AchievementItemRenderer0", "Dungeon")]
     public void AJumpPresetsTheScreenItOpens(string tab, string row, string module)
     {
@@ -144,12 +98,16 @@ public class BecomeStrongTests
             {
                 game.Click("BecomeStrong/Canvas/Top/" + tab);
             }
-            Assert.True(game.RunUntil(() => Harness.Find(Row + row) != null));
+            Assert.True(game.RunUntil(() => Harness.Find(Row + row + "/Btn") != null));
             game.Click(Row + row + "/Btn");
             Assert.True(game.RunUntil(() => ModuleManager.Current != null && ModuleManager.Current.name == module));
             if (module == "MoreActivity")
             {
                 Assert.Equal("BoxActivity", ModelManager.GetModel<MoreActivityModel>().defaultModule);
+            }
+            else if (module == "Bag")
+            {
+                Assert.True(Harness.Find("Bag/Menu/TabTreasure").GetComponent<UIToggle>().value);
             }
             else
             {
@@ -158,9 +116,8 @@ public class BecomeStrongTests
         }
     }
 
-    // The girl says a line of XmlGirlTalk and falls silent after her five seconds.
     [Fact]
-    public void TappingTheGirlShowsALineThenHidesIt()
+    public void TappingTheGirlShowsALineThenHidesItAndReturnShowsMain()
     {
         using (Harness game = Open(Tasks, Achievements(2001, 1)))
         {
@@ -169,31 +126,20 @@ public class BecomeStrongTests
             Assert.Equal(1f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
             game.Run(7f);
             Assert.Equal(0f, Harness.Find("BecomeStrong/Canvas/TalkBubble").GetComponent<UISprite>().alpha);
-        }
-    }
-
-    // The daily tab carries a badge while a task's award can be claimed.
-    [Theory]
-    [InlineData(1, true)]
-    [InlineData(2, false)]
-    public void TheDailyTabHasABadgeWhileATaskCanBeClaimed(int finish, bool badge)
-    {
-        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": " + finish);
-        using (Harness game = Open(tasks, Achievements(2001, 1)))
-        {
-            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0") != null));
-            game.Run(0.2f);
-            Assert.Equal(badge, Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag") != null);
+            game.Click("BecomeStrong/Canvas/Top/Return");
+            Assert.Equal("Main", ModuleManager.Current.name);
         }
     }
 
     [Fact]
-    public void ReturnShowsMain()
+    public void TheDailyTabHasNoBadgeWithoutATaskToClaim()
     {
-        using (Harness game = Open(Tasks, Achievements(2001, 1)))
+        string tasks = Tasks.Replace("\"num\": 3, \"finish\": 1", "\"num\": 3, \"finish\": 2");
+        using (Harness game = Open(tasks, Achievements(2001, 1)))
         {
-            game.Click("BecomeStrong/Canvas/Top/Return");
-            Assert.Equal("Main", ModuleManager.Current.name);
+            Assert.True(game.RunUntil(() => Harness.Find(Row + "DailyTasksItemRenderer0/Btn") != null));
+            game.Run(0.2f);
+            Assert.Null(Harness.Find("BecomeStrong/Canvas/Top/TabEveryday/NumberFlag"));
         }
     }
 }

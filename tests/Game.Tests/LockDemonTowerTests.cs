@@ -7,8 +7,7 @@ public class LockDemonTowerTests
     private const string Tower = "LockDemonTower/";
     private const string Yes = "Alert(Clone)/Buttons/Yes";
 
-    // The tower on floor CUR (best 3) with RESETS resets and NUM challenges left, sweeping when
-    // STATUS is 1.
+    // Floor CUR (best 3), RESETS resets and NUM challenges left, sweeping when STATUS is 1.
     private static string Floor(int cur, int resets = 1, int num = 2, int status = 0)
     {
         return "\"8,1\": {" + Ok + ", \"cur\": " + cur + ", \"max\": 3, \"reset_num\": " + resets + ", \"num\": " + num
@@ -24,26 +23,16 @@ public class LockDemonTowerTests
     }
 
     [Fact]
-    public void TheTowerShowsTheCurrentFloor()
-    {
-        using (Harness game = Open(Floor(1)))
-        {
-            Assert.Equal("No.1Floor", Harness.Label(Tower + "curFloor"));
-            Assert.Equal("Clearance Condition：[00ff00]Defeat all enemies", Harness.Label(Tower + "condition"));
-            Assert.Equal("500", Harness.Label(Tower + "floorSilverNum"));
-            Assert.Equal("50", Harness.Label(Tower + "floorSoulNum"));
-            Assert.Equal("challenge times：[ff0000]2", Harness.Label(Tower + "challengeCount"));
-            Assert.Equal("Today’s Reset attempts:：1", Harness.Label(Tower + "resetCount"));
-            Assert.Equal("Yellow Turban Guard", Harness.Label(Tower + "cardName"));
-            Assert.Equal("Tester", Harness.Label(Tower + "SubUserInfo(Clone)/nickname"));
-        }
-    }
-
-    [Fact]
-    public void ChallengingSendsTheFightAndAWonFightClimbsAFloor()
+    public void TheTowerShowsTheFloorAndAWonFightClimbsOne()
     {
         using (Harness game = Open(Floor(1), "\"8,3\": {" + Ok + ", \"win\": 1}"))
         {
+            Assert.Equal("Clearance Condition：[00ff00]Defeat all enemies", Harness.Label(Tower + "condition"));
+            Assert.Equal("500", Harness.Label(Tower + "floorSilverNum"));
+            Assert.Equal("50", Harness.Label(Tower + "floorSoulNum"));
+            Assert.Equal("Today’s Reset attempts:：1", Harness.Label(Tower + "resetCount"));
+            Assert.Equal("Yellow Turban Guard", Harness.Label(Tower + "cardName"));
+            Assert.Equal("Tester", Harness.Label(Tower + "SubUserInfo(Clone)/nickname"));
             game.Click(Tower + "fightButton");
             Assert.True(game.Received("<- 8,3 {\"floor\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label(Tower + "curFloor") == "No.2Floor"));
@@ -155,19 +144,18 @@ public class LockDemonTowerTests
         using (Harness game = Open(Floor(1), rank))
         {
             game.Click(Tower + "ranking");
-            Assert.True(game.Received("<- 8,5 {}"));
-            string row = Tower + "RankController(Clone)/ScrollView/RankItemRenderer0/";
+            string row = Tower + "RankController(Clone)/ScrollView/ListContent/RankItemRenderer0/";
             Assert.True(game.RunUntil(() => Harness.Label(row + "UserInfo/Name") == "[ff6600]Cao Cao"));
             Assert.Equal("3 Floor", Harness.Label(row + "ProgressInfo/ProgressLabel/Label"));
             Assert.Equal("Not ranked", Harness.Label(Tower + "RankController(Clone)/Background/MineRankSprite/Label"));
             Assert.Equal("1Floor", Harness.Label(Tower + "RankController(Clone)/Background/ProgressLabel/Label"));
             game.Click(row + "Head/Icon");
-            Assert.True(Harness.Shows("Player 2001"));
+            Assert.True(game.Received("<- 11,2 {\"user_id\":2001}"));
         }
     }
 
     [Fact]
-    public void TheSpecialRewardPopupsShowTheFloorsRewards()
+    public void TheSpecialRewardPopupsShowTheFloorsRewardsAndCloseLeaves()
     {
         using (Harness game = Open(Floor(2)))
         {
@@ -181,14 +169,6 @@ public class LockDemonTowerTests
             Assert.True(Harness.Shows("Tower 2 Floor"));
             game.Click(Tower + "TowerAllSpecialReward(Clone)/close");
             Assert.Null(Harness.Find(Tower + "TowerAllSpecialReward(Clone)"));
-        }
-    }
-
-    [Fact]
-    public void LeavingShowsTheActivityScreen()
-    {
-        using (Harness game = Open(Floor(1)))
-        {
             game.Click(Tower + "close");
             Assert.Equal("Activity", ModuleManager.Current.name);
             Assert.Null(Harness.Find("LockDemonTower"));

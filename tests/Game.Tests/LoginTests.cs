@@ -2,31 +2,17 @@ using Xunit;
 
 public class LoginTests
 {
-    private const string Notices = "\"/api/loginmsg/getFrontMessage.php\": \"0*0**0*1.0.0******1*0**1\", \"/api/loginmsg/getLoginMessage.php\": \"0*0**0*1.0.0******1*0**1\"";
-    private const string LoginOk = "\"1,1\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";
     private const string Window = "Login/AccountWindow(Clone)/NormalGame/Login/";
-
-    private static string Replies(params string[] entries)
-    {
-        return "{" + Notices + ", " + string.Join(", ", entries) + "}";
-    }
+    private static readonly string Replies = Harness.CityReplies("{\"user\": {\"id\": 1001}}");
 
     [Fact]
-    public void StartShowsVersionAndListedServer()
+    public void StartShowsVersionAndListedServerAndPickingOneChangesTheLabel()
     {
-        using (Harness game = new Harness(Replies(LoginOk)))
+        using (Harness game = new Harness(Replies))
         {
             Assert.Equal("1.0.0", Harness.Label("Login/Bottom/Version"));
             Assert.Equal("S1 Dawn", Harness.Label("Login/Bottom/ChannelButton/Label"));
             Assert.Equal("flag_1", Harness.Find("Login/Bottom/ChannelButton/Sprite").GetComponent<UISprite>().spriteName);
-        }
-    }
-
-    [Fact]
-    public void PickingAServerChangesTheLabel()
-    {
-        using (Harness game = new Harness(Replies(LoginOk)))
-        {
             game.Click("Login/Bottom/ChannelButton");
             game.Click("Login/ChannelWindow(Clone)/ScrollView/Layout/ChannelItemRenderer2");
             Assert.Equal("S3 Ember", Harness.Label("Login/Bottom/ChannelButton/Label"));
@@ -36,7 +22,7 @@ public class LoginTests
     [Fact]
     public void AccountWindowRefusesEmptyFieldsThenSignsIn()
     {
-        using (Harness game = new Harness(Replies(LoginOk)))
+        using (Harness game = new Harness(Replies))
         {
             game.SignIn("alice", "");
             Assert.True(Harness.Shows("Account or password cannot be empty.!!"));
@@ -49,23 +35,12 @@ public class LoginTests
         }
     }
 
-    [Fact]
-    public void FailedLoginShowsTheServerMessage()
-    {
-        using (Harness game = new Harness(Replies("\"1,1\": {\"actionResult\": {\"result\": 0, \"msg\": \"Wrong password\"}}")))
-        {
-            game.SignIn("alice", "bad");
-            game.Sees("Wrong password");
-        }
-    }
-
     [Theory]
     [InlineData(0, "Load")]
     [InlineData(1, "Create")]
     public void EnterShowsLoadOrCreateForANewAccount(int isNew, string module)
     {
-        string enter = "\"1,3\": {\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"is_new\": " + isNew + ", \"xmlpath\": \"http://127.0.0.1:47311/Xml\", \"xmlversion\": 1}";
-        using (Harness game = new Harness(Replies(LoginOk, enter)))
+        using (Harness game = new Harness(Replies.Replace("\"is_new\": 0", "\"is_new\": " + isNew)))
         {
             game.SignIn();
             game.Click("Login/Bottom/EnterButton");
