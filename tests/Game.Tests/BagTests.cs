@@ -1,7 +1,7 @@
 using Xunit;
 
-// Items listed: 0 Collector's Jade (not sellable), 1 Chosen Chest, 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate,
-// 5 Iron Chest; treasures: 0 Jade Ring (11, Liu Bei's), 1 Tiger Tally (14), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
+// Items: 0 Jade (no sale), 1 Chosen Chest, 2 Rename Card, 3 Silver Purse x5, 4 Supply Crate, 5 Iron Chest;
+// treasures: 0 Jade Ring (Liu Bei's), 1 Tiger Tally (14), 2 Copper Mirror +1 (12), 3 Copper Mirror (13).
 public class BagTests
 {
     private const string Ok = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}";

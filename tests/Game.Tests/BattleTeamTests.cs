@@ -65,6 +65,7 @@ public class BattleTeamTests
             Assert.Equal("lose", Harness.Find(Report + "1/Result").GetComponent<UISprite>().spriteName);
             Assert.True(Harness.Shows("Silver Pouch"));
             Assert.False(Harness.Shows("One-star Dragon Ball"));
+            Assert.Equal("After the battle you received the following trophies.：", Harness.Label(Finish + "Label"));
 
             game.Click(Finish + "Confirm");
             Assert.Null(Harness.Find("BattleTeam"));
@@ -72,15 +73,13 @@ public class BattleTeamTests
         }
     }
 
-    [Theory]
-    [InlineData(2, false, "Failed the loot... You have some accidental trophies.。")]
-    [InlineData(2, true, "After the battle you received the following trophies.：")]
-    public void TheFinishPanelTellsVictoryOrDefeatForThePlayersSide(int win, bool defends, string text)
+    [Fact]
+    public void TheFinishPanelTellsDefeatForTheDefendersWhenTheAttackersWin()
     {
-        using (Harness game = Open(Fight(win, defends, false)))
+        using (Harness game = Open(Fight(1, true, false)))
         {
             Assert.True(Shown(game, "BattleTeam/finish"));
-            Assert.Equal(text, Harness.Label(Finish + "Label"));
+            Assert.Equal("Failed the loot... You have some accidental trophies.。", Harness.Label(Finish + "Label"));
             game.Click(Finish + "Confirm");
             Assert.Null(Harness.Find("BattleTeam"));
             Assert.False(Harness.Shows("One-star Dragon Ball\nX1"));

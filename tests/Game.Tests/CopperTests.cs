@@ -5,8 +5,7 @@ public class CopperTests
     private const string Ok = "\"actionResult\": {\"result\": 1, \"msg\": \"\"}";
     private const string Button = "Copper/infoPanel/Popup/GridBtn/#";
 
-    // A page of REGION: a free tree and OCCUPANT's tree (extended OVERTIME times), the player's slot
-    // (that tree when the player holds it), one battle log entry, one theft.
+    // A free tree and OCCUPANT's tree (extended OVERTIME times), the player's slot, a log entry, a theft.
     private static string Page(int region, int occupant = 2002, int overtime = 0)
     {
         string slot = occupant == 1001 ? "\"region_id\": " + region + ", \"end_time\": 3600" : "\"region_id\": 0, \"end_time\": 0";

@@ -6,8 +6,7 @@ public class GhostTests
 {
     private const string Player = "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12, \"ext_icon\": [0, 0, 0, 0, 0, 0, 0, 0, 1]}}";
 
-    // The hunt with CUR of 10 attempts used, demons 101..105 (FIRST being the one at slot 1) and
-    // the targets TARGET, 106, 107, 108.
+    // CUR of 10 attempts used; demons FIRST, 102..105; targets TARGET, 106..108.
     private static string List(int cur, int target, int first = 101)
     {
         return "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"cur\": " + cur + ", \"max\": 10, \"gold\": 20, \"num\": 47, \"ghost_gas\": \"500\", "

@@ -9,7 +9,7 @@ public class HellBattleTests
         return "{\"user\": {\"id\": 1001, \"nickname\": \"Tester\", \"level\": 12}, \"direct\": [{\"etid\": 1, \"item_id\": 12093, \"num\": " + wood + "}]}";
     }
 
-    // Two goods (XmlHellShop/XmlMystery rows 1 and 2) and, for the hell store, FCOUNT free refreshes.
+    // Two goods and, for the hell store, FCOUNT free refreshes.
     private static string Goods(int fcount = 1)
     {
         return "{" + Ok + ", \"shopList\": [{\"sid\": 1, \"bid\": 6, \"id\": 3001, \"num\": 2, \"has\": 0}, {\"sid\": 2, \"bid\": 1, \"id\": 2001, \"num\": 1, \"has\": 0}], \"ctime\": 60, \"fcount\": " + fcount + "}";

@@ -8,8 +8,7 @@ public class StoneTests
     private const string Identify = "Stone/Identify/";
     private const string Seller = "Stone/Seller/";
 
-    // Stones of the shipped Fushi table (501 and 502 of quality 1, 511 of quality 2): 11 with one
-    // attribute, 12 (two of them), 13 appraised to the end and inserted, 14 of quality 2, 15.
+    // Fushi 501, 502 of quality 1, 511 of quality 2; 13 is appraised to the end and inserted.
     private const string Stones = "["
         + "{\"etid\": 11, \"item_id\": 501, \"num\": 1, \"level\": 1, \"is_can\": 1, \"suit\": 0, \"wash_add\": [{\"type\": 2, \"value\": 50, \"cu\": 1}]}, "
         + "{\"etid\": 12, \"item_id\": 502, \"num\": 2, \"level\": 0, \"is_can\": 1, \"suit\": 0, \"wash_add\": []}, "
