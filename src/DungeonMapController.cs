@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The map of a story dungeon ("DungeonMap"): a CpointSprite per shown node ("Nodes/Node<i>") opening its
-/// difficulties ("DungeonFightSelect(Clone)/NodeFightSelect/<0..2>"), the star boxes ("Reward/CopperBox",
-/// "SilverBox", "GoldBox") opening their rewards ("DungeonBoxReward(Clone)"), "GoBack" and "Next".
+/// A story dungeon's map: a CpointSprite per node opening its difficulties (DungeonFightSelect), star boxes
+/// opening their rewards (DungeonBoxReward), "GoBack" and "Next".
 /// </summary>
 public class DungeonMapController : Controller
 {
