@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows a list of rewards (Data: an IList of goods values) in "List", one "GoodsItemRenderer"
-/// (Controls) each, under the title "Title". "Confirm" closes it and calls CloseHandler.
+/// (Controls) each, under the title "Title". "Popup/Confirm" closes it and calls CloseHandler.
 /// </summary>
 public class RewardPopup : UIScriptBehaviour
 {
@@ -46,7 +46,7 @@ public class RewardPopup : UIScriptBehaviour
         mTitle = UnityHelper.GetLabel(transform, "Title");
         mList = UnityHelper.Get<UIListContent>(transform, "List");
         mList.ItemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
-        EventDelegate.Add(UnityHelper.GetButton(transform, "Confirm").onClick, OnClose);
+        EventDelegate.Add(UnityHelper.GetButton(transform, "Popup/Confirm").onClick, OnClose);
         base.Start();
     }
 

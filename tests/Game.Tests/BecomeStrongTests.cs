@@ -58,7 +58,7 @@ public class BecomeStrongTests
             Assert.True(game.Received("<- 12,2 {\"id\":1}"));
             game.Sees("Silver Pouch");
             Assert.Equal("5", Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num"));
-            game.Click("RewardPopup(Clone)/Confirm");
+            game.Click("RewardPopup(Clone)/Popup/Confirm");
             Assert.Equal("Received", Harness.Label(Row + "DailyTasksItemRenderer0/Btn/Label"));
             Assert.True(game.RunUntil(() => game.Count("<- 12,1") == 2));
         }
@@ -78,7 +78,7 @@ public class BecomeStrongTests
             game.Click(Row + "AchievementItemRenderer0/Btn");
             Assert.True(game.Received("<- 12,5 {\"id\":1}"));
             Assert.True(game.RunUntil(() => Harness.Label("RewardPopup(Clone)/List/GoodsItemRenderer0/num") == "6"));
-            game.Click("RewardPopup(Clone)/Confirm");
+            game.Click("RewardPopup(Clone)/Popup/Confirm");
             Assert.True(game.RunUntil(() => Harness.Label(Row + "AchievementItemRenderer0/Btn/Label") == "Received"));
             Assert.True(game.RunUntil(() => game.Count("<- 12,4") == 3));
         }
