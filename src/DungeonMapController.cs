@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A story dungeon's map: a CpointSprite per node opening its difficulties (DungeonFightSelect), star boxes
-/// opening their rewards (DungeonBoxReward), "GoBack" and "Next".
+/// opening their rewards (DungeonBoxReward), "Rank" (the star ranking), "GoBack" and "Next".
 /// </summary>
 public class DungeonMapController : Controller
 {
@@ -16,6 +16,7 @@ public class DungeonMapController : Controller
     private DungeonModel mModel;
     private GameObject mFightSelect;
     private GameObject mBoxReward;
+    private GameObject mRankList;
     private int mNpcId;
     private int mBoxIndex;
 
@@ -26,6 +27,8 @@ public class DungeonMapController : Controller
         mModel.AddObserver("QuickBattleRewardResult", OnQuickBattleReward);
         mModel.AddObserver("DungeonFightExtraResult", OnFightExtraReward);
         mModel.AddObserver("DungeonTopupCleanResult", OnRefresh);
+        mModel.AddObserver("DungeonRankListResult", OnRankListResult);
+        UIEventListener.Get(UnityHelper.GetObject(transform, "Rank")).onClick = OnRank;
         UIEventListener.Get(UnityHelper.GetObject(transform, "GoBack")).onClick = OnGoBack;
         UIEventListener.Get(UnityHelper.GetObject(transform, "Next")).onClick = OnNext;
         for (int i = 0; i < BOXES.Length; i++)
@@ -41,6 +44,7 @@ public class DungeonMapController : Controller
         mModel.RemoveObserver("QuickBattleRewardResult", OnQuickBattleReward);
         mModel.RemoveObserver("DungeonFightExtraResult", OnFightExtraReward);
         mModel.RemoveObserver("DungeonTopupCleanResult", OnRefresh);
+        mModel.RemoveObserver("DungeonRankListResult", OnRankListResult);
     }
 
     public FubenDungeonListVO Data
@@ -250,6 +254,23 @@ public class DungeonMapController : Controller
     private void OnRefresh(object data)
     {
         CommitData();
+    }
+
+    private void OnRank(GameObject go)
+    {
+        if (mRankList == null)
+        {
+            mRankList = Instantiate(AssetManager.LoadAtModule("RankController", "Dungeon")) as GameObject;
+            mRankList.transform.parent = transform;
+            mRankList.transform.localScale = Vector3.one;
+        }
+        mModel.DoRankList();
+    }
+
+    private void OnRankListResult(object data)
+    {
+        mModel.mSelfRankInfo.type = (int)data;
+        mRankList.GetComponent<RankController>().Data = mModel.mSelfRankInfo;
     }
 
     private void OnGoBack(GameObject go)
