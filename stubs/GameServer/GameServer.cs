@@ -223,13 +223,23 @@ public class GameServerInstance
             JsonData data = frame.ContainsKey("data") ? frame["data"] : null;
             string key = module + "," + cmd;
             Print("<- " + key + " " + ToJson(data));
+            // Pushes: the entry "m,c push" is a list of frames {"module":..,"cmd":..,"data":..}, sent unasked
+            // after the answer to m,c; a frame with "first": true goes before the answer.
+            JsonData pushes = mReplies.IsObject && mReplies.ContainsKey(key + " push") ? mReplies[key + " push"] : null;
+            SendPushes(stream, pushes, true);
             if (mReplies.IsObject && mReplies.ContainsKey(key))
             {
                 Send(stream, module, cmd, FindReply(key));
             }
-            // Pushes: the entry "m,c push" is a list of frames {"module":..,"cmd":..,"data":..}, all sent unasked after the answer to m,c.
-            JsonData pushes = mReplies.IsObject && mReplies.ContainsKey(key + " push") ? mReplies[key + " push"] : null;
-            for (int i = 0; pushes != null && i < pushes.Count; i++)
+            SendPushes(stream, pushes, false);
+        }
+    }
+
+    private static void SendPushes(Stream stream, JsonData pushes, bool first)
+    {
+        for (int i = 0; pushes != null && i < pushes.Count; i++)
+        {
+            if (pushes[i].ContainsKey("first") == first)
             {
                 Send(stream, (int)pushes[i]["module"], (int)pushes[i]["cmd"], pushes[i].ContainsKey("data") ? pushes[i]["data"] : null);
             }

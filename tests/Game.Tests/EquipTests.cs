@@ -81,9 +81,9 @@ public class EquipTests
         }
     }
 
-    // A good combine's 2,2 push brings the new piece and the fragments left.
+    // A good combine's 2,2 push, before the answer, brings the new piece and the fragments left.
     [Theory]
-    [InlineData("{" + Ok + ", \"itemvo\": {\"etid\": 106, \"item_id\": 2001}}, \"3,7 push\": [{\"module\": 2, \"cmd\": 2, \"data\": {\"equip\": [{\"etid\": 106, \"item_id\": 2001}], "
+    [InlineData("{" + Ok + ", \"itemvo\": {\"etid\": 106, \"item_id\": 2001}}, \"3,7 push\": [{\"module\": 2, \"cmd\": 2, \"first\": true, \"data\": {\"equip\": [{\"etid\": 106, \"item_id\": 2001}], "
         + "\"equip_fragment\": [{\"etid\": 201, \"item_id\": 2001, \"num\": 2}]}}]", "Congratulations! You’ve got Iron Sword", "Carry:[00CC00]6/60", "2/10")]
     [InlineData("{\"actionResult\": {\"result\": 0, \"status\": 0, \"msg\": \"Not enough fragments\"}}", "Not enough fragments", "Carry:[00CC00]5/60", "12/10")]
     public void CombiningFragmentsAsksTheServerAndShowsTheResult(string reply, string shown, string carry, string left)
@@ -95,10 +95,9 @@ public class EquipTests
             game.Click(List + "EquipFragmentItemRenderer0/ButtonComposite");
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
             game.Sees(shown);
+            Assert.True(Harness.Shows(left));
             game.Click("Equip/Menu/TabEquip");
             Assert.Equal(carry, Harness.Label("Equip/PlaidNumPanel/Label"));
-            game.Click("Equip/Menu/TabEquipChip");
-            Assert.True(Harness.Shows(left));
         }
     }
 
