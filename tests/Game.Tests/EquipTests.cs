@@ -95,7 +95,7 @@ public class EquipTests
             game.Click(List + "EquipFragmentItemRenderer0/ButtonComposite");
             Assert.True(game.Received("<- 3,7 {\"etid\":201}"));
             game.Sees(shown);
-            Assert.True(Harness.Shows(left));
+            game.Sees(left);
             game.Click("Equip/Menu/TabEquip");
             Assert.Equal(carry, Harness.Label("Equip/PlaidNumPanel/Label"));
         }
