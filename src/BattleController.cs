@@ -94,10 +94,14 @@ public class BattleController : Controller
         mModel.NotifyAnObserver("ShowReward");
     }
 
-    // A report's replay: both armies and the result; closing shows the screen it came from again.
+    // A report's replay: both armies and the result, over the screen it came from, hidden until closing shows it again.
     public void Replay(GameObject back)
     {
         mBack = back;
+        if (mBack != null)
+        {
+            mBack.SetActive(false);
+        }
         CreateListCard(mModel.GetOwnerArmy(), BattleDirection.Owner);
         CreateListCard(mModel.GetNextEnemyArmy(), BattleDirection.Enemy);
         ShowReward();

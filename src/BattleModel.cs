@@ -184,7 +184,7 @@ public class BattleModel : Model
         if (mReplay)
         {
             GameObject back = ModuleManager.Current;
-            ModuleManager.Show("Battle").GetComponent<BattleController>().Replay(back);
+            ModuleManager.Show("Battle", null, false).GetComponent<BattleController>().Replay(back);
             return;
         }
         NotifyAnObserver("BattleFinish", value);

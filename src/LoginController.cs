@@ -473,7 +473,7 @@ public class LoginController : Controller
 
     private void OnCreateCharacter(object data)
     {
-        ModuleManager.Show("Create");
+        ModuleManager.Show("Create", transform, false);
     }
 
     private void OnSetChannel(object data)

@@ -45,7 +45,7 @@ public static class ModuleManager
         }
         if (hideCurrent && mCurrent != null && mCurrent != go)
         {
-            mCurrent.SetActive(false);
+            Hide(mCurrent, true);
         }
         if (go.transform.parent != parent)
         {

@@ -85,19 +85,17 @@ public class BecomeStrongTests
     }
 
     // The lucky box task opens the events on BoxActivity, a treasure task the bag's treasure tab, a
-    // dungeon achievement its elite dungeon.
+    // dungeon achievement its elite dungeon; the screen was opened once before and left, so it is made anew.
     [Theory]
-    [InlineData(null, "DailyTasksItemRenderer1", "MoreActivity")]
-    [InlineData(null, "DailyTasksItemRenderer2", "Bag")]
+    [InlineData("TabEveryday", "DailyTasksItemRenderer1", "MoreActivity")]
+    [InlineData("TabEveryday", "DailyTasksItemRenderer2", "Bag")]
     [InlineData("TabAchievement", "AchievementItemRenderer0", "Dungeon")]
     public void AJumpPresetsTheScreenItOpens(string tab, string row, string module)
     {
-        using (Harness game = Open(Tasks, Achievements(2002, 0)))
+        using (Harness game = Harness.Open(module, Harness.Player, Tasks, Achievements(2002, 0)))
         {
-            if (tab != null)
-            {
-                game.Click("BecomeStrong/Canvas/Top/" + tab);
-            }
+            game.Show("BecomeStrong");
+            game.Click("BecomeStrong/Canvas/Top/" + tab);
             Assert.True(game.RunUntil(() => Harness.Find(Row + row + "/Btn") != null));
             game.Click(Row + row + "/Btn");
             Assert.True(game.RunUntil(() => ModuleManager.Current != null && ModuleManager.Current.name == module));

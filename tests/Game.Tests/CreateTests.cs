@@ -11,7 +11,7 @@ public class CreateTests
     private static void EnterNewAccount(Harness game)
     {
         game.SignInAndEnter();
-        Assert.True(game.RunUntil(() => Harness.Find("Create/Name/Input") != null));
+        Assert.True(game.RunUntil(() => Harness.Find("Login/Create/Name/Input") != null));
     }
 
     [Fact]
@@ -20,13 +20,13 @@ public class CreateTests
         using (Harness game = new Harness(Replies("{\"actionResult\": {\"result\": 1, \"msg\": \"\"}}")))
         {
             EnterNewAccount(game);
-            Assert.False(string.IsNullOrEmpty(Harness.Find("Create/Name/Input").GetComponent<UIInput>().value));
-            game.Click("Create/Gender/Female");
-            game.Click("Create/Name/RandomButton");
-            Assert.False(string.IsNullOrEmpty(Harness.Find("Create/Name/Input").GetComponent<UIInput>().value));
+            Assert.False(string.IsNullOrEmpty(Harness.Find("Login/Create/Name/Input").GetComponent<UIInput>().value));
+            game.Click("Login/Create/Gender/Female");
+            game.Click("Login/Create/Name/RandomButton");
+            Assert.False(string.IsNullOrEmpty(Harness.Find("Login/Create/Name/Input").GetComponent<UIInput>().value));
 
-            game.Type("Create/Name/Input", "Mylo");
-            game.Click("Create/ConfirmButton");
+            game.Type("Login/Create/Name/Input", "Mylo");
+            game.Click("Login/Create/ConfirmButton");
             Assert.True(game.Received("<- 1,4 {\"name\":\"Mylo\"}"));
             Assert.True(game.RunUntil(() => ModuleManager.City != null));
         }

@@ -37,7 +37,7 @@ public class LoginTests
 
     [Theory]
     [InlineData(0, "Load")]
-    [InlineData(1, "Create")]
+    [InlineData(1, "Login/Create")]
     public void EnterShowsLoadOrCreateForANewAccount(int isNew, string module)
     {
         using (Harness game = new Harness(Replies.Replace("\"is_new\": 0", "\"is_new\": " + isNew)))
