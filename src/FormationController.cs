@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The line-up screen: a head and a figure per line-up place. Picking a head selects its place,
-/// whose worn and backup pieces the rows list, and a backup hero goes to that place; picking a
-/// figure shows its hero, or for an empty place brings up the backup heroes.
+/// The line-up screen: a head and a figure per line-up place, and a head per partner place.
+/// Picking a head selects its place, whose worn and backup pieces the rows list, and a backup hero
+/// goes to that place; picking a figure shows its hero, or for an empty place brings up the backup
+/// heroes.
 /// </summary>
 public class FormationController : Controller
 {
@@ -13,6 +14,7 @@ public class FormationController : Controller
     private GlobalModel mGlobalModel;
     private ListCollection mLineup;
     private UIListContent mHeads;
+    private UIListContent mPartners;
     private UIListContent mBodies;
     private UIGrid mBodyGrid;
     private UICenterOnChild mCenter;
@@ -27,6 +29,8 @@ public class FormationController : Controller
         mModel = ModelManager.GetModel<FormationModel>();
         mGlobalModel = ModelManager.GetModel<GlobalModel>();
         mHeads = CreateList("Lineup/HeadPanel/ScrollView/ListContent", "FormationHeadRenderer");
+        mPartners = CreateList("Lineup/PartnerPanel/ListContent", "FormationHeadRenderer");
+        mModel.InitPartnerHeroItemData();
         UnityHelper.Get<UIPanel>(transform, "Lineup/HeroPanel/HeroBody");
         mBodyGrid = UnityHelper.Get<UIGrid>(transform, "Lineup/HeroPanel/HeroBody/Grid");
         mBodyGrid.onReposition = CenterSelected;
@@ -110,6 +114,7 @@ public class FormationController : Controller
         ListCollection heroes = new ListCollection(mGlobalModel.GetPartnerHeroes());
         heroes.AddRange(mModel.GetBackupHeroes());
         mHeroes.DataProvider = heroes;
+        mPartners.DataProvider = mModel.GetPartnerHerosData();
         ListCollection equips = new ListCollection();
         foreach (EquipValue equip in mGlobalModel.Equips)
         {

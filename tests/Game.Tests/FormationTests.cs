@@ -62,6 +62,26 @@ public class FormationTests
     }
 
     [Fact]
+    public void ABackupHeroGoesToThePickedPartnerPlaceNotALockedOne()
+    {
+        string partners = "Formation/Lineup/PartnerPanel/ListContent/FormationHeadRenderer";
+        using (Harness game = Open("\"2,6\": [{\"actionResult\": {\"result\": 0, \"msg\": \"No room\"}}, {" + Ok + ", \"heroinfo\": [" + Hero("Guan Yu", 8) + "]}]"))
+        {
+            Assert.Equal("LV.40", Harness.Label(partners + "2/lockLevel"));
+            game.Click(partners + "2");
+            Assert.Null(Harness.Find(partners + "2/selected"));
+            game.Click(partners + "1");
+            game.Click(Heroes + "1/lineup");
+            Assert.True(game.Received("<- 2,6 {\"pos\":8,\"htid\":11}"));
+            game.Sees("No room");
+            game.Click("Alert(Clone)/Buttons/Yes");
+            game.Click(Heroes + "1/lineup");
+            Assert.True(game.RunUntil(() => Harness.Find(partners + "1/headIcon") != null));
+            Assert.Equal("hero_1001", Harness.Find(partners + "1/headIcon").GetComponent<UISprite>().spriteName);
+        }
+    }
+
+    [Fact]
     public void EquipmentIsSetOnTakenOffAndEquippedInOneGo()
     {
         string moved = "\"itemvo\": [{\"etid\": 103, \"item_id\": 2003, \"level\": 1, \"hpos\": 1}, {\"etid\": 101, \"item_id\": 2001, \"level\": 5, \"hpos\": 0}], \"treasurevo\": []";
