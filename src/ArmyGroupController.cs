@@ -324,6 +324,7 @@ public class ArmyGroupController : MonoBehaviour
 				mSelectTeachInfo = data as FamilyTeachInfoValue;
 				CloseAllFamilyWin();
 				armyNavigations.OnShow(armyShopWin);
+				OnEventHandler("Open_store_fine", null);
 				break;
 			//军团活动
 			case "200005":	

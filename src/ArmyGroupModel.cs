@@ -333,6 +333,14 @@ public class ArmyGroupModel : Model
     {
         if (ActionResult.Check(response, true))
         {
+            foreach (FamilyMemberInfoValue member in MyFamilyData.members)
+            {
+                if (member.family_place == 1)
+                {
+                    member.family_place = 0;
+                }
+            }
+            GetMember(request).family_place = 1;
             NotifyAnObserver("Change_leader_succ");
         }
     }

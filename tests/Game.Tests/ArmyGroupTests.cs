@@ -266,7 +266,6 @@ public class ArmyGroupTests
     [Theory]
     [InlineData("JiaHaoYou", null, "<- 11,1 {\"suser_id\":2003,\"content\":\"I hit it off with you.", "Member")]
     [InlineData("RenMing", null, "<- 9,10 {\"type\":1,\"user_id\":2003}", "Vice Leader")]
-    [InlineData("ZhuangRang", "Are you sure you want to transfer the leadership to this player?？", "<- 9,9 {\"user_id\":2003}", "Member")]
     [InlineData("TiChu", "Are you sure you want to remove this player from the faction?？", "<- 9,8 {\"user_id\":2003}", null)]
     public void ALeadersActionOnAMemberSendsItsRequestAndTheListFollows(string button, string question, string request, string after)
     {
@@ -282,6 +281,29 @@ public class ArmyGroupTests
             }
             Assert.True(game.Received(request));
             Assert.True(game.RunUntil(() => Harness.Label(Members + "3/Place") == after));
+        }
+    }
+
+    [Fact]
+    public void ARefusedTransferIsToldAndAGrantedOneMovesTheLeader()
+    {
+        using (Harness game = Open(1, 1, "\"9,9\": [{\"actionResult\": {\"result\": 0, \"msg\": \"Not yet\"}}, " + Reply() + "]"))
+        {
+            game.Click(Main + "Member");
+            game.Click(Members + "3");
+            game.Click("MilitaryAffairsPopup(Clone)/Grid/ZhuangRang");
+            Assert.True(Harness.Shows("Are you sure you want to transfer the leadership to this player?？"));
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.Received("<- 9,9 {\"user_id\":2003}"));
+            game.Sees("Not yet");
+            Assert.Equal("Leader", Harness.Label(Members + "1/Place"));
+            Assert.Equal("Member", Harness.Label(Members + "3/Place"));
+            game.Click("Alert(Clone)/Buttons/Yes");
+            game.Click(Members + "3");
+            game.Click("MilitaryAffairsPopup(Clone)/Grid/ZhuangRang");
+            game.Click("Alert(Clone)/Buttons/Yes");
+            Assert.True(game.RunUntil(() => Harness.Label(Members + "3/Place") == "Leader"));
+            Assert.Equal("Member", Harness.Label(Members + "1/Place"));
         }
     }
 
@@ -317,7 +339,8 @@ public class ArmyGroupTests
     [Fact]
     public void TheHallTempleShopActivitiesAndWarehouseOpenTheirWindows()
     {
-        using (Harness game = Open(1, 0, "\"9,18\": " + Reply("\"list\": [{\"shop_id\": 11, \"ctype\": \"item_consume\", \"id\": 10001, \"num\": 5, \"price\": 50}]"),
+        using (Harness game = Open(1, 0, "\"9,17\": " + Reply("\"list\": [{\"ctype\": \"item_consume\", \"id\": 12093, \"num\": 1}]"),
+            "\"9,18\": " + Reply("\"list\": [{\"shop_id\": 11, \"ctype\": \"item_consume\", \"id\": 10001, \"num\": 5, \"price\": 50}]"),
             "\"9,20\": " + Reply("\"list\": [{\"ctype\": \"item_consume\", \"id\": 3001, \"num\": 3}]")))
         {
             game.Click(Main + "Build/200001");
@@ -332,8 +355,8 @@ public class ArmyGroupTests
 
             game.Click("ArmyGroup/armyNavigations/Return");
             game.Click(Main + "Build/200004");
-            game.Click("ArmyGroup/armyShopWin/Tabs/Fine");
             Assert.True(game.Received("<- 9,17 {}"));
+            game.Sees("Collector's Jade");
             game.Click("ArmyGroup/armyShopWin/Tabs/Common");
             Assert.True(game.Received("<- 9,18 {}"));
             game.Sees("Silver Purse");
