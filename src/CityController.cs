@@ -22,13 +22,18 @@ public class CityController : Controller
     private CityModel mModel;
     private Dictionary<string, GameObject> mFlags = new Dictionary<string, GameObject>();
 
-    protected override void Start()
+    // The buttons are wired when the City is made, before a guide step adds its own handler to one.
+    private void Awake()
     {
         foreach (string path in NAVIGATIONS)
         {
             string module = path.Substring(path.LastIndexOf('/') + 1);
             EventDelegate.Add(UnityHelper.GetButton(transform, path).onClick, delegate { ModuleManager.Show(module); });
         }
+    }
+
+    protected override void Start()
+    {
         foreach (string name in FLAGGED)
         {
             mFlags[name] = UnityHelper.GetObject(transform, "AnchorTop/SubNavigations/" + name + "/Flag");

@@ -199,6 +199,8 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         internal static readonly HttpClient Http = new HttpClient();
+        // Downloads not yet done (a test host keeps its frames to real time while there are some).
+        internal static int mInFlight;
         private readonly CancellationTokenSource mCancel = new CancellationTokenSource();
         private volatile bool mDone;
         private volatile float mProgress;
@@ -213,6 +215,7 @@ namespace UnityEngine
         private WWW(string url, bool bundle)
         {
             this.url = url;
+            Interlocked.Increment(ref mInFlight);
             Task.Run(() => Download(bundle));
         }
 
@@ -264,6 +267,7 @@ namespace UnityEngine
             }
             mProgress = 1f;
             mDone = true;
+            Interlocked.Decrement(ref mInFlight);
         }
 
         private async Task<byte[]> Get(string address)

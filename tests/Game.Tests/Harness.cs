@@ -42,7 +42,7 @@ public class Harness : IDisposable
         Server.Stop();
     }
 
-    // Models and the socket client live as long as the program: a test starts them anew.
+    // Models, timers and the socket client live as long as the program: a test starts them anew.
     private static void ResetStatics()
     {
         if (typeof(SocketManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null)
@@ -50,6 +50,7 @@ public class Harness : IDisposable
             SocketManager.GetInstance().Close();
         }
         typeof(SocketManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ((System.Collections.IList)typeof(UpdateManager).GetField("mTimers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UpdateManager.GetInstance())).Clear();
         ((System.Collections.IDictionary)typeof(ModelManager).GetField("mModels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
@@ -108,8 +109,35 @@ public class Harness : IDisposable
         for (float t = 0f; t < seconds; t += 0.05f)
         {
             EngineLoop.Frame(0.05f);
-            Thread.Sleep(2);
+            Pace();
         }
+    }
+
+    // Replies and downloads take real time: while one is awaited, game time runs at most 2.5 times as fast.
+    private static void Pace()
+    {
+        Thread.Sleep(Awaiting() ? 20 : 2);
+    }
+
+    private static bool Awaiting()
+    {
+        if ((int)typeof(WWW).GetField("mInFlight", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) > 0)
+        {
+            return true;
+        }
+        object socket = typeof(SocketManager).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        if (socket == null)
+        {
+            return false;
+        }
+        foreach (System.Collections.ICollection pending in ((System.Collections.IDictionary)typeof(SocketManager).GetField("mRequests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socket)).Values)
+        {
+            if (pending.Count > 0)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     // Gives up after SECONDS of game time and as many of real time, for a busy machine.
@@ -123,7 +151,7 @@ public class Harness : IDisposable
                 return true;
             }
             EngineLoop.Frame(0.05f);
-            Thread.Sleep(2);
+            Pace();
         }
         return done();
     }
