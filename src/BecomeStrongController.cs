@@ -429,7 +429,7 @@ public class BecomeStrongController : Controller {
                         SetAchievementFlag(true, 0);
                         break;
                     }
-                    else
+                    else if (i == mModel.GetAchievemenList().Count - 1)
                     {
                         SetAchievementFlag(false, 0);
                     }
@@ -538,9 +538,8 @@ public class BecomeStrongController : Controller {
         {
             if (flagTrans != null)
             {
-                // Clearing the daily badge resets the model's achievement flag here, not a
-                // day-task flag.
-                mModel.isHasCompletedAchievement = false;
+                // Clearing the daily badge resets the model's day-task flag.
+                mModel.isHasCompletedDayTask = false;
                 Destroy(flagTrans.gameObject);
                 mIsHasDayTask = false;
                 // The navigation badge is removed only when neither tab still has a badge.

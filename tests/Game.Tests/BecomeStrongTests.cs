@@ -64,6 +64,20 @@ public class BecomeStrongTests
         }
     }
 
+    // A claimable achievement after one under way keeps the tab's badge.
+    [Fact]
+    public void AClaimableAchievementKeepsItsBadgeWhereverItStands()
+    {
+        string list = "{\"actionResult\": {\"result\": 1, \"msg\": \"\"}, \"list_task\": [{\"id\": 2, \"num\": 5, \"finish\": 0}, {\"id\": 1, \"num\": 2001, \"finish\": 1}]}";
+        using (Harness game = Open(Tasks, "\"12,4\": " + list))
+        {
+            game.Click("BecomeStrong/Canvas/Top/TabAchievement");
+            Assert.True(game.RunUntil(() => game.Count("<- 12,4") == 2));
+            game.Run(0.5f);
+            Assert.NotNull(Harness.Find("BecomeStrong/Canvas/Top/TabAchievement/NumberFlag"));
+        }
+    }
+
     // The reward is the tier of achievement_limit that num names (2002: the second).
     [Fact]
     public void ClaimingAnAchievementShowsTheRewardOfItsTier()
