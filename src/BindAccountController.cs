@@ -37,7 +37,7 @@ public class BindAccountController : UIAutoCommitBehaviour {
         {
             mUserName.text = "Account:";
             mPassword.text = "Password:";
-            mBindUsername.value = "Click to enter the account";
+            mBindUsername.defaultText = "Click to enter the account";
             mTitle.text = "Bind Account";
             mBindLabel.text = "Confirm";
         }
@@ -45,7 +45,7 @@ public class BindAccountController : UIAutoCommitBehaviour {
         {
             mUserName.text = "Old Password:";
             mPassword.text = "New Password:";
-            mBindUsername.value = "Click to enter the old password";
+            mBindUsername.defaultText = "Click to enter the old password";
             mTitle.text = "Change Password";
             mBindLabel.text = "Confirm";
         }

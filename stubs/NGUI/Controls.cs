@@ -186,6 +186,7 @@ public class UIToggle : UIWidgetContainer
 public class UIInput : MonoBehaviour
 {
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public string defaultText;
 
     private string mValue = "";
 
