@@ -94,8 +94,8 @@ public class CopperUserInfoItemRenderer : UIItemRenderer
         mLbl.text = "Occupied\n[00da00]" + SetLeftTime(itemVO.end_time);
         mLbl.MakePixelPerfect();
 
-        // Ticking stops once end_time goes below zero.
-        if (itemVO.end_time < 0)
+        // Ticking stops once end_time reaches zero.
+        if (itemVO.end_time <= 0)
             UpdateManager.GetInstance().RemoveTimerHandler(TimeHandler);
     }
 
