@@ -212,8 +212,8 @@ public class DungeonModel : Model
     private void DungeonFightNPCCallback(ASObject response, ASObject request)
     {
         // The server payload is used without an actionResult check; a null data value would throw
-        // here. mExtraReward is only replaced when luckyinfo is present, so a value from an
-        // earlier battle can remain.
+        // here. mExtraReward is only replaced when luckyinfo is present; it is cleared when a
+        // challenge starts.
         BattleFightValue fightValue = response["data"] as BattleFightValue;
         if(fightValue.luckyinfo!=null)
         {
@@ -487,6 +487,7 @@ public class DungeonModel : Model
             // and has no access to the request.
             mCurFightNpcId = (int)request["npc_id"];
             mCurDegree = (int)request["type_army"];
+            mExtraReward = null;
 
             BattleModel batteModel = ModelManager.GetModel<BattleModel>();
 
