@@ -193,7 +193,7 @@ public class FormationModel : Model {
                                 changePhyDefend -= a.Value;
                                 break;
                             case (uint)AttributeType.MagDef:
-                                changeDamage -= a.Value;
+                                changeMagDefend -= a.Value;
                                 break;
                         }
                     }
@@ -233,7 +233,7 @@ public class FormationModel : Model {
                                 changePhyDefend += a.Value;
                                 break;
                             case (uint)AttributeType.MagDef:
-                                changeDamagePercent += a.Value;
+                                changeMagDefend += a.Value;
                                 break;
                         }
                     }
