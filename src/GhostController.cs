@@ -332,6 +332,10 @@ public class GhostController : MonoBehaviour
 		{
 			this.mGhostModel.DoCatchGhost(this.mGhostChooseValue.pos, this.mGhostChooseValue.targetid);
 		}
+		else
+		{
+			this.mOverlay.gameObject.SetActive(false);
+		}
 	}
 
 	private void OnClickConfirmRefresh()

@@ -75,6 +75,19 @@ public class GhostTests
         }
     }
 
+    [Fact]
+    public void DecliningToPassOverATargetSendsNothingAndFreesTheScreen()
+    {
+        using (Harness game = Open(List(2, 101)))
+        {
+            game.Click("Ghost/ghostChoose/grid/#1");
+            Assert.NotNull(Harness.Find("Ghost/BoxColider/Overlay"));
+            game.Click("Alert(Clone)/Buttons/No");
+            Assert.Null(Harness.Find("Ghost/BoxColider/Overlay"));
+            Assert.Equal(0, game.Count("<- 7,2"));
+        }
+    }
+
     [Theory]
     [InlineData(10, 101, "No more demon hunt attempts left.！")]
     [InlineData(2, 101, "Current target demon，Confirm refresh")]
