@@ -78,6 +78,7 @@ public class GhostModel : Model
 		else
 		{
 			// Failure sends the old list, so observers get the last known state.
+			this.CheckNowTargetGhostCount();
 			base.NotifyAnObserver("catch_ghost_failed", this.ghostListValue);
 			LabelAlert.Show(actionResult.msg, null);
 		}
@@ -135,7 +136,7 @@ public class GhostModel : Model
 
 	private void GhostRefreshExchangeCallback(ASObject response, ASObject request)
 	{
-		if (ActionResult.Check(response, true))
+		if (ActionResult.Check(response["actionResult"], true))
 		{
 			LabelAlert.Show("Refreshed successfully", null);
 			this.isCheckHasCanExchange = false;
