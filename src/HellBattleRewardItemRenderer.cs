@@ -50,7 +50,7 @@ public class HellBattleRewardItemRenderer : UIItemRenderer
 				// Each item cell forwards drags to the row's scroll view, so dragging over an item
 				// still scrolls.
 				UIDragScrollView drag = tr.AddComponent<UIDragScrollView>();
-				drag.scrollView = this.mDrag.scrollView;
+				drag.scrollView = this.mScrollView;
 				UIGoodsItemRenderer render = tr.GetComponent<UIGoodsItemRenderer>();
 				tr.GetComponent<BoxCollider>().size = new Vector2(110,110);
 				render.Data = data.reward[i];
