@@ -55,6 +55,7 @@ public class HellStoreController : SecretStoreController
 	// On destroy
 	protected override void OnDestroy()
 	{
+		UpdateManager.GetInstance().RemoveTimerHandler(UpdataCountDownTime);
 		if (mModel != null)
 		{
 			((IModel)mModel).RemoveObserver(HellStoreEventType.OPEN_HELL_STORE_SUCCEED, OnOpenHellStoreSucceed);
