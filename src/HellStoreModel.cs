@@ -46,7 +46,7 @@ public class HellStoreModel : Model, IModel, IHellStoreModel
 	// On buy hell store item callback
 	private void OnBuyHellStoreItemCallback(ASObject response, ASObject request)
 	{
-		if (ActionResult.Check(response, ActionResult.Type.LABEL))
+		if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
 		{
 			// Marks the chosen item as bought locally, then reopens the store to get the server's
 			// state.
