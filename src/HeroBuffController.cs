@@ -284,11 +284,14 @@ public class HeroBuffController : UIScriptBehaviour
                     temp[i].need_num = need_num;
                 }
 
-                string[] val2 = special[2].Split(',');
-                if (int.Parse(val2[1]) == 99901)
+                if (special.Length > 2)
                 {
-                    int sliver = int.Parse(val2[2]);
-                    temp[i].sliver = sliver;
+                    string[] val2 = special[2].Split(',');
+                    if (int.Parse(val2[1]) == 99901)
+                    {
+                        int sliver = int.Parse(val2[2]);
+                        temp[i].sliver = sliver;
+                    }
                 }
             }
 
