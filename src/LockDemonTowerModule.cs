@@ -596,7 +596,10 @@ public class LockDemonTowerModule : MonoBehaviour
     public void StopMopUpTimer()
     {
         UpdateManager.GetInstance().RemoveTimerHandler(StarMopUpTimerHandler);
-        mopUpTimeLabel.text = "Floor countdown：" + TimeHelper.GetString(mData.left_time);
+        if (mData != null)
+        {
+            mopUpTimeLabel.text = "Floor countdown：" + TimeHelper.GetString(mData.left_time);
+        }
     }
 
     private void GetTowerPreBuyResult(object data = null)
