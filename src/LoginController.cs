@@ -232,7 +232,13 @@ public class LoginController : Controller
         float delayTime = Mathf.Min(mRecount , 2) * 5;
         UIDelayCall delayCall = UIDelayCall.Begin(gameObject, delayTime, LoadTimeout);
         mLoader = new WWW(path);
-        yield return mLoader;
+        WWW loader = mLoader;
+        yield return loader;
+        // A timeout or a newer request has taken over, so this one is abandoned.
+        if (mLoader != loader)
+        {
+            yield break;
+        }
         if (mLoader.error == null)
         {
             mModel.ParseChannelXml(mLoader.text);
@@ -291,8 +297,8 @@ public class LoginController : Controller
     private void ShowProtocol()
     {
         GameObject prefab = Load("ProtocolWindow");
-        mChannelWindow = Instantiate(prefab) as GameObject;
-        PopupManager.AddPopup(mChannelWindow, true, true, transform);
+        GameObject protocolWindow = Instantiate(prefab) as GameObject;
+        PopupManager.AddPopup(protocolWindow, true, true, transform);
         mModel.AddOnceObserver("ContinueGame", OnContinueGame);
     }
 
@@ -367,7 +373,10 @@ public class LoginController : Controller
                 {
                     ShowProtocol();
                 }
-                mModel.DoPlatformLogin("login");
+                else
+                {
+                    mModel.DoPlatformLogin("login");
+                }
             }
             else
             {
