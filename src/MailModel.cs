@@ -57,11 +57,15 @@ public class MailModel : Model
                 mAllMail.RemoveAt(mAllMail.Count - 1);
             }
 
+            if (mAllMail == null)
+            {
+                mAllMail = new ListCollection();
+            }
+
             for (int i = 0; i < mailArray.Length; i++)
             {
                 MailInfoValue mailVO = ObjectHelper.Get<MailInfoValue>(mailArray[i]);
-                // mAllMail must have been created by CreateAllMail first, or this line fails on
-                // the first page.
+                // mAllMail is created above when the first page arrives before CreateAllMail.
                 mAllMail.Add(mailVO);
             }
 
