@@ -192,6 +192,7 @@ namespace Modules.Load
                 {
                     ScriptManager.GetInstance().Load(script.bytes);
                 }
+                bundle.Unload(false);
             }
             LoadXml();
             www.Dispose();
