@@ -42,6 +42,7 @@ public class OnlineRewardController : Controller
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		UpdateManager.GetInstance().RemoveTimerHandler(TimeHandler);
 		if (mOnlineRewardModel != null)
 		{
 			mOnlineRewardModel.RemoveObserver("GetOnlineAwardListResult", OnGetOnlineAwardListResult);
