@@ -179,7 +179,7 @@ public class PreAnnouncementController : Controller
         mStopTakingCanvas.gameObject.SetActive(false);
         mUpdateCanvas.gameObject.SetActive(false);
         gameObject.SetActive(true);
-        if (int.Parse((string)mData["is_show_close"]) == 1)
+        if (mData.ContainsKey("is_show_close") && (string)mData["is_show_close"] != string.Empty && int.Parse((string)mData["is_show_close"]) == 1)
         {
             mCloseBtn.gameObject.SetActive(true);
         }
