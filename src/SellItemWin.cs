@@ -311,8 +311,8 @@ public class SellItemWin : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Puts higher quality first, then higher qualifications, then higher level. It never returns
-    /// 1, so it only ever reports "x first" or "equal".
+    /// Puts higher quality first, then higher qualifications, then higher level. It returns -1 for
+    /// "x first", 1 for "y first" and 0 for "equal".
     /// </summary>
     public class EquipReverserClass : IComparer
     {
@@ -322,18 +322,18 @@ public class SellItemWin : MonoBehaviour
             XmlItemArm xmlItem2 = XmlModel.Get<XmlItemArm>((y as CopyEquipValue).item_id);
             int exch = 0;
 
-            if (xmlItem2.quality > xmlItem1.quality)
+            if (xmlItem2.quality != xmlItem1.quality)
             {
 
-                exch = -1;
+                exch = xmlItem1.quality > xmlItem2.quality ? -1 : 1;
             }
-            else if (xmlItem2.quality == xmlItem1.quality && xmlItem2.qualifications > xmlItem1.qualifications)
+            else if (xmlItem2.qualifications != xmlItem1.qualifications)
             {
-                exch = -1;
+                exch = xmlItem1.qualifications > xmlItem2.qualifications ? -1 : 1;
             }
-            else if (xmlItem2.quality == xmlItem1.quality && xmlItem2.qualifications == xmlItem1.qualifications && (y as CopyEquipValue).level < (x as CopyEquipValue).level)
+            else if ((y as CopyEquipValue).level != (x as CopyEquipValue).level)
             {
-                exch = -1;
+                exch = (x as CopyEquipValue).level > (y as CopyEquipValue).level ? -1 : 1;
             }
 
             return exch;
