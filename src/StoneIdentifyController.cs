@@ -205,6 +205,7 @@ public class StoneIdentifyController : UIScriptBehaviour
 		if (mListPopup != null)
 		{
 			mListPopup.gameObject.SetActive(false);
+			Destroy(mListPopup.gameObject);
 			// The reference is cleared, so the next open loads and adds a new popup instance.
 			mListPopup = null;
 		}
