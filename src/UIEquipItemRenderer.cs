@@ -220,6 +220,11 @@ public class UIEquipItemRenderer : UIItemRenderer
             }
         }
 
+        if (mDttributeIndex > 0)
+        {
+            mDttributeIndex = 4;
+        }
+
         return stringAll;
     }
 
