@@ -279,6 +279,9 @@ public class UIExploreArea : UIScriptBehaviour
 	{
 		ExploreAreaValue value = mData as ExploreAreaValue;
 		
+		if(value == null)
+			return;
+		
 		if(mIsStart && value != null)
 		{
 			mTime.text = "Remaining adventure time: " + TimeHelper.GetString(value.ctime);
