@@ -148,9 +148,8 @@ public class UIFashionItemRenderer : UIItemRenderer
 
         if (value.base_hp > 0)
         {
-            // This assignment replaces the text built so far instead of adding to it, so a
-            // positive HP drops Vit, Strength and Spell Power from the column.
-            stringAll = "HP+" + value.base_hp + "\n";
+            // HP is added after Vit, Strength and Spell Power in the column.
+            stringAll = stringAll + "HP+" + value.base_hp + "\n";
             ++mDttributeIndex;
         }
 
