@@ -63,6 +63,7 @@ public class BecomeStrongController : Controller {
             mModel.RemoveObserver("Active_achievement_award_succ", OnActiveAchievementAward);
             mModel.RemoveObserver("Update_flag", OnUpdateFlag);
         }
+        StopTalkTimer();
 
         base.OnDestroy();
     }
