@@ -225,7 +225,7 @@ public class GhostController : MonoBehaviour
 	/// </summary>
 	private Vector3 GetPosition(int pos)
 	{
-		this.vector.x = -205f + (float)(pos - 1) * 105f;
+		this.vector.x = -205f + (pos - 1) * 105f;
 		this.vector.y = 350f - Config.RealHeight - 90f;
 		return this.vector;
 	}
