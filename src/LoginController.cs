@@ -274,8 +274,7 @@ public class LoginController : Controller
             ConnectAlert.Hide();
             mLoader.Dispose();
             mLoader = null;
-            Alert alert = null;
-            alert = Alert.Show("Loading server list timed out.!", string.Empty, AlertType.OK, null, ReloadChannel);
+            Alert alert = Alert.Show("Loading server list timed out.!", string.Empty, AlertType.OK, null, ReloadChannel);
             alert.LabelYes = "Reload";
         }
     }
