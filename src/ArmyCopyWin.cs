@@ -294,10 +294,8 @@ public class ArmyCopyWin : MonoBehaviour
                             }
                     }
                     lc.Add(rv.ToValue());
-                    // This runs inside the loop, so the popup is shown again after each reward is
-                    // added, each time with the list so far.
-                    RewardShowPopup.Show(lc, "Possible drops", xbd.coins);
                 }
+                RewardShowPopup.Show(lc, "Possible drops", xbd.coins);
                 break;
             case AppEvent.Create_copy_team:
                 mModel.OnMakeTeam((int)data);

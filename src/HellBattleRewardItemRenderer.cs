@@ -53,7 +53,7 @@ public class HellBattleRewardItemRenderer : UIItemRenderer
 				drag.scrollView = this.mScrollView;
 				UIGoodsItemRenderer render = tr.GetComponent<UIGoodsItemRenderer>();
 				tr.GetComponent<BoxCollider>().size = new Vector2(110,110);
-				render.Data = data.reward[i];
+				render.Data = data.reward[i].ToValue();
 				render.eventHandler = OnClickItem;
 				this.mGame.Add(tr);
 			}
